@@ -1,0 +1,38 @@
+namespace FenteTia.CutOpening.Structural.Commands
+{
+    using Autodesk.Revit.Attributes;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using FenteTia.ElementUtils;
+    using FenteTia.CutOpening.Mui;
+    using FenteTia.Utilities.AppDomainUtils;
+    using FenteTia.CutOpening.Structural.Properties;
+    using System;
+
+    /// <summary>
+    /// Runs the fire damper insert or update action. The key is camel-cased, unlike some of the
+    /// other keys.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class CommandInsertUpdateFireDampers   : IExternalCommand, IExternalCommandAvailability
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core core = new Core();
+            core.uiApp = commandData.Application;
+            core.message = message;
+            core.elements = elements;            
+            core.action = "commandInsertUpdateFireDampers";
+            core.actionParam = String.Empty;
+            core.Start();
+            // The message from Core is returned through the ref parameter.
+            message = core.message;
+            return core.Result;
+        }
+        public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+        {
+            // Always available, whatever the selection.
+            return true;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+namespace FenteTia.CutOpening.Structural.Commands
+{
+    using Autodesk.Revit.Attributes;
+    using Autodesk.Revit.DB;
+    using Autodesk.Revit.UI;
+    using FenteTia.ElementUtils;
+    using FenteTia.CutOpening.Mui;
+    using FenteTia.Utilities.AppDomainUtils;
+    using FenteTia.CutOpening.Structural.Properties;
+    using System;
+
+    /// <summary>
+    /// The key spelling differs from the class name, and Core is matched by the key, not by the
+    /// class name.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class CommandMapTypesToDuctAccesories : IExternalCommand, IExternalCommandAvailability
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            Core core = new Core();
+            core.uiApp = commandData.Application;
+            core.message = message;
+            core.elements = elements;            
+            core.action = "cFireDumpersMappingConfig";
+            core.actionParam = String.Empty;
+            core.Start();
+            // The message from Core is returned through the ref parameter.
+            message = core.message;
+            return core.Result;
+        }
+
+        public bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories)
+        {
+            // Always available, whatever the selection.
+            return true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace FenteTia.CutOpening.UI.Views.BimProperties
+{
+    /// <summary>
+    /// Interaction logic for PropertiesViewCo.xaml
+    /// </summary>
+    public partial class PropertiesViewCo : UserControl
+    {
+        public PropertiesViewCo()
+        {
+            // Loads the properties layout from XAML; named elements are null until then.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace FenteTia.SmartBrowser.Mui;
+
+public class SmartBrowserMuiHack
+{
+}

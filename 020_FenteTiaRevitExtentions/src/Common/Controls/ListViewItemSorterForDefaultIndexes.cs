@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using System.Collections.Generic;
+
+namespace FenteTia.Revit.Extentions.Common.Controls
+{
+    /// <summary>
+    /// This class is an implementation of the 'IComparer' interface.
+    /// </summary>
+    public class ListViewItemSorterForDefaultIndexes : IComparer<ListViewFieldsOrderListClass>
+    {
+        /// <summary>
+        /// Sorts rows by ascending defaultIndex to restore default order. Equal indexes compare as
+        /// equal, and a null row throws.
+        /// </summary>
+        public int Compare(ListViewFieldsOrderListClass index1, ListViewFieldsOrderListClass index2)
+        {
+            return index1.defaultIndex.CompareTo(index2.defaultIndex);
+        }
+    }
+}
