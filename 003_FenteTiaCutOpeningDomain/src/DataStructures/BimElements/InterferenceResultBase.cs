@@ -12,7 +12,6 @@ using System.Linq;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Clipper;
 using FenteTia.ElementExtentions;
 using Autodesk.Revit.DB;
-using FenteTia.ElementUtils.Utils;
 using System.Text;
 
 namespace FenteTia.CutOpening.Domain.DataStructures.BimElements

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using FenteTia.BimCore.ExtensionMethods;
 using FenteTia.BimCore.Models.BimElement;
-using FenteTia.Common.Extensions;
 using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;

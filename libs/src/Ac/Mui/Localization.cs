@@ -1,0 +1,40 @@
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Resources;
+
+namespace Ac.Mui
+{
+    /// <summary>
+    /// Translated texts of a module: each module embeds one string table whose manifest name ends in "MuiResource".
+    /// </summary>
+    public static class Localization
+    {
+        private static readonly ConcurrentDictionary<Assembly, ResourceManager> Managers = new ConcurrentDictionary<Assembly, ResourceManager>();
+
+        /// <summary>
+        /// Reads the text of <paramref name="key"/> from the module's string table; a key the table lacks, or a module
+        /// without one, gives <paramref name="defaultValue"/>.
+        /// </summary>
+        public static string GetString(Assembly assembly, string key, string defaultValue = "")
+        {
+            ResourceManager manager = Managers.GetOrAdd(assembly, FindManager);
+            string value = null;
+            try
+            {
+                value = manager?.GetString(key);
+            }
+            catch (MissingManifestResourceException)
+            {
+            }
+
+            return value ?? defaultValue;
+        }
+
+        private static ResourceManager FindManager(Assembly assembly)
+        {
+            const string suffix = ".resources";
+            string name = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("MuiResource" + suffix));
+            return name == null ? null : new ResourceManager(name.Substring(0, name.Length - suffix.Length), assembly);
+        }
+    }
+}

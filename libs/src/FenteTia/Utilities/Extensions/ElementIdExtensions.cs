@@ -1,0 +1,10 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.Utilities.Extensions
+{
+    public static class ElementIdExtensions
+    {
+        /// <summary>The id's number, whichever width the host version gives it.</summary>
+        public static long IntOrLong(this ElementId id) => id.Value;
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for the Revit API (Autodesk.Revit.DB): elements of an in-memory document, with ids, categories,
+// parameters and a location.
+namespace Autodesk.Revit.DB
+{
+    public class ElementId : IEquatable<ElementId>, IComparable<ElementId>
+    {
+        public static readonly ElementId InvalidElementId = new ElementId(-1L);
+
+        public ElementId(long id)
+        {
+            Value = id;
+        }
+
+        public ElementId(int id) : this((long)id)
+        {
+        }
+
+        public ElementId(BuiltInCategory category) : this((long)category)
+        {
+        }
+
+        public long Value { get; }
+        public int IntegerValue => (int)Value;
+
+        public bool Equals(ElementId other) => other is not null && other.Value == Value;
+        public override bool Equals(object obj) => Equals(obj as ElementId);
+        public override int GetHashCode() => Value.GetHashCode();
+        public int CompareTo(ElementId other) => Value.CompareTo(other.Value);
+        public static bool operator ==(ElementId a, ElementId b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ElementId a, ElementId b) => !(a == b);
+        public override string ToString() => Value.ToString();
+    }
+
+    public class Category
+    {
+        public Category(BuiltInCategory builtInCategory, string name)
+        {
+            Id = new ElementId(builtInCategory);
+            BuiltInCategory = builtInCategory;
+            Name = name;
+        }
+
+        public ElementId Id { get; }
+        public string Name { get; }
+        public BuiltInCategory BuiltInCategory { get; }
+    }
+
+    public class Element
+    {
+        private readonly List<Parameter> _parameters = new List<Parameter>();
+
+        /// <summary>Creates an element and adds it to <paramref name="document"/>, which gives it its id.</summary>
+        public Element(Document document, Category category = null, string name = null)
+        {
+            Document = document;
+            Category = category;
+            Name = name ?? string.Empty;
+            UniqueId = Guid.NewGuid().ToString();
+            Id = document?.Register(this) ?? ElementId.InvalidElementId;
+        }
+
+        public ElementId Id { get; internal set; }
+        public string UniqueId { get; internal set; }
+        public Document Document { get; }
+        public Category Category { get; set; }
+        public virtual string Name { get; set; }
+        public bool IsValidObject => Document != null && Document.GetElement(Id) == this;
+        public virtual Location Location { get; set; }
+        public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+        public IList<Parameter> Parameters => _parameters;
+
+        public Parameter get_Parameter(BuiltInParameter parameter) => _parameters.FirstOrDefault(p => p.Definition.BuiltInParameter == parameter);
+
+        public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
+
+        /// <summary>Adds a parameter, or gives the one of that name the element holds already.</summary>
+        public Parameter AddParameter(string name, StorageType storageType, BuiltInParameter builtInParameter = BuiltInParameter.INVALID)
+        {
+            Parameter existing = builtInParameter != BuiltInParameter.INVALID ? get_Parameter(builtInParameter) : LookupParameter(name);
+            if (existing != null)
+            {
+                return existing;
+            }
+
+            var parameter = new Parameter(this, new Definition(name, storageType, builtInParameter));
+            _parameters.Add(parameter);
+            return parameter;
+        }
+    }
+
+    public enum StorageType
+    {
+        None,
+        Integer,
+        Double,
+        String,
+        ElementId
+    }
+
+    public class Definition
+    {
+        public Definition(string name, StorageType storageType, BuiltInParameter builtInParameter)
+        {
+            Name = name;
+            StorageType = storageType;
+            BuiltInParameter = builtInParameter;
+        }
+
+        public string Name { get; }
+        public StorageType StorageType { get; }
+        public BuiltInParameter BuiltInParameter { get; }
+    }
+
+    public class Parameter
+    {
+        private object _value;
+
+        internal Parameter(Element element, Definition definition)
+        {
+            Element = element;
+            Definition = definition;
+        }
+
+        public Element Element { get; }
+        public Definition Definition { get; }
+        public StorageType StorageType => Definition.StorageType;
+        public bool IsReadOnly { get; set; }
+        public bool HasValue => _value != null;
+
+        public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
+        public int AsInteger() => _value is int i ? i : _value is double d ? (int)d : 0;
+        public string AsString() => StorageType == StorageType.String ? (string)_value : null;
+        public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
+
+        public string AsValueString() => StorageType switch
+        {
+            StorageType.Double => AsDouble().ToString(System.Globalization.CultureInfo.InvariantCulture),
+            StorageType.Integer => AsInteger().ToString(),
+            StorageType.ElementId => AsElementId().ToString(),
+            _ => AsString()
+        };
+
+        public bool Set(double value) => SetValue(StorageType.Double, value);
+        public bool Set(int value) => SetValue(StorageType.Integer, value);
+        public bool Set(string value) => SetValue(StorageType.String, value);
+        public bool Set(ElementId value) => SetValue(StorageType.ElementId, value);
+
+        private bool SetValue(StorageType type, object value)
+        {
+            if (IsReadOnly || type != StorageType)
+            {
+                return false;
+            }
+
+            _value = value;
+            return true;
+        }
+    }
+}

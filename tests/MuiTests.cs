@@ -1,0 +1,21 @@
+using FenteTia.CutOpening.Mui;
+using Xunit;
+
+namespace FenteTia.CutOpening.Tests
+{
+    public class MuiTests
+    {
+        [Fact]
+        public void KeyInResourceGivesResourceText()
+        {
+            Assert.Equal("Добавить", CutOpeningMui.GetString("buttonAdd", "Add"));
+        }
+
+        [Fact]
+        public void KeyMissingFromResourceGivesDefault()
+        {
+            Assert.Equal("Config path", CutOpeningMui.GetString("cPathConfiguration", "Config path"));
+            Assert.Equal("fallback", CutOpeningMui.GetString("noSuchKey_xyz", "fallback"));
+        }
+    }
+}
