@@ -54,8 +54,8 @@ namespace FenteTia.CutOpening.Tests.Domain
             Assert.Equal(2, host.Parent.Members.Count);
             // The master reaches every member through the parent.
             Assert.All(host.Parent.Members, m => Assert.Same(result, m.GetMaster()));
-            // Each member paired with the cutter is a dependent uid too.
-            Assert.Equal(3, result.GetAllDependentUids().Count);
+            // Each member paired with the cutter is a dependent uid too, the hit member's one only once.
+            Assert.Equal(2, result.GetAllDependentUids().Count);
             Assert.Null(HostElement.Create(Bim(NewWall())).Parent);
         }
 
@@ -86,7 +86,7 @@ namespace FenteTia.CutOpening.Tests.Domain
         {
             Assert.False(CategoryAndShape.Create(ElementCategory.None, CuttingElementType.Undefined).IsValid());
 
-            var info = CategoryAndShape.Create(ElementCategory.Ducts, CuttingElementType.MepCurve)
+            var info = CategoryAndShape.Create(ElementCategory.Ducts, CuttingElementType.MepCurveCO)
                 .OfShape(OpeningShape.Round)
                 .OfConnectorProfileShape(ConnectorProfileType.Round);
             var pair = InterferenceResult.CreateNewInterferenceResult(HostElement.Create(Bim(NewWall())), new Cutter(Bim(NewDuct())));

@@ -1,0 +1,112 @@
+namespace FenteTia.CutOpening.Domain.Enums;
+
+/// <summary>
+/// Category of the cutting element an opening is made for: ducts, pipes by system, trays, framing.
+/// </summary>
+public enum ElementCategory
+{
+    /// <summary>
+    /// Not set; CategoryAndShape.IsValid rejects it.
+    /// </summary>
+    None = 0,
+    NotSet,
+    Undefined,
+    Unknown,
+    UnknownElement,
+
+    // Ducts, duct fittings and accessories
+    Duct,
+    DuctRound,
+    DuctRectangular,
+    DuctOval,
+    RoundDuct,
+    RectangularDuct,
+    OvalDuct,
+    Ducts,
+    Ducts_Round,
+    Ducts_Rectangular,
+    Ducts_Oval,
+    Ducts_Flex,
+    FlexDuct,
+    DuctFitting,
+    DuctPipe,
+    AccessoryDuctRound,
+    AccessoryDuctRectangular,
+    RoundDuctSingleLine,
+    RectangularDuctSingleLine,
+    RectangularDuctSingleLineInchesCustom,
+    FireDamperSingleLine,
+    MomentumDamperSingleLine,
+    AccessPanel,
+
+    // Pipes, by piping system
+    Pipelines,
+    PipeCurves,
+    PipeSegments,
+    PipeFitting,
+    PipeCap,
+    PipeAccessory,
+    FlexPipe,
+    PipeFireProtection,
+    PipePlumbing,
+    PipeSanitary,
+    PipeHydronic,
+    PipeOther,
+    PipeFireExtinguish,
+    PipeRainWater,
+    PipeCooling,
+    PipeHeating,
+    FireProtectionPipe,
+    PlumbingPipe,
+    SanitaryPipe,
+    HydronicPipe,
+    OtherPipe,
+    UtilityPipe,
+
+    // Cable trays, conduits and cables
+    CableTray,
+    Cable_Tray,
+    Cable_Tray_Rectangular,
+    Conduit,
+    ElectricalConduits,
+    Cable,
+    SingleLineCable,
+
+    // Electrical devices
+    ElectricalFireAlarmDevices,
+    ElectricalCallPointDevices,
+    ElectricalSpeakerDevices,
+    ElectricalLightingDevices,
+    ElectricalElectricalCircuits,
+
+    // Fabrication parts
+    FabricationPART_Pipe,
+    FabricationPART_Round,
+    FabricationPART_Rectangular,
+    FabricationPART_Trace,
+
+    // Structural elements and MEP framing
+    Beam,
+    beam,
+    StructuralFraming,
+    Column,
+    StructuralColumn,
+    Floor,
+    MEPLinearMetalFraming,
+    MEPRoundMetalFraming,
+    MEPMetalFraming,
+
+    // Generic and other elements
+    MepCurve,
+    Direct,
+    Generic,
+    SolidObject,
+    FamilyModel,
+    LineBased,
+    DetailComponent,
+    MultiPart,
+    Table,
+    OtherFittingsSpecifications,
+    SpecialFittingsSpecifications,
+    Other
+}
