@@ -163,7 +163,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
         {
             try
             {
-                DocManager.DocH.StartTransaction(CutOpeningMui.GetString(CutOpeningMui.messageUpdatingCutOpeningData), null, null);
+                DocManager.DocH.StartTransaction(CutOpeningMui.GetString("messageUpdatingCutOpeningData", "Updating cut opening data"), null, null);
 
                 DampersCollection.SaveElementPairs(DocManager.DocH.CurrentProjectDocument, pairs);
 
@@ -290,7 +290,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
         {
             try
             {
-                DocManager.DocH.StartTransaction(CutOpeningMui.GetString(CutOpeningMui.messageUpdatingCutOpeningData), null, null);
+                DocManager.DocH.StartTransaction(CutOpeningMui.GetString("messageUpdatingCutOpeningData", "Updating cut opening data"), null, null);
 
                 ElementPairCollection.SaveElementPairsWithUpdateExisting(DocManager.DocH.CurrentProjectDocument, pairs);
 
@@ -405,11 +405,11 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                     // in the model.
                     if (this._itemsNotInModel.Count == this._readPairs.Count)
                     {
-                        MessageBox.Show(CutOpeningMui.GetString(CutOpeningMui.messageAllHtmlElementsMissing), ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show(CutOpeningMui.GetString("messageAllHtmlElementsMissing", "All HTML elements are missing in the open documents"), ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     else
                     {
-                        MessageBox.Show(string.Format(CutOpeningMui.GetString(CutOpeningMui.messageSomeElementsMissing), this._itemsNotInModel.Count), ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        MessageBox.Show(string.Format(CutOpeningMui.GetString("messageSomeElementsMissing", "Some elements are missing in the active documents"), this._itemsNotInModel.Count), ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
                     //cut openings, which were not found in document
@@ -420,7 +420,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
 
                 if (FenteTia.Revit.Extentions.Common.LoggerByDataTable.HasEntries())
                 {
-                    CutOpeningLogUtility.ShowLogger(null, CutOpeningMui.GetString(CutOpeningMui.messageExcludedElemenetsFoundReport), ConfigAppDomain.GetComponentName());
+                    CutOpeningLogUtility.ShowLogger(null, CutOpeningMui.GetString("messageExcludedElemenetsFoundReport", "{0} element(s) excluded from the report"), ConfigAppDomain.GetComponentName());
                 }
 
 
@@ -1672,7 +1672,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
             {
                 CategoryBrowserController categoryBrowserController = new CategoryBrowserController();
 
-                return FamilySymbolSelectionUtils.PromptUserToSelectFamilySymbolOpening(uiApp, CutOpeningMui.GetString(CutOpeningMui.globalCaptionSelectOpeningType), categoryBrowserController);
+                return FamilySymbolSelectionUtils.PromptUserToSelectFamilySymbolOpening(uiApp, CutOpeningMui.GetString("globalCaptionSelectOpeningType", "Select opening type"), categoryBrowserController);
             }
             catch
             { }
@@ -1767,7 +1767,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
         {
             try
             {
-                DocManager.DocH.StartTransaction(CutOpeningMui.GetString(CutOpeningMui.messageUpdatingCutOpeningData), null, null);
+                DocManager.DocH.StartTransaction(CutOpeningMui.GetString("messageUpdatingCutOpeningData", "Updating cut opening data"), null, null);
 
                 StructuralElementPairCollection.SaveElementPairs(DocManager.DocH.CurrentProjectDocument, pairs);
 

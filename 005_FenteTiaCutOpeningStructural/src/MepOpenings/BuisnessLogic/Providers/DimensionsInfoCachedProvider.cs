@@ -9,11 +9,6 @@ using System.Collections.Generic;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers
 {
-    public interface IDimensionsInfoProvider : IValueProvider<ElementPair, DimensionsInfo>
-    {
-        public DimensionsInfo Provide(CuttingElement ce);
-    }
-
     /// <summary>
     /// Caches dimensions per UniqueGuidByLinkInstance; null results are recomputed on each call.
     /// </summary>

@@ -6,11 +6,6 @@ using System.Collections.Generic;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers
 {
-    public interface IIfcInsertElementDataProvider : IValueProvider<ElementPairAndCuttingElement, InsertElementData>
-    {
-        
-    }
-
     /// <summary>
     /// Caches imported-model insert data per UniqueGuidByLinkInstance; null results are not reused
     /// and are recomputed on each call.
