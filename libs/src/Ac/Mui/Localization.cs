@@ -30,6 +30,29 @@ namespace Ac.Mui
             return value ?? defaultValue;
         }
 
+        /// <summary>
+        /// Reads the text of <paramref name="key"/> from the string tables of the loaded modules, the first table that holds
+        /// the key answering; a key no table holds gives <paramref name="defaultValue"/>.
+        /// </summary>
+        public static string GetString(string key, string defaultValue = "")
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.IsDynamic)
+                {
+                    continue;
+                }
+
+                string value = GetString(assembly, key, null);
+                if (value != null)
+                {
+                    return value;
+                }
+            }
+
+            return defaultValue;
+        }
+
         private static ResourceManager FindManager(Assembly assembly)
         {
             const string suffix = ".resources";
