@@ -12,6 +12,12 @@ namespace Ac.Mui
         private static readonly ConcurrentDictionary<Assembly, ResourceManager> Managers = new ConcurrentDictionary<Assembly, ResourceManager>();
 
         /// <summary>
+        /// Interface language (a culture name such as "en"); texts are read in this language. Null or empty reads the
+        /// texts of the current UI culture.
+        /// </summary>
+        public static string Language { get; set; }
+
+        /// <summary>
         /// Reads the text of <paramref name="key"/> from the module's string table; a key the table lacks, or a module
         /// without one, gives <paramref name="defaultValue"/>.
         /// </summary>
@@ -21,7 +27,7 @@ namespace Ac.Mui
             string value = null;
             try
             {
-                value = manager?.GetString(key);
+                value = manager?.GetString(key, GetCulture());
             }
             catch (MissingManifestResourceException)
             {
@@ -51,6 +57,23 @@ namespace Ac.Mui
             }
 
             return defaultValue;
+        }
+
+        private static System.Globalization.CultureInfo GetCulture()
+        {
+            if (string.IsNullOrEmpty(Language))
+            {
+                return null;
+            }
+
+            try
+            {
+                return System.Globalization.CultureInfo.GetCultureInfo(Language);
+            }
+            catch (System.Globalization.CultureNotFoundException)
+            {
+                return null;
+            }
         }
 
         private static ResourceManager FindManager(Assembly assembly)
