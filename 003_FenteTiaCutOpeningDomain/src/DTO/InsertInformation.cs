@@ -30,5 +30,66 @@ namespace FenteTia.CutOpening.Domain.DTO
     /// </summary>
     public class DimensionsInfo
     {
+        public DimensionsInfo()
+        {
+        }
+
+        /// <summary>
+        /// Sizes of a cutting element: its height or outer diameter, its width or inner diameter and the thickness of
+        /// its wall or insulation (a missing value counts as 0), and where they were read from. The outer diameter
+        /// (<see cref="DimOD"/>) starts as the height or outer diameter.
+        /// </summary>
+        public DimensionsInfo(double? heightOrOuterDiameter, double? widthOrInnerDiameter, double? thickness, DimensionsSource source)
+        {
+            HeightOrOuterDiameter = heightOrOuterDiameter ?? 0;
+            WidthOrInnerDiameter = widthOrInnerDiameter ?? 0;
+            Thickness = thickness ?? 0;
+            DimOD = HeightOrOuterDiameter;
+            Source = source;
+        }
+
+        /// <summary>Height of a rectangular section, or outer diameter of a round one.</summary>
+        public double HeightOrOuterDiameter { get; set; }
+
+        /// <summary>Width of a rectangular section, or inner diameter of a round one.</summary>
+        public double WidthOrInnerDiameter { get; set; }
+
+        /// <summary>Thickness of the wall or the insulation of the section.</summary>
+        public double Thickness { get; set; }
+
+        /// <summary>
+        /// Outer diameter the opening is made for; it can differ from <see cref="HeightOrOuterDiameter"/>, e.g. the
+        /// reference diameter of a hanger or the largest size of joined openings.
+        /// </summary>
+        public double DimOD { get; set; }
+
+        /// <summary><see cref="DimOD"/> when it is set (not 0), otherwise <see cref="HeightOrOuterDiameter"/>.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public double ActualHeightOrOuterDiameter => Math.Abs(DimOD) > 1.0e-9 ? DimOD : HeightOrOuterDiameter;
+
+        /// <summary>Depth of the opening.</summary>
+        public double Depth { get; set; }
+
+        /// <summary>True when the opening cuts only part of the host's depth.</summary>
+        public bool PartialDepthCutout { get; set; }
+
+        /// <summary>Side the opening size setting is chosen by.</summary>
+        public OpeningSizeBy SizeBy { get; set; }
+
+        /// <summary>Where the sizes were read from.</summary>
+        public DimensionsSource Source { get; set; }
+
+        /// <summary>
+        /// True when <paramref name="other"/> has the same height or outer diameter, width or inner diameter and outer
+        /// diameter, within the tolerance of <see cref="FenteTia.Utilities.DoubleUtilities.IsDoublesEqual"/>; false
+        /// for null.
+        /// </summary>
+        public bool AreEqualBySizes(DimensionsInfo other)
+        {
+            return other != null
+                && FenteTia.Utilities.DoubleUtilities.IsDoublesEqual(HeightOrOuterDiameter, other.HeightOrOuterDiameter)
+                && FenteTia.Utilities.DoubleUtilities.IsDoublesEqual(WidthOrInnerDiameter, other.WidthOrInnerDiameter)
+                && FenteTia.Utilities.DoubleUtilities.IsDoublesEqual(ActualHeightOrOuterDiameter, other.ActualHeightOrOuterDiameter);
+        }
     }
 }
