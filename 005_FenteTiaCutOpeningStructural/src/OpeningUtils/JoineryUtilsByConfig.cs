@@ -1,5 +1,4 @@
 using FenteTia.CollectionExtensions;
-using FenteTia.CutOpening.Domain.Extentions;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Services;

@@ -26,14 +26,12 @@ using HostObjectInsertionCalculationProviders = FenteTia.CutOpening.Structural.M
 
 using FenteTia.Repository.Data.Factory.Interfaces;
 using FenteTia.Utilities;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Factories;
 using FenteTia.Common.ValueProviders.Interfaces;
 
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.JoinWork;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic
 {

@@ -8,7 +8,6 @@ using FenteTia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using FenteTia.GlobalConstants;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
 
 namespace FenteTia.CutOpening.Structural.Models.Collections

@@ -13,7 +13,6 @@ using System.Xml.Serialization;
 
 using FenteTia.ElementExtentions.Cs;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
-using FenteTia.GlobalConstants;
 
 namespace FenteTia.CutOpening.Structural.Models.Collections
 {

@@ -8,8 +8,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
-using OpeningOutdatingInformationHelperParamNames =
-    CutOpening.Domain.Parameters.OpeningOutdatingInformationHelperParamNames;
 
 using System.Collections.Generic;
 using FenteTia.Geometry;

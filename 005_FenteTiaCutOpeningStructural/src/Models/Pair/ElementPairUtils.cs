@@ -7,14 +7,9 @@ using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.CutOpening.Structural.IFCOpenings.BusinessLogic.Extensions;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.HostElements;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.DimensionsInfoProviders;
-using FenteTia.CutOpening.Structural.MepOpenings.DataStructures.MepOpenings.Global;
-using FenteTia.CutOpening.Structural.MepOpenings.DataStructures.Pair;
-using FenteTia.CutOpening.Structural.MepOpenings.DataStructures.Pair.Joinery;
-using FenteTia.CutOpening.Structural.ServicesApplication;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry;
@@ -24,9 +19,7 @@ using FenteTia.Revit.Extentions.IFC;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Comparers;
 using FenteTia.Utilities.Extensions;
-using FenteTia.Wpf.Styles.Data;
 using Autodesk.Revit.DB;
-using FenteTia.CutOpening.Structural.DataStructures.Global;
 using FenteTia.Wpf.Extensions;
 
 namespace FenteTia.CutOpening.Structural.Models.Pair

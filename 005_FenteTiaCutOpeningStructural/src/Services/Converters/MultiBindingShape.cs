@@ -1,4 +1,3 @@
-using FenteTia.CutOpening.Preview;
 using FenteTia.Wpf.Extensions.Enums;
 
 using System;
@@ -10,7 +9,6 @@ using System.Windows.Markup;
 using FenteTia.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using System.Windows;
-using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigServices;
 
 namespace FenteTia.CutOpening.Structural.Services.Converters
 {

@@ -1,6 +1,5 @@
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.DTOs;
-using FenteTia.CutOpening.Structural.Services.Options;
 using FenteTia.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using System;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.CutOpening.Structural.Extensions.ListExtensions;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Utils;

@@ -1,4 +1,3 @@
-using FenteTia.CutOpening.Structural.Models.Openings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +15,6 @@ using Autodesk.Revit.UI.Selection;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CommonControls;
-using FenteTia.LoggingUtility;
 using FenteTia.CutOpening.Mui;
 using FenteTia.Utilities;
 using FenteTia.Revit.Extentions;

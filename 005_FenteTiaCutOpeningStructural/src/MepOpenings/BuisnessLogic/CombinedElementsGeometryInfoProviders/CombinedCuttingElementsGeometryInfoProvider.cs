@@ -1,9 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Plumbing;
-using FenteTia.CutOpening.Domain.DataStructures.Base;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.CutOpening.Mui.Services.Actions.SelectedElement;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.CutOpening.Structural.Models;
@@ -14,21 +12,15 @@ using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 using FenteTia.Revit.Extentions;
 using FenteTia.CutOpening.Domain.DTO;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Processors.CuttingElementProcessors;
 using FENTETIA.CutOpening.Structural.MepOpenings.UI.Providers;
-using FenteTia.CutOpening.Domain.Models;
 using System.Collections.Generic;
 using System.Linq;
 using System;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.Geometry.Contains;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.NearestPairProviders.Base;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers;
-using FenteTia.CutOpening.Structural.Extensions;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ShapeRecognition.Tests.Factories;
 
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FittingsInfoProviders;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ShapeRecognition.DetectionStrategies;
 using FenteTia.Geometry.Extensions.Objects;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.CombinedElementsGeometryInfoProviders

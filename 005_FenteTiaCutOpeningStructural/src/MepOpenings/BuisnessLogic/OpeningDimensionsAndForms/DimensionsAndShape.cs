@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ac.Products.Model;
 using Autodesk.Revit.DB;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Domain.Enums;
@@ -9,8 +8,6 @@ using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndShape.DepthCalculation;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndShape.DeltaWHCalculation;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndShape.HeightCalculation;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndShape.WidthCalculation;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Models;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry;

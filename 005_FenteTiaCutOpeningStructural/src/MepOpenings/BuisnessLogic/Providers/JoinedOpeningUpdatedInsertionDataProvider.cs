@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FenteTia.Common.Utilities;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.DTOs;
 using FenteTia.CutOpening.Structural.Models.Pair;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.Structural.DTOs;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningBoundaryCalculation.BusinessLogic.OpeningCutting.OpeningsBoundaryCalculator;
 using FenteTia.Geometry;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.MepUtils;

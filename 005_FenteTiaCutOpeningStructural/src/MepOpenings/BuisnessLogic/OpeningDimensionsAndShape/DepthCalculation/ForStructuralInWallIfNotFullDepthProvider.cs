@@ -1,4 +1,3 @@
-using FenteTia.Common.CacheValueAccessors.Interfaces;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Models;

@@ -4,7 +4,6 @@ using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Models;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers.HostObjectInsertionCalculation;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers.IntersectionGeometryProviders;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;

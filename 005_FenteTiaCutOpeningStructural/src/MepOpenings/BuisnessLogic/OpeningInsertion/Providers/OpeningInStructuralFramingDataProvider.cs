@@ -3,12 +3,10 @@ using Autodesk.Revit.DB.Structure;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
-using FenteTia.CutOpening.Structural.Models.OpeningSymbol;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Models;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Models;
 
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Helpers;
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Providers
 {
     /// <summary>

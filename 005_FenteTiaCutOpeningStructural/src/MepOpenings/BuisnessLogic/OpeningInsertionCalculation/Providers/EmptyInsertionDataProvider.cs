@@ -1,9 +1,7 @@
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.ValueDefinition;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Models;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers.HostObjectInsertionCalculation;
-using SurveyShape = FenteTia.CutOpening.Structural.Models.ValueDefinition.SurveyShape;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers
 {

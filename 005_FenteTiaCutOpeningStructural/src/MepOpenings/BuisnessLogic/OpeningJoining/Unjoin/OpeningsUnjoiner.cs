@@ -1,5 +1,4 @@
 using FenteTia.Common.ValueProviders.Interfaces;
-using FenteTia.CutOpening.Structural.Extentions;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertion.Models;
 using FenteTia.ElementUtils;

@@ -1,10 +1,8 @@
 using FenteTia.BimServices.NetCore.Mep.Data.Providers.Fittings.Models;
-using FenteTia.Common.Utilities;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningBoundaryCalculation.BusinessLogic.OpeningCutting.OpeningFaceModifier;
 using FenteTia.ElementExtentions.Extensions;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry;

@@ -1,7 +1,6 @@
 using FenteTia.CollectionExtensions;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.SleeveAccessories;
 using System.Collections.Generic;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetection.Provider.CuttingElementCheckers

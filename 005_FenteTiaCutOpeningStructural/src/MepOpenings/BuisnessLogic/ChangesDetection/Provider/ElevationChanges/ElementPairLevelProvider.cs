@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.CutOpening.Structural.Trash;
 using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.Comparers;
 using FenteTia.Geometry;

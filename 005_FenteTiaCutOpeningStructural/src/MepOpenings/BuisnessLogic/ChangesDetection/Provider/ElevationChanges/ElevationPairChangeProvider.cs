@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningElevation;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningElevation.Request;
 using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.Comparers;
 using FenteTia.Geometry;

@@ -1,6 +1,5 @@
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.CollectionExtensions.IListExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.Utilities;

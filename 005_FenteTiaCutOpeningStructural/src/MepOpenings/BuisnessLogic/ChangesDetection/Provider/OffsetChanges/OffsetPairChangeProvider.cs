@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using FenteTia.Common.Processing.SingleItem;
-using FenteTia.CollectionExtensions.IListExtensions;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;

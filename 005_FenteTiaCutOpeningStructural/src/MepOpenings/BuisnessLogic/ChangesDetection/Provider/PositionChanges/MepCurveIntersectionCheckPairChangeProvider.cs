@@ -3,7 +3,6 @@ using FenteTia.Utilities;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndShape;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.SleeveAccessories;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.Geometry;

@@ -3,7 +3,6 @@ using FenteTia.CollectionExtensions;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.SleeveAccessories;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.Geometry;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.SleeveAccessories;
 using System.Collections.Generic;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;

@@ -6,7 +6,6 @@ using FenteTia.GeometryAnalyzer.Models;
 using FenteTia.ElementUtils;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
-using FenteTia.CutOpening.Structural.BuisnessLogic.OpeningInsertionCalculation.Providers.HostObjectInsertionCalculation.Models;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsertionCalculation.Providers.HostObjectInsertionCalculation
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.DTOs;
-using FenteTia.CutOpening.Structural.Mui.Properties;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Utilities;

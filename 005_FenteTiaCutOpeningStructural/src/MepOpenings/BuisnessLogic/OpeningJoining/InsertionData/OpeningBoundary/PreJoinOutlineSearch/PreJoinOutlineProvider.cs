@@ -4,13 +4,11 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.CutOpening.Structural.DTOs;
-using FenteTia.CutOpening.Structural.Mui.Properties;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Utilities;
 using Autodesk.Revit.UI;
-using FenteTia.Repository.Errors;
 using FenteTia.Revit.UI.Wrappers;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.InsertionData.OpeningBoundary.PreJoinOutlineSearch
