@@ -1,35 +1,27 @@
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
-
 namespace FenteTia.Wpf.Extensions.Base
 {
     /// <summary>
-    /// Base of the view models: raises <see cref="PropertyChanged"/> for the properties it sets.
+    /// Base of the view models of windows: the view calls <see cref="ViewLoaded"/> once it is loaded, asks
+    /// <see cref="CanClose"/> before closing, and closes when the view model raises <see cref="Close"/> through
+    /// <see cref="CloseView"/>.
     /// </summary>
-    public abstract class ViewModelBase : INotifyPropertyChanged
+    public abstract class ViewModelBase : BindableBase
     {
-        public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>Asks the view to close; the argument is the dialog result (true for a confirmed dialog).</summary>
+        public event Action<bool> Close;
 
-        /// <summary>
-        /// Stores <paramref name="value"/> in <paramref name="field"/> and raises <see cref="PropertyChanged"/> when the
-        /// value changes; returns whether it changed.
-        /// </summary>
-        protected virtual bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        /// <summary>Called by the view once it is loaded.</summary>
+        public virtual void ViewLoaded()
         {
-            if (EqualityComparer<T>.Default.Equals(field, value))
-            {
-                return false;
-            }
-
-            field = value;
-            OnPropertyChanged(propertyName);
-            return true;
         }
 
-        /// <summary>Raises <see cref="PropertyChanged"/> for <paramref name="propertyName"/>.</summary>
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        /// <summary>Whether the view may close now.</summary>
+        public virtual bool CanClose() => true;
+
+        /// <summary>Asks the view to close with the dialog result <paramref name="isPositiveCase"/>.</summary>
+        public void CloseView(bool isPositiveCase)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            Close?.Invoke(isPositiveCase);
         }
     }
 }
