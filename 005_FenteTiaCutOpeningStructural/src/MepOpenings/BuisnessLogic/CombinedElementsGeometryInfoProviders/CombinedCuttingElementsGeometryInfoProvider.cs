@@ -12,7 +12,6 @@ using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 using FenteTia.Revit.Extentions;
 using FenteTia.CutOpening.Domain.DTO;
-using FENTETIA.CutOpening.Structural.MepOpenings.UI.Providers;
 using System.Collections.Generic;
 using System.Linq;
 using System;

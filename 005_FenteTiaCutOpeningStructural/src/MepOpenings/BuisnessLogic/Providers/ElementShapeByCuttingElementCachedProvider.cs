@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Plumbing;
 
 
 using Autodesk.Revit.DB.Mechanical;
-using FENTETIA.CutOpening.Structural.MepOpenings.UI.Providers;
 using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.Geometry;
