@@ -26,10 +26,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using XYZ = Autodesk.Revit.DB.XYZ;
-using FenteTia.Constants;
 using FenteTia.Revit.Extentions.Constants;
-using FenteTia.Visual.UpdateElementParents;
-using FenteTia.Mui;
 using FenteTia.CutOpening.Mui;
 
 namespace FenteTia.CutOpening.Structural.Models.Pair

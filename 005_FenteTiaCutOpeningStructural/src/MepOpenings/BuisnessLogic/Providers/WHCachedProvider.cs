@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FenteTia.ProgressBarCore.Running;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.Structural.Models.Pair;

@@ -4,7 +4,6 @@ using FenteTia.Geometry;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.MepUtils;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
-using FenteTia.Logging;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.ElementUtils;

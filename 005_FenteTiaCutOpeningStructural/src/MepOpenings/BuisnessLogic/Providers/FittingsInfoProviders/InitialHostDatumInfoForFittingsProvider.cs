@@ -14,7 +14,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.PairsParsing;
-using FenteTia.Logging;
 using FenteTia.BimCore.Extensions;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 

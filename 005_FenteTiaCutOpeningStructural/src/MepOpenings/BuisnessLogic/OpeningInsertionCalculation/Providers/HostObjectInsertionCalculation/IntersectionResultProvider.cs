@@ -19,7 +19,6 @@ using FenteTia.GeometryAnalyzer.ExtensionMethods;
 using FenteTia.Revit.Extentions;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
-using FenteTia.ElementExtention;
 using FenteTia.Geometry;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry.Extensions;
