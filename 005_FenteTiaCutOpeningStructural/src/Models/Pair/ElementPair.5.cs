@@ -13,6 +13,7 @@ using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.Extentions.ElementExtentions;
 using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
+using FenteTia.LoggingUtility;
 using FenteTia.Revit.Extentions.Common.Enums;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;

@@ -15,6 +15,7 @@ using Autodesk.Revit.UI.Selection;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CommonControls;
+using FenteTia.LoggingUtility;
 using FenteTia.CutOpening.Mui;
 using FenteTia.Utilities;
 using FenteTia.Revit.Extentions;

@@ -12,6 +12,7 @@ using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 using FenteTia.Revit.Extentions;
 using FenteTia.CutOpening.Domain.DTO;
+using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Processors.CuttingElementProcessors;
 using System.Collections.Generic;
 using System.Linq;
 using System;
