@@ -1,4 +1,3 @@
-using FenteTia.CutOpening.Structural.Models.Openings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

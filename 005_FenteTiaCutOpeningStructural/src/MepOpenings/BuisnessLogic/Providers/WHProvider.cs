@@ -1,11 +1,9 @@
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.Structural.DTOs;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningBoundaryCalculation.BusinessLogic.OpeningCutting.OpeningsBoundaryCalculator;
 using FenteTia.Geometry;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.MepUtils;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
-using FenteTia.Logging;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.ElementUtils;

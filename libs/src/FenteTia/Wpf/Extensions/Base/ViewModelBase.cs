@@ -1,0 +1,27 @@
+namespace FenteTia.Wpf.Extensions.Base
+{
+    /// <summary>
+    /// Base of the view models of windows: the view calls <see cref="ViewLoaded"/> once it is loaded, asks
+    /// <see cref="CanClose"/> before closing, and closes when the view model raises <see cref="Close"/> through
+    /// <see cref="CloseView"/>.
+    /// </summary>
+    public abstract class ViewModelBase : BindableBase
+    {
+        /// <summary>Asks the view to close; the argument is the dialog result (true for a confirmed dialog).</summary>
+        public event Action<bool> Close;
+
+        /// <summary>Called by the view once it is loaded.</summary>
+        public virtual void ViewLoaded()
+        {
+        }
+
+        /// <summary>Whether the view may close now.</summary>
+        public virtual bool CanClose() => true;
+
+        /// <summary>Asks the view to close with the dialog result <paramref name="isPositiveCase"/>.</summary>
+        public void CloseView(bool isPositiveCase)
+        {
+            Close?.Invoke(isPositiveCase);
+        }
+    }
+}
