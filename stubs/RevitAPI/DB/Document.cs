@@ -1,7 +1,7 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): an in-memory model, a table of elements by id.
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
         private long _nextId = 1000;
@@ -33,6 +33,28 @@ namespace Autodesk.Revit.DB
 
             return deleted;
         }
+
+        public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
+        public bool IsFamilyDocument { get; set; }
+        public bool IsModifiable { get; set; } = true;
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>Metric or imperial: how the model shows lengths.</summary>
+        public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
+
+        /// <summary>The view the user works in; set by the host or the test.</summary>
+        public View ActiveView { get; set; }
+
+        /// <summary>How many times the model was regenerated: the stand-in keeps every change up to date.</summary>
+        public int RegenerationCount { get; private set; }
+
+        public void Regenerate() => RegenerationCount++;
+
+        public ICollection<ElementId> Delete(ICollection<ElementId> ids) => ids.ToList().SelectMany(Delete).ToList();
+
+        internal ElementId NewParameterId() => new ElementId(_nextParameterId++);
+
+        private long _nextParameterId = 500000;
 
         internal ElementId Register(Element element)
         {

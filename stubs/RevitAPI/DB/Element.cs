@@ -45,7 +45,7 @@ namespace Autodesk.Revit.DB
         public BuiltInCategory BuiltInCategory { get; }
     }
 
-    public class Element
+    public partial class Element
     {
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
@@ -69,6 +69,79 @@ namespace Autodesk.Revit.DB
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
         public IList<Parameter> Parameters => _parameters;
 
+        /// <summary>The id of the element's type; the invalid id for an element without one.</summary>
+        public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>The group the element is a member of, or the invalid id.</summary>
+        public ElementId GroupId { get; set; } = ElementId.InvalidElementId;
+
+        public bool Pinned { get; set; }
+
+        /// <summary>The element's geometry as given by the model; elements that know their shape build it when empty.</summary>
+        public IList<GeometryObject> Geometry { get; } = new List<GeometryObject>();
+
+        public ElementId GetTypeId() => TypeId;
+
+        /// <summary>The element's geometry in model coordinates, its faces and edges referring to the element.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            List<GeometryObject> objects = (Geometry.Count > 0 ? Geometry : BuildGeometry()).ToList();
+            foreach (GeometryObject o in objects)
+            {
+                if (o is Solid solid)
+                {
+                    solid.SetOwner(Id);
+                }
+                else
+                {
+                    o.OwnerId = Id;
+                }
+            }
+
+            return objects.Count == 0 ? null : new GeometryElement(objects);
+        }
+
+        /// <summary>The box around the element's solids and curves; null for an element without geometry.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            GeometryElement geometry = get_Geometry(new Options());
+            if (geometry == null)
+            {
+                return null;
+            }
+
+            var points = new List<XYZ>();
+            foreach (GeometryObject o in geometry)
+            {
+                switch (o)
+                {
+                    case Solid s:
+                        points.AddRange(s.Vertices);
+                        break;
+                    case Curve c:
+                        points.AddRange(c.Tessellate());
+                        break;
+                    case GeometryInstance gi:
+                        points.AddRange(gi.GetInstanceGeometry().OfType<Solid>().SelectMany(x => x.Vertices));
+                        break;
+                }
+            }
+
+            if (points.Count == 0)
+            {
+                return null;
+            }
+
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
+            };
+        }
+
+        /// <summary>The geometry an element of a known shape has without given geometry; none by default.</summary>
+        protected virtual IEnumerable<GeometryObject> BuildGeometry() => Enumerable.Empty<GeometryObject>();
+
         public Parameter get_Parameter(BuiltInParameter parameter) => _parameters.FirstOrDefault(p => p.Definition.BuiltInParameter == parameter);
 
         public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
@@ -82,7 +155,7 @@ namespace Autodesk.Revit.DB
                 return existing;
             }
 
-            var parameter = new Parameter(this, new Definition(name, storageType, builtInParameter));
+            var parameter = new Parameter(this, new Definition(name, storageType, builtInParameter) { Id = Document?.NewParameterId() ?? new ElementId(-1L) });
             _parameters.Add(parameter);
             return parameter;
         }
@@ -109,6 +182,34 @@ namespace Autodesk.Revit.DB
         public string Name { get; }
         public StorageType StorageType { get; }
         public BuiltInParameter BuiltInParameter { get; }
+
+        /// <summary>The parameter id: the built-in parameter's number, or an id of the document for another parameter.</summary>
+        public ElementId Id
+        {
+            get => BuiltInParameter != BuiltInParameter.INVALID ? new ElementId((long)BuiltInParameter) : _id;
+            internal set => _id = value;
+        }
+
+        private ElementId _id = ElementId.InvalidElementId;
+
+        /// <summary>The kind of value (spec); by default the one that fits the storage type.</summary>
+        public ForgeTypeId DataType { get; set; }
+
+        /// <summary>The group the parameter is shown in.</summary>
+        public ForgeTypeId GroupTypeId { get; set; } = DB.GroupTypeId.General;
+
+        public bool IsShared { get; set; }
+        public Guid GUID { get; set; } = Guid.Empty;
+
+        public ForgeTypeId GetDataType() => DataType ?? (StorageType switch
+        {
+            StorageType.String => SpecTypeId.String.Text,
+            StorageType.Integer => SpecTypeId.Int.Integer,
+            StorageType.Double => SpecTypeId.Number,
+            _ => new ForgeTypeId()
+        });
+
+        public ForgeTypeId GetGroupTypeId() => GroupTypeId;
     }
 
     public class Parameter
@@ -123,6 +224,9 @@ namespace Autodesk.Revit.DB
 
         public Element Element { get; }
         public Definition Definition { get; }
+        public ElementId Id => Definition.Id;
+        public bool IsShared => Definition.IsShared;
+        public Guid GUID => Definition.GUID;
         public StorageType StorageType => Definition.StorageType;
         public bool IsReadOnly { get; set; }
         public bool HasValue => _value != null;

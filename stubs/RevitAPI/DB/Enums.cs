@@ -4,7 +4,46 @@ namespace Autodesk.Revit.DB
     public enum BuiltInParameter
     {
         INVALID = -1,
-        RBS_REFERENCE_INSULATION_THICKNESS = -1140136
+        RBS_REFERENCE_INSULATION_THICKNESS = -1140136,
+        IFC_GUID = -1019000,
+        FAMILY_ROUGH_WIDTH_PARAM = -1001301,
+        FAMILY_ROUGH_HEIGHT_PARAM = -1001300,
+        FAMILY_WIDTH_PARAM = -1001303,
+        FAMILY_HEIGHT_PARAM = -1001305,
+        WINDOW_WIDTH = -1001301 + 0,
+        WINDOW_HEIGHT = -1001300 + 0,
+        INSTANCE_SILL_HEIGHT_PARAM = -1001364,
+        INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM = -1001107,
+        INSTANCE_ELEVATION_PARAM = -1001360,
+        INSTANCE_FREE_HOST_OFFSET_PARAM = -1001367,
+        FAMILY_LEVEL_PARAM = -1001352,
+        ALL_MODEL_MARK = -1001203,
+        ALL_MODEL_INSTANCE_COMMENTS = -1010106,
+        ALL_MODEL_TYPE_NAME = -1002002,
+        ALL_MODEL_FAMILY_NAME = -1002003,
+        SYMBOL_NAME_PARAM = -1002002 + 0,
+        ELEM_TYPE_PARAM = -1002052,
+        ELEM_FAMILY_PARAM = -1002051,
+        ELEM_FAMILY_AND_TYPE_PARAM = -1002050,
+        RBS_PIPE_OUTER_DIAMETER = -1140290,
+        RBS_PIPE_DIAMETER_PARAM = -1140228,
+        RBS_CURVE_DIAMETER_PARAM = -1140106,
+        RBS_CURVE_WIDTH_PARAM = -1140102,
+        RBS_CURVE_HEIGHT_PARAM = -1140105,
+        RBS_DUCT_WIDTH_PARAM = -1140102 + 0,
+        RBS_DUCT_HEIGHT_PARAM = -1140105 + 0,
+        RBS_CALCULATED_SIZE = -1140240,
+        RBS_CALCULATED_INSULATION_THICKNESS = -1140135,
+        RBS_CABLETRAY_WIDTH_PARAM = -1140159,
+        RBS_CABLETRAY_HEIGHT_PARAM = -1140160,
+        RBS_CONDUIT_DIAMETER_PARAM = -1140300,
+        RBS_START_LEVEL_PARAM = -1140209,
+        FABRICATION_HANGER_REFERENCE_DIAMETER = -1152441,
+        WALL_BASE_CONSTRAINT = -1001107 - 2,
+        WALL_USER_HEIGHT_PARAM = -1001104,
+        FLOOR_ATTR_THICKNESS_PARAM = -1001108 - 200,
+        SCHEDULE_LEVEL_PARAM = -1001107 - 100,
+        LEVEL_ELEV = -1007000
     }
 
     public enum BuiltInCategory
@@ -18,7 +57,32 @@ namespace Autodesk.Revit.DB
         OST_PipeCurves = -2008044,
         OST_CableTray = -2008130,
         OST_Conduit = -2008132,
-        OST_GenericModel = -2000151
+        OST_GenericModel = -2000151,
+        OST_Roofs = -2000035,
+        OST_Ceilings = -2000038,
+        OST_Doors = -2000023,
+        OST_Windows = -2000014,
+        OST_Levels = -2000240,
+        OST_Views = -2000279,
+        OST_Rooms = -2000160,
+        OST_MEPSpaces = -2003600,
+        OST_StructuralFoundation = -2001300,
+        OST_DuctFitting = -2008010,
+        OST_DuctAccessory = -2008016,
+        OST_FlexDuctCurves = -2008020,
+        OST_PipeFitting = -2008049,
+        OST_PipeAccessory = -2008055,
+        OST_FlexPipeCurves = -2008050,
+        OST_CableTrayFitting = -2008126,
+        OST_ConduitFitting = -2008128,
+        OST_DuctInsulations = -2008123,
+        OST_PipeInsulations = -2008122,
+        OST_DuctLinings = -2008124,
+        OST_MechanicalEquipment = -2001140,
+        OST_FabricationHangers = -2008193,
+        OST_SWallRectOpening = -2000997,
+        OST_IOSModelGroups = -2000095,
+        OST_RvtLinks = -2001352
     }
 
     public enum ConnectorProfileType
@@ -45,9 +109,45 @@ namespace Autodesk.Revit.DB.Structure
 
 namespace Autodesk.Revit.Exceptions
 {
+    /// <summary>The base of the host's exceptions.</summary>
+    public class ApplicationException : System.Exception
+    {
+        public ApplicationException(string message) : base(message)
+        {
+        }
+    }
+
+    public class ArgumentException : ApplicationException
+    {
+        public ArgumentException(string message) : base(message)
+        {
+        }
+    }
+
+    public class ArgumentNullException : ArgumentException
+    {
+        public ArgumentNullException(string parameterName) : base($"The argument '{parameterName}' is null.")
+        {
+        }
+    }
+
     public class ArgumentsInconsistentException : ArgumentException
     {
         public ArgumentsInconsistentException(string message) : base(message)
+        {
+        }
+    }
+
+    public class InvalidOperationException : ApplicationException
+    {
+        public InvalidOperationException(string message) : base(message)
+        {
+        }
+    }
+
+    public class OperationCanceledException : ApplicationException
+    {
+        public OperationCanceledException(string message) : base(message)
         {
         }
     }

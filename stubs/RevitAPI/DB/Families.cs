@@ -1,4 +1,6 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): instances, family types and walls.
+using Autodesk.Revit.DB.Structure;
+
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
@@ -8,11 +10,32 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    public enum FamilyPlacementType
+    {
+        Invalid = -1,
+        OneLevelBased = 0,
+        OneLevelBasedHosted = 1,
+        TwoLevelsBased = 2,
+        ViewBased = 3,
+        WorkPlaneBased = 4,
+        CurveBased = 5,
+        CurveBasedDetail = 6,
+        CurveDrivenStructural = 7,
+        Adaptive = 8
+    }
+
     public class Family : Element
     {
         public Family(Document document, Category category, string name) : base(document, category, name)
         {
         }
+
+        public Category FamilyCategory => Category;
+        public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
+        public bool IsInPlace { get; set; }
+
+        public ISet<ElementId> GetFamilySymbolIds() =>
+            new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
     }
 
     public class FamilySymbol : ElementType
@@ -24,6 +47,9 @@ namespace Autodesk.Revit.DB
 
         public Family Family { get; }
         public string FamilyName => Family.Name;
+        public bool IsActive { get; private set; }
+
+        public void Activate() => IsActive = true;
     }
 
     /// <summary>An element placed with its own coordinate system.</summary>
@@ -38,20 +64,109 @@ namespace Autodesk.Revit.DB
         public Transform GetTransform() => new Transform(Transform);
     }
 
+    /// <summary>
+    /// A placed family type. Its transform is its placement: origin at the location point, BasisX the hand orientation,
+    /// BasisY the facing orientation. Its geometry is the symbol's, placed by the transform.
+    /// </summary>
     public class FamilyInstance : Instance
     {
+        private XYZ _point;
+
         public FamilyInstance(Document document, FamilySymbol symbol, XYZ location) : base(document, symbol?.Category, symbol?.Name)
         {
             Symbol = symbol;
-            Location = new LocationPoint(location);
+            TypeId = symbol?.Id ?? ElementId.InvalidElementId;
+            _point = location;
             Transform = Transform.CreateTranslation(location);
         }
 
-        public FamilySymbol Symbol { get; set; }
+        public FamilySymbol Symbol
+        {
+            get => Document.GetElement(TypeId) as FamilySymbol ?? _symbol;
+            set
+            {
+                _symbol = value;
+                TypeId = value?.Id ?? ElementId.InvalidElementId;
+            }
+        }
+
+        private FamilySymbol _symbol;
+
         public Element Host { get; set; }
+
+        /// <summary>The face of the host the instance was placed on; null when not placed on a face.</summary>
+        public Reference HostFace { get; set; }
+
+        public StructuralType StructuralType { get; set; } = StructuralType.NonStructural;
+
+        /// <summary>The connectors of an MEP family (fitting, accessory); null for other families.</summary>
+        public MEPModel MEPModel { get; set; }
+
+        public FamilyInstance SuperComponent { get; set; }
+
+        public XYZ HandOrientation => Transform.BasisX;
+        public XYZ FacingOrientation => Transform.BasisY;
+        public bool HandFlipped { get; set; }
+        public bool FacingFlipped { get; set; }
+        public bool Mirrored { get; set; }
+
+        /// <summary>The location point follows the transform's origin.</summary>
+        public override Location Location
+        {
+            get => new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
+            set
+            {
+                if (value is LocationPoint lp)
+                {
+                    Transform t = GetTransform();
+                    t.Origin = lp.Point;
+                    Transform = t;
+                }
+            }
+        }
+
+        public ICollection<ElementId> GetSubComponentIds() =>
+            Document.Elements.OfType<FamilyInstance>().Where(f => f.SuperComponent == this).Select(f => f.Id).ToList();
+
+        protected override IEnumerable<GeometryObject> BuildGeometry()
+        {
+            if (Symbol != null && Symbol.Geometry.Count > 0)
+            {
+                yield return new GeometryInstance(new GeometryElement(Symbol.Geometry), GetTransform());
+            }
+        }
+
+        /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>
+        public IList<Solid> GetInstanceSolids() =>
+            Symbol == null ? new List<Solid>() : Symbol.Geometry.OfType<Solid>().Select(s => s.Transformed(GetTransform())).ToList();
     }
 
-    public class Wall : Element
+    public enum WallKind
+    {
+        Unknown = -1,
+        Basic = 0,
+        Curtain = 1,
+        Stacked = 2
+    }
+
+    public class WallType : HostObjAttributes
+    {
+        public WallType(Document document, string name, WallKind kind = WallKind.Basic, double width = 0)
+            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls), name)
+        {
+            Kind = kind;
+            Width = width;
+        }
+
+        public WallKind Kind { get; }
+        public double Width { get; set; }
+    }
+
+    /// <summary>
+    /// A straight or arc wall along its location curve, of a width, standing <see cref="Height"/> up from the curve's
+    /// elevation.
+    /// </summary>
+    public class Wall : HostObject
     {
         public Wall(Document document, Curve locationCurve, double width, string name = "Wall")
             : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls), name)
@@ -61,6 +176,26 @@ namespace Autodesk.Revit.DB
         }
 
         public double Width { get; set; }
+        public double Height { get; set; } = 10;
+        public bool Flipped { get; set; }
+
+        public WallType WallType
+        {
+            get => Document.GetElement(GetTypeId()) as WallType;
+            set => TypeId = value?.Id ?? ElementId.InvalidElementId;
+        }
+
+        /// <summary>The exterior side: right of the location curve, or left when the wall is flipped.</summary>
+        public XYZ Orientation
+        {
+            get
+            {
+                Curve curve = ((LocationCurve)Location).Curve;
+                XYZ tangent = curve is Line line ? line.Direction : curve.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                XYZ right = tangent.CrossProduct(XYZ.BasisZ).Normalize();
+                return Flipped ? right.Negate() : right;
+            }
+        }
 
         /// <summary>The stacked wall that this wall is a member of, or the invalid id.</summary>
         public ElementId StackedWallOwnerId { get; set; } = ElementId.InvalidElementId;
@@ -69,5 +204,21 @@ namespace Autodesk.Revit.DB
 
         public IList<ElementId> GetStackedWallMemberIds() =>
             Document.Elements.OfType<Wall>().Where(w => w.StackedWallOwnerId == Id).Select(w => w.Id).ToList();
+
+        /// <summary>A box (straight wall) around the location line, the wall's width across and its height up.</summary>
+        protected override IEnumerable<GeometryObject> BuildGeometry()
+        {
+            if (((LocationCurve)Location).Curve is Line line)
+            {
+                XYZ d = line.Direction;
+                XYZ across = d.CrossProduct(XYZ.BasisZ).Normalize();
+                XYZ p0 = line.GetEndPoint(0), p1 = line.GetEndPoint(1);
+                var profile = new List<XYZ>
+                {
+                    p0 - across * (Width / 2), p1 - across * (Width / 2), p1 + across * (Width / 2), p0 + across * (Width / 2)
+                };
+                yield return Solid.CreateExtrusion(profile, XYZ.BasisZ, Height, this);
+            }
+        }
     }
 }

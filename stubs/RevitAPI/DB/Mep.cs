@@ -1,0 +1,304 @@
+// Stand-in for the Revit API (Autodesk.Revit.DB): MEP curves and their connectors.
+namespace Autodesk.Revit.DB
+{
+    public enum Domain
+    {
+        DomainUndefined = 0,
+        DomainHvac = 1,
+        DomainElectrical = 2,
+        DomainPiping = 3,
+        DomainCableTrayConduit = 4
+    }
+
+    public enum ConnectorType
+    {
+        Invalid = 0,
+        End = 1,
+        Curve = 2,
+        Physical = 3,
+        Logical = 4
+    }
+
+    /// <summary>
+    /// A connection point of an MEP element: its coordinate system has the origin at the point and BasisZ pointing out
+    /// of the element; for a rectangular profile the width runs along BasisX and the height along BasisY.
+    /// </summary>
+    public class Connector
+    {
+        private readonly HashSet<Connector> _connected = new HashSet<Connector>();
+
+        public Connector(Element owner, int id, Transform coordinateSystem, ConnectorProfileType shape, double width, double height, Domain domain)
+        {
+            Owner = owner;
+            Id = id;
+            CoordinateSystem = coordinateSystem;
+            Shape = shape;
+            Width = width;
+            Height = height;
+            Radius = shape == ConnectorProfileType.Round ? width / 2 : 0;
+            Domain = domain;
+        }
+
+        public Element Owner { get; }
+        public int Id { get; }
+        public Transform CoordinateSystem { get; set; }
+        public XYZ Origin => CoordinateSystem.Origin;
+        public ConnectorProfileType Shape { get; set; }
+        public double Width { get; set; }
+        public double Height { get; set; }
+        public double Radius { get; set; }
+        public Domain Domain { get; }
+        public ConnectorType ConnectorType { get; set; } = ConnectorType.End;
+        public bool IsConnected => _connected.Count > 0;
+
+        /// <summary>The connectors joined to this one.</summary>
+        public ConnectorSet AllRefs => new ConnectorSet(_connected);
+
+        public ConnectorManager ConnectorManager => (Owner as MEPCurve)?.ConnectorManager ?? (Owner as FamilyInstance)?.MEPModel?.ConnectorManager;
+
+        public bool IsConnectedTo(Connector other) => _connected.Contains(other);
+
+        public void ConnectTo(Connector other)
+        {
+            _connected.Add(other);
+            other._connected.Add(this);
+        }
+
+        public void DisconnectFrom(Connector other)
+        {
+            _connected.Remove(other);
+            other._connected.Remove(this);
+        }
+    }
+
+    public class ConnectorSet : IEnumerable<Connector>
+    {
+        private readonly List<Connector> _items;
+
+        public ConnectorSet()
+        {
+            _items = new List<Connector>();
+        }
+
+        public ConnectorSet(IEnumerable<Connector> connectors)
+        {
+            _items = connectors.ToList();
+        }
+
+        public int Size => _items.Count;
+        public bool IsEmpty => _items.Count == 0;
+
+        public void Insert(Connector connector) => _items.Add(connector);
+
+        internal void Clear() => _items.Clear();
+
+        public IEnumerator<Connector> GetEnumerator() => _items.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class ConnectorManager
+    {
+        public ConnectorManager(Element owner)
+        {
+            Owner = owner;
+        }
+
+        public Element Owner { get; }
+        public ConnectorSet Connectors { get; } = new ConnectorSet();
+
+        /// <summary>The connectors of the owner that are not joined to another element.</summary>
+        public ConnectorSet UnusedConnectors => new ConnectorSet(Connectors.Where(c => !c.IsConnected));
+
+        public Connector Lookup(int index) => Connectors.FirstOrDefault(c => c.Id == index);
+    }
+
+    /// <summary>The MEP part of a family instance (fitting, accessory, equipment): its connectors.</summary>
+    public class MEPModel
+    {
+        public MEPModel(Element owner)
+        {
+            ConnectorManager = new ConnectorManager(owner);
+        }
+
+        public ConnectorManager ConnectorManager { get; }
+    }
+
+    /// <summary>
+    /// A straight duct, pipe, cable tray or conduit along its location line, with a connector at each end (id 0 at the
+    /// start, id 1 at the end). Round profiles keep the diameter as width and height.
+    /// </summary>
+    public abstract class MEPCurve : Element
+    {
+        protected MEPCurve(Document document, BuiltInCategory category, Domain domain, Line line, ConnectorProfileType shape, double width, double height, XYZ heightDirection = null)
+            : base(document, document.Settings.Categories.get_Item(category), category.ToString().Replace("OST_", string.Empty))
+        {
+            Domain = domain;
+            Shape = shape;
+            ConnectorManager = new ConnectorManager(this);
+            Location = new LocationCurve(line);
+            HeightDirection = heightDirection;
+            SetSize(width, height);
+        }
+
+        public Domain Domain { get; }
+        public ConnectorProfileType Shape { get; }
+        public ConnectorManager ConnectorManager { get; }
+
+        /// <summary>The direction of the profile's height; by default the one closest to the model's up.</summary>
+        public XYZ HeightDirection { get; private set; }
+
+        public virtual double Width { get; private set; }
+        public virtual double Height { get; private set; }
+        public virtual double Diameter => Shape == ConnectorProfileType.Round ? Width : 0;
+
+        public Level ReferenceLevel => Document.GetElement(LevelId) as Level;
+
+        public Line Line => (Line)((LocationCurve)Location).Curve;
+
+        /// <summary>Sets the profile size and rebuilds the end connectors and the size parameters.</summary>
+        public void SetSize(double width, double height)
+        {
+            Width = width;
+            Height = Shape == ConnectorProfileType.Round ? width : height;
+            Line line = Line;
+            XYZ d = line.Direction;
+            XYZ up = HeightDirection ?? XYZ.BasisZ;
+            up = (up - d * up.DotProduct(d));
+            if (up.IsZeroLength())
+            {
+                up = XYZ.BasisY - d * XYZ.BasisY.DotProduct(d);
+            }
+
+            HeightDirection = up.Normalize();
+            // Connections of the old end connectors carry over to the new ones of the same id.
+            var old = ConnectorManager.Connectors.ToList();
+            ConnectorManager.Connectors.Clear();
+            ConnectorManager.Connectors.Insert(new Connector(this, 0, Frame(line.GetEndPoint(0), d.Negate(), HeightDirection), Shape, Width, Height, Domain));
+            ConnectorManager.Connectors.Insert(new Connector(this, 1, Frame(line.GetEndPoint(1), d, HeightDirection), Shape, Width, Height, Domain));
+            foreach (Connector o in old)
+            {
+                Connector n = ConnectorManager.Lookup(o.Id);
+                foreach (Connector other in o.AllRefs.ToList())
+                {
+                    o.DisconnectFrom(other);
+                    n?.ConnectTo(other);
+                }
+            }
+
+            WriteSizeParameters();
+        }
+
+        /// <summary>Writes the built-in size parameters of the element's kind.</summary>
+        protected abstract void WriteSizeParameters();
+
+        protected void SetDouble(string name, BuiltInParameter parameter, double value) => AddParameter(name, StorageType.Double, parameter).Set(value);
+
+        private static Transform Frame(XYZ origin, XYZ outward, XYZ up)
+        {
+            Transform t = Transform.Identity;
+            t.Origin = origin;
+            t.BasisZ = outward;
+            t.BasisY = up;
+            t.BasisX = up.CrossProduct(outward);
+            return t;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public class Duct : MEPCurve
+    {
+        public Duct(Document document, Line line, ConnectorProfileType shape, double width, double height, XYZ heightDirection = null)
+            : base(document, BuiltInCategory.OST_DuctCurves, Domain.DomainHvac, line, shape, width, height, heightDirection)
+        {
+        }
+
+        protected override void WriteSizeParameters()
+        {
+            if (Shape == ConnectorProfileType.Round)
+            {
+                SetDouble("Diameter", BuiltInParameter.RBS_CURVE_DIAMETER_PARAM, Width);
+                return;
+            }
+
+            SetDouble("Width", BuiltInParameter.RBS_CURVE_WIDTH_PARAM, Width);
+            SetDouble("Height", BuiltInParameter.RBS_CURVE_HEIGHT_PARAM, Height);
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public enum PipeSystemType
+    {
+        UndefinedSystemType = 0,
+        SupplyHydronic = 7,
+        ReturnHydronic = 8,
+        Sanitary = 16,
+        Vent = 17,
+        Storm = 18,
+        DomesticHotWater = 19,
+        DomesticColdWater = 20,
+        FireProtectWet = 23,
+        FireProtectDry = 24,
+        FireProtectPreaction = 25,
+        FireProtectOther = 26,
+        OtherPipe = 27
+    }
+
+    public class Pipe : MEPCurve
+    {
+        public Pipe(Document document, Line line, double diameter, double outerDiameter = 0)
+            : base(document, BuiltInCategory.OST_PipeCurves, Domain.DomainPiping, line, ConnectorProfileType.Round, diameter, diameter)
+        {
+            if (outerDiameter > 0)
+            {
+                SetDouble("Outside Diameter", BuiltInParameter.RBS_PIPE_OUTER_DIAMETER, outerDiameter);
+            }
+        }
+
+        protected override void WriteSizeParameters()
+        {
+            SetDouble("Diameter", BuiltInParameter.RBS_PIPE_DIAMETER_PARAM, Width);
+            Parameter outer = get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER);
+            if (outer == null || outer.AsDouble() < Width)
+            {
+                SetDouble("Outside Diameter", BuiltInParameter.RBS_PIPE_OUTER_DIAMETER, Width);
+            }
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Electrical
+{
+    public class CableTray : MEPCurve
+    {
+        public CableTray(Document document, Line line, double width, double height, XYZ heightDirection = null)
+            : base(document, BuiltInCategory.OST_CableTray, Domain.DomainCableTrayConduit, line, ConnectorProfileType.Rectangular, width, height, heightDirection)
+        {
+        }
+
+        /// <summary>The tray's "up": the direction its bottom faces away from.</summary>
+        public XYZ CurveNormal => HeightDirection;
+
+        protected override void WriteSizeParameters()
+        {
+            SetDouble("Width", BuiltInParameter.RBS_CABLETRAY_WIDTH_PARAM, Width);
+            SetDouble("Height", BuiltInParameter.RBS_CABLETRAY_HEIGHT_PARAM, Height);
+        }
+    }
+
+    public class Conduit : MEPCurve
+    {
+        public Conduit(Document document, Line line, double diameter)
+            : base(document, BuiltInCategory.OST_Conduit, Domain.DomainCableTrayConduit, line, ConnectorProfileType.Round, diameter, diameter)
+        {
+        }
+
+        protected override void WriteSizeParameters()
+        {
+            SetDouble("Diameter(Trade Size)", BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM, Width);
+        }
+    }
+}
