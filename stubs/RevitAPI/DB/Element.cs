@@ -82,6 +82,18 @@ namespace Autodesk.Revit.DB
 
         public ElementId GetTypeId() => TypeId;
 
+        /// <summary>Gives the element another type; the id of the element (which keeps its id).</summary>
+        public virtual ElementId ChangeTypeId(ElementId typeId)
+        {
+            if (!(Document.GetElement(typeId) is ElementType))
+            {
+                throw new Exceptions.ArgumentException("The id is not the id of an element type.");
+            }
+
+            TypeId = typeId;
+            return Id;
+        }
+
         /// <summary>The element's geometry in model coordinates, its faces and edges referring to the element.</summary>
         public GeometryElement get_Geometry(Options options)
         {

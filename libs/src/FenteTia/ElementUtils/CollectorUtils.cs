@@ -1,0 +1,42 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.ElementUtils
+{
+    /// <summary>Finding elements and family types in a document.</summary>
+    public static class CollectorUtils
+    {
+        /// <summary>The element of the id; null for a missing document, an invalid id or an id not in the document.</summary>
+        public static Element GetElement(Document document, ElementId id) =>
+            document == null || id == null || id == ElementId.InvalidElementId ? null : document.GetElement(id);
+
+        public static Element GetElement(Document document, long id) => GetElement(document, new ElementId(id));
+
+        /// <summary>The element of the unique id; null when the document has none.</summary>
+        public static Element GetElement(Document document, string uniqueId) =>
+            document == null || string.IsNullOrWhiteSpace(uniqueId) ? null : document.GetElement(uniqueId);
+
+        /// <summary>The family types of a category.</summary>
+        public static List<FamilySymbol> GetFamilySymbolsOfCategory(Document document, BuiltInCategory category) =>
+            new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).OfCategory(category).Cast<FamilySymbol>().ToList();
+
+        /// <summary>The family types of any of the categories.</summary>
+        public static List<FamilySymbol> GetFamilySymbolsOfCategories(Document document, IEnumerable<BuiltInCategory> categories)
+        {
+            var set = new HashSet<BuiltInCategory>(categories);
+            return new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .Where(s => s.Category != null && set.Contains(s.Category.BuiltInCategory)).ToList();
+        }
+
+        /// <summary>The family type of that name in the family of that name; null when there is none.</summary>
+        public static FamilySymbol GetFamilySymbolByNameAndFamilyName(Document document, string symbolName, string familyName) =>
+            new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .FirstOrDefault(s => s.Name == symbolName && s.FamilyName == familyName);
+
+        public static FamilySymbol GetFamilySymbolBySymbolNameAndFamilyName(Document document, string symbolName, string familyName) =>
+            GetFamilySymbolByNameAndFamilyName(document, symbolName, familyName);
+
+        /// <summary>The element types of the category.</summary>
+        public static List<ElementType> GetElementTypes(Document document, BuiltInCategory category) =>
+            new FilteredElementCollector(document).WhereElementIsElementType().OfCategory(category).Cast<ElementType>().ToList();
+    }
+}

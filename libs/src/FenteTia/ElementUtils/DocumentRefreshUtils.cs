@@ -1,0 +1,13 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace FenteTia.ElementUtils
+{
+    public static class DocumentRefreshUtils
+    {
+        /// <summary>Regenerates the document so that the changes made so far show in its geometry.</summary>
+        public static void RegenerateDocument(Document document) => document?.Regenerate();
+
+        public static void RegenerateDocument(UIApplication uiApp) => RegenerateDocument(uiApp?.ActiveUIDocument?.Document);
+    }
+}

@@ -1,0 +1,27 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace FenteTia.ElementUtils
+{
+    public static class SelectionUtils
+    {
+        /// <summary>
+        /// The selected elements whose category is one of <paramref name="categoryIds"/> (all when it is null or empty)
+        /// and that pass <paramref name="filter"/>, when one is given.
+        /// </summary>
+        public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds, Func<Element, bool> filter)
+        {
+            if (uiDocument == null)
+            {
+                return new List<Element>();
+            }
+
+            var categories = new HashSet<long>(categoryIds ?? new List<long>());
+            return uiDocument.Selection.GetElementIds()
+                .Select(id => uiDocument.Document.GetElement(id))
+                .Where(e => e != null && (categories.Count == 0 || e.Category != null && categories.Contains(e.Category.Id.Value)))
+                .Where(e => filter == null || filter(e))
+                .ToList();
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.Geometry
+{
+    /// <summary>Where curves cross planes, faces, curves and elements.</summary>
+    public static class IntersectionUtils
+    {
+        /// <summary>
+        /// The point where the curve crosses the plane; null when it does not. With <paramref name="asUnbound"/> a line
+        /// is taken as unbound. A curve that is not a line is followed by its tessellation.
+        /// </summary>
+        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, bool asUnbound = false)
+        {
+            if (curve == null || plane == null)
+            {
+                return null;
+            }
+
+            if (curve is Line line)
+            {
+                double denominator = line.Direction.DotProduct(plane.Normal);
+                if (Math.Abs(denominator) < 1e-12)
+                {
+                    return null;
+                }
+
+                double t = (plane.Origin - line.Origin).DotProduct(plane.Normal) / denominator;
+                return asUnbound || line.IsInside(t) ? line.Origin + line.Direction * t : null;
+            }
+
+            IList<XYZ> points = curve.Tessellate();
+            for (int i = 0; i + 1 < points.Count; i++)
+            {
+                double d0 = (points[i] - plane.Origin).DotProduct(plane.Normal), d1 = (points[i + 1] - plane.Origin).DotProduct(plane.Normal);
+                if (d0 * d1 <= 0 && Math.Abs(d0 - d1) > 1e-12)
+                {
+                    return points[i] + (points[i + 1] - points[i]) * (d0 / (d0 - d1));
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>The points where the curve crosses the face; null when it misses it.</summary>
+        public static List<XYZ> FindIntersectionMethod(Curve curve, Face face)
+        {
+            if (curve == null || face == null || face.Intersect(curve, out IntersectionResultArray results) != SetComparisonResult.Overlap)
+            {
+                return null;
+            }
+
+            return results.Select(r => r.XYZPoint).ToList();
+        }
+
+        /// <summary>The point where the curve crosses the plane, as a list; null when it misses it.</summary>
+        public static List<XYZ> FindIntersectionMethod(Curve curve, Plane plane)
+        {
+            XYZ point = CurvePlaneIntersection(curve, plane);
+            return point == null ? null : new List<XYZ> { point };
+        }
+
+        /// <summary>The point where two curves cross; null when they do not.</summary>
+        public static XYZ GetCurvesIntersectionPoint(Curve a, Curve b)
+        {
+            if (a == null || b == null || a.Intersect(b, out IntersectionResultArray results) != SetComparisonResult.Overlap)
+            {
+                return null;
+            }
+
+            return results.FirstOrDefault()?.XYZPoint;
+        }
+
+        /// <summary>The points where the line crosses the faces of the element's solids.</summary>
+        public static List<XYZ> FindIntersectionsMethod(Line line, Element element)
+        {
+            var faces = new List<Face>();
+            return FindIntersectionsMethod(line, element, ref faces, null);
+        }
+
+        /// <summary>
+        /// The points where the line crosses the faces of the element's solids, one per point; the faces crossed are
+        /// added to <paramref name="faces"/>, in the same order.
+        /// </summary>
+        public static List<XYZ> FindIntersectionsMethod(Line line, Element element, ref List<Face> faces, Autodesk.Revit.UI.UIApplication uiApp)
+        {
+            var points = new List<XYZ>();
+            faces ??= new List<Face>();
+            foreach (Solid solid in GeometrySolids(element))
+            {
+                foreach (Face face in solid.Faces)
+                {
+                    foreach (XYZ p in FindIntersectionMethod(line, face) ?? new List<XYZ>())
+                    {
+                        if (!points.Any(q => q.IsAlmostEqualTo(p, 1e-6)))
+                        {
+                            points.Add(p);
+                            faces.Add(face);
+                        }
+                    }
+                }
+            }
+
+            return points;
+        }
+
+        /// <summary>The solids of an element's geometry, those of its instances placed in the model.</summary>
+        internal static IEnumerable<Solid> GeometrySolids(Element element)
+        {
+            GeometryElement geometry = element?.get_Geometry(new Options { ComputeReferences = true });
+            if (geometry == null)
+            {
+                yield break;
+            }
+
+            foreach (GeometryObject o in geometry)
+            {
+                if (o is Solid s && s.Faces.Size > 0)
+                {
+                    yield return s;
+                }
+                else if (o is GeometryInstance gi)
+                {
+                    foreach (Solid si in gi.GetInstanceGeometry().OfType<Solid>())
+                    {
+                        yield return si;
+                    }
+                }
+            }
+        }
+    }
+}
