@@ -1,0 +1,53 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.MepUtils
+{
+    /// <summary>Sizes of MEP curves.</summary>
+    public static class MepCurveUtils
+    {
+        /// <summary>The thickness of the insulation around a duct or pipe; 0 when it has none.</summary>
+        public static double GetInsullationThickness(Element element)
+        {
+            foreach (BuiltInParameter p in new[] { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, BuiltInParameter.RBS_INSULATION_THICKNESS_FOR_DUCT, BuiltInParameter.RBS_INSULATION_THICKNESS_FOR_PIPE })
+            {
+                Parameter parameter = element?.get_Parameter(p);
+                if (parameter != null && parameter.HasValue)
+                {
+                    return parameter.AsDouble();
+                }
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// A pipe's outside diameter (its parameter); null for an element without one. With
+        /// <paramref name="withInsulation"/> the insulation is added on both sides.
+        /// </summary>
+        public static double? GetPipeOuterDiameter(Element element, bool withInsulation = true)
+        {
+            Parameter parameter = element?.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER);
+            if (parameter == null || !parameter.HasValue)
+            {
+                return null;
+            }
+
+            return parameter.AsDouble() + (withInsulation ? 2 * GetInsullationThickness(element) : 0);
+        }
+
+        /// <summary>A pipe's inside diameter: its diameter parameter, else its connector size; null for other elements.</summary>
+        public static double? GetPipeInnerDiameter(Element element)
+        {
+            foreach (BuiltInParameter p in new[] { BuiltInParameter.RBS_PIPE_INNER_DIAM_PARAM, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM })
+            {
+                Parameter parameter = element?.get_Parameter(p);
+                if (parameter != null && parameter.HasValue)
+                {
+                    return parameter.AsDouble();
+                }
+            }
+
+            return element is MEPCurve { Shape: ConnectorProfileType.Round } curve ? curve.Diameter : (double?)null;
+        }
+    }
+}
