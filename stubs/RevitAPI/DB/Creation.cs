@@ -138,6 +138,7 @@ namespace Autodesk.Revit.DB
                     Transform t = instance.GetTransform();
                     t.Origin = t.Origin + translation;
                     instance.Transform = t;
+                    MoveConnectors(instance, Transform.CreateTranslation(translation));
                     break;
                 case { Location: LocationPoint lp }:
                     lp.Point = lp.Point + translation;
@@ -170,6 +171,7 @@ namespace Autodesk.Revit.DB
             {
                 case Instance instance:
                     instance.Transform = rotation.Multiply(instance.GetTransform());
+                    MoveConnectors(instance, rotation);
                     break;
                 case { Location: LocationPoint lp }:
                     lp.Point = rotation.OfPoint(lp.Point);
@@ -183,6 +185,18 @@ namespace Autodesk.Revit.DB
                     }
 
                     break;
+            }
+        }
+
+        /// <summary>The connectors of an MEP family instance move with it.</summary>
+        private static void MoveConnectors(Instance instance, Transform transform)
+        {
+            if (instance is FamilyInstance { MEPModel: not null } fi)
+            {
+                foreach (Connector c in fi.MEPModel.ConnectorManager.Connectors)
+                {
+                    c.CoordinateSystem = transform.Multiply(c.CoordinateSystem);
+                }
             }
         }
 

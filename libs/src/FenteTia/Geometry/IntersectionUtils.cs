@@ -104,7 +104,9 @@ namespace FenteTia.Geometry
         }
 
         /// <summary>The solids of an element's geometry, those of its instances placed in the model.</summary>
-        internal static IEnumerable<Solid> GeometrySolids(Element element)
+        internal static List<Solid> FindSolids(Element element) => GeometrySolids(element).ToList();
+
+        private static IEnumerable<Solid> GeometrySolids(Element element)
         {
             GeometryElement geometry = element?.get_Geometry(new Options { ComputeReferences = true });
             if (geometry == null)

@@ -1,0 +1,80 @@
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+
+namespace FenteTia.ElementExtentions
+{
+    /// <summary>
+    /// A parameter to read, show or write, with a value: <see cref="Value"/> as shown to the user,
+    /// <see cref="ApiValue"/> as stored (internal units, an id's number).
+    /// </summary>
+    public class ParameterInfo : ParameterInfoBase
+    {
+        public ParameterInfo()
+        {
+        }
+
+        public ParameterInfo(string name, StorageType storageType) : base(name, storageType)
+        {
+        }
+
+        /// <summary>The name of the group the parameter is shown in.</summary>
+        public string Group { get; set; } = string.Empty;
+
+        /// <summary>The group's type id; not kept in files.</summary>
+        [XmlIgnore]
+        public ForgeTypeId ParameterGroup { get; set; }
+
+        public string Value { get; set; } = string.Empty;
+        public string ApiValue { get; set; } = string.Empty;
+
+        /// <summary>The stored value as a number; 0 when it is not one.</summary>
+        [XmlIgnore]
+        public double ApiValueDouble =>
+            double.TryParse(ApiValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : 0;
+
+        /// <summary>The "Mark" parameter.</summary>
+        public static ParameterInfo GetMarkParameterInfo() =>
+            new ParameterInfo(LabelUtils.GetLabelFor(BuiltInParameter.ALL_MODEL_MARK), StorageType.String)
+            {
+                BuiltinParam = BuiltInParameter.ALL_MODEL_MARK,
+                ParameterId = (long)BuiltInParameter.ALL_MODEL_MARK,
+                ParameterGroup = GroupTypeId.IdentityData,
+                Group = LabelUtils.GetLabelForGroup(GroupTypeId.IdentityData)
+            };
+
+        /// <summary>
+        /// The element's parameter that <paramref name="info"/> names: by built-in id, else by shared GUID, else by name;
+        /// on the element first, then on its type. Null when there is none.
+        /// </summary>
+        public static Parameter GetParameter(Element element, ParameterInfo info)
+        {
+            if (element == null || info == null)
+            {
+                return null;
+            }
+
+            Element type = element.Document.GetElement(element.GetTypeId());
+            foreach (Element e in new[] { element, type })
+            {
+                if (e == null)
+                {
+                    continue;
+                }
+
+                Parameter found = info.BuiltinParam != BuiltInParameter.INVALID ? e.get_Parameter(info.BuiltinParam) : null;
+                if (found == null && Guid.TryParse(info.GUID, out Guid guid))
+                {
+                    found = e.Parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
+                }
+
+                found ??= string.IsNullOrEmpty(info.Name) ? null : e.LookupParameter(info.Name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+    }
+}

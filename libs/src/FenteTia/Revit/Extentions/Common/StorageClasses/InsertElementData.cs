@@ -1,0 +1,31 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.Revit.Extentions.Common.StorageClasses
+{
+    /// <summary>The cross-section of an element: a box's, a round one's, or a cylinder lying across.</summary>
+    public enum Shape
+    {
+        Rectangular,
+        Round,
+        Cylinder
+    }
+
+    /// <summary>
+    /// What an imported (IFC) element is, seen as a straight MEP or framing member: its category, its section shape and
+    /// size, and the two end points of its axis.
+    /// </summary>
+    public class InsertElementData
+    {
+        public BuiltInCategory Category { get; set; }
+        public Shape Shape { get; set; }
+
+        /// <summary>The section's first size: the width, or the diameter of a round section.</summary>
+        public double Dimention0 { get; set; }
+
+        /// <summary>The section's second size: the height, or the diameter of a round section.</summary>
+        public double Dimention1 { get; set; }
+
+        /// <summary>The two end points of the element's axis.</summary>
+        public List<XYZ> LocationPoints { get; set; } = new List<XYZ>();
+    }
+}

@@ -1,0 +1,84 @@
+using Autodesk.Revit.DB;
+using FenteTia.MepUtils;
+using FenteTia.Revit.Extentions.InsertElements.InsertElements;
+
+namespace FenteTia.Revit.Extentions.MEP.DuctAccesories
+{
+    /// <summary>Placing duct accessories (dampers) in line with the MEP curves they sit in.</summary>
+    public static class Utilities
+    {
+        /// <summary>The middle of the accessory: between its first two connectors, else its location point.</summary>
+        private static XYZ Centre(FamilyInstance accessory)
+        {
+            List<Connector> connectors = accessory.GetConnectors();
+            return connectors.Count >= 2 ? (connectors[0].Origin + connectors[1].Origin) / 2 : (accessory.Location as LocationPoint)?.Point;
+        }
+
+        /// <summary>Moves the accessory so that its middle lies at <paramref name="point"/>.</summary>
+        public static void CorrectPosition(Document document, FamilyInstance accessory, XYZ point)
+        {
+            XYZ centre = Centre(accessory);
+            if (centre != null && !centre.IsAlmostEqualTo(point))
+            {
+                ElementTransformUtils.MoveElement(document, accessory.Id, point - centre);
+            }
+        }
+
+        /// <summary>
+        /// Turns the accessory about <paramref name="point"/> so that the line through its connectors runs along
+        /// <paramref name="direction"/> and its connectors' width runs along the curve's width vector.
+        /// </summary>
+        public static void RotateAccesoryByMepCurveVectors(Document document, FamilyInstance accessory, XYZ point, MepCurveWHVectors vectors, XYZ direction)
+        {
+            Line axis = ConnectorUtils.GetLineBetweenTwoConnector(accessory);
+            XYZ d = direction.Normalize();
+            if (axis != null)
+            {
+                XYZ current = axis.Direction;
+                XYZ turn = current.CrossProduct(d);
+                double angle = current.AngleTo(d);
+                if (!turn.IsZeroLength() && angle > 1e-9)
+                {
+                    ElementTransformUtils.RotateElement(document, accessory.Id, Line.CreateUnbound(point, turn), angle);
+                }
+            }
+
+            Connector connector = accessory.GetConnectors().FirstOrDefault();
+            XYZ width = vectors?.WidthVector;
+            if (connector == null || width == null)
+            {
+                return;
+            }
+
+            XYZ have = connector.CoordinateSystem.BasisX - d * connector.CoordinateSystem.BasisX.DotProduct(d);
+            XYZ want = width - d * width.DotProduct(d);
+            if (have.IsZeroLength() || want.IsZeroLength())
+            {
+                return;
+            }
+
+            double twist = Math.Atan2(have.CrossProduct(want).DotProduct(d), have.DotProduct(want));
+            if (Math.Abs(twist) > 1e-9)
+            {
+                ElementTransformUtils.RotateElement(document, accessory.Id, Line.CreateUnbound(point, d), twist);
+            }
+        }
+
+        /// <summary>
+        /// True when, with the accessory at <paramref name="point"/> reaching <paramref name="distance"/> into the curve
+        /// along <paramref name="direction"/>, some of the curve is left beyond it.
+        /// </summary>
+        public static bool CheckIfPipeWillStillHaveSomeDistanceAfterDamperMove(Line mepCurveLine, XYZ point, XYZ direction, double distance)
+        {
+            if (mepCurveLine == null)
+            {
+                return false;
+            }
+
+            XYZ reach = point + direction.Normalize() * distance;
+            XYZ farEnd = new[] { mepCurveLine.GetEndPoint(0), mepCurveLine.GetEndPoint(1) }
+                .OrderByDescending(e => (e - point).DotProduct(direction)).First();
+            return (farEnd - reach).DotProduct(direction.Normalize()) > 1e-6;
+        }
+    }
+}
