@@ -248,7 +248,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     }
 }
 
-namespace Autodesk.Revit.DB
+namespace Autodesk.Revit.DB.ExtensibleStorage
 {
     /// <summary>An element that exists only to hold extensible storage in the document.</summary>
     public class DataStorage : Element
@@ -259,7 +259,10 @@ namespace Autodesk.Revit.DB
 
         public static DataStorage Create(Document document) => new DataStorage(document);
     }
+}
 
+namespace Autodesk.Revit.DB
+{
     public partial class Element
     {
         private readonly Dictionary<Guid, Entity> _entities = new Dictionary<Guid, Entity>();

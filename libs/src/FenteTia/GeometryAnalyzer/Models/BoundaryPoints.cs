@@ -1,0 +1,36 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.GeometryAnalyzer.Models
+{
+    /// <summary>
+    /// The outline of an opening on a face: its corners (bottom/top, left/right), centre and the middles of its bottom
+    /// and top sides, the directions across it, its size and depth, and, for a curved outline, points along it.
+    /// </summary>
+    public class BoundaryPoints
+    {
+        public XYZ BLP { get; set; }
+        public XYZ TLP { get; set; }
+        public XYZ TRP { get; set; }
+        public XYZ BRP { get; set; }
+        public XYZ C { get; set; }
+
+        /// <summary>The middle of the bottom side.</summary>
+        public XYZ BCP { get; set; }
+
+        /// <summary>The middle of the top side.</summary>
+        public XYZ TCP { get; set; }
+
+        public XYZ LeftToRightV { get; set; }
+        public XYZ BottomToTop { get; set; }
+        public double W { get; set; }
+        public double H { get; set; }
+        public double Depth { get; set; }
+
+        /// <summary>Points along a curved outline; empty for a straight-sided one.</summary>
+        public List<XYZ> TessalatedPoints { get; set; } = new List<XYZ>();
+
+        /// <summary>Every point that is set: the corners, the centre, the side middles and the points along the outline.</summary>
+        public List<XYZ> AllPoints =>
+            new[] { BLP, TLP, TRP, BRP, C, BCP, TCP }.Concat(TessalatedPoints ?? new List<XYZ>()).Where(p => p != null).ToList();
+    }
+}
