@@ -6,10 +6,10 @@ namespace FenteTia.ElementUtils
     public static class BoundingBoxUtils
     {
         /// <summary>The element's bounding box in the model; null for an element without geometry.</summary>
-        public static BoundingBoxXYZ GetBoundingBox(Element element) => element?.get_BoundingBox(null);
+        public static BoundingBoxXYZ GetBoundingBox(this Element element) => element?.get_BoundingBox(null);
 
         /// <summary>The outline of a box, in model coordinates; null for no box.</summary>
-        public static Outline GetOutline(BoundingBoxXYZ box)
+        public static Outline GetOutline(this BoundingBoxXYZ box)
         {
             if (box == null)
             {

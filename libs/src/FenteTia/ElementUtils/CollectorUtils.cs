@@ -9,7 +9,7 @@ namespace FenteTia.ElementUtils
         public static Element GetElement(Document document, ElementId id) =>
             document == null || id == null || id == ElementId.InvalidElementId ? null : document.GetElement(id);
 
-        public static Element GetElement(Document document, long id) => GetElement(document, new ElementId(id));
+        public static Element GetElement(this Document document, long id) => GetElement(document, new ElementId(id));
 
         /// <summary>The element of the unique id; null when the document has none.</summary>
         public static Element GetElement(Document document, string uniqueId) =>

@@ -7,14 +7,14 @@ namespace FenteTia.ElementUtils
     public static class DocumentUtils
     {
         /// <summary>Deletes the element from its own document; false when there is nothing to delete.</summary>
-        public static bool DeleteElement(Element element) => element != null && element.IsValidObject && element.Document.Delete(element.Id).Count > 0;
+        public static bool DeleteElement(this Element element) => element != null && element.IsValidObject && element.Document.Delete(element.Id).Count > 0;
 
         /// <summary>Deletes the element from <paramref name="document"/>; false when it is not there.</summary>
         public static bool DeleteElement(Document document, Element element) =>
             element != null && document != null && document.GetElement(element.Id) == element && document.Delete(element.Id).Count > 0;
 
         /// <summary>Deletes those of the elements that are in <paramref name="document"/>; the number deleted.</summary>
-        public static int DeleteElements(IEnumerable<Element> elements, Document document) =>
+        public static int DeleteElements(this IEnumerable<Element> elements, Document document) =>
             (elements ?? Enumerable.Empty<Element>()).Count(e => DeleteElement(document, e));
 
         /// <summary>True when the element comes from another document than <paramref name="document"/>: from a link.</summary>

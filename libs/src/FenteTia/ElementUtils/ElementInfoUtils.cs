@@ -27,7 +27,7 @@ namespace FenteTia.ElementUtils
         /// "Family: Type" of the element; with <paramref name="typeOnly"/> only the type's name. A system element gives
         /// its category and type names.
         /// </summary>
-        public static string GetFamilyAndTypeName(Element element, bool typeOnly = false)
+        public static string GetFamilyAndTypeName(this Element element, bool typeOnly = false)
         {
             if (element == null)
             {

@@ -10,7 +10,7 @@ namespace FenteTia.ElementUtils
             new FilteredElementCollector(document).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
 
         /// <summary>The element's level: its own, or that of the "Reference Level"/"Schedule Level" parameter; null when none.</summary>
-        public static Level GetLevel(Element element)
+        public static Level GetLevel(this Element element)
         {
             if (element == null)
             {
@@ -40,7 +40,7 @@ namespace FenteTia.ElementUtils
         /// The level for an elevation: with <paramref name="below"/> the highest level at or below it, otherwise the
         /// lowest at or above it. When there is none and <paramref name="nearest"/> is set, the level nearest to it.
         /// </summary>
-        public static Level GetLevelByElevation(double elevation, bool below, Document document, bool nearest)
+        public static Level GetLevelByElevation(this double elevation, bool below, Document document, bool nearest = false)
         {
             List<Level> levels = document.GetAllLevels();
             return GetLevelByElevation(elevation, below, nearest, ref levels);
@@ -60,6 +60,40 @@ namespace FenteTia.ElementUtils
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// As <see cref="GetLevelByElevation(double, bool, Document, bool)"/> with the nearest level as fallback, among
+        /// <paramref name="levels"/> or else among the document's.
+        /// </summary>
+        public static Level GetLevelByElevationOrNearest(this double elevation, bool below, Document document, List<Level> levels = null)
+        {
+            List<Level> list = levels ?? document.GetAllLevels();
+            return GetLevelByElevation(elevation, below, true, ref list);
+        }
+
+        /// <summary>The level a host reaches up to: a wall's top constraint; null for other elements or an unconnected top.</summary>
+        public static Level GetLevelAboveByBuiltInParameter(this Element host) =>
+            host?.Document.GetElement(host.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE)?.AsElementId()) as Level;
+
+        /// <summary>
+        /// The lowest level above the element: above its own level, or, without one, above the bottom of its bounding box;
+        /// among <paramref name="levels"/> or else among the document's. Null when none is higher.
+        /// </summary>
+        public static Level GetLevelAbove(this Element element, List<Level> levels = null)
+        {
+            if (element == null)
+            {
+                return null;
+            }
+
+            double? from = GetLevel(element)?.Elevation ?? element.get_BoundingBox(null)?.Min.Z;
+            if (from == null)
+            {
+                return null;
+            }
+
+            return (levels ?? element.Document.GetAllLevels()).Where(l => l.Elevation > from.Value + 1e-6).OrderBy(l => l.Elevation).FirstOrDefault();
         }
 
         public static Level GetLevelByName(Document document, string name) => GetLevelByName(document, name, null);

@@ -10,17 +10,17 @@ namespace FenteTia.ElementUtils
             element?.get_Parameter(parameter)?.AsDouble() ?? 0;
 
         /// <summary>The parameter's value as a number; 0 for no parameter.</summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter) => parameter?.AsDouble() ?? 0;
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter) => parameter?.AsDouble() ?? 0;
 
-        public static Parameter GetParameter(Element element, BuiltInParameter parameter) => element?.get_Parameter(parameter);
+        public static Parameter GetParameter(this Element element, BuiltInParameter parameter) => element?.get_Parameter(parameter);
 
-        public static Parameter GetParameter(Element element, string name) => element?.LookupParameter(name);
+        public static Parameter GetParameter(this Element element, string name) => element?.LookupParameter(name);
 
         /// <summary>
         /// The parameter of that name on the element, or else on its type. Shared parameters keep their name whatever
         /// the language of the host, so the name finds them in any language.
         /// </summary>
-        public static Parameter GetMultiLanguageParameter(Element element, string name) =>
+        public static Parameter GetMultiLanguageParameter(this Element element, string name) =>
             element == null ? null : element.LookupParameter(name) ?? ElementInfoUtils.GetObjectTypeAsElement(element)?.LookupParameter(name);
 
         /// <summary>As <see cref="GetMultiLanguageParameter"/>, for shared parameters only.</summary>
@@ -31,7 +31,7 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>The value in its storage type (double, int, string or ElementId); null when there is no parameter.</summary>
-        public static object GetParameterValue(Element element, BuiltInParameter parameter) => GetParameterValue(GetParameter(element, parameter));
+        public static object GetParameterValue(this Element element, BuiltInParameter parameter) => GetParameterValue(GetParameter(element, parameter));
 
         public static object GetParameterValue(Parameter parameter)
         {
@@ -55,7 +55,7 @@ namespace FenteTia.ElementUtils
             }
         }
 
-        public static string GetParameterValueString(Element element, BuiltInParameter parameter) => GetParameterValueString(GetParameter(element, parameter), false);
+        public static string GetParameterValueString(this Element element, BuiltInParameter parameter) => GetParameterValueString(GetParameter(element, parameter), false);
 
         /// <summary>The value as text: the display text with <paramref name="asValueString"/>, else the stored text or number.</summary>
         public static string GetParameterValueString(Parameter parameter, bool asValueString)
@@ -72,7 +72,7 @@ namespace FenteTia.ElementUtils
         /// Sets the value, converted to the parameter's storage type (a number, text, id or yes/no); false when there is no
         /// parameter, it is read-only or the value does not fit.
         /// </summary>
-        public static bool SetParameterValue(Parameter parameter, object value)
+        public static bool SetParameterValue(this Parameter parameter, object value)
         {
             if (parameter == null || parameter.IsReadOnly || value == null)
             {
@@ -101,9 +101,9 @@ namespace FenteTia.ElementUtils
             }
         }
 
-        public static bool SetParameterValue(Element element, string name, object value) => SetParameterValue(GetMultiLanguageParameter(element, name), value);
+        public static bool SetParameterValue(this Element element, string name, object value) => SetParameterValue(GetMultiLanguageParameter(element, name), value);
 
-        public static bool SetParameterValue(Element element, BuiltInParameter parameter, object value) => SetParameterValue(GetParameter(element, parameter), value);
+        public static bool SetParameterValue(this Element element, BuiltInParameter parameter, object value) => SetParameterValue(GetParameter(element, parameter), value);
 
         /// <summary>The element's parameters shown in the group whose names start with <paramref name="prefix"/>.</summary>
         public static List<Parameter> GetParametersInGroupWhichStartWith(Element element, ForgeTypeId group, string prefix) =>

@@ -6,7 +6,7 @@ namespace FenteTia.ElementUtils
     public static class WallUtilities
     {
         /// <summary>The wall's location curve moved up by its base offset (the "Base Offset" parameter, 0 when absent).</summary>
-        public static Curve GetLocationCurveByBaseOffset(Wall wall)
+        public static Curve GetLocationCurveByBaseOffset(this Wall wall)
         {
             Curve curve = (wall?.Location as LocationCurve)?.Curve;
             if (curve == null)
@@ -19,16 +19,16 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>The location curve moved half the width to the exterior side.</summary>
-        public static Curve GetWallExteriorLocationCurve(Wall wall) => OffsetCurve(wall, wall == null ? 0 : wall.Width / 2);
+        public static Curve GetWallExteriorLocationCurve(this Wall wall) => OffsetCurve(wall, wall == null ? 0 : wall.Width / 2);
 
         /// <summary>The location curve moved half the width to the interior side.</summary>
-        public static Curve GetWallInteriorLocationCurve(Wall wall) => OffsetCurve(wall, wall == null ? 0 : -wall.Width / 2);
+        public static Curve GetWallInteriorLocationCurve(this Wall wall) => OffsetCurve(wall, wall == null ? 0 : -wall.Width / 2);
 
         /// <summary>The cylinder of an arc wall's exterior face; null for a straight wall.</summary>
-        public static CylindricalFace GetWallExteriorCylindricalFacePlane(Wall wall) => HostObjectUtilities.GetCylindricalFaceOnArc(GetWallExteriorLocationCurve(wall) as Arc);
+        public static CylindricalFace GetWallExteriorCylindricalFacePlane(this Wall wall) => HostObjectUtilities.GetCylindricalFaceOnArc(GetWallExteriorLocationCurve(wall) as Arc);
 
         /// <summary>The cylinder of an arc wall's interior face; null for a straight wall.</summary>
-        public static CylindricalFace GetWallInteriorCylindricalFacePlane(Wall wall) => HostObjectUtilities.GetCylindricalFaceOnArc(GetWallInteriorLocationCurve(wall) as Arc);
+        public static CylindricalFace GetWallInteriorCylindricalFacePlane(this Wall wall) => HostObjectUtilities.GetCylindricalFaceOnArc(GetWallInteriorLocationCurve(wall) as Arc);
 
         /// <summary>
         /// The location curve moved by <paramref name="distance"/> towards the exterior: a line sideways along the

@@ -10,7 +10,7 @@ namespace FenteTia.Geometry
         public static XYZ GetMiddlePointOfCurve(Curve curve) => curve.Evaluate(0.5, true);
 
         /// <summary>True when the point lies on the curve (of its bound part), within <paramref name="tolerance"/>.</summary>
-        public static bool IsOnCurve(Curve curve, XYZ point, double tolerance) => curve != null && point != null && curve.Distance(point) <= tolerance;
+        public static bool IsOnCurve(this Curve curve, XYZ point, double tolerance = 0.001) => curve != null && point != null && curve.Distance(point) <= tolerance;
 
         public static bool IsPointOnCurve(Curve curve, XYZ point) => IsOnCurve(curve, point, 1e-6);
 

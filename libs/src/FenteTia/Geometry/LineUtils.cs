@@ -10,11 +10,11 @@ namespace FenteTia.Geometry
         /// <paramref name="isBound"/> is false, the unbound line through <paramref name="start"/> along
         /// <paramref name="endOrDirection"/>.
         /// </summary>
-        public static Line NewLine(XYZ start, XYZ endOrDirection, bool isBound) =>
+        public static Line NewLine(this XYZ start, XYZ endOrDirection, bool isBound = false) =>
             isBound ? NewLineBound(start, endOrDirection) : NewLineUnbound(start, endOrDirection);
 
         /// <summary>The bound line between two points; null when they are too close to make one.</summary>
-        public static Line NewLineBound(XYZ start, XYZ end)
+        public static Line NewLineBound(this XYZ start, XYZ end)
         {
             if (start == null || end == null || start.DistanceTo(end) < 1e-9)
             {
@@ -45,7 +45,7 @@ namespace FenteTia.Geometry
         public static XYZ GetEndPoint(Line line, int index) => line.GetEndPoint(index);
 
         /// <summary>The line made longer by <paramref name="startExtension"/> before its start and <paramref name="endExtension"/> after its end.</summary>
-        public static Line LengthenLine(Line line, double startExtension, double endExtension)
+        public static Line LengthenLine(this Line line, double startExtension, double endExtension)
         {
             XYZ p0 = line.GetEndPoint(0), p1 = line.GetEndPoint(1);
             LengthenLine(ref p0, ref p1, startExtension, endExtension);

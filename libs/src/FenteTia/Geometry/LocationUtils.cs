@@ -5,16 +5,16 @@ namespace FenteTia.Geometry
     /// <summary>Reading an element's location.</summary>
     public static class LocationUtils
     {
-        public static LocationCurve GetLocationCurve(Element element) => element?.Location as LocationCurve;
+        public static LocationCurve GetLocationCurve(this Element element) => element?.Location as LocationCurve;
 
-        public static Curve GetLocationCurveCurve(Element element) => GetLocationCurve(element)?.Curve;
+        public static Curve GetLocationCurveCurve(this Element element) => GetLocationCurve(element)?.Curve;
 
         /// <summary>A copy of the location curve, safe to change.</summary>
-        public static Curve GetLocationCurveCurveAsCopy(Element element) => GetLocationCurveCurve(element)?.Clone();
+        public static Curve GetLocationCurveCurveAsCopy(this Element element) => GetLocationCurveCurve(element)?.Clone();
 
-        public static Line GetLocationCurveLine(Element element) => GetLocationCurveCurve(element) as Line;
+        public static Line GetLocationCurveLine(this Element element) => GetLocationCurveCurve(element) as Line;
 
-        public static XYZ GetLocationPointPoint(Element element) => (element?.Location as LocationPoint)?.Point;
+        public static XYZ GetLocationPointPoint(this Element element) => (element?.Location as LocationPoint)?.Point;
 
         public static bool IsElementCurveBased(Element element) => element?.Location is LocationCurve;
 

@@ -8,7 +8,7 @@ namespace FenteTia.Geometry
         private const double Tolerance = 1e-6;
 
         /// <summary>The plane through <paramref name="origin"/> with the given normal; null for a zero normal.</summary>
-        public static Plane NewPlane(XYZ normal, XYZ origin, bool autoNormalize = true)
+        public static Plane NewPlane(this XYZ normal, XYZ origin, bool autoNormalize = true)
         {
             if (normal == null || origin == null || normal.IsZeroLength())
             {
@@ -33,7 +33,7 @@ namespace FenteTia.Geometry
         }
 
         /// <summary>The plane spanned by two vectors (its normal is their cross product) through <paramref name="origin"/>.</summary>
-        public static Plane NewPlane(XYZ vector1, XYZ vector2, XYZ origin) => NewPlane(vector1.CrossProduct(vector2), origin);
+        public static Plane NewPlane(this XYZ vector1, XYZ vector2, XYZ origin) => NewPlane(vector1.CrossProduct(vector2), origin);
 
         /// <summary>The plane of a flat face.</summary>
         public static Plane GetPlane(PlanarFace face) => Plane.CreateByNormalAndOrigin(face.FaceNormal, face.Origin);

@@ -8,21 +8,21 @@ namespace FenteTia.Geometry
         private const double Tolerance = 1e-6;
 
         /// <summary>The vector from <paramref name="from"/> to <paramref name="to"/>.</summary>
-        public static XYZ GetVector(XYZ from, XYZ to) => to - from;
+        public static XYZ GetVector(this XYZ from, XYZ to) => to - from;
 
-        public static XYZ GetCrossProduct(XYZ a, XYZ b) => a == null || b == null ? null : a.CrossProduct(b);
+        public static XYZ GetCrossProduct(this XYZ a, XYZ b) => a == null || b == null ? null : a.CrossProduct(b);
 
         /// <summary>The direction of a curve: a line's own, another curve's from its start to its end.</summary>
-        public static XYZ GetVectorOfCurve(Curve curve) =>
+        public static XYZ GetVectorOfCurve(this Curve curve) =>
             curve is Line line ? line.Direction : (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
 
         /// <summary>True for a vector along the model's Z axis, either way.</summary>
-        public static bool IsVertical(XYZ vector) => vector != null && Math.Abs(Math.Abs(vector.Normalize().Z) - 1) < Tolerance;
+        public static bool IsVertical(this XYZ vector) => vector != null && Math.Abs(Math.Abs(vector.Normalize().Z) - 1) < Tolerance;
 
-        public static bool IsVectorsEqual(XYZ a, XYZ b) => a != null && b != null && a.Normalize().IsAlmostEqualTo(b.Normalize(), Tolerance);
+        public static bool IsVectorsEqual(this XYZ a, XYZ b) => a != null && b != null && a.Normalize().IsAlmostEqualTo(b.Normalize(), Tolerance);
 
         /// <summary>The part of <paramref name="vector"/> in the plane, normalized.</summary>
-        public static XYZ GetVectorOnPlane(XYZ vector, Plane plane) => (vector - plane.Normal * vector.DotProduct(plane.Normal)).Normalize();
+        public static XYZ GetVectorOnPlane(this XYZ vector, Plane plane) => (vector - plane.Normal * vector.DotProduct(plane.Normal)).Normalize();
 
         /// <summary>
         /// The direction down the slope of a face at a point: the part of -Z in the face's plane; for a level face,

@@ -6,7 +6,7 @@ namespace FenteTia.MepUtils
     public static class MepCurveUtils
     {
         /// <summary>The thickness of the insulation around a duct or pipe; 0 when it has none.</summary>
-        public static double GetInsullationThickness(Element element)
+        public static double GetInsullationThickness(this Element element)
         {
             foreach (BuiltInParameter p in new[] { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, BuiltInParameter.RBS_INSULATION_THICKNESS_FOR_DUCT, BuiltInParameter.RBS_INSULATION_THICKNESS_FOR_PIPE })
             {
@@ -24,7 +24,7 @@ namespace FenteTia.MepUtils
         /// A pipe's outside diameter (its parameter); null for an element without one. With
         /// <paramref name="withInsulation"/> the insulation is added on both sides.
         /// </summary>
-        public static double? GetPipeOuterDiameter(Element element, bool withInsulation = true)
+        public static double? GetPipeOuterDiameter(this Element element, bool withInsulation = true)
         {
             Parameter parameter = element?.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER);
             if (parameter == null || !parameter.HasValue)
@@ -36,7 +36,7 @@ namespace FenteTia.MepUtils
         }
 
         /// <summary>A pipe's inside diameter: its diameter parameter, else its connector size; null for other elements.</summary>
-        public static double? GetPipeInnerDiameter(Element element)
+        public static double? GetPipeInnerDiameter(this Element element)
         {
             foreach (BuiltInParameter p in new[] { BuiltInParameter.RBS_PIPE_INNER_DIAM_PARAM, BuiltInParameter.RBS_PIPE_DIAMETER_PARAM })
             {

@@ -9,7 +9,7 @@ namespace FenteTia.Revit.UnitUtilities
         /// A length in internal units (feet) as text in the document's units: whole millimetres in a metric model,
         /// inches to two decimals in an imperial one; with <paramref name="withUnit"/> followed by the unit.
         /// </summary>
-        public static string ConvertLengthFromApiToVisibleStringValue(double feet, Document document, bool withUnit = true)
+        public static string ConvertLengthFromApiToVisibleStringValue(this double feet, Document document, bool withUnit = true)
         {
             var culture = System.Globalization.CultureInfo.InvariantCulture;
             if (document?.DisplayUnitSystem == DisplayUnit.IMPERIAL)

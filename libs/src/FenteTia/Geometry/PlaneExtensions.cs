@@ -1,0 +1,25 @@
+using Autodesk.Revit.DB;
+
+namespace FenteTia.Geometry
+{
+    public static class PlaneExtensions
+    {
+        /// <summary>
+        /// The plane through <paramref name="origin"/> with this normal; on failure null, with the error in
+        /// <paramref name="exception"/>.
+        /// </summary>
+        public static Plane NewPlane(this XYZ normal, XYZ origin, bool autoNormalize, out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                return PlaneUtils.NewPlane(normal, origin, autoNormalize);
+            }
+            catch (Exception e)
+            {
+                exception = e;
+                return null;
+            }
+        }
+    }
+}
