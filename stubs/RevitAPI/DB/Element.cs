@@ -151,6 +151,10 @@ namespace Autodesk.Revit.DB
             };
         }
 
+        /// <summary>The face or edge a reference to this element points at; null when it points at none.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) =>
+            reference == null || reference.ElementId != Id && reference.LinkedElementId != Id ? null : reference.GeometryObject;
+
         /// <summary>The geometry an element of a known shape has without given geometry; none by default.</summary>
         protected virtual IEnumerable<GeometryObject> BuildGeometry() => Enumerable.Empty<GeometryObject>();
 

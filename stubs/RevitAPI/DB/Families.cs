@@ -104,6 +104,11 @@ namespace Autodesk.Revit.DB
 
         public FamilyInstance SuperComponent { get; set; }
 
+        /// <summary>The profile swept along a framing member; null for other families.</summary>
+        public SweptProfile SweptProfile { get; set; }
+
+        public SweptProfile GetSweptProfile() => SweptProfile;
+
         public XYZ HandOrientation => Transform.BasisX;
         public XYZ FacingOrientation => Transform.BasisY;
         public bool HandFlipped { get; set; }
@@ -139,6 +144,18 @@ namespace Autodesk.Revit.DB
         /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>
         public IList<Solid> GetInstanceSolids() =>
             Symbol == null ? new List<Solid>() : Symbol.Geometry.OfType<Solid>().Select(s => s.Transformed(GetTransform())).ToList();
+    }
+
+    /// <summary>The section of a framing member, swept along its path.</summary>
+    public class SweptProfile
+    {
+        public SweptProfile(IList<XYZ> profile)
+        {
+            Profile = profile.ToList();
+        }
+
+        /// <summary>The section's corners in the member's local plane.</summary>
+        public IList<XYZ> Profile { get; }
     }
 
     public enum WallKind

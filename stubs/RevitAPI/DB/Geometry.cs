@@ -888,7 +888,7 @@ namespace Autodesk.Revit.DB
     /// A solid given by its flat boundary faces, as boxes and extrusions of a polygon are. Intersection with another
     /// solid is computed for convex solids, by clipping.
     /// </summary>
-    public class Solid : GeometryObject
+    public partial class Solid : GeometryObject
     {
         private readonly List<PlanarFace> _faces;
 
@@ -1296,5 +1296,95 @@ namespace Autodesk.Revit.DB
         }
 
         public Curve Curve { get; set; }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public enum SolidCurveIntersectionMode
+    {
+        CurveSegmentsInside = 0,
+        CurveSegmentsOutside = 1
+    }
+
+    public class SolidCurveIntersectionOptions
+    {
+        public SolidCurveIntersectionMode ResultType { get; set; } = SolidCurveIntersectionMode.CurveSegmentsInside;
+    }
+
+    /// <summary>The pieces of a curve inside (or outside) a solid.</summary>
+    public class SolidCurveIntersection : IEnumerable<Curve>
+    {
+        private readonly List<Curve> _segments;
+
+        internal SolidCurveIntersection(IEnumerable<Curve> segments)
+        {
+            _segments = segments.ToList();
+        }
+
+        public int SegmentCount => _segments.Count;
+
+        public Curve GetCurveSegment(int index) => _segments[index];
+
+        public IEnumerator<Curve> GetEnumerator() => _segments.GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public partial class Solid
+    {
+        /// <summary>
+        /// The parts of a line inside this convex solid (or, with CurveSegmentsOutside, outside it); a curve that is not a
+        /// line is followed by its tessellation.
+        /// </summary>
+        public SolidCurveIntersection IntersectWithCurve(Curve curve, SolidCurveIntersectionOptions options)
+        {
+            IList<XYZ> points = curve is Line { IsBound: false } unbound
+                ? new List<XYZ> { unbound.Origin - unbound.Direction * 1e5, unbound.Origin + unbound.Direction * 1e5 }
+                : curve.Tessellate();
+            var inside = new List<Curve>();
+            var outside = new List<Curve>();
+            for (int i = 0; i + 1 < points.Count; i++)
+            {
+                XYZ a = points[i], b = points[i + 1];
+                double t0 = 0, t1 = 1;
+                bool hit = true;
+                foreach (PlanarFace f in Faces.OfType<PlanarFace>())
+                {
+                    double da = (a - f.Origin).DotProduct(f.FaceNormal), db = (b - f.Origin).DotProduct(f.FaceNormal);
+                    if (da > 0 && db > 0)
+                    {
+                        hit = false;
+                        break;
+                    }
+
+                    if (da > 0 || db > 0)
+                    {
+                        double t = da / (da - db);
+                        if (da > 0)
+                        {
+                            t0 = Math.Max(t0, t);
+                        }
+                        else
+                        {
+                            t1 = Math.Min(t1, t);
+                        }
+                    }
+                }
+
+                XYZ At(double t) => a + (b - a) * t;
+                if (hit && t1 - t0 > 1e-9)
+                {
+                    inside.Add(Line.CreateBound(At(t0), At(t1)));
+                    if (t0 > 1e-9) outside.Add(Line.CreateBound(a, At(t0)));
+                    if (t1 < 1 - 1e-9) outside.Add(Line.CreateBound(At(t1), b));
+                }
+                else
+                {
+                    outside.Add(Line.CreateBound(a, b));
+                }
+            }
+
+            return new SolidCurveIntersection(options?.ResultType == SolidCurveIntersectionMode.CurveSegmentsOutside ? outside : inside);
+        }
     }
 }

@@ -171,3 +171,20 @@ namespace Autodesk.Revit.DB
         public Transform GetTotalTransform() => GetTransform();
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Insulation or lining around a duct or pipe: the element it covers.</summary>
+    public class InsulationLiningBase : Element
+    {
+        public InsulationLiningBase(Document document, BuiltInCategory category, Element host, double thickness)
+            : base(document, document.Settings.Categories.get_Item(category), category.ToString().Replace("OST_", string.Empty))
+        {
+            HostElementId = host?.Id ?? ElementId.InvalidElementId;
+            Thickness = thickness;
+        }
+
+        public ElementId HostElementId { get; }
+        public double Thickness { get; set; }
+    }
+}

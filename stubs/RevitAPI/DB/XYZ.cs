@@ -59,6 +59,15 @@ namespace Autodesk.Revit.DB
             return Math.Acos(Math.Max(-1, Math.Min(1, cos)));
         }
 
+        /// <summary>The angle from this vector to <paramref name="other"/> about <paramref name="normal"/>, in [0, 2π).</summary>
+        public double AngleOnPlaneTo(XYZ other, XYZ normal)
+        {
+            XYZ n = normal.Normalize();
+            XYZ a = this - n * DotProduct(n), b = other - n * other.DotProduct(n);
+            double angle = Math.Atan2(a.CrossProduct(b).DotProduct(n), a.DotProduct(b));
+            return angle < 0 ? angle + 2 * Math.PI : angle;
+        }
+
         public override string ToString() => $"({X:0.######}, {Y:0.######}, {Z:0.######})";
     }
 }

@@ -103,6 +103,42 @@ namespace FenteTia.Geometry
             return points;
         }
 
+        /// <summary>The lines where <paramref name="face"/> meets the other flat faces, within both faces' outlines.</summary>
+        public static List<Curve> CollectIntersections(this Face face, List<Face> faces)
+        {
+            var result = new List<Curve>();
+            if (!(face is PlanarFace a) || faces == null)
+            {
+                return result;
+            }
+
+            foreach (PlanarFace b in faces.OfType<PlanarFace>())
+            {
+                XYZ direction = a.FaceNormal.CrossProduct(b.FaceNormal);
+                if (direction.IsZeroLength())
+                {
+                    continue;
+                }
+
+                // A point on both planes: the closest to a's origin.
+                XYZ n1 = a.FaceNormal, n2 = b.FaceNormal;
+                double d1 = n1.DotProduct(a.Origin), d2 = n2.DotProduct(b.Origin);
+                XYZ point = (n2.CrossProduct(direction) * d1 + direction.CrossProduct(n1) * d2) / direction.DotProduct(direction);
+                Line line = Line.CreateUnbound(point, direction);
+                List<double> ts = new[] { a, b }.SelectMany(f => f.EdgeLoops.SelectMany(l => l))
+                    .Select(e => e.AsCurve())
+                    .Select(c => GetCurvesIntersectionPoint(line, c))
+                    .Where(p => p != null && a.ContainsPlanePoint(p) && b.ContainsPlanePoint(p))
+                    .Select(p => (p - point).DotProduct(line.Direction)).ToList();
+                if (ts.Count >= 2 && ts.Max() - ts.Min() > 1e-9)
+                {
+                    result.Add(Line.CreateBound(point + line.Direction * ts.Min(), point + line.Direction * ts.Max()));
+                }
+            }
+
+            return result;
+        }
+
         /// <summary>The solids of an element's geometry, those of its instances placed in the model.</summary>
         internal static List<Solid> FindSolids(Element element) => GeometrySolids(element).ToList();
 
