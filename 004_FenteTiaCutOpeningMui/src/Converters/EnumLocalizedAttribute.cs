@@ -25,12 +25,7 @@ namespace FenteTia.CutOpening.Mui.Converters
                 FieldInfo field = type.GetField(Enum.GetName(type, value) ?? string.Empty, BindingFlags.Public | BindingFlags.Static);
                 if (field != null)
                 {
-                    LocalizedAttribute localized = field.GetCustomAttribute<LocalizedAttribute>(false);
-                    if (localized != null)
-                    {
-                        return CutOpeningMui.GetString(localized.Key, localized.DefaultValue);
-                    }
-
+                    // A LocalizedAttribute is a DescriptionAttribute whose description is read from the string tables.
                     DescriptionAttribute description = field.GetCustomAttribute<DescriptionAttribute>(false);
                     if (description != null)
                     {
