@@ -138,7 +138,18 @@ namespace FenteTia.CutOpening.Structural.Enums {
         /// <summary>
         /// Last member; adding one after it keeps every earlier value unchanged.
         /// </summary>
-        IdentityDataParameterValue
+        IdentityDataParameterValue,
         #endregion
+
+        /// <summary>
+        /// Kinds of change that InsertUpdatePair hands on to UpdatePair; Unchanged is a pair left as it is.
+        /// </summary>
+        Geometry,
+        Type,
+        Line,
+        Position,
+        Parameter,
+        ExportParameter,
+        Unchanged
     }
 }

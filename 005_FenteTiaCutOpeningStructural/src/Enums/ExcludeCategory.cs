@@ -45,6 +45,8 @@ namespace FenteTia.CutOpening.Structural.Enums {
         [LocalizedAttribute("globalCaptionNotSupportedHostElementsFree", "Not supported host elements. Please consider purchasing standard version of this software.")]
         NotSupportedHostElementFree,
         [LocalizedAttribute("globalCaptionInvalidIntersectionFree", "Invalid intersections. Please consider purchasing standard version of this software.")]
-        NotSupportedIntersectionFree
+        NotSupportedIntersectionFree,
+        [LocalizedAttribute("globalCaptionNotSupportedWallStructure", "Not supported wall structure")]
+        NotSupportedWallStructure
     }
 }

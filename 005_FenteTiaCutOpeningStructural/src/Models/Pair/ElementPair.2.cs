@@ -422,7 +422,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             {
                 // A pair counts as included only when neither the category nor the reason marks it
                 // excluded.
-                return ExcludeCategory == ExcludeCategory.NotExcluded && ExcludeReason == ExcludeReason.NotExcluded;
+                return ExcludeCategory == ExcludeCategory.None && ExcludeReason == ExcludeReason.NotExcluded;
             }
         }
         [XmlIgnore]

@@ -465,7 +465,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => x.IsBuiltinParameter == true &&
                     x.ParameterId == (long)BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                     if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                        this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                        ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                 }
 
                 if (CollectionUtils.IsNullOrEmptyIList(CuttingElement.ExportParameters) == false)
@@ -487,7 +487,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                                     exportParameters.RemoveAll(x => CuttingElement.ParametersForCopy.Any(p => p.Name == x.Name));
                                 }
                                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                             }
                         }
                     }
@@ -508,7 +508,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             {
                 var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => ExportedOpeningApproval.ApprovalParameterNames.Any(ap => ap == x.Name));
                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
             }
             catch (Exception)
             {

@@ -105,7 +105,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 CheckForMepSystemChange(ref systemClassificationChange, ref systemNameChange, ref systemTypeNameChange, !undo);
 
                 var familyAndTypeNameChange = (FamilyAndType != ElementInfoUtils.GetFamilyAndTypeName(oElement) ?
-                    ElementChangeType.ChangeFamilyAndType :
+                    ElementChangeType.ChangedOpeningType :
                     ElementChangeType.None);
 
                 //check form
@@ -376,17 +376,17 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         systemClassificationChange = (cutElementPair.CuttingElement.SystemClassification !=
                                                       MepSystemUtils.GetSystemClassification(
                                                           cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemClassification
+                            ? ElementChangeType.ChangedSystemClassification
                             : ElementChangeType.None;
 
                         systemNameChange = (cutElementPair.CuttingElement.SystemName !=
                                             MepSystemUtils.GetSystemName(cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemName
+                            ? ElementChangeType.ChangedSystemName
                             : ElementChangeType.None;
 
                         systemTypeNameChange = (cutElementPair.CuttingElement.SystemTypeName !=
                                                 MepSystemUtils.GetSystemTypeName(cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemTypeName
+                            ? ElementChangeType.ChangedSystemType
                             : ElementChangeType.None;
                     }
 
@@ -427,17 +427,17 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 {
                     systemClassificationChange = (CuttingElement.SystemClassification !=
                                                   MepSystemUtils.GetSystemClassification(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemClassification
+                        ? ElementChangeType.ChangedSystemClassification
                         : ElementChangeType.None;
 
                     systemNameChange = (CuttingElement.SystemName !=
                                         MepSystemUtils.GetSystemName(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemName
+                        ? ElementChangeType.ChangedSystemName
                         : ElementChangeType.None;
 
                     systemTypeNameChange = (CuttingElement.SystemTypeName !=
                                             MepSystemUtils.GetSystemTypeName(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemTypeName
+                        ? ElementChangeType.ChangedSystemType
                         : ElementChangeType.None;
 
                 }
@@ -502,7 +502,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     // unlike in UpdatePair, where an empty name still differs from the live one.
                     var familyOrSymbolChange = (!string.IsNullOrWhiteSpace(FamilyAndType) &&
                                                 FamilyAndType != ElementInfoUtils.GetFamilyAndTypeName(oElement)
-                        ? ElementChangeType.ChangeFamilyAndType
+                        ? ElementChangeType.ChangedOpeningType
                         : ElementChangeType.None);
                     
                     var systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None, systemTypeNameChange = ElementChangeType.None;

@@ -793,7 +793,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                                             // In free mode only openings that pass fully through
                                             // are allowed. A pair already excluded for another
                                             // reason is not added a second time.
-                                            if (GlobalParametersOpenings.IsFree && elPair.ExcludeCategory == ExcludeCategory.NotExcluded && !elPair.FullIntersect)
+                                            if (GlobalParametersOpenings.IsFree && elPair.ExcludeCategory == ExcludeCategory.None && !elPair.FullIntersect)
                                             {
                                                 elPair.ExcludeCategory = ExcludeCategory.NotSupportedIntersectionFree;
                                                 elPair.ExcludeReason = ExcludeReason.NotFullIntersection;
@@ -1878,7 +1878,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
 
                             double defaultDepth = minPoint.DistanceTo(minPoint);
 
-                            if (DoubleExtensionMethods.IsDoubleEqual(defaultDepth, 0))
+                            if (defaultDepth.IsDoubleEqual(0))
                             {
                                 defaultDepth = 0.03280839895013123;
                             }

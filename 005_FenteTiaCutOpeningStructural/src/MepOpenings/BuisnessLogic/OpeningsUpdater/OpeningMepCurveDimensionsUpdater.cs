@@ -53,10 +53,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningsUpdat
 
                 // Either a valid category or a valid reason is enough to continue.
                 if (clonePair.ExcludeCategory == ExcludePairCategory.Valid ||
-                    clonePair.ExcludeReason == ExcludeReason.Valid)
+                    clonePair.ExcludeReason == ExcludeReason.NotExcluded)
                 {
                     var insData = _coCore.BimParser.InsertionDataProvider.Provide(clonePair);
-                    if (insData != null && insData.InsertionStatus == ExcludeReason.Valid && insData.IntersectionPoint != null)
+                    if (insData != null && insData.InsertionStatus == ExcludeReason.NotExcluded && insData.IntersectionPoint != null)
                     {
                         //assign insulation thickness or other important parameters stored inside the cutting element (or several elements for fitting)
                         if (GlobalParametersOpenings.IsFittingCuttingElement(item.CuttingElement.oElement))

@@ -43,7 +43,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningsUpdat
                 var refreshed = _coCore.BimParser.ElementPairRecalculationProvider.Provide(item);
                 //update doc in order to use insertionph which already is used from document
                 if (refreshed.ExcludeCategory == ExcludePairCategory.Valid ||
-                    refreshed.ExcludeReason == ExcludeReason.Valid)
+                    refreshed.ExcludeReason == ExcludeReason.NotExcluded)
                 {
                     // The delete and trial creation run in a sub-transaction so the original
                     // element can be read and moved once it is committed.

@@ -39,7 +39,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.PairsParsing 
                 var filledPair = _coCore.BimParser.PairInfoFiller.Provide(p);
                 // Pairs already excluded by the filler skip insertion calculation entirely.
                 if (filledPair.ExcludeCategory != ExcludeCategory.None ||
-                    filledPair.ExcludeReason != ExcludeReason.None) {
+                    filledPair.ExcludeReason != ExcludeReason.NotExcluded) {
                     res.NotSupportedElements.Add(filledPair);
                     continue;
                 }

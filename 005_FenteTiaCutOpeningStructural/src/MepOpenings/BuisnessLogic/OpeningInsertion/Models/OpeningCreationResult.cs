@@ -18,7 +18,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
         internal bool IsValid()
         {
             return Instance != null
-                && CreationResultExcludeCategory == ExcludeCategory.NotExcluded
+                && CreationResultExcludeCategory == ExcludeCategory.None
                 && CreationResultExcludeReason == ExcludeReason.NotExcluded;
         }
     }

@@ -60,7 +60,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
         public bool IsValid()
         {
             return
-                InsertionStatus == Enums.ExcludeReason.Ok &&
+                InsertionStatus == Enums.ExcludeReason.NotExcluded &&
                 InsertionReference!=null &&
                 IntersectionPoint!=null;
         }

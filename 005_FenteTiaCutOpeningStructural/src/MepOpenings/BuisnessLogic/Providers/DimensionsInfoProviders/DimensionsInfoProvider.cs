@@ -8,6 +8,7 @@ using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.ElementUtils;
 using FenteTia.MepUtils;
 using FenteTia.Revit.Extentions.Common.StorageClasses;
+using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.DimensionsInfoProviders {

@@ -37,7 +37,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                         // skipped here.
                         if (_coCore.BimParser.IsCuttingElementMissing(subItem.CuttingElement))
                         {
-                            check = ElementChangeType.MissingCuttingElement;
+                            check = ElementChangeType.CuttingElementNotFound;
                         }
                         else
                         {
@@ -55,7 +55,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                 {
                     if (_coCore.BimParser.IsCuttingElementMissing(item.CuttingElement))
                     {
-                        check = ElementChangeType.MissingCuttingElement;
+                        check = ElementChangeType.CuttingElementNotFound;
                     }else
                     {
                         check = ElementChangeType.None;
