@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using FenteTia.Geometry.Extensions;
+using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
 
 namespace FenteTia.CutOpening.Structural.Utils
@@ -87,6 +90,100 @@ namespace FenteTia.CutOpening.Structural.Utils
 
             insertPoint = intersectingPoints[upper];
             return intersectingFaces[upper];
+        }
+
+        /// <summary>
+        /// The crossing of <paramref name="line"/> (bounded, as given) with the planes of the host's planar faces: the
+        /// points of the planes that the line reaches inside the host's bounding box, ordered from the line's start, go
+        /// into <paramref name="intersectionPoints"/> and their faces into <paramref name="faces"/>. Unlike the face
+        /// search, a point counts even where the face itself has a hole, so a line through a wall gives its entry and
+        /// exit points.
+        /// </summary>
+        public static void FindIntersectionDataByPlanes(Element host, ref List<Face> faces, Line line, ref List<XYZ> intersectionPoints)
+        {
+            faces = faces ?? new List<Face>();
+            intersectionPoints = intersectionPoints ?? new List<XYZ>();
+            if (host == null || line == null)
+            {
+                return;
+            }
+
+            const double tolerance = 1.0e-6;
+            BoundingBoxXYZ box = host.get_BoundingBox(null);
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            XYZ direction = end - start;
+            var hits = new List<Tuple<double, XYZ, Face>>();
+            foreach (PlanarFace face in host.GetSolids().GetFaces().OfType<PlanarFace>())
+            {
+                double along = direction.DotProduct(face.FaceNormal);
+                if (Math.Abs(along) < tolerance)
+                {
+                    continue;
+                }
+
+                double t = (face.Origin - start).DotProduct(face.FaceNormal) / along;
+                if (t < -tolerance || t > 1 + tolerance)
+                {
+                    continue;
+                }
+
+                XYZ point = start + direction * t;
+                if (box != null && (point.X < box.Min.X - tolerance || point.Y < box.Min.Y - tolerance || point.Z < box.Min.Z - tolerance
+                    || point.X > box.Max.X + tolerance || point.Y > box.Max.Y + tolerance || point.Z > box.Max.Z + tolerance))
+                {
+                    continue;
+                }
+
+                if (hits.Any(h => h.Item2.IsAlmostEqualTo(point, tolerance)) || intersectionPoints.Any(p => p.IsAlmostEqualTo(point, tolerance)))
+                {
+                    continue;
+                }
+
+                hits.Add(Tuple.Create(t, point, (Face)face));
+            }
+
+            foreach (Tuple<double, XYZ, Face> hit in hits.OrderBy(h => h.Item1))
+            {
+                intersectionPoints.Add(hit.Item2);
+                faces.Add(hit.Item3);
+            }
+        }
+
+        /// <summary>
+        /// Same as <see cref="FindIntersectionDataByPlanes(Element, ref List{Face}, Line, ref List{XYZ})"/> for a
+        /// location curve: a straight curve is crossed with the host's face planes; any other curve by the line between
+        /// its ends.
+        /// </summary>
+        public static void FindIntersectionDataByPlanes(UIApplication uiApp, Element host, Curve curve, ref List<XYZ> intersectionPoints)
+        {
+            if (curve == null)
+            {
+                return;
+            }
+
+            Line line = curve as Line ?? Line.CreateBound(curve.GetEndPoint(0), curve.GetEndPoint(1));
+            var faces = new List<Face>();
+            FindIntersectionDataByPlanes(host, ref faces, line, ref intersectionPoints);
+        }
+
+        /// <summary>
+        /// Value of the opening family's rotate parameter: the angle from the instance's hand orientation to
+        /// <paramref name="widthVector"/>, measured on the plane of the opening profile (normal facing x hand).
+        /// </summary>
+        public static double GetFamilyRotateAngle(XYZ widthVector, FamilyInstance familyInstance)
+        {
+            XYZ hand = familyInstance.HandOrientation;
+            XYZ normal = familyInstance.FacingOrientation.CrossProduct(hand);
+            return hand.AngleOnPlaneTo(widthVector.Normalize(), normal);
+        }
+
+        /// <summary>
+        /// Same as <see cref="GetFamilyRotateAngle(XYZ, FamilyInstance)"/> with the width vector of the MEP profile.
+        /// </summary>
+        public static double GetFamilyRotateAngle(MepCurveWHVectors mepCurveWHVectors, FamilyInstance familyInstance)
+        {
+            return GetFamilyRotateAngle(mepCurveWHVectors.WidthVector, familyInstance);
         }
     }
 }

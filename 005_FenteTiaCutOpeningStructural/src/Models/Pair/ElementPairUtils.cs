@@ -30,7 +30,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
     /// detecting IFC-imported cutting elements and converting pairs for display and export. Most
     /// methods swallow exceptions and return an empty or partial result instead of throwing.
     /// </summary>
-    public class ElementPairUtils
+    public static class ElementPairUtils
     {
         
         /// <summary>
@@ -114,7 +114,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// joined with ", ". For example, sub-pairs with systems "S10", "S2" and "S2" give "S2,
         /// S10". If a list is empty, the existing value on elPair is left untouched.
         /// </summary>
-        public static void CollectMepSystemsData(List<ElementPair> openingPairs, ElementPair elPair)
+        public static void CollectMepSystemsData(this List<ElementPair> openingPairs, ElementPair elPair)
         {
             List<string> systemNames = new List<string>();
             foreach (var subP in openingPairs)
@@ -168,7 +168,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// sub-pair always wins. Otherwise the most frequent combination is used. A null pair or
         /// empty list leaves elPair unchanged, and any exception is swallowed.
         /// </summary>
-        public static void DefineElevetionCalculationSystemAndTypeBySubPairs(ElementPair elPair, List<ElementPair> openingPairs)
+        public static void DefineElevetionCalculationSystemAndTypeBySubPairs(this ElementPair elPair, List<ElementPair> openingPairs)
         {
             try
             {
@@ -713,7 +713,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// <returns>
         ///   <c>true</c> if pairs are equal; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsEqual(ElementPair xmlOpening, ElementPair rvtOpening)
+        public static bool IsEqual(this ElementPair xmlOpening, ElementPair rvtOpening)
         {
             // Compares a pair read from XML with one from the model. Combined cutting elements are
             // compared with their own Equals. Other pairs need the same category name and host id,
@@ -762,7 +762,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// <returns>
         ///   <c>true</c> if is equals or contains it as sub opening; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsEqualOrSubOpening(ElementPair xmlOpening, ElementPair rvtOpening)
+        public static bool IsEqualOrSubOpening(this ElementPair xmlOpening, ElementPair rvtOpening)
         {
             try
             {
@@ -879,7 +879,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// </summary>
         /// <param name="pairs">The pairs.</param>
         /// <returns></returns>
-        public static List<ParameterInfo> GetCommonExportParameters(List<ElementPair> pairs)
+        public static List<ParameterInfo> GetCommonExportParameters(this List<ElementPair> pairs)
         {
             // Merges export parameters across all cutting elements by parameter name. The first
             // occurrence is cloned. On a later differing value, string and untyped parameters show
@@ -1032,7 +1032,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// </summary>
         /// <param name="elementPair">The pair.</param>
         /// <param name="oElement">The element.</param>
-        public static void FillInsulationThicness(ElementPair elementPair, Element oElement)
+        public static void FillInsulationThicness(this ElementPair elementPair, Element oElement)
         {
             elementPair.CuttingElement.InsulationThickness = MepCurveUtils.GetInsullationThickness(oElement);
         }
@@ -1042,7 +1042,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// </summary>
         /// <param name="cuttingElement">The pair.</param>
         /// <param name="oElement">The element.</param>
-        public static void FillInsulationThicness(CuttingElement cuttingElement, Element oElement)
+        public static void FillInsulationThicness(this CuttingElement cuttingElement, Element oElement)
         {
             cuttingElement.InsulationThickness = MepCurveUtils.GetInsullationThickness(oElement);
         }
@@ -1051,7 +1051,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// Fills dimentions and element form.
         /// </summary>
         /// <param name="oElementPair">The opening pair.</param>
-        public static void FillDimmensionsAndElementForm(ElementPair oElementPair)
+        public static void FillDimmensionsAndElementForm(this ElementPair oElementPair)
         {
             // Dimensions and shape come from the MEP element unless the cutting element is an IFC
             // import. In that case they come from the insert data, whose round shape maps to Round
@@ -1182,7 +1182,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// <returns>
         ///   <c>true</c> if the specified element is ifc element; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsIfcElement(Element e)
+        public static bool IsIfcElement(this Element e)
         {
             // Plain IFC check with no side effects: it excludes MEP instances and native framing,
             // and accepts family instances or direct shapes that have a non-blank IFC GUID. A
