@@ -26,7 +26,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig
             return FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigManagerCutOpening.GetConfigurationsFolderPath();
         }
 
-        public static string GetConfigurationsFolderPath() => Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), "Configurations");
+        public static string GetConfigurationsFolderPath() => Path.Combine(Utilities.AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), "Configurations");
 
         /// <summary>
         /// show/hide configure paths view

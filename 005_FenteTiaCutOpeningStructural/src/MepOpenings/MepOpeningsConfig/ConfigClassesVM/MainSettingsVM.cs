@@ -78,7 +78,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
             {
                 if (String.IsNullOrWhiteSpace(_sharedParametersPath))
                 {
-                    _sharedParametersPath = AppDomainUtils.ApplicationData.GetFileName(GlobalParametersOpenings.FileT4RCutOpeningSharedParameters, false);
+                    _sharedParametersPath = Utilities.AppDomainUtils.ApplicationData.GetFileName(GlobalParametersOpenings.FileT4RCutOpeningSharedParameters, false);
                 }
                 return _sharedParametersPath;
             }
