@@ -1,15 +1,186 @@
 using Autodesk.Revit.DB;
+using FenteTia.ElementExtentions;
+using FenteTia.ElementUtils;
+using FenteTia.Geometry;
+using FenteTia.Geometry.Extensions;
 
 namespace FenteTia.GeometryAnalyzer.Models
 {
-    /// <summary>A face of a host element.</summary>
+    /// <summary>A face of a host element, with its reference, the element and the document it was read through.</summary>
     public class FaceInfo
     {
+        private const double Tolerance = 1e-6;
+
         public FaceInfo(Face face)
         {
             F = face;
+            R = face?.Reference;
+        }
+
+        public FaceInfo(Face face, Reference reference, Element element) : this(face)
+        {
+            R = reference ?? face?.Reference;
+            E = element;
         }
 
         public Face F { get; set; }
+        public Reference R { get; set; }
+        public Element E { get; set; }
+        public DocumentInfo HostDocInfo { get; set; }
+
+        /// <summary>The face's normal; null for a curved face.</summary>
+        public XYZ N => F.GetNormal();
+
+        /// <summary>
+        /// The host's faces on one side: exterior or interior for a wall (by its orientation), top or bottom for a floor,
+        /// ceiling or roof (by the model's up); the faces square to that side's direction.
+        /// </summary>
+        public static List<FaceInfo> GetFacesInfo(HostObject host, LayerType side)
+        {
+            if (host == null)
+            {
+                return new List<FaceInfo>();
+            }
+
+            XYZ direction;
+            switch (side)
+            {
+                case LayerType.Exterior:
+                case LayerType.Outer:
+                    direction = (host as Wall)?.Orientation;
+                    break;
+                case LayerType.Interior:
+                case LayerType.Inner:
+                    direction = (host as Wall)?.Orientation.Negate();
+                    break;
+                case LayerType.Top:
+                    direction = XYZ.BasisZ;
+                    break;
+                case LayerType.Bottom:
+                    direction = XYZ.BasisZ.Negate();
+                    break;
+                default:
+                    direction = null;
+                    break;
+            }
+
+            if (direction == null)
+            {
+                return new List<FaceInfo>();
+            }
+
+            return host.GetSolids().SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(f => f.FaceNormal.DotProduct(direction) > 1 - Tolerance)
+                .Select(f => new FaceInfo(f, f.Reference, host)).ToList();
+        }
+
+        /// <summary>
+        /// All faces of the element. For a family instance they are the faces of its type's geometry, and
+        /// <paramref name="transform"/> is set to the instance's placement; otherwise model faces, the transform unchanged.
+        /// </summary>
+        public static List<FaceInfo> GetFacesAll(Element element, ref Transform transform)
+        {
+            GeometryElement geometry = element?.get_Geometry(new Options { ComputeReferences = true });
+            var result = new List<FaceInfo>();
+            if (geometry == null)
+            {
+                return result;
+            }
+
+            foreach (GeometryObject o in geometry)
+            {
+                if (o is Solid solid)
+                {
+                    result.AddRange(solid.Faces.Select(f => new FaceInfo(f, f.Reference, element)));
+                }
+                else if (o is GeometryInstance instance)
+                {
+                    transform = instance.Transform;
+                    result.AddRange(instance.GetSymbolGeometry().OfType<Solid>().SelectMany(s => s.Faces).Select(f => new FaceInfo(f, f.Reference, element)));
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Where the curve crosses the faces, within their outlines: each face hit with its points. With
+        /// <paramref name="startFromZero"/> the whole line through the curve is searched, not only the curve.
+        /// </summary>
+        public static List<Tuple<FaceInfo, List<XYZ>>> FindIntersections(Curve curve, List<FaceInfo> faces, bool startFromZero = false)
+        {
+            var result = new List<Tuple<FaceInfo, List<XYZ>>>();
+            if (curve == null || faces == null)
+            {
+                return result;
+            }
+
+            Curve probe = curve;
+            if (startFromZero && curve is Line line)
+            {
+                probe = Line.CreateUnbound(line.Origin, line.Direction);
+            }
+
+            foreach (FaceInfo face in faces.Where(f => f?.F != null))
+            {
+                List<XYZ> points = IntersectionUtils.FindIntersectionMethod(probe, face.F);
+                if (points != null && points.Count > 0)
+                {
+                    result.Add(Tuple.Create(face, points));
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Where the curve crosses the planes of the flat faces, whatever the faces' outlines: each face with its point.
+        /// With <paramref name="asUnbound"/> a line is taken as unbound.
+        /// </summary>
+        public static List<Tuple<FaceInfo, List<XYZ>>> FindIntersectionsByFacePlanes(Curve curve, List<FaceInfo> faces, bool asUnbound = true)
+        {
+            var result = new List<Tuple<FaceInfo, List<XYZ>>>();
+            foreach (FaceInfo face in faces ?? new List<FaceInfo>())
+            {
+                if (face?.F is PlanarFace planar)
+                {
+                    XYZ point = IntersectionUtils.CurvePlaneIntersection(curve, PlaneUtils.GetPlane(planar), asUnbound);
+                    if (point != null)
+                    {
+                        result.Add(Tuple.Create(face, new List<XYZ> { point }));
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>The direction to the right on the plane, for a given slope (bottom to top) direction: slope × normal.</summary>
+        public static void DefineRightDirectionVectorByFacePlaneAndSlopeDirection(FaceInfo face, Plane plane, XYZ slopeDirection, ref XYZ rightDirection)
+        {
+            XYZ normal = plane?.Normal ?? face?.N;
+            if (normal == null || slopeDirection == null)
+            {
+                return;
+            }
+
+            XYZ right = slopeDirection.CrossProduct(normal);
+            if (!right.IsZeroLength())
+            {
+                rightDirection = right.Normalize();
+            }
+        }
+
+        /// <summary>
+        /// The slope of the plane (the part of the model's up in it, bottom to top) and the direction to the right on it;
+        /// for a level plane, which has no slope, the model's Y as slope.
+        /// </summary>
+        public static void DefineSlopeAndRightDirectionVectorsByFacePlaneAndBasisZ(FaceInfo face, Plane plane, out XYZ slopeDirection, out XYZ rightDirection)
+        {
+            XYZ normal = (plane?.Normal ?? face?.N ?? XYZ.BasisZ).Normalize();
+            XYZ up = XYZ.BasisZ - normal * XYZ.BasisZ.DotProduct(normal);
+            slopeDirection = up.IsZeroLength() ? XYZ.BasisY : up.Normalize();
+            rightDirection = slopeDirection.CrossProduct(normal).Normalize();
+        }
     }
 }
