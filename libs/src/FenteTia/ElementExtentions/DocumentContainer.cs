@@ -223,7 +223,14 @@ namespace FenteTia.ElementExtentions
                 : _transactionGroup.RollBack() == TransactionStatus.RolledBack;
         }
 
-        public void RegenerateDocument() => Doc?.Regenerate();
+        public void RegenerateDocument() => Doc?.Regenerate();        /// <summary>Regenerates the project and redraws the active view.</summary>
+        public void RegenerateWithRefreshActiveView()
+        {
+            RegenerateDocument();
+            UiDoc?.RefreshActiveView();
+        }
+
+
 
         private static void Report(Exception e, bool show)
         {

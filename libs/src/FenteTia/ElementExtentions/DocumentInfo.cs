@@ -21,6 +21,15 @@ namespace FenteTia.ElementExtentions
 
         public Transform GetTransform() => LinkDocInst?.GetTransform() ?? Transform.Identity;
 
+        /// <summary>
+        /// The point in the main model; with <paramref name="inverse"/> the other way, from the main model into the link.
+        /// </summary>
+        public XYZ OfPointInMainDocument(XYZ point, bool inverse) => inverse ? OfPointInInstance(point) : OfPointInMainDocument(point);
+
+        /// <summary>The information of the link instance whose unique id is <paramref name="linkInstanceUid"/>; null when none is.</summary>
+        public static DocumentInfo GetLinkedDocument(IEnumerable<DocumentInfo> documents, string linkInstanceUid) =>
+            string.IsNullOrEmpty(linkInstanceUid) ? null : documents?.FirstOrDefault(d => d.LinkDocInst?.UniqueId == linkInstanceUid);
+
         public XYZ OfPointInMainDocument(XYZ point) => GetTransform().OfPoint(point);
         public XYZ OfVectorInMainDocument(XYZ vector) => GetTransform().OfVector(vector);
         public XYZ OfPointInInstance(XYZ point) => GetTransform().Inverse.OfPoint(point);

@@ -8,6 +8,64 @@ namespace FenteTia.ElementUtils
     {
         public static Curve GetLocationCurveForBeam(Element beam) => (beam?.Location as LocationCurve)?.Curve;
 
+        /// <summary>
+        /// The line along the middle of a beam's section: its location curve moved to the centre of its solids across the
+        /// section; with <paramref name="bound"/> cut to the solids' length, otherwise as long as the location curve.
+        /// </summary>
+        public static Curve GetCenterLine(this Element beam, bool bound)
+        {
+            Curve curve = GetLocationCurveForBeam(beam);
+            if (!(curve is Line line))
+            {
+                return curve;
+            }
+
+            List<XYZ> points = Geometry.IntersectionUtils.FindSolids(beam).SelectMany(s => s.Vertices).ToList();
+            if (points.Count == 0)
+            {
+                return curve;
+            }
+
+            XYZ d = line.Direction;
+            XYZ centre = points.Aggregate(XYZ.Zero, (s, p) => s + p) / points.Count;
+            XYZ offset = centre - line.Origin - d * (centre - line.Origin).DotProduct(d);
+            if (!bound)
+            {
+                return line.CreateTransformed(Transform.CreateTranslation(offset));
+            }
+
+            double t0 = points.Min(p => (p - line.Origin).DotProduct(d)), t1 = points.Max(p => (p - line.Origin).DotProduct(d));
+            return Line.CreateBound(line.Origin + offset + d * t0, line.Origin + offset + d * t1);
+        }
+
+        /// <summary>A framing type's section height (its "h" parameter, on the instance or its type); null when it has none.</summary>
+        public static double? GetH(this Element beam) => SectionSize(beam, "h");
+
+        /// <summary>A framing type's section width (its "b" parameter, on the instance or its type); null when it has none.</summary>
+        public static double? GetB(this Element beam) => SectionSize(beam, "b");
+
+        private static double? SectionSize(Element beam, string name)
+        {
+            Parameter p = beam == null ? null : ParameterUtilsAc.GetMultiLanguageParameter(beam, name);
+            return p != null && p.StorageType == StorageType.Double && p.HasValue ? p.AsDouble() : (double?)null;
+        }
+
+        /// <summary>A beam's section width and height measured on its solids, across and up from its location line; unchanged without solids.</summary>
+        public static void GetBeamWHbySolid(this Element beam, ref double width, ref double height)
+        {
+            XYZ along = GetBeamLocationLineVector(beam);
+            List<XYZ> points = Geometry.IntersectionUtils.FindSolids(beam).SelectMany(s => s.Vertices).ToList();
+            if (along == null || points.Count == 0)
+            {
+                return;
+            }
+
+            XYZ up = GetVectorByZ(beam);
+            XYZ across = up.CrossProduct(along).Normalize();
+            width = points.Max(p => p.DotProduct(across)) - points.Min(p => p.DotProduct(across));
+            height = points.Max(p => p.DotProduct(up)) - points.Min(p => p.DotProduct(up));
+        }
+
         /// <summary>The direction of a beam's location line; null for an element without one.</summary>
         public static XYZ GetBeamLocationLineVector(Element beam)
         {

@@ -15,6 +15,10 @@ namespace FenteTia.ElementUtils
         public static Element GetElement(Document document, string uniqueId) =>
             document == null || string.IsNullOrWhiteSpace(uniqueId) ? null : document.GetElement(uniqueId);
 
+        /// <summary>The family of that name; null when the document has none.</summary>
+        public static Family GetFamilyByName(this Document document, string name) =>
+            new FilteredElementCollector(document).OfClass(typeof(Family)).Cast<Family>().FirstOrDefault(f => f.Name == name);
+
         /// <summary>The family types of a category.</summary>
         public static List<FamilySymbol> GetFamilySymbolsOfCategory(Document document, BuiltInCategory category) =>
             new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).OfCategory(category).Cast<FamilySymbol>().ToList();

@@ -45,6 +45,28 @@ namespace FenteTia.ElementUtils
             }
         }
 
+        /// <summary>
+        /// The direction from a host's bottom to its top along its faces: the model's up for a wall; up the slope of a
+        /// sloped floor, ceiling or roof (from its largest upward face); null for a level one.
+        /// </summary>
+        public static XYZ GetHostObjectBottomToTopVector(HostObject host)
+        {
+            if (host is Wall)
+            {
+                return XYZ.BasisZ;
+            }
+
+            PlanarFace top = host?.get_Geometry(new Options())?.OfType<Solid>().SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(f => f.FaceNormal.Z > 1e-6).OrderByDescending(f => f.Area).FirstOrDefault();
+            if (top == null)
+            {
+                return null;
+            }
+
+            XYZ up = XYZ.BasisZ - top.FaceNormal * top.FaceNormal.Z;
+            return up.GetLength() < 1e-6 ? null : up.Normalize();
+        }
+
         /// <summary>The cylinder face the arc lies on: around the arc's axis through its centre, of its radius.</summary>
         public static CylindricalFace GetCylindricalFaceOnArc(Arc arc) => arc == null ? null : new CylindricalFace(arc.Center, arc.Normal, arc.Radius);
     }

@@ -5,6 +5,27 @@ namespace FenteTia.MepUtils
     /// <summary>Sizes of MEP curves.</summary>
     public static class MepCurveUtils
     {
+        /// <summary>The duct or pipe an insulation or lining covers; null when it is gone.</summary>
+        public static Element GetMepCurveElement(this InsulationLiningBase insulation) => insulation?.Document.GetElement(insulation.HostElementId);
+
+        /// <summary>
+        /// A stand-in axis for a fitting without one: the line through its location point along its hand orientation, as
+        /// long as the distance between its first two connectors (1 ft without them).
+        /// </summary>
+        public static Line GetFittingDummyLocationCurveByHandOrientationAndLocationPoint(this FamilyInstance fitting)
+        {
+            XYZ point = (fitting?.Location as LocationPoint)?.Point;
+            if (point == null)
+            {
+                return null;
+            }
+
+            List<Connector> connectors = fitting.GetConnectors();
+            double length = connectors.Count >= 2 ? connectors[0].Origin.DistanceTo(connectors[1].Origin) : 1;
+            XYZ d = fitting.HandOrientation * (Math.Max(length, 1e-3) / 2);
+            return Line.CreateBound(point - d, point + d);
+        }
+
         /// <summary>The thickness of the insulation around a duct or pipe; 0 when it has none.</summary>
         public static double GetInsullationThickness(this Element element)
         {

@@ -20,6 +20,8 @@ namespace FenteTia.ElementUtils.StorageClasses
         public double Y { get; set; }
         public double Z { get; set; }
 
+        public XYZ GetXYZ() => XYZ;
+
         public XYZ XYZ => new XYZ(X, Y, Z);
     }
 }

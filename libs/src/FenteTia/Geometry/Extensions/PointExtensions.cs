@@ -35,6 +35,10 @@ namespace FenteTia.Geometry.Extensions
             return new List<XYZ> { bestA, bestB };
         }
 
+        /// <summary>The points in the order they come along <paramref name="direction"/>.</summary>
+        public static List<XYZ> OrderPoints(this IEnumerable<XYZ> points, XYZ direction) =>
+            points?.Where(p => p != null).OrderBy(p => p.DotProduct(direction)).ToList() ?? new List<XYZ>();
+
         /// <summary>Each point moved to its nearest point on the curve.</summary>
         public static List<XYZ> GetOnCurve(this IEnumerable<XYZ> points, Curve curve) =>
             points?.Where(p => p != null).Select(p => curve.Project(p).XYZPoint).ToList() ?? new List<XYZ>();
