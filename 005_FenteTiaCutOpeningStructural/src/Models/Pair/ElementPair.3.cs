@@ -514,7 +514,7 @@ if (damperLine != null)
 var lengthenLine = damperLine.LengthenLine(1000, 1000);
 var intersections = new List<XYZ>();
 CommonOpening.FindIntersectionDataByPlanes(docManager.DocH.UiApp, HostElement.oElement, lengthenLine,
-out intersections);
+ref intersections);
 // The mean of the points where the extended damper axis crosses the host is compared with
 // InsertedPoint. A null mean means there are no crossings, which is INVALID.
 var meanPoint = intersections.GetMeanPoint();
@@ -560,7 +560,7 @@ if (damperLine != null)
 var damperlengthenLine = damperLine.LengthenLine(1000, 1000);
 var intersections = new List<XYZ>();
 CommonOpening.FindIntersectionDataByPlanes(uiApp, HostElement.oElement, damperlengthenLine,
-out intersections);
+ref intersections);
 var meanPoint = intersections.GetMeanPoint();
 var currentDamperPoint = oElement.GetLocationPointPoint();
 var dist = meanPoint!.DistanceTo(currentDamperPoint);

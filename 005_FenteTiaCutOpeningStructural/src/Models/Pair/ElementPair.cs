@@ -98,7 +98,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         {
             try
             {
-                var systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None,
+                ElementChangeType systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None,
                     systemTypeNameChange = ElementChangeType.None;
                 // Only applies the new system data when this is not an undo. On undo the system
                 // values are compared but not written back.
@@ -505,7 +505,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         ? ElementChangeType.ChangedOpeningType
                         : ElementChangeType.None);
                     
-                    var systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None, systemTypeNameChange = ElementChangeType.None;
+                    ElementChangeType systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None, systemTypeNameChange = ElementChangeType.None;
                     // Compare only: passing false keeps this check from writing system data while
                     // the change is being classified.
                     this.CheckForMepSystemChange(ref systemClassificationChange, ref systemNameChange, ref systemTypeNameChange, false);

@@ -191,7 +191,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.FittingsInfoP
                     .BimParser
                     .InitialHostDatumInfoForFittingsProvider
                     .Provide(
-                        new ElementPairAndCuttingElement(pair, new List<Models.CuttingElements.CuttingElement>() { pair.CuttingElement })
+                        new ElementPairAndCuttingElement(pair, new List<Structural.Models.CuttingElements.CuttingElement>() { pair.CuttingElement })
                         );
                 if (result != null && !result.FrontBackFaces.IsNullOrEmptyIList())
                 {

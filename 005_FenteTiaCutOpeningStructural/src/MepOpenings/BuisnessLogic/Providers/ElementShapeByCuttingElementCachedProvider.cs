@@ -11,7 +11,6 @@ using Autodesk.Revit.DB.Mechanical;
 using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.Geometry;
-using FenteTia.BimParser;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FittingsInfoProviders;
 using FenteTia.Geometry.Extensions.Objects;
 using FenteTia.Utilities;

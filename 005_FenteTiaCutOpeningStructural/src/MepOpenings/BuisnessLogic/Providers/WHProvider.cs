@@ -7,7 +7,6 @@ using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.ElementUtils;
-using FenteTia.BimServicesNetCore.Metadata.Indexing;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.CutOpening.Domain.Interfaces;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;

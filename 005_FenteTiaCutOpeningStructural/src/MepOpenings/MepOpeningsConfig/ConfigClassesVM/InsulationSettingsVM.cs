@@ -1,11 +1,8 @@
 using System;
 using FenteTia.Wpf.Extensions.Base;
-using FenteTia.CutOpening.Structural.FramingExtensions.MEP.Model.Pair;
-using FenteTia.CutOpening.Structural.MepOpenings.Management.Utils;
 using System.Xml.Serialization;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Clipper;
-using FenteTia.CutOpening.Domain.Interfaces;
 using FenteTia.Wpf.Extensions.ObservableCollections;
 using FenteTia.CutOpening.Structural.Properties;
 using FenteTia.Global;

@@ -1,4 +1,3 @@
-using FenteTia.CutOpening.Domain.Global;
 using FenteTia.Global;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;

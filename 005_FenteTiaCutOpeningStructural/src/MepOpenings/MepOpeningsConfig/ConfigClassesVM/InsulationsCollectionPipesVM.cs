@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using FenteTia.CutOpening.Domain.Global;
 using Autodesk.Revit.DB;
 using FenteTia.Global;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using FenteTia.CutOpening.Structural.Models;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementExtentions.FamilySummary;
-using FenteTia.GlobalConstants;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;

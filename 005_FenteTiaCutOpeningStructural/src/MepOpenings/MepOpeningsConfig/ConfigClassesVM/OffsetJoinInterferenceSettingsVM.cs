@@ -1,4 +1,3 @@
-using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClasses;
 using FenteTia.Wpf.Extensions.Base;
 using System;
 using System.Xml.Serialization;

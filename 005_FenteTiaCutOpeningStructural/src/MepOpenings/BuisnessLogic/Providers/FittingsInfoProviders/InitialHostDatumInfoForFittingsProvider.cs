@@ -1,4 +1,3 @@
-using FenteTia.BimServices.NetCore.Mep.Data.Providers.Fittings.Models;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;

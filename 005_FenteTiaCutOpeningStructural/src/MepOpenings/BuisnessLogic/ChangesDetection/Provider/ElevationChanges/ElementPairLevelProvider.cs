@@ -26,7 +26,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
             _docH = docH;
             _allLevels = new Dictionary<Document, List<Level>>(new DocumentComparision());
         }
-        public Level Provide(Models.Pair.ElementPair pair)
+        public Level Provide(Structural.Models.Pair.ElementPair pair)
         {
             Level level = null;
             try
@@ -94,7 +94,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
         /// Uncached variant: levels are queried on every call, and doc supplies the project
         /// position for the Project and fallback systems.
         /// </summary>
-        public static Level GetOpeningLevelByElevationConfig(Models.Pair.ElementPair pair,Document doc)
+        public static Level GetOpeningLevelByElevationConfig(Structural.Models.Pair.ElementPair pair,Document doc)
         {
             Level level = null;
             try
@@ -144,7 +144,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
         /// <summary>
         /// Name-based lookup. allLevels may be null.
         /// </summary>
-        public static Level GetLevelByElementInfoCS(Models.Pair.ElementPair pair, List<Level> allLevels)
+        public static Level GetLevelByElementInfoCS(Structural.Models.Pair.ElementPair pair, List<Level> allLevels)
         {
             Level level = null;
             // The opening's own level comes first; the host's level name is tried only when the
