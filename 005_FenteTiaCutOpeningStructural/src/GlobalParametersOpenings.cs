@@ -386,7 +386,7 @@ namespace FenteTia.CutOpening.Structural
             -2008000         //Category:    Ducts; "{8E13FC57-D14F-464B-94CE-232100C58FB9}" or  CategoryId: -2008000
         };
 
-        public static HashSet<long> PredefinedHostCategoriesToCut(bool exported)
+        public static HashSet<long> PredefinedHostCategoriesToCut(bool exported = false)
         {
             var categories = new HashSet<long>
             {      

@@ -940,7 +940,7 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                             foreach (var subPair in notDeletedSubPairs)
                             {
                                 var resultTypeChange = ElementChangeTypeResult.None;
-                                subPair.InsertUpdatePair(docManager, false, ref resultTypeChange);
+                                subPair.InsertUpdatePair(docManager, false, ref resultTypeChange, false);
                                 // A sub-opening counts as restored only when it has an element and
                                 // its state is back to None.
                                 if (subPair.oElement != null && subPair.PairStateType == ElementChangeType.None)

@@ -118,9 +118,9 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                                                 // Writes the joined pairs back into the group list,
                                                 // which changes its count and content for the next
                                                 // pass.
-                                                ModelAnylyzerForElementPair.ModelDataAnalyzerOld.UpdateElementPairEntries(current_joiningGroupEntries, ref processed_joiningGroupEntries);
+                                                Services.ModelAnylyzerForElementPair.ModelDataAnalyzerOld.UpdateElementPairEntries(current_joiningGroupEntries, ref processed_joiningGroupEntries);
                                                 // Adds the combined pairs to the result list.
-                                                ModelAnylyzerForElementPair.ModelDataAnalyzerOld.UpdateElementPairEntries(newPartGroupEntries, ref newElementPairs);
+                                                Services.ModelAnylyzerForElementPair.ModelDataAnalyzerOld.UpdateElementPairEntries(newPartGroupEntries, ref newElementPairs);
                                             }
                                             else
                                             {

@@ -525,7 +525,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 var parameter = ParameterUtilsAc.GetParameter(this.oElement, BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                 if (parameter != null)
                 {
-                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this);
+                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this, null);
                     if (level != null)
                         ParameterUtilsAc.SetParameterValue(parameter, level.Id);
                 }

@@ -47,7 +47,7 @@ namespace FenteTia.CutOpening.Structural.Services.Converters
             }
             catch { }
             // Fallback carries zero size, a round shape and no document.
-            return new DoubleOpeningShapeDocument(0, OpeningShape.Round);
+            return new DoubleOpeningShapeDocument(0, OpeningShape.Round, null);
         }
 
         public object[] ConvertBack(object value, Type[] targetType, object parameter, CultureInfo culture)

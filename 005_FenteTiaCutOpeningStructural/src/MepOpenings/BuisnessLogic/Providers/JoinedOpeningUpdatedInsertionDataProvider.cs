@@ -56,7 +56,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers
                         _docH.BimParser.CollectElementsForElementPairs(elements);
                         // Passes a new list holding the same clone, so elements collected on line
                         // 55 are the ones processed.
-                        List<ElementPair> results = _openingsUnjoiner?.ProcessOpenings(new List<ElementPair>() { elPair });
+                        List<ElementPair> results = _openingsUnjoiner?.ProcessOpenings(new List<ElementPair>() { elPair }, null);
 
                         if (!results.IsNullOrEmptyIList())
                         {
