@@ -102,12 +102,12 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         // in main-document coordinates to match.
                         var faceRef = insertionFace.Reference.CreateLinkReference(this.HostElement.DocInfo.LinkDocInst as RevitLinkInstance);
                         insertionPoint = HostElement.DocInfo.OfPointInMainDocument(insertionPoint);
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
                         orientation, oOpeningFamilySymbol);
                     }
                     else
                     {
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
                                  orientation, oOpeningFamilySymbol);
                     }
                 }

@@ -32,7 +32,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoinin
                 {
                     pnt1ByLin = pnt1ByLin.CreateLinkReference(insertionData.Host.DocInst as RevitLinkInstance);
                 }
-                instance = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(_docH.DocH.CurrentProjectDocument,
+                instance = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(_docH.DocH.CurrentProjectDocument,
                 pnt1ByLin, pt, dir, insertionData.FS);
                 if (instance != null)
                 {
