@@ -111,6 +111,9 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>Marks the failure resolved: it is taken out of the transaction's failures.</summary>
+        public void ResolveFailure(FailureMessageAccessor message) => _messages.Remove(message);
+
         public void DeleteAllWarnings() => _messages.RemoveAll(m => m.GetSeverity() == FailureSeverity.Warning);
 
         public FailureSeverity GetSeverity() => _messages.Count == 0 ? FailureSeverity.None : _messages.Max(m => m.GetSeverity());

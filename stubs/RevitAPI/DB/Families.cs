@@ -109,6 +109,44 @@ namespace Autodesk.Revit.DB
 
         public SweptProfile GetSweptProfile() => SweptProfile;
 
+        /// <summary>An extension the family is driven by (such as a steel connection); null for a plain family.</summary>
+        public object ExtensionUtility { get; set; }
+
+        public bool CanFlipFacing { get; set; } = true;
+        public bool CanFlipHand { get; set; } = true;
+
+        /// <summary>Turns the instance to face the other way: its facing orientation is reversed.</summary>
+        public bool flipFacing()
+        {
+            if (!CanFlipFacing)
+            {
+                return false;
+            }
+
+            Transform t = GetTransform();
+            t.BasisY = t.BasisY.Negate();
+            t.BasisZ = t.BasisX.CrossProduct(t.BasisY);
+            Transform = t;
+            FacingFlipped = !FacingFlipped;
+            return true;
+        }
+
+        /// <summary>Mirrors the instance left to right: its hand orientation is reversed.</summary>
+        public bool flipHand()
+        {
+            if (!CanFlipHand)
+            {
+                return false;
+            }
+
+            Transform t = GetTransform();
+            t.BasisX = t.BasisX.Negate();
+            t.BasisZ = t.BasisX.CrossProduct(t.BasisY);
+            Transform = t;
+            HandFlipped = !HandFlipped;
+            return true;
+        }
+
         public XYZ HandOrientation => Transform.BasisX;
         public XYZ FacingOrientation => Transform.BasisY;
         public bool HandFlipped { get; set; }
@@ -158,6 +196,17 @@ namespace Autodesk.Revit.DB
         public IList<XYZ> Profile { get; }
     }
 
+    /// <summary>The grid of panels and mullions of a curtain wall.</summary>
+    public class CurtainGrid
+    {
+        public CurtainGrid(Wall wall)
+        {
+            Wall = wall;
+        }
+
+        public Wall Wall { get; }
+    }
+
     public enum WallKind
     {
         Unknown = -1,
@@ -194,6 +243,9 @@ namespace Autodesk.Revit.DB
 
         public double Width { get; set; }
         public double Height { get; set; } = 10;
+
+        /// <summary>The grid of a curtain wall; null for a basic wall.</summary>
+        public CurtainGrid CurtainGrid => WallType?.Kind == WallKind.Curtain ? new CurtainGrid(this) : null;
         public bool Flipped { get; set; }
 
         public WallType WallType

@@ -1,8 +1,13 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): curves, faces, solids and outlines, with real vector math.
 namespace Autodesk.Revit.DB
 {
-    public abstract class GeometryObject
+    public abstract class GeometryObject : IDisposable
     {
+        public bool IsValidObject { get; private set; } = true;
+
+        /// <summary>Releases the object; it is no longer valid after.</summary>
+        public void Dispose() => IsValidObject = false;
+
         /// <summary>The element's geometry that this object belongs to: set when the element hands out its geometry.</summary>
         internal ElementId OwnerId { get; set; } = ElementId.InvalidElementId;
     }

@@ -8,6 +8,16 @@ namespace FenteTia.ElementExtentions
     /// </summary>
     public class ElementInfoCS
     {
+        public ElementInfoCS()
+        {
+        }
+
+        /// <summary>The data of <paramref name="element"/>, read as <see cref="Init"/> does, with its MEP system data.</summary>
+        public ElementInfoCS(Element element)
+        {
+            Init(element, null, true);
+        }
+
         public Element Element { get; set; }
 
         /// <summary>The element's host (for an insert such as an opening); null when it has none.</summary>

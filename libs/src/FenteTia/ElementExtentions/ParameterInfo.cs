@@ -17,6 +17,70 @@ namespace FenteTia.ElementExtentions
         {
         }
 
+        /// <summary>Describes a parameter of an element; with <paramref name="readValue"/> its value is read too.</summary>
+        public ParameterInfo(Parameter parameter, bool readValue) : base(parameter.Definition.Name, parameter.StorageType)
+        {
+            BuiltinParam = parameter.Definition.BuiltInParameter;
+            ParameterId = parameter.Id.Value;
+            GUID = parameter.IsShared ? parameter.GUID.ToString() : string.Empty;
+            ParameterGroup = parameter.Definition.GetGroupTypeId();
+            Group = LabelUtils.GetLabelForGroup(ParameterGroup);
+            if (readValue)
+            {
+                Value = parameter.AsValueString() ?? string.Empty;
+                ApiValue = parameter.StorageType switch
+                {
+                    StorageType.Double => parameter.AsDouble().ToString("R", System.Globalization.CultureInfo.InvariantCulture),
+                    StorageType.Integer => parameter.AsInteger().ToString(),
+                    StorageType.ElementId => parameter.AsElementId().Value.ToString(),
+                    _ => parameter.AsString() ?? string.Empty
+                };
+            }
+        }
+
+        /// <summary>True for a built-in parameter.</summary>
+        [XmlIgnore]
+        public bool IsBuiltinParameter => BuiltinParam != BuiltInParameter.INVALID;
+
+        /// <summary>True when both name the same parameter: the same built-in id, shared GUID, or name and storage type.</summary>
+        public bool IsEqual(ParameterInfo other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (IsBuiltinParameter || other.IsBuiltinParameter)
+            {
+                return BuiltinParam == other.BuiltinParam;
+            }
+
+            if (!string.IsNullOrEmpty(GUID) || !string.IsNullOrEmpty(other.GUID))
+            {
+                return string.Equals(GUID, other.GUID, StringComparison.OrdinalIgnoreCase);
+            }
+
+            return Name == other.Name && StorageType == other.StorageType;
+        }
+
+        /// <summary>The name to show for the parameter: its own, or the label of its built-in parameter when it has none.</summary>
+        public static string GetParameterInfoName(ParameterInfo info) =>
+            !string.IsNullOrEmpty(info?.Name) ? info.Name : info == null ? string.Empty : LabelUtils.GetLabelFor(info.BuiltinParam);
+
+        /// <summary>Copies this description and value into <paramref name="target"/>.</summary>
+        public void ClonePi(ParameterInfo target)
+        {
+            target.Name = Name;
+            target.StorageType = StorageType;
+            target.ParameterId = ParameterId;
+            target.BuiltinParam = BuiltinParam;
+            target.GUID = GUID;
+            target.Group = Group;
+            target.ParameterGroup = ParameterGroup;
+            target.Value = Value;
+            target.ApiValue = ApiValue;
+        }
+
         /// <summary>The name of the group the parameter is shown in.</summary>
         public string Group { get; set; } = string.Empty;
 

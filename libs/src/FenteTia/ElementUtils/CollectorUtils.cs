@@ -36,8 +36,22 @@ namespace FenteTia.ElementUtils
             new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .FirstOrDefault(s => s.Name == symbolName && s.FamilyName == familyName);
 
+        /// <summary>
+        /// Of <paramref name="symbols"/>, the family type of that name in the family of that name; null when there is
+        /// none. With <paramref name="ignoreCase"/> the names are compared ignoring case.
+        /// </summary>
+        public static FamilySymbol GetFamilySymbolByNameAndFamilyName(string symbolName, string familyName, IEnumerable<FamilySymbol> symbols, bool ignoreCase = false)
+        {
+            StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            return symbols?.FirstOrDefault(s => s != null && string.Equals(s.Name, symbolName, comparison) && string.Equals(s.FamilyName, familyName, comparison));
+        }
+
         public static FamilySymbol GetFamilySymbolBySymbolNameAndFamilyName(Document document, string symbolName, string familyName) =>
             GetFamilySymbolByNameAndFamilyName(document, symbolName, familyName);
+
+        /// <summary>The element types that pass the filter.</summary>
+        public static List<Element> GetElementTypes(Document document, ElementFilter filter) =>
+            new FilteredElementCollector(document).WhereElementIsElementType().WherePasses(filter).ToList();
 
         /// <summary>The element types of the category.</summary>
         public static List<ElementType> GetElementTypes(Document document, BuiltInCategory category) =>

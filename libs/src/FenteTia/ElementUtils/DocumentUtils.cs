@@ -10,7 +10,7 @@ namespace FenteTia.ElementUtils
         public static bool DeleteElement(this Element element) => element != null && element.IsValidObject && element.Document.Delete(element.Id).Count > 0;
 
         /// <summary>Deletes the element from <paramref name="document"/>; false when it is not there.</summary>
-        public static bool DeleteElement(Document document, Element element) =>
+        public static bool DeleteElement(this Document document, Element element) =>
             element != null && document != null && document.GetElement(element.Id) == element && document.Delete(element.Id).Count > 0;
 
         /// <summary>Deletes those of the elements that are in <paramref name="document"/>; the number deleted.</summary>

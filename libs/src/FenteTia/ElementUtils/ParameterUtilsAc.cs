@@ -12,6 +12,10 @@ namespace FenteTia.ElementUtils
         /// <summary>The parameter's value as a number; 0 for no parameter.</summary>
         public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter) => parameter?.AsDouble() ?? 0;
 
+        /// <summary>The value of the element's (or its type's) parameter of that name as a number; 0 when it has none.</summary>
+        public static double GetParameterValueAsDoubleNotNullable(this Element element, string name) =>
+            GetParameterValueAsDoubleNotNullable(GetMultiLanguageParameter(element, name));
+
         public static Parameter GetParameter(this Element element, BuiltInParameter parameter) => element?.get_Parameter(parameter);
 
         public static Parameter GetParameter(this Element element, string name) => element?.LookupParameter(name);

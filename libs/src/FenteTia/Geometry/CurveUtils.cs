@@ -14,6 +14,10 @@ namespace FenteTia.Geometry
 
         public static bool IsPointOnCurve(Curve curve, XYZ point) => IsOnCurve(curve, point, 1e-6);
 
+        /// <summary>True when the curve lies on <paramref name="other"/>: both its end points do, within <paramref name="tolerance"/>.</summary>
+        public static bool IsOnCurve(Curve curve, Curve other, double tolerance) =>
+            curve != null && other != null && curve.IsBound && IsOnCurve(other, curve.GetEndPoint(0), tolerance) && IsOnCurve(other, curve.GetEndPoint(1), tolerance);
+
         /// <summary>
         /// True when the two curves run the same way or opposite ways: their directions (end minus start) differ by
         /// less than <paramref name="tolerance"/> radians.

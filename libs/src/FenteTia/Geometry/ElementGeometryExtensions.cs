@@ -110,5 +110,26 @@ namespace FenteTia.Geometry
     {
         /// <summary>The angle from <paramref name="from"/> to <paramref name="to"/> about <paramref name="normal"/>, in [0, 2π).</summary>
         public static double GetAngleOnPlane(XYZ from, XYZ to, XYZ normal) => from.AngleOnPlaneTo(to, normal);
+
+        /// <summary>
+        /// The angle from <paramref name="from"/> to <paramref name="to"/> about <paramref name="normal"/>: with
+        /// <paramref name="signed"/> in (-π, π] (the shorter way round), otherwise in [0, 2π); with
+        /// <paramref name="inDegrees"/> in degrees; with <paramref name="absolute"/> without its sign.
+        /// </summary>
+        public static double GetAngleOnPlane(XYZ from, XYZ to, XYZ normal, bool signed, bool inDegrees, bool absolute)
+        {
+            double angle = from.AngleOnPlaneTo(to, normal);
+            if (signed && angle > Math.PI)
+            {
+                angle -= 2 * Math.PI;
+            }
+
+            if (absolute)
+            {
+                angle = Math.Abs(angle);
+            }
+
+            return inDegrees ? angle * 180 / Math.PI : angle;
+        }
     }
 }

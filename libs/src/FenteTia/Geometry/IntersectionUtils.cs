@@ -42,7 +42,7 @@ namespace FenteTia.Geometry
         }
 
         /// <summary>The points where the curve crosses the face; null when it misses it.</summary>
-        public static List<XYZ> FindIntersectionMethod(Curve curve, Face face)
+        public static List<XYZ> FindIntersectionMethod(this Curve curve, Face face)
         {
             if (curve == null || face == null || face.Intersect(curve, out IntersectionResultArray results) != SetComparisonResult.Overlap)
             {

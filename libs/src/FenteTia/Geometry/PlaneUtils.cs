@@ -36,7 +36,7 @@ namespace FenteTia.Geometry
         public static Plane NewPlane(this XYZ vector1, XYZ vector2, XYZ origin) => NewPlane(vector1.CrossProduct(vector2), origin);
 
         /// <summary>The plane of a flat face.</summary>
-        public static Plane GetPlane(PlanarFace face) => Plane.CreateByNormalAndOrigin(face.FaceNormal, face.Origin);
+        public static Plane GetPlane(Face face) => face is PlanarFace p ? Plane.CreateByNormalAndOrigin(p.FaceNormal, p.Origin) : null;
 
         /// <summary>
         /// The plane of <paramref name="face"/> moved to <paramref name="other"/>'s origin: the plane parallel to the

@@ -8,6 +8,9 @@ namespace FenteTia.Geometry
         /// <summary>The foot of the perpendicular from the point to the plane.</summary>
         public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point) => point - plane.Normal * (point - plane.Origin).DotProduct(plane.Normal);
 
+        /// <summary>The foot of the perpendicular from the point to the plane.</summary>
+        public static XYZ Project(this Plane plane, XYZ point) => PointProjectionOnPlane(plane, point);
+
         public static List<XYZ> PointsProjectionOnPlane(this Plane plane, IEnumerable<XYZ> points) =>
             points.Where(p => p != null).Select(p => PointProjectionOnPlane(plane, p)).ToList();
 

@@ -20,6 +20,10 @@ namespace FenteTia.Geometry.Extensions
             return IntersectionUtils.GetCurvesIntersectionPoint(curve, other);
         }
 
+        /// <summary>The points where the curve crosses the face; empty when it misses it.</summary>
+        public static List<XYZ> GetIntersectionPoint(this Curve curve, Face face) =>
+            IntersectionUtils.FindIntersectionMethod(curve, face) ?? new List<XYZ>();
+
         /// <summary>A bound line or arc made longer at its start and end by the given lengths; other curves are returned as they are.</summary>
         public static Curve LengthenCurve(this Curve curve, double startExtension, double endExtension)
         {

@@ -11,6 +11,24 @@ namespace FenteTia.Geometry.Extensions
         public static bool AreEqualInAnyDirection(this XYZ vector, XYZ other, double tolerance) =>
             vector.ArePointsEqual(other, tolerance) || vector.ArePointsEqual(other.Negate(), tolerance);
 
+        /// <summary>True when the two bound curves have the same end points, in either order.</summary>
+        public static bool AreEqualInAnyDirection(this Curve curve, Curve other, double tolerance)
+        {
+            if (curve is Line a && other is Line b)
+            {
+                return a.AreEqualInAnyDirection(b, tolerance);
+            }
+
+            if (curve == null || other == null || !curve.IsBound || !other.IsBound)
+            {
+                return false;
+            }
+
+            XYZ a0 = curve.GetEndPoint(0), a1 = curve.GetEndPoint(1), b0 = other.GetEndPoint(0), b1 = other.GetEndPoint(1);
+            return a0.ArePointsEqual(b0, tolerance) && a1.ArePointsEqual(b1, tolerance)
+                   || a0.ArePointsEqual(b1, tolerance) && a1.ArePointsEqual(b0, tolerance);
+        }
+
         /// <summary>True when the two lines have the same end points, in either order.</summary>
         public static bool AreEqualInAnyDirection(this Line line, Line other, double tolerance)
         {

@@ -31,6 +31,15 @@ namespace FenteTia.GeometryAnalyzer.Models
         /// <summary>The face's normal; null for a curved face.</summary>
         public XYZ N => F.GetNormal();
 
+        /// <summary>The plane of a flat face; null for a curved face.</summary>
+        public Plane P => PlaneUtils.GetPlane(F);
+
+        /// <summary>Names the face: its element's unique id and the face's place in the element's geometry (or its plane).</summary>
+        public string GUID => $"{E?.UniqueId}:{R?.ConvertToStableRepresentation(E?.Document) ?? (F is PlanarFace p ? $"{p.Origin}{p.FaceNormal}" : F?.GetHashCode().ToString())}";
+
+        /// <summary>The edges of the face, as curves.</summary>
+        public List<Curve> EdgesAllAsCurves => F?.EdgeLoops.SelectMany(l => l).Select(e => e.AsCurve()).ToList() ?? new List<Curve>();
+
         /// <summary>
         /// The host's faces on one side: exterior or interior for a wall (by its orientation), top or bottom for a floor,
         /// ceiling or roof (by the model's up); the faces square to that side's direction.

@@ -57,7 +57,8 @@ namespace FenteTia.Revit.Extentions.IFC
                 Shape = curved ? Shape.Round : Shape.Rectangular,
                 Dimention0 = curved ? Math.Max(width, height) : width,
                 Dimention1 = curved ? Math.Max(width, height) : height,
-                LocationPoints = new List<XYZ> { centre + axis * a0, centre + axis * a1 }
+                LocationPoints = new List<XYZ> { centre + axis * a0, centre + axis * a1 },
+                WHVectors = new InsertElements.InsertElements.MepCurveWHVectors(w, h)
             };
         }
     }

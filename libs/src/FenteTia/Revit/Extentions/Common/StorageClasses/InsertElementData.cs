@@ -25,6 +25,9 @@ namespace FenteTia.Revit.Extentions.Common.StorageClasses
         /// <summary>The section's second size: the height, or the diameter of a round section.</summary>
         public double Dimention1 { get; set; }
 
+        /// <summary>The section's width and height directions.</summary>
+        public InsertElements.InsertElements.MepCurveWHVectors WHVectors { get; set; }
+
         /// <summary>The two end points of the element's axis.</summary>
         public List<XYZ> LocationPoints { get; set; } = new List<XYZ>();
     }
