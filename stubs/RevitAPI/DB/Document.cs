@@ -18,6 +18,9 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id) => id != null && _elements.TryGetValue(id, out Element e) ? e : null;
 
+        /// <summary>The element a reference points at: for a reference through a link, the link instance.</summary>
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
+
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
         /// <summary>All elements of the model, in the order they were added.</summary>

@@ -240,11 +240,14 @@ namespace Autodesk.Revit.DB.Plumbing
         Storm = 18,
         DomesticHotWater = 19,
         DomesticColdWater = 20,
+        Recirculation = 21,
+        OtherPipe = 22,
         FireProtectWet = 23,
         FireProtectDry = 24,
         FireProtectPreaction = 25,
         FireProtectOther = 26,
-        OtherPipe = 27
+        Fitting = 27,
+        Global = 28
     }
 
     public class Pipe : MEPCurve

@@ -61,6 +61,9 @@ namespace FenteTia.ElementExtentions
         /// <summary>The project first, then each link instance's document.</summary>
         public List<DocumentInfo> AllDocumentsInfo { get; }
 
+        /// <summary>The link instances' documents, without the project.</summary>
+        public List<DocumentInfo> LinkedDocumentsInfo => AllDocumentsInfo.Where(i => i.LinkDocInst != null).ToList();
+
         /// <summary>The project and the linked documents, each once.</summary>
         public List<Document> AllDocuments => AllDocumentsInfo.Select(i => i.Doc).Distinct().ToList();
 

@@ -40,10 +40,10 @@ namespace FenteTia.ElementUtils
         /// Of <paramref name="symbols"/>, the family type of that name in the family of that name; null when there is
         /// none. With <paramref name="ignoreCase"/> the names are compared ignoring case.
         /// </summary>
-        public static FamilySymbol GetFamilySymbolByNameAndFamilyName(string symbolName, string familyName, IEnumerable<FamilySymbol> symbols, bool ignoreCase = false)
+        public static FamilySymbol GetFamilySymbolByNameAndFamilyName(string symbolName, string familyName, IEnumerable<Element> symbols, bool ignoreCase = false)
         {
             StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
-            return symbols?.FirstOrDefault(s => s != null && string.Equals(s.Name, symbolName, comparison) && string.Equals(s.FamilyName, familyName, comparison));
+            return symbols?.OfType<FamilySymbol>().FirstOrDefault(s => string.Equals(s.Name, symbolName, comparison) && string.Equals(s.FamilyName, familyName, comparison));
         }
 
         public static FamilySymbol GetFamilySymbolBySymbolNameAndFamilyName(Document document, string symbolName, string familyName) =>

@@ -16,6 +16,10 @@ namespace FenteTia.ElementUtils
         public static double GetParameterValueAsDoubleNotNullable(this Element element, string name) =>
             GetParameterValueAsDoubleNotNullable(GetMultiLanguageParameter(element, name));
 
+        /// <summary>As <see cref="GetParameterValueAsDoubleNotNullable(Element, string)"/>, by the name in any language.</summary>
+        public static double GetMultiLanguageParameterValueAsDoubleNotNullable(this Element element, string name) =>
+            GetParameterValueAsDoubleNotNullable(GetMultiLanguageParameter(element, name));
+
         public static Parameter GetParameter(this Element element, BuiltInParameter parameter) => element?.get_Parameter(parameter);
 
         public static Parameter GetParameter(this Element element, string name) => element?.LookupParameter(name);

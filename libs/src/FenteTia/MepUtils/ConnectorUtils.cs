@@ -17,10 +17,6 @@ namespace FenteTia.MepUtils
             return manager?.Connectors.ToList() ?? new List<Connector>();
         }
 
-        /// <summary>The connectors of all the elements.</summary>
-        public static List<Connector> GetConnectors(this IEnumerable<Element> elements) =>
-            elements?.Where(e => e != null).SelectMany(e => e.GetConnectors()).ToList() ?? new List<Connector>();
-
         /// <summary>The connector nearest to <paramref name="point"/>; null for no connectors.</summary>
         public static Connector GetConnectorNearest(IEnumerable<Connector> connectors, XYZ point) =>
             connectors?.OrderBy(c => c.Origin.DistanceTo(point)).FirstOrDefault();

@@ -56,6 +56,9 @@ namespace FenteTia.Geometry.Extensions
             return volume < 1e-12 ? null : solids.Aggregate(XYZ.Zero, (sum, s) => sum + s.ComputeCentroid() * s.Volume) / volume;
         }
 
+        /// <summary>The element's bounding box as seen in <paramref name="view"/> (the model's when null).</summary>
+        public static BoundingBoxXYZ GetBoundingBox(this Element element, Autodesk.Revit.DB.View view) => element?.get_BoundingBox(view);
+
         /// <summary>The box as a solid, in model coordinates; null for an empty box.</summary>
         public static Solid GetBoundingBoxAsSolid(this BoundingBoxXYZ box)
         {

@@ -2,6 +2,12 @@ using System.ComponentModel;
 
 namespace FenteTia.Revit.Extentions.Common.Enums
 {
+    public static class EnumHelper
+    {
+        /// <summary>The value's description text; its name when it has none.</summary>
+        public static string GetDescription(Enum value) => value.GetDescription();
+    }
+
     public static class EnumExtensions
     {
         /// <summary>The value's <see cref="DescriptionAttribute"/> text; its name when it has none.</summary>

@@ -1,0 +1,11 @@
+using FenteTia.Revit.Extentions.Common.Enums;
+
+namespace FenteTia.Revit.Extentions.Utilities
+{
+    public static class TranslationUtilities
+    {
+        /// <summary>The text to show for a value in the current language: an enum value's description, else the value's text.</summary>
+        public static string GetMultilanguageString(object value) =>
+            value is Enum e ? e.GetDescription() : value?.ToString() ?? string.Empty;
+    }
+}
