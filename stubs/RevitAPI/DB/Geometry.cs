@@ -831,6 +831,104 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>
+    /// A ruled face between two curves: the point at (u, v) lies at v of the way from the first curve's point at u
+    /// (normalized) to the second's.
+    /// </summary>
+    public class RuledFace : Face
+    {
+        private const int Samples = 32;
+
+        public RuledFace(Curve first, Curve second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public Curve First { get; }
+        public Curve Second { get; }
+
+        public Curve get_Curve(int index) => index == 0 ? First : Second;
+
+        public override XYZ Evaluate(UV point)
+        {
+            XYZ a = First.Evaluate(point.U, true), b = Second.Evaluate(point.U, true);
+            return a + (b - a) * point.V;
+        }
+
+        public override XYZ ComputeNormal(UV point)
+        {
+            const double h = 1e-4;
+            XYZ du = Evaluate(new UV(Math.Min(1, point.U + h), point.V)) - Evaluate(new UV(Math.Max(0, point.U - h), point.V));
+            XYZ dv = Evaluate(new UV(point.U, Math.Min(1, point.V + h))) - Evaluate(new UV(point.U, Math.Max(0, point.V - h)));
+            return du.CrossProduct(dv).Normalize();
+        }
+
+        /// <summary>The closest sampled point of the face, refined on the grid around it.</summary>
+        public override IntersectionResult Project(XYZ point)
+        {
+            UV best = new UV();
+            double bestDistance = double.MaxValue;
+            for (int i = 0; i <= Samples; i++)
+            {
+                for (int j = 0; j <= Samples; j++)
+                {
+                    var uv = new UV(i / (double)Samples, j / (double)Samples);
+                    double d = Evaluate(uv).DistanceTo(point);
+                    if (d < bestDistance)
+                    {
+                        bestDistance = d;
+                        best = uv;
+                    }
+                }
+            }
+
+            XYZ q = Evaluate(best);
+            return new IntersectionResult { XYZPoint = q, UVPoint = best, Distance = q.DistanceTo(point) };
+        }
+
+        /// <summary>Where the curve crosses the face, found on the face's triangles.</summary>
+        public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            results = new IntersectionResultArray();
+            IList<XYZ> path = curve is Line { IsBound: false } l
+                ? new List<XYZ> { l.Origin - l.Direction * 1e5, l.Origin + l.Direction * 1e5 }
+                : curve.Tessellate();
+            for (int i = 0; i < Samples; i++)
+            {
+                XYZ a0 = First.Evaluate(i / (double)Samples, true), a1 = First.Evaluate((i + 1) / (double)Samples, true);
+                XYZ b0 = Second.Evaluate(i / (double)Samples, true), b1 = Second.Evaluate((i + 1) / (double)Samples, true);
+                foreach (XYZ[] tri in new[] { new[] { a0, a1, b1 }, new[] { a0, b1, b0 } })
+                {
+                    for (int k = 0; k + 1 < path.Count; k++)
+                    {
+                        XYZ hit = SegmentTriangle(path[k], path[k + 1], tri[0], tri[1], tri[2]);
+                        if (hit != null && !results.Any(r => r.XYZPoint.IsAlmostEqualTo(hit, 1e-6)))
+                        {
+                            results.Append(new IntersectionResult { XYZPoint = hit });
+                        }
+                    }
+                }
+            }
+
+            return results.IsEmpty ? SetComparisonResult.Disjoint : SetComparisonResult.Overlap;
+        }
+
+        private static XYZ SegmentTriangle(XYZ p, XYZ q, XYZ a, XYZ b, XYZ c)
+        {
+            XYZ n = (b - a).CrossProduct(c - a);
+            double dp = (p - a).DotProduct(n), dq = (q - a).DotProduct(n);
+            if (dp * dq > 0 || Math.Abs(dp - dq) < 1e-15)
+            {
+                return null;
+            }
+
+            XYZ x = p + (q - p) * (dp / (dp - dq));
+            bool Inside(XYZ s, XYZ t) => (t - s).CrossProduct(x - s).DotProduct(n) >= -1e-12;
+            return Inside(a, b) && Inside(b, c) && Inside(c, a) ? x : null;
+        }
+    }
+
     public class FaceArray : IEnumerable<Face>
     {
         private readonly List<Face> _items;

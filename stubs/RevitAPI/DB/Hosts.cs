@@ -58,6 +58,45 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>The layers of a host type; the stand-in keeps only their total width.</summary>
+    public class CompoundStructure
+    {
+        public CompoundStructure(double width)
+        {
+            Width = width;
+        }
+
+        public double Width { get; }
+
+        public double GetWidth() => Width;
+    }
+
+    public class RoofType : HostObjAttributes
+    {
+        public RoofType(Document document, string name, CompoundStructure structure = null)
+            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Roofs), name)
+        {
+            Structure = structure;
+        }
+
+        /// <summary>The type's layers; null for a type without (a sloped glazing type, say).</summary>
+        public CompoundStructure Structure { get; set; }
+
+        public CompoundStructure GetCompoundStructure() => Structure;
+    }
+
+    /// <summary>A wall made on a face of a mass, standing as the face does (possibly slanted).</summary>
+    public class FaceWall : HostObject
+    {
+        public FaceWall(Document document, double width, string name = "Face Wall")
+            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls), name)
+        {
+            Width = width;
+        }
+
+        public double Width { get; set; }
+    }
+
     public class RoofBase : HostObject
     {
         public RoofBase(Document document, IList<XYZ> outline, double thickness, string name = "Roof")
