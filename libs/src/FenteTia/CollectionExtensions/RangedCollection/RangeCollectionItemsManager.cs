@@ -25,5 +25,19 @@ namespace FenteTia.CollectionExtensions.RangedCollection
 
             return ordered;
         }
+
+        /// <summary>
+        /// Same as <see cref="ProcessToFromRanges(List{T})"/>, the first range starting at <paramref name="firstFrom"/>.
+        /// </summary>
+        public List<T> ProcessToFromRanges(List<T> items, double firstFrom)
+        {
+            List<T> ordered = ProcessToFromRanges(items);
+            if (ordered.Count > 0)
+            {
+                ordered[0].From = firstFrom;
+            }
+
+            return ordered;
+        }
     }
 }
