@@ -30,9 +30,6 @@ namespace FenteTia.ElementExtentions
         public static DocumentInfo GetLinkedDocument(IEnumerable<DocumentInfo> documents, string linkInstanceUid) =>
             string.IsNullOrEmpty(linkInstanceUid) ? null : documents?.FirstOrDefault(d => d.LinkDocInst?.UniqueId == linkInstanceUid);
 
-        /// <summary>The map from this document's coordinates into <paramref name="other"/>'s.</summary>
-        public Transform GetTransform(DocumentInfo other) => (other?.GetTransform() ?? Transform.Identity).Inverse.Multiply(GetTransform());
-
         public XYZ OfPointInMainDocument(XYZ point) => GetTransform().OfPoint(point);
         public XYZ OfVectorInMainDocument(XYZ vector) => GetTransform().OfVector(vector);
         public XYZ OfPointInInstance(XYZ point) => GetTransform().Inverse.OfPoint(point);

@@ -48,14 +48,6 @@ namespace FenteTia.Geometry.Extensions
         public static List<Solid> GetVisibleSolids(this Element element, Transform transform) =>
             element.GetSolids().Select(s => transform == null ? s : SolidUtils.CreateTransformed(s, transform)).ToList();
 
-        /// <summary>The centre of the elements' solids, weighted by volume; null when they have none.</summary>
-        public static XYZ ComputeCenterBySolids(this IEnumerable<Element> elements)
-        {
-            List<Solid> solids = elements.GetSolids();
-            double volume = solids.Sum(s => s.Volume);
-            return volume < 1e-12 ? null : solids.Aggregate(XYZ.Zero, (sum, s) => sum + s.ComputeCentroid() * s.Volume) / volume;
-        }
-
         /// <summary>The element's bounding box as seen in <paramref name="view"/> (the model's when null).</summary>
         public static BoundingBoxXYZ GetBoundingBox(this Element element, Autodesk.Revit.DB.View view) => element?.get_BoundingBox(view);
 
@@ -68,27 +60,6 @@ namespace FenteTia.Geometry.Extensions
             }
 
             return SolidUtils.CreateTransformed(Solid.CreateBox(box.Min, box.Max), box.Transform ?? Transform.Identity);
-        }
-
-        /// <summary>
-        /// The face as big as the bounding rectangle of this face's outline, on its plane (along its X and Y vectors);
-        /// null for a face without an outline.
-        /// </summary>
-        public static PlanarFace GetBoundingPlanarFaceByFacePlaneVectors(this PlanarFace face)
-        {
-            IList<XYZ> boundary = face?.Boundary;
-            if (boundary == null || boundary.Count < 3)
-            {
-                return null;
-            }
-
-            List<UV> uvs = boundary.Select(face.ToUV).ToList();
-            double u0 = uvs.Min(p => p.U), u1 = uvs.Max(p => p.U), v0 = uvs.Min(p => p.V), v1 = uvs.Max(p => p.V);
-            var corners = new List<XYZ>
-            {
-                face.Evaluate(new UV(u0, v0)), face.Evaluate(new UV(u1, v0)), face.Evaluate(new UV(u1, v1)), face.Evaluate(new UV(u0, v1))
-            };
-            return new PlanarFace(corners, face.FaceNormal);
         }
     }
 }

@@ -70,9 +70,6 @@ namespace FenteTia.Geometry.Extensions
             return Math.Min(angle, Math.PI - angle);
         }
 
-        /// <summary>As <see cref="GetSmallestAngle"/>.</summary>
-        public static double GetMinAngle(this XYZ vector, XYZ other) => vector.GetSmallestAngle(other);
-
         /// <summary>True when the two vectors are the same within 1e-6.</summary>
         public static bool AreEqual(this XYZ vector, XYZ other) => vector != null && other != null && vector.IsAlmostEqualTo(other, Tolerance);
 
