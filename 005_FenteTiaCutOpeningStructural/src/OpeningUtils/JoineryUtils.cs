@@ -185,13 +185,13 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                             // within the offset.
                             if (createdGroups[createdGroups.Count - 1].Count == 0)
                             {
-                                if (firstTuple.BBoxOutline.ContainsOtherOutline(secondTuple.BBoxOutline))
+                                if (firstTuple.BBoxOutline.ContainsOtherOutline(secondTuple.BBoxOutline, 0))
                                 {
                                     // Each matching branch records the seed itself, since the
                                     // group has not been started yet.
                                     intersectingCut = firstTuple;
                                 }
-                                else if (secondTuple.BBoxOutline.ContainsOtherOutline(firstTuple.BBoxOutline))
+                                else if (secondTuple.BBoxOutline.ContainsOtherOutline(firstTuple.BBoxOutline, 0))
                                 {
                                     intersectingCut = firstTuple;
                                 }
