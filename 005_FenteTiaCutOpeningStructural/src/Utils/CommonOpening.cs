@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
@@ -184,6 +185,61 @@ namespace FenteTia.CutOpening.Structural.Utils
         public static double GetFamilyRotateAngle(MepCurveWHVectors mepCurveWHVectors, FamilyInstance familyInstance)
         {
             return GetFamilyRotateAngle(mepCurveWHVectors.WidthVector, familyInstance);
+        }
+
+        /// <summary>
+        /// Same as <see cref="FenteTia.Geometry.IntersectionUtils.FindIntersectionsMethod(Line, Element, ref List{Face}, UIApplication)"/>:
+        /// the points where <paramref name="line"/> crosses the faces of <paramref name="host"/>, the faces crossed
+        /// going into <paramref name="faces"/> in the same order.
+        /// </summary>
+        public static List<XYZ> FindIntersectionsMethod(Line line, Element host, ref List<Face> faces, UIApplication uiApp)
+        {
+            return FenteTia.Geometry.IntersectionUtils.FindIntersectionsMethod(line, host, ref faces, uiApp);
+        }
+
+        /// <summary>
+        /// Where the line of an element crossing a beam or column enters and leaves it: the line is extended by 1000
+        /// at both ends and crossed with the host's faces; <paramref name="pointsAndFaces"/> gets every crossing in the
+        /// order of the line, <paramref name="outerPoints"/> and <paramref name="outerFaces"/> the first and the last of
+        /// them (faces without transform: the host's own coordinates). With fewer than two crossings the outer lists
+        /// stay empty. The caller compares the outer points with the unextended line to tell whether the element passes
+        /// right through.
+        /// </summary>
+        public static void GetOuterIntersectionDataFromBeamByColumn(UIApplication uiApp, Element host, Line line,
+            ref List<XYZ> outerPoints, ref List<Tuple<Face, Transform>> outerFaces, ref List<PointAndFace> pointsAndFaces)
+        {
+            const double extension = 1000.0;
+            outerPoints = new List<XYZ>();
+            outerFaces = new List<Tuple<Face, Transform>>();
+            pointsAndFaces = new List<PointAndFace>();
+            if (host == null || line == null)
+            {
+                return;
+            }
+
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            XYZ direction = (end - start).Normalize();
+            Line extended = Line.CreateBound(start - direction * extension, end + direction * extension);
+            var faces = new List<Face>();
+            List<XYZ> points = FindIntersectionsMethod(extended, host, ref faces, uiApp) ?? new List<XYZ>();
+            for (int i = 0; i < points.Count; i++)
+            {
+                pointsAndFaces.Add(new PointAndFace(points[i], i < faces.Count ? faces[i] : null));
+            }
+
+            pointsAndFaces = pointsAndFaces.OrderBy(p => (p.Point - start).DotProduct(direction)).ToList();
+            if (pointsAndFaces.Count < 2)
+            {
+                return;
+            }
+
+            PointAndFace first = pointsAndFaces[0];
+            PointAndFace last = pointsAndFaces[pointsAndFaces.Count - 1];
+            outerPoints.Add(first.Point);
+            outerPoints.Add(last.Point);
+            outerFaces.Add(Tuple.Create(first.Face, (Transform)null));
+            outerFaces.Add(Tuple.Create(last.Face, (Transform)null));
         }
     }
 }
