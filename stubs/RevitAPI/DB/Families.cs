@@ -254,15 +254,18 @@ namespace Autodesk.Revit.DB
             set => TypeId = value?.Id ?? ElementId.InvalidElementId;
         }
 
-        /// <summary>The exterior side: right of the location curve, or left when the wall is flipped.</summary>
+        /// <summary>
+        /// The exterior side: left of the location curve seen from above (so walls drawn clockwise face outwards), the
+        /// other side when the wall is flipped.
+        /// </summary>
         public XYZ Orientation
         {
             get
             {
                 Curve curve = ((LocationCurve)Location).Curve;
                 XYZ tangent = curve is Line line ? line.Direction : curve.ComputeDerivatives(0.5, true).BasisX.Normalize();
-                XYZ right = tangent.CrossProduct(XYZ.BasisZ).Normalize();
-                return Flipped ? right.Negate() : right;
+                XYZ left = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+                return Flipped ? left.Negate() : left;
             }
         }
 
@@ -274,10 +277,28 @@ namespace Autodesk.Revit.DB
         public IList<ElementId> GetStackedWallMemberIds() =>
             Document.Elements.OfType<Wall>().Where(w => w.StackedWallOwnerId == Id).Select(w => w.Id).ToList();
 
-        /// <summary>A box (straight wall) around the location line, the wall's width across and its height up.</summary>
+        /// <summary>
+        /// A box around a straight location line, the wall's width across and its height up; for an arc wall, one such
+        /// block for each of 16 equal pieces of the arc.
+        /// </summary>
         protected override IEnumerable<GeometryObject> BuildGeometry()
         {
-            if (((LocationCurve)Location).Curve is Line line)
+            Curve location = ((LocationCurve)Location).Curve;
+            if (location is Arc arc)
+            {
+                const int pieces = 16;
+                for (int i = 0; i < pieces; i++)
+                {
+                    XYZ a = arc.Evaluate(i / (double)pieces, true), b = arc.Evaluate((i + 1) / (double)pieces, true);
+                    XYZ outA = (a - arc.Center).Normalize() * (Width / 2), outB = (b - arc.Center).Normalize() * (Width / 2);
+                    var piece = new List<XYZ> { a - outA, b - outB, b + outB, a + outA };
+                    yield return Solid.CreateExtrusion(piece, XYZ.BasisZ, Height, this);
+                }
+
+                yield break;
+            }
+
+            if (location is Line line)
             {
                 XYZ d = line.Direction;
                 XYZ across = d.CrossProduct(XYZ.BasisZ).Normalize();

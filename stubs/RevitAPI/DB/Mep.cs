@@ -188,6 +188,23 @@ namespace Autodesk.Revit.DB
             WriteSizeParameters();
         }
 
+        /// <summary>
+        /// The body: the profile (width across, height along <see cref="HeightDirection"/>; a round profile as its
+        /// enclosing square) swept along the line.
+        /// </summary>
+        protected override IEnumerable<GeometryObject> BuildGeometry()
+        {
+            Line line = Line;
+            XYZ d = line.Direction, up = HeightDirection, across = up.CrossProduct(d).Normalize();
+            XYZ p0 = line.GetEndPoint(0);
+            double w = Width / 2, h = Height / 2;
+            var profile = new List<XYZ>
+            {
+                p0 - across * w - up * h, p0 + across * w - up * h, p0 + across * w + up * h, p0 - across * w + up * h
+            };
+            yield return Solid.CreateExtrusion(profile, d, line.Length);
+        }
+
         /// <summary>Writes the built-in size parameters of the element's kind.</summary>
         protected abstract void WriteSizeParameters();
 
