@@ -104,6 +104,14 @@ namespace Autodesk.Revit.DB
                 {
                     solid.SetOwner(Id);
                 }
+                else if (o is GeometryInstance instance)
+                {
+                    instance.OwnerId = Id;
+                    foreach (Solid symbolSolid in instance.GetSymbolGeometry().OfType<Solid>())
+                    {
+                        symbolSolid.SetOwner(Id);
+                    }
+                }
                 else
                 {
                     o.OwnerId = Id;

@@ -175,7 +175,8 @@ namespace Autodesk.Revit.DB
         {
             if (Symbol != null && Symbol.Geometry.Count > 0)
             {
-                yield return new GeometryInstance(new GeometryElement(Symbol.Geometry), GetTransform());
+                // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
+                yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
             }
         }
 
