@@ -7,11 +7,19 @@ namespace FenteTia.CommonControls.UI.DialogService
     /// </summary>
     public static class MessageBoxService
     {
-        /// <summary>Shows <paramref name="message"/> with an OK button; gives OK once it is closed.</summary>
+        /// <summary>
+        /// Shows <paramref name="message"/> with an OK button, or with Yes and No when <paramref name="buttons"/> names
+        /// them (<paramref name="defaultResult"/> is then the preselected one); gives the button pressed.
+        /// </summary>
         public static MessageDialogResult Show(string message, string caption = null,
             MessageDialogResult defaultResult = MessageDialogResult.OK, MessageDialogIcon icon = MessageDialogIcon.None,
-            IWin32Window owner = null)
+            IWin32Window owner = null, MessageDialogResult[] buttons = null)
         {
+            if (buttons != null && buttons.Contains(MessageDialogResult.Yes) && buttons.Contains(MessageDialogResult.No))
+            {
+                return ShowYesNo(message, caption, defaultResult, icon, owner);
+            }
+
             MessageBox.Show(owner, message ?? string.Empty, caption ?? string.Empty, MessageBoxButtons.OK, ToIcon(icon));
             return MessageDialogResult.OK;
         }
