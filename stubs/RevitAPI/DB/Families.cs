@@ -1,4 +1,6 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): instances, family types and walls.
+using Autodesk.Revit.DB.Structure;
+
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
@@ -8,11 +10,32 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    public enum FamilyPlacementType
+    {
+        Invalid = -1,
+        OneLevelBased = 0,
+        OneLevelBasedHosted = 1,
+        TwoLevelsBased = 2,
+        ViewBased = 3,
+        WorkPlaneBased = 4,
+        CurveBased = 5,
+        CurveBasedDetail = 6,
+        CurveDrivenStructural = 7,
+        Adaptive = 8
+    }
+
     public class Family : Element
     {
         public Family(Document document, Category category, string name) : base(document, category, name)
         {
         }
+
+        public Category FamilyCategory => Category;
+        public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
+        public bool IsInPlace { get; set; }
+
+        public ISet<ElementId> GetFamilySymbolIds() =>
+            new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
     }
 
     public class FamilySymbol : ElementType
@@ -24,6 +47,9 @@ namespace Autodesk.Revit.DB
 
         public Family Family { get; }
         public string FamilyName => Family.Name;
+        public bool IsActive { get; private set; }
+
+        public void Activate() => IsActive = true;
     }
 
     /// <summary>An element placed with its own coordinate system.</summary>
@@ -38,20 +64,176 @@ namespace Autodesk.Revit.DB
         public Transform GetTransform() => new Transform(Transform);
     }
 
+    /// <summary>
+    /// A placed family type. Its transform is its placement: origin at the location point, BasisX the hand orientation,
+    /// BasisY the facing orientation. Its geometry is the symbol's, placed by the transform.
+    /// </summary>
     public class FamilyInstance : Instance
     {
+        private XYZ _point;
+
         public FamilyInstance(Document document, FamilySymbol symbol, XYZ location) : base(document, symbol?.Category, symbol?.Name)
         {
             Symbol = symbol;
-            Location = new LocationPoint(location);
+            TypeId = symbol?.Id ?? ElementId.InvalidElementId;
+            _point = location;
             Transform = Transform.CreateTranslation(location);
         }
 
-        public FamilySymbol Symbol { get; set; }
+        public FamilySymbol Symbol
+        {
+            get => Document.GetElement(TypeId) as FamilySymbol ?? _symbol;
+            set
+            {
+                _symbol = value;
+                TypeId = value?.Id ?? ElementId.InvalidElementId;
+            }
+        }
+
+        private FamilySymbol _symbol;
+
         public Element Host { get; set; }
+
+        /// <summary>The face of the host the instance was placed on; null when not placed on a face.</summary>
+        public Reference HostFace { get; set; }
+
+        public StructuralType StructuralType { get; set; } = StructuralType.NonStructural;
+
+        /// <summary>The connectors of an MEP family (fitting, accessory); null for other families.</summary>
+        public MEPModel MEPModel { get; set; }
+
+        public FamilyInstance SuperComponent { get; set; }
+
+        /// <summary>The profile swept along a framing member; null for other families.</summary>
+        public SweptProfile SweptProfile { get; set; }
+
+        public SweptProfile GetSweptProfile() => SweptProfile;
+
+        /// <summary>An extension the family is driven by (such as a steel connection); null for a plain family.</summary>
+        public object ExtensionUtility { get; set; }
+
+        public bool CanFlipFacing { get; set; } = true;
+        public bool CanFlipHand { get; set; } = true;
+
+        /// <summary>Turns the instance to face the other way: its facing orientation is reversed.</summary>
+        public bool flipFacing()
+        {
+            if (!CanFlipFacing)
+            {
+                return false;
+            }
+
+            Transform t = GetTransform();
+            t.BasisY = t.BasisY.Negate();
+            t.BasisZ = t.BasisX.CrossProduct(t.BasisY);
+            Transform = t;
+            FacingFlipped = !FacingFlipped;
+            return true;
+        }
+
+        /// <summary>Mirrors the instance left to right: its hand orientation is reversed.</summary>
+        public bool flipHand()
+        {
+            if (!CanFlipHand)
+            {
+                return false;
+            }
+
+            Transform t = GetTransform();
+            t.BasisX = t.BasisX.Negate();
+            t.BasisZ = t.BasisX.CrossProduct(t.BasisY);
+            Transform = t;
+            HandFlipped = !HandFlipped;
+            return true;
+        }
+
+        public XYZ HandOrientation => Transform.BasisX;
+        public XYZ FacingOrientation => Transform.BasisY;
+        public bool HandFlipped { get; set; }
+        public bool FacingFlipped { get; set; }
+        public bool Mirrored { get; set; }
+
+        /// <summary>The location point follows the transform's origin.</summary>
+        public override Location Location
+        {
+            get => new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
+            set
+            {
+                if (value is LocationPoint lp)
+                {
+                    Transform t = GetTransform();
+                    t.Origin = lp.Point;
+                    Transform = t;
+                }
+            }
+        }
+
+        public ICollection<ElementId> GetSubComponentIds() =>
+            Document.Elements.OfType<FamilyInstance>().Where(f => f.SuperComponent == this).Select(f => f.Id).ToList();
+
+        protected override IEnumerable<GeometryObject> BuildGeometry()
+        {
+            if (Symbol != null && Symbol.Geometry.Count > 0)
+            {
+                // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
+                yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
+            }
+        }
+
+        /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>
+        public IList<Solid> GetInstanceSolids() =>
+            Symbol == null ? new List<Solid>() : Symbol.Geometry.OfType<Solid>().Select(s => s.Transformed(GetTransform())).ToList();
     }
 
-    public class Wall : Element
+    /// <summary>The section of a framing member, swept along its path.</summary>
+    public class SweptProfile
+    {
+        public SweptProfile(IList<XYZ> profile)
+        {
+            Profile = profile.ToList();
+        }
+
+        /// <summary>The section's corners in the member's local plane.</summary>
+        public IList<XYZ> Profile { get; }
+    }
+
+    /// <summary>The grid of panels and mullions of a curtain wall.</summary>
+    public class CurtainGrid
+    {
+        public CurtainGrid(Wall wall)
+        {
+            Wall = wall;
+        }
+
+        public Wall Wall { get; }
+    }
+
+    public enum WallKind
+    {
+        Unknown = -1,
+        Basic = 0,
+        Curtain = 1,
+        Stacked = 2
+    }
+
+    public class WallType : HostObjAttributes
+    {
+        public WallType(Document document, string name, WallKind kind = WallKind.Basic, double width = 0)
+            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls), name)
+        {
+            Kind = kind;
+            Width = width;
+        }
+
+        public WallKind Kind { get; }
+        public double Width { get; set; }
+    }
+
+    /// <summary>
+    /// A straight or arc wall along its location curve, of a width, standing <see cref="Height"/> up from the curve's
+    /// elevation.
+    /// </summary>
+    public class Wall : HostObject
     {
         public Wall(Document document, Curve locationCurve, double width, string name = "Wall")
             : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_Walls), name)
@@ -61,6 +243,32 @@ namespace Autodesk.Revit.DB
         }
 
         public double Width { get; set; }
+        public double Height { get; set; } = 10;
+
+        /// <summary>The grid of a curtain wall; null for a basic wall.</summary>
+        public CurtainGrid CurtainGrid => WallType?.Kind == WallKind.Curtain ? new CurtainGrid(this) : null;
+        public bool Flipped { get; set; }
+
+        public WallType WallType
+        {
+            get => Document.GetElement(GetTypeId()) as WallType;
+            set => TypeId = value?.Id ?? ElementId.InvalidElementId;
+        }
+
+        /// <summary>
+        /// The exterior side: left of the location curve seen from above (so walls drawn clockwise face outwards), the
+        /// other side when the wall is flipped.
+        /// </summary>
+        public XYZ Orientation
+        {
+            get
+            {
+                Curve curve = ((LocationCurve)Location).Curve;
+                XYZ tangent = curve is Line line ? line.Direction : curve.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                XYZ left = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+                return Flipped ? left.Negate() : left;
+            }
+        }
 
         /// <summary>The stacked wall that this wall is a member of, or the invalid id.</summary>
         public ElementId StackedWallOwnerId { get; set; } = ElementId.InvalidElementId;
@@ -69,5 +277,39 @@ namespace Autodesk.Revit.DB
 
         public IList<ElementId> GetStackedWallMemberIds() =>
             Document.Elements.OfType<Wall>().Where(w => w.StackedWallOwnerId == Id).Select(w => w.Id).ToList();
+
+        /// <summary>
+        /// A box around a straight location line, the wall's width across and its height up; for an arc wall, one such
+        /// block for each of 16 equal pieces of the arc.
+        /// </summary>
+        protected override IEnumerable<GeometryObject> BuildGeometry()
+        {
+            Curve location = ((LocationCurve)Location).Curve;
+            if (location is Arc arc)
+            {
+                const int pieces = 16;
+                for (int i = 0; i < pieces; i++)
+                {
+                    XYZ a = arc.Evaluate(i / (double)pieces, true), b = arc.Evaluate((i + 1) / (double)pieces, true);
+                    XYZ outA = (a - arc.Center).Normalize() * (Width / 2), outB = (b - arc.Center).Normalize() * (Width / 2);
+                    var piece = new List<XYZ> { a - outA, b - outB, b + outB, a + outA };
+                    yield return Solid.CreateExtrusion(piece, XYZ.BasisZ, Height, this);
+                }
+
+                yield break;
+            }
+
+            if (location is Line line)
+            {
+                XYZ d = line.Direction;
+                XYZ across = d.CrossProduct(XYZ.BasisZ).Normalize();
+                XYZ p0 = line.GetEndPoint(0), p1 = line.GetEndPoint(1);
+                var profile = new List<XYZ>
+                {
+                    p0 - across * (Width / 2), p1 - across * (Width / 2), p1 + across * (Width / 2), p0 + across * (Width / 2)
+                };
+                yield return Solid.CreateExtrusion(profile, XYZ.BasisZ, Height, this);
+            }
+        }
     }
 }

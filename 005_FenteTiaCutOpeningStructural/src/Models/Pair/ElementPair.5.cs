@@ -102,12 +102,12 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         // in main-document coordinates to match.
                         var faceRef = insertionFace.Reference.CreateLinkReference(this.HostElement.DocInfo.LinkDocInst as RevitLinkInstance);
                         insertionPoint = HostElement.DocInfo.OfPointInMainDocument(insertionPoint);
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
                         orientation, oOpeningFamilySymbol);
                     }
                     else
                     {
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
                                  orientation, oOpeningFamilySymbol);
                     }
                 }
@@ -465,7 +465,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => x.IsBuiltinParameter == true &&
                     x.ParameterId == (long)BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                     if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                        this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                        ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                 }
 
                 if (CollectionUtils.IsNullOrEmptyIList(CuttingElement.ExportParameters) == false)
@@ -487,7 +487,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                                     exportParameters.RemoveAll(x => CuttingElement.ParametersForCopy.Any(p => p.Name == x.Name));
                                 }
                                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                             }
                         }
                     }
@@ -508,7 +508,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             {
                 var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => ExportedOpeningApproval.ApprovalParameterNames.Any(ap => ap == x.Name));
                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
             }
             catch (Exception)
             {
@@ -525,7 +525,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 var parameter = ParameterUtilsAc.GetParameter(this.oElement, BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                 if (parameter != null)
                 {
-                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this);
+                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this, null);
                     if (level != null)
                         ParameterUtilsAc.SetParameterValue(parameter, level.Id);
                 }

@@ -1,7 +1,6 @@
 using FenteTia.CutOpening.Structural.Models;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementExtentions.FamilySummary;
-using FenteTia.GlobalConstants;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;
@@ -78,7 +77,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
             {
                 if (String.IsNullOrWhiteSpace(_sharedParametersPath))
                 {
-                    _sharedParametersPath = AppDomainUtils.ApplicationData.GetFileName(GlobalParametersOpenings.FileT4RCutOpeningSharedParameters, false);
+                    _sharedParametersPath = Utilities.AppDomainUtils.ApplicationData.GetFileName(GlobalParametersOpenings.FileT4RCutOpeningSharedParameters, false);
                 }
                 return _sharedParametersPath;
             }

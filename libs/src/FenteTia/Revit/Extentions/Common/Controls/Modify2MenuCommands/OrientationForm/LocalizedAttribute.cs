@@ -4,25 +4,34 @@ using Ac.Mui;
 namespace FenteTia.Revit.Extentions.Common.Controls.Modify2MenuCommands.OrientationForm
 {
     /// <summary>
-    /// Marks an enum member (or any member) with the key of its translated caption and the text used when no string
-    /// table holds that key. The base stores the key; <see cref="Description"/> is looked up on every read, so it
-    /// follows the current interface language.
+    /// A description read from the translated texts: the base keeps the key; the description is looked up on each read,
+    /// so it follows the current language, in the string tables of the loaded modules, with the default text when no
+    /// module has the key.
     /// </summary>
-    [AttributeUsage(AttributeTargets.All)]
     public class LocalizedAttribute : DescriptionAttribute
     {
-        public LocalizedAttribute(string key, string defaultValue)
-            : base(key)
+        private readonly string _defaultValue;
+
+        public LocalizedAttribute(string displayNameKey, string defaultValue) : base(displayNameKey)
         {
-            DefaultValue = defaultValue;
+            _defaultValue = defaultValue;
         }
 
-        /// <summary>Key of the caption in the string tables.</summary>
-        public string Key => DescriptionValue;
+        public override string Description
+        {
+            get
+            {
+                foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                {
+                    string text = Localization.GetString(assembly, DescriptionValue, null);
+                    if (text != null)
+                    {
+                        return text;
+                    }
+                }
 
-        /// <summary>Caption used when no string table holds <see cref="Key"/>.</summary>
-        public string DefaultValue { get; }
-
-        public override string Description => Localization.GetString(Key, DefaultValue);
+                return _defaultValue;
+            }
+        }
     }
 }
