@@ -151,8 +151,6 @@ namespace Autodesk.Revit.DB
         public virtual double Height { get; private set; }
         public virtual double Diameter => Shape == ConnectorProfileType.Round ? Width : 0;
 
-        public Level ReferenceLevel => Document.GetElement(LevelId) as Level;
-
         public Line Line => (Line)((LocationCurve)Location).Curve;
 
         /// <summary>Sets the profile size and rebuilds the end connectors and the size parameters.</summary>
