@@ -3,11 +3,9 @@ using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
-using FenteTia.CutOpening.Structural.Models.Factories;
 using FenteTia.CutOpening.Structural.Models.HostElements;
 using FenteTia.CutOpening.Structural.Models.Interfaces;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.DimensionsInfoProviders;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FormTypeProviders;
 using FenteTia.CutOpening.Structural.Utils;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
@@ -424,7 +422,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             {
                 // A pair counts as included only when neither the category nor the reason marks it
                 // excluded.
-                return ExcludeCategory == ExcludeCategory.NotExcluded && ExcludeReason == ExcludeReason.NotExcluded;
+                return ExcludeCategory == ExcludeCategory.None && ExcludeReason == ExcludeReason.NotExcluded;
             }
         }
         [XmlIgnore]

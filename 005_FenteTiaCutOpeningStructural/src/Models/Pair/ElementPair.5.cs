@@ -1,18 +1,13 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using FenteTia.BimCore.CoreLogger;
-using FenteTia.CutOpening.Common;
-using FenteTia.CutOpening.Common.Enums.ReverseChangesEnums;
 using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui.Resources;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.CutOpening.Structural.Models.Exports;
 using FenteTia.CutOpening.Structural.Models.Interfaces;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetection.Provider.ElevationChanges;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Export;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
-using FenteTia.CutOpening.Structural.MepOpenings.Utilities;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.Extentions.ElementExtentions;
@@ -21,9 +16,7 @@ using FenteTia.Geometry;
 using FenteTia.LoggingUtility;
 using FenteTia.Revit.Extentions.Common.Enums;
 using FenteTia.Utilities;
-using FenteTia.Utilities.Converters;
 using FenteTia.Utilities.Extensions;
-using FenteTia.Utilities.Statics.ResourceHelper;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -109,12 +102,12 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         // in main-document coordinates to match.
                         var faceRef = insertionFace.Reference.CreateLinkReference(this.HostElement.DocInfo.LinkDocInst as RevitLinkInstance);
                         insertionPoint = HostElement.DocInfo.OfPointInMainDocument(insertionPoint);
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, faceRef, insertionPoint,
                         orientation, oOpeningFamilySymbol);
                     }
                     else
                     {
-                        oElement = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
+                        oElement = ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(uiApp.ActiveUIDocument.Document, insertionFace, insertionPoint,
                                  orientation, oOpeningFamilySymbol);
                     }
                 }
@@ -472,7 +465,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => x.IsBuiltinParameter == true &&
                     x.ParameterId == (long)BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                     if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                        this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                        ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                 }
 
                 if (CollectionUtils.IsNullOrEmptyIList(CuttingElement.ExportParameters) == false)
@@ -494,7 +487,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                                     exportParameters.RemoveAll(x => CuttingElement.ParametersForCopy.Any(p => p.Name == x.Name));
                                 }
                                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
                             }
                         }
                     }
@@ -515,7 +508,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             {
                 var exportParameters = CuttingElement.ParametersForCopy.FindAll(x => ExportedOpeningApproval.ApprovalParameterNames.Any(ap => ap == x.Name));
                 if (CollectionUtils.IsNullOrEmptyIList(exportParameters) == false)
-                    this.ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
+                    ExportedOpeningApproval.AssignExportedParameterValues(oElement, exportParameters, "##");
             }
             catch (Exception)
             {
@@ -532,7 +525,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 var parameter = ParameterUtilsAc.GetParameter(this.oElement, BuiltInParameter.INSTANCE_SCHEDULE_ONLY_LEVEL_PARAM);
                 if (parameter != null)
                 {
-                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this);
+                    var level = ElementPairLevelProvider.GetLevelByElementInfoCS(this, null);
                     if (level != null)
                         ParameterUtilsAc.SetParameterValue(parameter, level.Id);
                 }

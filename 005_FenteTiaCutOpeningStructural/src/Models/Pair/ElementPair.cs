@@ -10,21 +10,13 @@ using FenteTia.CutOpening.Structural.Commands;
 using FenteTia.CutOpening.Structural.DTOs;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
-using FenteTia.CutOpening.Structural.Models.FamilyPlacement;
-using FenteTia.CutOpening.Structural.Models.FramingDimensioning;
 using FenteTia.CutOpening.Structural.Models.HostElements;
 using FenteTia.CutOpening.Structural.Models.Interfaces;
-using FenteTia.CutOpening.Structural.Models.LocalCoordinateSystems;
-using FenteTia.CutOpening.Structural.Models.MepJoin;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic;
-using FenteTia.CutOpening.Structural.MepOpenings.Comparer;
-using FenteTia.CutOpening.Structural.MepOpenings.Utils;
 using FenteTia.CutOpening.Structural.Utils;
-using FenteTia.CutOpening.Structural.Utils.PathUtils;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.StorageClasses;
-using FenteTia.GlobalConstants;
 using FenteTia.MepUtils;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.Revit.Extentions.Utilities;
@@ -34,10 +26,7 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using XYZ = Autodesk.Revit.DB.XYZ;
-using FenteTia.Constants;
 using FenteTia.Revit.Extentions.Constants;
-using FenteTia.Visual.UpdateElementParents;
-using FenteTia.Mui;
 using FenteTia.CutOpening.Mui;
 
 namespace FenteTia.CutOpening.Structural.Models.Pair
@@ -109,14 +98,14 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         {
             try
             {
-                var systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None,
+                ElementChangeType systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None,
                     systemTypeNameChange = ElementChangeType.None;
                 // Only applies the new system data when this is not an undo. On undo the system
                 // values are compared but not written back.
                 CheckForMepSystemChange(ref systemClassificationChange, ref systemNameChange, ref systemTypeNameChange, !undo);
 
                 var familyAndTypeNameChange = (FamilyAndType != ElementInfoUtils.GetFamilyAndTypeName(oElement) ?
-                    ElementChangeType.ChangeFamilyAndType :
+                    ElementChangeType.ChangedOpeningType :
                     ElementChangeType.None);
 
                 //check form
@@ -387,17 +376,17 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         systemClassificationChange = (cutElementPair.CuttingElement.SystemClassification !=
                                                       MepSystemUtils.GetSystemClassification(
                                                           cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemClassification
+                            ? ElementChangeType.ChangedSystemClassification
                             : ElementChangeType.None;
 
                         systemNameChange = (cutElementPair.CuttingElement.SystemName !=
                                             MepSystemUtils.GetSystemName(cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemName
+                            ? ElementChangeType.ChangedSystemName
                             : ElementChangeType.None;
 
                         systemTypeNameChange = (cutElementPair.CuttingElement.SystemTypeName !=
                                                 MepSystemUtils.GetSystemTypeName(cutElementPair.CuttingElement.oElement))
-                            ? ElementChangeType.ChangeSystemTypeName
+                            ? ElementChangeType.ChangedSystemType
                             : ElementChangeType.None;
                     }
 
@@ -438,17 +427,17 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 {
                     systemClassificationChange = (CuttingElement.SystemClassification !=
                                                   MepSystemUtils.GetSystemClassification(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemClassification
+                        ? ElementChangeType.ChangedSystemClassification
                         : ElementChangeType.None;
 
                     systemNameChange = (CuttingElement.SystemName !=
                                         MepSystemUtils.GetSystemName(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemName
+                        ? ElementChangeType.ChangedSystemName
                         : ElementChangeType.None;
 
                     systemTypeNameChange = (CuttingElement.SystemTypeName !=
                                             MepSystemUtils.GetSystemTypeName(CuttingElement.oElement))
-                        ? ElementChangeType.ChangeSystemTypeName
+                        ? ElementChangeType.ChangedSystemType
                         : ElementChangeType.None;
 
                 }
@@ -513,10 +502,10 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     // unlike in UpdatePair, where an empty name still differs from the live one.
                     var familyOrSymbolChange = (!string.IsNullOrWhiteSpace(FamilyAndType) &&
                                                 FamilyAndType != ElementInfoUtils.GetFamilyAndTypeName(oElement)
-                        ? ElementChangeType.ChangeFamilyAndType
+                        ? ElementChangeType.ChangedOpeningType
                         : ElementChangeType.None);
                     
-                    var systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None, systemTypeNameChange = ElementChangeType.None;
+                    ElementChangeType systemClassificationChange = ElementChangeType.None, systemNameChange = ElementChangeType.None, systemTypeNameChange = ElementChangeType.None;
                     // Compare only: passing false keeps this check from writing system data while
                     // the change is being classified.
                     this.CheckForMepSystemChange(ref systemClassificationChange, ref systemNameChange, ref systemTypeNameChange, false);

@@ -8,23 +8,10 @@ using Autodesk.Revit.DB.Plumbing;
 
 
 using Autodesk.Revit.DB.Mechanical;
-using FENTETIA.CutOpening.Structural.MepOpenings.UI.Providers;
-using FenteTia.CutOpening.Domain.StorageClasses;
-using FenteTia.CutOpening.Domain.DataStructures.Base;
 using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.DTO;
-using FenteTia.CutOpening.Domain.DataStructures.Results;
-using FenteTia.CutOpening.Domain.ShareFile;
-using FenteTia.CutOpening.Domain.DataStructures.Options;
-using FenteTia.CutOpening.Domain.Enums.Colors;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Processors.ElementProcessors;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.TypeIdentifier.Factories;
 using FenteTia.Geometry;
-using FenteTia.BimParser;
-using FenteTia.CutOpening.Domain.Models;
-using FenteTia.CutOpening.Mui.Services.Actions.SelectedElement;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FittingsInfoProviders;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ShapeRecognition.DetectionStrategies;
 using FenteTia.Geometry.Extensions.Objects;
 using FenteTia.Utilities;
 using FenteTia.Geometry.Contains;

@@ -1,10 +1,7 @@
-using FenteTia.BimServices.NetCore.Mep.Data.Providers.Fittings.Models;
-using FenteTia.Common.Utilities;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
-using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningBoundaryCalculation.BusinessLogic.OpeningCutting.OpeningFaceModifier;
 using FenteTia.ElementExtentions.Extensions;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry;
@@ -16,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.PairsParsing;
-using FenteTia.Logging;
 using FenteTia.BimCore.Extensions;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 

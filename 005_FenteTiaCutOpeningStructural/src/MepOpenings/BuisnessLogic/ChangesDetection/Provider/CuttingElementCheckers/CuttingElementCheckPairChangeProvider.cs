@@ -1,7 +1,6 @@
 using FenteTia.CollectionExtensions;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Models.SleeveAccessories;
 using System.Collections.Generic;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetection.Provider.CuttingElementCheckers
@@ -38,7 +37,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                         // skipped here.
                         if (_coCore.BimParser.IsCuttingElementMissing(subItem.CuttingElement))
                         {
-                            check = ElementChangeType.MissingCuttingElement;
+                            check = ElementChangeType.CuttingElementNotFound;
                         }
                         else
                         {
@@ -56,7 +55,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                 {
                     if (_coCore.BimParser.IsCuttingElementMissing(item.CuttingElement))
                     {
-                        check = ElementChangeType.MissingCuttingElement;
+                        check = ElementChangeType.CuttingElementNotFound;
                     }else
                     {
                         check = ElementChangeType.None;

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.CutOpening.DomainLayer.EntityObjects.Elements;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
@@ -20,7 +19,6 @@ using FenteTia.GeometryAnalyzer.ExtensionMethods;
 using FenteTia.Revit.Extentions;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
-using FenteTia.ElementExtention;
 using FenteTia.Geometry;
 using FenteTia.ElementUtils;
 using FenteTia.Geometry.Extensions;
