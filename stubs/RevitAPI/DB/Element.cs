@@ -183,6 +183,23 @@ namespace Autodesk.Revit.DB
             _parameters.Add(parameter);
             return parameter;
         }
+
+        /// <summary>Gives this element a parameter of each definition of <paramref name="other"/>'s, with its value.</summary>
+        internal void CopyParametersFrom(Element other)
+        {
+            foreach (Parameter source in other._parameters)
+            {
+                Parameter target = _parameters.FirstOrDefault(p => p.Definition == source.Definition);
+                if (target == null)
+                {
+                    target = new Parameter(this, source.Definition);
+                    _parameters.Add(target);
+                }
+
+                target.IsReadOnly = source.IsReadOnly;
+                target.RawValue = source.RawValue;
+            }
+        }
     }
 
     public enum StorageType
@@ -254,6 +271,9 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType => Definition.StorageType;
         public bool IsReadOnly { get; set; }
         public bool HasValue => _value != null;
+
+        /// <summary>The stored value as it is, for copying.</summary>
+        internal object RawValue { get => _value; set => _value = value; }
 
         public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
         public int AsInteger() => _value is int i ? i : _value is double d ? (int)d : 0;

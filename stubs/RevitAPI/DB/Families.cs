@@ -8,6 +8,31 @@ namespace Autodesk.Revit.DB
         public ElementType(Document document, Category category, string name) : base(document, category, name)
         {
         }
+
+        /// <summary>
+        /// A new type of the same kind and category named <paramref name="name"/>, with a copy of this type's parameters
+        /// and geometry.
+        /// </summary>
+        /// <exception cref="Exceptions.ArgumentException">A type of that kind is named so already.</exception>
+        public ElementType Duplicate(string name)
+        {
+            if (string.IsNullOrEmpty(name) || Document.Elements.OfType<ElementType>().Any(t => t.GetType() == GetType() && t.Category == Category && t.Name == name))
+            {
+                throw new Exceptions.ArgumentException($"The name \"{name}\" is empty or taken by another type.");
+            }
+
+            ElementType copy = NewOfSameKind(name);
+            copy.CopyParametersFrom(this);
+            foreach (GeometryObject geometryObject in Geometry)
+            {
+                copy.Geometry.Add(geometryObject);
+            }
+
+            return copy;
+        }
+
+        /// <summary>An empty type of this kind, in this document and category; the kinds the stand-in copies override it.</summary>
+        protected virtual ElementType NewOfSameKind(string name) => new ElementType(Document, Category, name);
     }
 
     public enum FamilyPlacementType
@@ -50,6 +75,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive { get; private set; }
 
         public void Activate() => IsActive = true;
+
+        protected override ElementType NewOfSameKind(string name) => new FamilySymbol(Family, name);
     }
 
     /// <summary>An element placed with its own coordinate system.</summary>

@@ -6,8 +6,12 @@ namespace FenteTia.ElementUtils
     /// <summary>Deleting elements and telling linked elements from the main model's.</summary>
     public static class DocumentUtils
     {
-        /// <summary>Deletes the element from its own document; false when there is nothing to delete.</summary>
-        public static bool DeleteElement(this Element element) => element != null && element.IsValidObject && element.Document.Delete(element.Id).Count > 0;
+        /// <summary>
+        /// Deletes the element from its own document; the ids of the elements deleted with it (itself and those that
+        /// depend on it), empty when there is nothing to delete.
+        /// </summary>
+        public static ICollection<ElementId> DeleteElement(this Element element) =>
+            element != null && element.IsValidObject ? element.Document.Delete(element.Id) : new List<ElementId>();
 
         /// <summary>Deletes the element from <paramref name="document"/>; false when it is not there.</summary>
         public static bool DeleteElement(this Document document, Element element) =>

@@ -39,19 +39,40 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>
-        /// Gives the element the type <paramref name="typeId"/>; <paramref name="changed"/> tells whether it was changed
-        /// (it is not when the element has that type already).
+        /// Gives the element the type <paramref name="typeId"/>; the id the element has afterwards, the invalid id when
+        /// the type could not be given. When Revit answers with another element (it replaced the element),
+        /// <paramref name="changed"/> is true and <paramref name="element"/> is that new element.
         /// </summary>
-        public static void ChangeTypeId(ref Element element, ElementId typeId, ref bool changed)
+        public static ElementId ChangeTypeId(ref Element element, ElementId typeId, ref bool changed)
         {
             changed = false;
-            if (element == null || typeId == null || element.GetTypeId() == typeId || element.Document.GetElement(typeId) is not ElementType)
+            if (element == null || typeId == null || !(element.Document.GetElement(typeId) is ElementType))
             {
-                return;
+                return ElementId.InvalidElementId;
             }
 
-            element.ChangeTypeId(typeId);
-            changed = true;
+            if (element.GetTypeId() == typeId)
+            {
+                return element.Id;
+            }
+
+            ElementId newId;
+            try
+            {
+                newId = element.ChangeTypeId(typeId);
+            }
+            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            {
+                return ElementId.InvalidElementId;
+            }
+
+            if (newId != null && newId != ElementId.InvalidElementId && newId != element.Id)
+            {
+                element = element.Document.GetElement(newId);
+                changed = true;
+            }
+
+            return newId ?? ElementId.InvalidElementId;
         }
     }
 }

@@ -21,5 +21,58 @@ namespace FenteTia.Revit.UnitUtilities
             string mm = Math.Round(UnitUtils.ConvertFromInternalUnits(feet, UnitTypeId.Millimeters)).ToString("0", culture);
             return withUnit ? mm + " mm" : mm;
         }
+
+        /// <summary>
+        /// A length typed by the user in the document's units (millimetres in a metric model, inches in an imperial
+        /// one; a trailing unit "mm", "cm", "m", "in", "\"", "ft" or "'" overrides it) in internal units (feet).
+        /// <paramref name="parsed"/> tells whether the text is a number; 0 when it is not.
+        /// </summary>
+        public static double ConvertLengthToApiFromVisibleStringValue(string value, Document document, ref bool parsed)
+        {
+            parsed = false;
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return 0;
+            }
+
+            string text = value.Trim();
+            ForgeTypeId unit = document?.DisplayUnitSystem == DisplayUnit.IMPERIAL ? UnitTypeId.Inches : UnitTypeId.Millimeters;
+            var suffixes = new List<Tuple<string, ForgeTypeId>>
+            {
+                Tuple.Create("mm", UnitTypeId.Millimeters),
+                Tuple.Create("cm", UnitTypeId.Centimeters),
+                Tuple.Create("in", UnitTypeId.Inches),
+                Tuple.Create("\"", UnitTypeId.Inches),
+                Tuple.Create("ft", UnitTypeId.Feet),
+                Tuple.Create("'", UnitTypeId.Feet),
+                Tuple.Create("m", UnitTypeId.Meters),
+            };
+            foreach (Tuple<string, ForgeTypeId> suffix in suffixes)
+            {
+                if (text.EndsWith(suffix.Item1, StringComparison.OrdinalIgnoreCase))
+                {
+                    text = text.Substring(0, text.Length - suffix.Item1.Length).Trim();
+                    unit = suffix.Item2;
+                    break;
+                }
+            }
+
+            // Both a decimal point and a decimal comma are taken.
+            text = text.Replace(',', '.');
+            if (!double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number))
+            {
+                return 0;
+            }
+
+            parsed = true;
+            return UnitUtils.ConvertToInternalUnits(number, unit);
+        }
+
+        /// <summary>A length typed by the user in the document's units in internal units (feet); 0 when it is not a number.</summary>
+        public static double ConvertLengthToApiFromVisibleStringValue(string value, Document document)
+        {
+            bool parsed = false;
+            return ConvertLengthToApiFromVisibleStringValue(value, document, ref parsed);
+        }
     }
 }

@@ -12,6 +12,9 @@ namespace FenteTia.Revit.Extentions.Common
     {
         private static DataTable _table;
 
+        /// <summary>The document of the element of each logged row.</summary>
+        private static readonly Dictionary<DataRow, Document> RowDocuments = new Dictionary<DataRow, Document>();
+
         private static DataTable Table
         {
             get
@@ -34,9 +37,17 @@ namespace FenteTia.Revit.Extentions.Common
 
         public static void WriteLine(string message, Element element)
         {
-            Table.Rows.Add(message, element?.Id.Value ?? -1L, element?.UniqueId ?? string.Empty, element?.Category?.Name ?? string.Empty);
+            DataRow row = Table.Rows.Add(message, element?.Id.Value ?? -1L, element?.UniqueId ?? string.Empty, element?.Category?.Name ?? string.Empty);
+            if (element?.Document != null)
+            {
+                RowDocuments[row] = element.Document;
+            }
             System.Diagnostics.Trace.WriteLine(message);
         }
+
+        /// <summary>The document of the element logged in <paramref name="row"/>; null for a row without an element.</summary>
+        public static Document GetDocument(DataRow row) =>
+            row != null && RowDocuments.TryGetValue(row, out Document document) ? document : null;
 
         public static bool HasEntries() => _table != null && _table.Rows.Count > 0;
 
@@ -45,6 +56,7 @@ namespace FenteTia.Revit.Extentions.Common
         {
             _table?.Dispose();
             _table = null;
+            RowDocuments.Clear();
         }
 
         /// <summary>Shows the log in a grid titled <paramref name="title"/>; <paramref name="selectionChanged"/> handles row picks.</summary>

@@ -7,5 +7,8 @@ namespace FenteTia.Revit.Extentions.Utilities
         /// <summary>The text to show for a value in the current language: an enum value's description, else the value's text.</summary>
         public static string GetMultilanguageString(object value) =>
             value is Enum e ? e.GetDescription() : value?.ToString() ?? string.Empty;
+
+        /// <summary>The text to show for an enum value in the current language: its description, else its name.</summary>
+        public static string GetMultilanguageString(this Enum value) => GetMultilanguageString((object)value);
     }
 }
