@@ -270,15 +270,23 @@ namespace Autodesk.Revit.DB
         public Guid GUID => Definition.GUID;
         public StorageType StorageType => Definition.StorageType;
         public bool IsReadOnly { get; set; }
-        public bool HasValue => _value != null;
+        /// <summary>
+        /// For a parameter the host computes (read-only, such as a duct's insulation thickness): what gives its value
+        /// each time it is read; null for a stored value.
+        /// </summary>
+        internal Func<object> Computed { get; set; }
 
-        /// <summary>The stored value as it is, for copying.</summary>
-        internal object RawValue { get => _value; set => _value = value; }
+        private object Value => Computed != null ? Computed() : _value;
 
-        public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
-        public int AsInteger() => _value is int i ? i : _value is double d ? (int)d : 0;
-        public string AsString() => StorageType == StorageType.String ? (string)_value : null;
-        public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
+        public bool HasValue => Value != null;
+
+        /// <summary>The value as it is, for copying: a computed parameter's copy keeps the value of the moment.</summary>
+        internal object RawValue { get => Value; set => _value = value; }
+
+        public double AsDouble() => Value is double d ? d : Value is int i ? i : 0;
+        public int AsInteger() => Value is int i ? i : Value is double d ? (int)d : 0;
+        public string AsString() => StorageType == StorageType.String ? (string)Value : null;
+        public ElementId AsElementId() => Value as ElementId ?? ElementId.InvalidElementId;
 
         public string AsValueString() => StorageType switch
         {

@@ -138,7 +138,28 @@ namespace Autodesk.Revit.DB
             Location = new LocationCurve(line);
             HeightDirection = heightDirection;
             SetSize(width, height);
+            if (CanBeInsulated)
+            {
+                foreach (BuiltInParameter parameter in new[] { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, BuiltInParameter.RBS_CALCULATED_INSULATION_THICKNESS })
+                {
+                    Parameter thickness = AddParameter("Insulation Thickness", StorageType.Double, parameter);
+                    thickness.IsReadOnly = true;
+                    thickness.Computed = () => InsulationThickness;
+                }
+            }
         }
+
+        /// <summary>Whether insulation can cover the element (ducts and pipes), which then reports its thickness.</summary>
+        protected virtual bool CanBeInsulated => false;
+
+        /// <summary>The thickness of the insulation that covers the element; 0 when none does.</summary>
+        private double InsulationThickness =>
+            Document.Elements.OfType<InsulationLiningBase>()
+                .Where(i => i.HostElementId == Id && i.Category != null &&
+                            (i.Category.BuiltInCategory == BuiltInCategory.OST_DuctInsulations || i.Category.BuiltInCategory == BuiltInCategory.OST_PipeInsulations))
+                .Select(i => i.Thickness)
+                .DefaultIfEmpty(0)
+                .Max();
 
         public Domain Domain { get; }
         public ConnectorProfileType Shape { get; }
@@ -208,13 +229,18 @@ namespace Autodesk.Revit.DB
 
         protected void SetDouble(string name, BuiltInParameter parameter, double value) => AddParameter(name, StorageType.Double, parameter).Set(value);
 
+        /// <summary>
+        /// An end connector's coordinate system: Z out of the curve, X along the profile's height (<paramref name="up"/>)
+        /// and Y along its width, right-handed. The width lies along Y as the callers read it: a duct's or tray's width
+        /// parameter is the size they lay along the connector's Y axis, its height the size along X.
+        /// </summary>
         private static Transform Frame(XYZ origin, XYZ outward, XYZ up)
         {
             Transform t = Transform.Identity;
             t.Origin = origin;
             t.BasisZ = outward;
-            t.BasisY = up;
-            t.BasisX = up.CrossProduct(outward);
+            t.BasisX = up;
+            t.BasisY = outward.CrossProduct(up);
             return t;
         }
     }
@@ -228,6 +254,8 @@ namespace Autodesk.Revit.DB.Mechanical
             : base(document, BuiltInCategory.OST_DuctCurves, Domain.DomainHvac, line, shape, width, height, heightDirection)
         {
         }
+
+        protected override bool CanBeInsulated => true;
 
         protected override void WriteSizeParameters()
         {
@@ -275,6 +303,8 @@ namespace Autodesk.Revit.DB.Plumbing
                 SetDouble("Outside Diameter", BuiltInParameter.RBS_PIPE_OUTER_DIAMETER, outerDiameter);
             }
         }
+
+        protected override bool CanBeInsulated => true;
 
         protected override void WriteSizeParameters()
         {
