@@ -184,6 +184,20 @@ namespace Autodesk.Revit.DB
             return parameter;
         }
 
+        /// <summary>Gives the element a parameter of <paramref name="definition"/> holding <paramref name="value"/>.</summary>
+        internal Parameter AddParameter(Definition definition, object value)
+        {
+            Parameter parameter = _parameters.FirstOrDefault(p => p.Definition == definition);
+            if (parameter == null)
+            {
+                parameter = new Parameter(this, definition);
+                _parameters.Add(parameter);
+            }
+
+            parameter.RawValue = value;
+            return parameter;
+        }
+
         /// <summary>Gives this element a parameter of each definition of <paramref name="other"/>'s, with its value.</summary>
         internal void CopyParametersFrom(Element other)
         {

@@ -61,6 +61,37 @@ namespace Autodesk.Revit.DB
 
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
+
+        private readonly List<Tuple<Definition, object>> _instanceParameters = new List<Tuple<Definition, object>>();
+
+        /// <summary>
+        /// The stand-in's way to define an instance parameter of the family (Revit defines it in the family document):
+        /// every instance placed afterwards carries it, starting at <paramref name="defaultValue"/>.
+        /// </summary>
+        public Definition AddInstanceParameter(string name, StorageType storageType, object defaultValue = null)
+        {
+            Tuple<Definition, object> existing = _instanceParameters.FirstOrDefault(p => p.Item1.Name == name);
+            if (existing != null)
+            {
+                return existing.Item1;
+            }
+
+            var definition = new Definition(name, storageType, BuiltInParameter.INVALID) { Id = Document.NewParameterId() };
+            _instanceParameters.Add(Tuple.Create(definition, defaultValue ?? DefaultValue(storageType)));
+            return definition;
+        }
+
+        /// <summary>The instance parameters of the family with their starting values.</summary>
+        internal IEnumerable<Tuple<Definition, object>> InstanceParameters => _instanceParameters;
+
+        private static object DefaultValue(StorageType storageType) => storageType switch
+        {
+            StorageType.Double => 0.0,
+            StorageType.Integer => 0,
+            StorageType.String => string.Empty,
+            StorageType.ElementId => ElementId.InvalidElementId,
+            _ => null
+        };
     }
 
     public class FamilySymbol : ElementType
@@ -105,6 +136,10 @@ namespace Autodesk.Revit.DB
             TypeId = symbol?.Id ?? ElementId.InvalidElementId;
             _point = location;
             Transform = Transform.CreateTranslation(location);
+            foreach (Tuple<Definition, object> parameter in symbol?.Family?.InstanceParameters ?? Enumerable.Empty<Tuple<Definition, object>>())
+            {
+                AddParameter(parameter.Item1, parameter.Item2);
+            }
         }
 
         public FamilySymbol Symbol

@@ -18,7 +18,9 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>
         /// Loads the family of a file. The stand-in reads a family file as XML:
-        /// <c>&lt;Family Name="..." Category="OST_GenericModel"&gt;&lt;Symbol Name="..."/&gt;...&lt;/Family&gt;</c>; any other
+        /// <c>&lt;Family Name="..." Category="OST_GenericModel"&gt;&lt;Symbol Name="..."/&gt;...&lt;Parameter Name="..."
+        /// StorageType="Double" Instance="true" Value="..."/&gt;...&lt;/Family&gt;</c> (an instance parameter goes on every
+        /// placed instance, a type parameter on every type, each starting at its value); any other
         /// file gives a family named after the file with one type of the same name, of the generic model category.
         /// False, with <paramref name="family"/> null, when the file is missing or the family is loaded already.
         /// </summary>
@@ -36,6 +38,7 @@ namespace Autodesk.Revit.DB
             string name = System.IO.Path.GetFileNameWithoutExtension(fileName);
             BuiltInCategory category = BuiltInCategory.OST_GenericModel;
             var symbolNames = new List<string>();
+            var parameters = new List<Tuple<string, StorageType, bool, object>>();
             try
             {
                 var xml = System.Xml.Linq.XDocument.Load(fileName).Root;
@@ -48,6 +51,16 @@ namespace Autodesk.Revit.DB
                     }
 
                     symbolNames.AddRange(xml.Elements("Symbol").Select(s => (string)s.Attribute("Name")).Where(s => !string.IsNullOrEmpty(s)));
+                    foreach (System.Xml.Linq.XElement parameter in xml.Elements("Parameter"))
+                    {
+                        string parameterName = (string)parameter.Attribute("Name");
+                        if (string.IsNullOrEmpty(parameterName) || !Enum.TryParse((string)parameter.Attribute("StorageType") ?? "Double", out StorageType storageType))
+                        {
+                            continue;
+                        }
+
+                        parameters.Add(Tuple.Create(parameterName, storageType, (bool?)parameter.Attribute("Instance") ?? true, ParseValue((string)parameter.Attribute("Value"), storageType)));
+                    }
                 }
             }
             catch (System.Xml.XmlException)
@@ -70,7 +83,7 @@ namespace Autodesk.Revit.DB
 
                 foreach (string symbolName in symbolNames.Where(s => !Elements.OfType<FamilySymbol>().Any(fs => fs.Family == existing && fs.Name == s)))
                 {
-                    new FamilySymbol(existing, symbolName);
+                    AddTypeParameters(new FamilySymbol(existing, symbolName), parameters);
                 }
 
                 family = existing;
@@ -78,12 +91,44 @@ namespace Autodesk.Revit.DB
             }
 
             family = new Family(this, Settings.Categories.get_Item(category), name);
+            foreach (Tuple<string, StorageType, bool, object> parameter in parameters.Where(p => p.Item3))
+            {
+                family.AddInstanceParameter(parameter.Item1, parameter.Item2, parameter.Item4);
+            }
+
             foreach (string symbolName in symbolNames)
             {
-                new FamilySymbol(family, symbolName);
+                AddTypeParameters(new FamilySymbol(family, symbolName), parameters);
             }
 
             return true;
+        }
+
+        private static void AddTypeParameters(FamilySymbol symbol, IEnumerable<Tuple<string, StorageType, bool, object>> parameters)
+        {
+            foreach (Tuple<string, StorageType, bool, object> parameter in parameters.Where(p => !p.Item3))
+            {
+                symbol.AddParameter(parameter.Item1, parameter.Item2).RawValue = parameter.Item4;
+            }
+        }
+
+        /// <summary>A value of a family file, in internal units as written; null when it is missing or not of the type.</summary>
+        private static object ParseValue(string text, StorageType storageType)
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            switch (storageType)
+            {
+                case StorageType.Double:
+                    return double.TryParse(text, System.Globalization.NumberStyles.Float, culture, out double d) ? d : (object)null;
+                case StorageType.Integer:
+                    return int.TryParse(text, System.Globalization.NumberStyles.Integer, culture, out int i) ? i : (object)null;
+                case StorageType.String:
+                    return text;
+                case StorageType.ElementId:
+                    return long.TryParse(text, System.Globalization.NumberStyles.Integer, culture, out long id) ? new ElementId(id) : null;
+                default:
+                    return null;
+            }
         }
     }
 }
