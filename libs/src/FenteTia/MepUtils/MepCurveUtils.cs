@@ -42,18 +42,29 @@ namespace FenteTia.MepUtils
         }
 
         /// <summary>
-        /// A pipe's outside diameter (its parameter); null for an element without one. With
+        /// The outside diameter of a round MEP curve: a pipe's outside-diameter parameter, the diameter of a round duct,
+        /// flex duct or conduit; null for an element without one (a rectangular duct, a cable tray). With
         /// <paramref name="withInsulation"/> the insulation is added on both sides.
         /// </summary>
         public static double? GetPipeOuterDiameter(this Element element, bool withInsulation = true)
         {
-            Parameter parameter = element?.get_Parameter(BuiltInParameter.RBS_PIPE_OUTER_DIAMETER);
-            if (parameter == null || !parameter.HasValue)
+            double? diameter = null;
+            foreach (BuiltInParameter p in new[] { BuiltInParameter.RBS_PIPE_OUTER_DIAMETER, BuiltInParameter.RBS_CURVE_DIAMETER_PARAM, BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM })
+            {
+                Parameter parameter = element?.get_Parameter(p);
+                if (parameter != null && parameter.HasValue)
+                {
+                    diameter = parameter.AsDouble();
+                    break;
+                }
+            }
+
+            if (!diameter.HasValue)
             {
                 return null;
             }
 
-            return parameter.AsDouble() + (withInsulation ? 2 * GetInsullationThickness(element) : 0);
+            return diameter.Value + (withInsulation ? 2 * GetInsullationThickness(element) : 0);
         }
 
         /// <summary>A pipe's inside diameter: its diameter parameter, else its connector size; null for other elements.</summary>
