@@ -24,18 +24,30 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>
-        /// "Family: Type" of the element; with <paramref name="typeOnly"/> only the type's name. A system element gives
-        /// its category and type names.
+        /// "Family: Type" of the element; a system element gives its category and type names. With
+        /// <paramref name="byTypeParameter"/> the type is the one the element's "Family and Type" parameter names, when
+        /// it has that parameter (otherwise, and for an unchanged element, the result is the same).
         /// </summary>
-        public static string GetFamilyAndTypeName(this Element element, bool typeOnly = false)
+        public static string GetFamilyAndTypeName(this Element element, bool byTypeParameter = false)
         {
             if (element == null)
             {
                 return string.Empty;
             }
 
-            string typeName = GetObjectTypeAsElement(element)?.Name ?? element.Name;
-            return typeOnly ? typeName : $"{GetFamilyName(element)}: {typeName}";
+            Element type = GetObjectTypeAsElement(element);
+            if (byTypeParameter)
+            {
+                ElementId typeId = element.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM)?.AsElementId();
+                if (typeId != null && typeId != ElementId.InvalidElementId && element.Document.GetElement(typeId) is ElementType named)
+                {
+                    type = named;
+                }
+            }
+
+            string typeName = type?.Name ?? element.Name;
+            string familyName = type is FamilySymbol symbol ? symbol.FamilyName : GetFamilyName(element);
+            return $"{familyName}: {typeName}";
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using FenteTia.ElementUtils.StorageClasses;
 
 namespace FenteTia.Revit.Extentions.Common.StorageClasses
 {
@@ -29,6 +31,15 @@ namespace FenteTia.Revit.Extentions.Common.StorageClasses
         public InsertElements.InsertElements.MepCurveWHVectors WHVectors { get; set; }
 
         /// <summary>The two end points of the element's axis.</summary>
+        [XmlIgnore]
         public List<XYZ> LocationPoints { get; set; } = new List<XYZ>();
+
+        /// <summary><see cref="LocationPoints"/> as serialized.</summary>
+        [XmlArray("LocationPoints")]
+        public XYZPoint[] LocationPointsData
+        {
+            get => (LocationPoints ?? new List<XYZ>()).Where(p => p != null).Select(p => new XYZPoint(p)).ToArray();
+            set => LocationPoints = (value ?? new XYZPoint[0]).Select(p => p.XYZ).ToList();
+        }
     }
 }
