@@ -88,10 +88,14 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
-        /// <summary>A face-based instance on the face <paramref name="reference"/> points at, its Z along the face normal.</summary>
+        /// <summary>
+        /// A face-based instance on the face <paramref name="reference"/> points at, its Z along the face normal; a
+        /// location off the face is taken to its projection on the face.
+        /// </summary>
         public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
         {
             Face face = reference?.GeometryObject as Face ?? throw new Exceptions.ArgumentException("The reference is not a reference to a face.");
+            location = OnFace(face, location);
             FamilyInstance instance = Place(location, symbol, referenceDirection, NormalAt(face, location));
             ElementId hostId = reference.ElementReferenceType == ElementReferenceType.REFERENCE_TYPE_FOREIGN ? reference.ElementId : reference.ElementId;
             instance.Host = _document.GetElement(hostId);
@@ -107,8 +111,12 @@ namespace Autodesk.Revit.Creation
                 return NewFamilyInstance(reference, location, referenceDirection, symbol);
             }
 
+            location = OnFace(face, location);
             return Place(location, symbol, referenceDirection, NormalAt(face, location));
         }
+
+        /// <summary>The projection of <paramref name="point"/> on the face; the point itself when it does not project onto it.</summary>
+        private static XYZ OnFace(Face face, XYZ point) => face.Project(point)?.XYZPoint ?? point;
 
         private static XYZ NormalAt(Face face, XYZ point)
         {
