@@ -78,9 +78,35 @@ namespace FenteTia.GeometryAnalyzer.Models
                 return new List<FaceInfo>();
             }
 
-            return host.GetSolids().SelectMany(s => s.Faces.OfType<PlanarFace>())
+            IEnumerable<PlanarFace> faces = host.GetSolids().SelectMany(s => s.Faces.OfType<PlanarFace>());
+            if (host is Wall wall && (wall.Location as LocationCurve)?.Curve is Arc arc && (side == LayerType.Exterior || side == LayerType.Outer || side == LayerType.Interior || side == LayerType.Inner))
+            {
+                // An arc wall's side is curved: each face of it looks away from (or towards) the arc's centre where it
+                // lies, the way the wall's orientation does at the middle of the wall.
+                XYZ middle = arc.Evaluate(0.5, true);
+                double sign = (middle - arc.Center).DotProduct(direction) > 0 ? 1 : -1;
+                return faces.Where(f => f.FaceNormal.DotProduct(RadialAt(arc, Centre(f)) * sign) > 1 - Tolerance)
+                    .Select(f => new FaceInfo(f, f.Reference, host)).ToList();
+            }
+
+            return faces
                 .Where(f => f.FaceNormal.DotProduct(direction) > 1 - Tolerance)
                 .Select(f => new FaceInfo(f, f.Reference, host)).ToList();
+        }
+
+        /// <summary>The direction away from the arc's centre at <paramref name="point"/>, square to the arc's axis.</summary>
+        private static XYZ RadialAt(Arc arc, XYZ point)
+        {
+            XYZ v = point - arc.Center;
+            v -= arc.Normal * v.DotProduct(arc.Normal);
+            return v.IsZeroLength() ? v : v.Normalize();
+        }
+
+        /// <summary>The mean of the face's edge end points.</summary>
+        private static XYZ Centre(Face face)
+        {
+            List<XYZ> points = face.EdgeLoops.SelectMany(l => l).Select(e => e.AsCurve().GetEndPoint(0)).ToList();
+            return points.Count == 0 ? XYZ.Zero : points.Aggregate(XYZ.Zero, (a, b) => a + b) / points.Count;
         }
 
         /// <summary>
