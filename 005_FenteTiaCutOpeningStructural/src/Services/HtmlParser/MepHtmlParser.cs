@@ -10,7 +10,6 @@ using FenteTia.CutOpening.Structural.Utils;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.Revit.Extentions;
-using FenteTia.Revit.Extentions.Common.PublicData;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
 using FenteTia.Utilities.AppDomainUtils;
