@@ -35,7 +35,11 @@ namespace FenteTia.MepUtils
             return null;
         }
 
-        public static string GetSystemTypeName(Element element) => GetSystemType(element)?.Name ?? string.Empty;
+        /// <summary>
+        /// The name of the element's system type; null when it has none, as a pair that read no system type keeps no
+        /// name.
+        /// </summary>
+        public static string GetSystemTypeName(Element element) => GetSystemType(element)?.Name;
 
         /// <summary>The service type of a cable tray or conduit; empty for other elements.</summary>
         public static string GetServiceType(Element element) => Text(element, BuiltInParameter.RBS_CTC_SERVICE_TYPE);
