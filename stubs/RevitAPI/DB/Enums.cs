@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB
         ALL_MODEL_INSTANCE_COMMENTS = -1010106,
         ALL_MODEL_TYPE_NAME = -1002002,
         CURVE_ELEM_LENGTH = -1004005,
-        /// <summary>The construction (make-up) of an element type, as text.</summary>
-        ALL_MODEL_CONSTRUCTION_TYPE = -1002110,
         ALL_MODEL_FAMILY_NAME = -1002003,
         SYMBOL_NAME_PARAM = -1002002 + 0,
         ELEM_TYPE_PARAM = -1002052,

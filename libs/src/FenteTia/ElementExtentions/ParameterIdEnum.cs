@@ -12,8 +12,11 @@ namespace FenteTia.ElementExtentions
         /// <summary>The length of a curve element.</summary>
         ParameterIdLength = BuiltInParameter.CURVE_ELEM_LENGTH,
 
-        /// <summary>The construction of the element's type.</summary>
-        ParameterIdConstructionType = BuiltInParameter.ALL_MODEL_CONSTRUCTION_TYPE,
+        /// <summary>
+        /// The construction type of an insulation, a text of the insulation group: the built-in parameter the dampers'
+        /// default column names by its number (-1150434).
+        /// </summary>
+        ParameterIdConstructionType = -1150434,
 
         /// <summary>The name of the element's type.</summary>
         ParameterIdTypeName = BuiltInParameter.ALL_MODEL_TYPE_NAME
