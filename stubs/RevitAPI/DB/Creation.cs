@@ -147,6 +147,12 @@ namespace Autodesk.Revit.DB
                     t.Origin = t.Origin + translation;
                     instance.Transform = t;
                     MoveConnectors(instance, Transform.CreateTranslation(translation));
+                    if (instance.Location is LocationCurve movedCurve)
+                    {
+                        // A curve-driven instance (a beam) carries its location curve along.
+                        movedCurve.Curve = movedCurve.Curve.CreateTransformed(Transform.CreateTranslation(translation));
+                    }
+
                     break;
                 case { Location: LocationPoint lp }:
                     lp.Point = lp.Point + translation;
@@ -180,6 +186,11 @@ namespace Autodesk.Revit.DB
                 case Instance instance:
                     instance.Transform = rotation.Multiply(instance.GetTransform());
                     MoveConnectors(instance, rotation);
+                    if (instance.Location is LocationCurve rotatedCurve)
+                    {
+                        rotatedCurve.Curve = rotatedCurve.Curve.CreateTransformed(rotation);
+                    }
+
                     break;
                 case { Location: LocationPoint lp }:
                     lp.Point = rotation.OfPoint(lp.Point);

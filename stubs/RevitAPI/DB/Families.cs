@@ -215,19 +215,46 @@ namespace Autodesk.Revit.DB
         public bool FacingFlipped { get; set; }
         public bool Mirrored { get; set; }
 
-        /// <summary>The location point follows the transform's origin.</summary>
+        private LocationCurve _locationCurve;
+
+        /// <summary>
+        /// The location point follows the transform's origin. A curve-driven instance (a beam, a brace) is given a
+        /// location curve instead: its transform then starts at the curve's start, its X along a straight curve (from
+        /// start to end otherwise) and its Z as close to the model's up as that allows, so that the type's geometry lies
+        /// along the curve.
+        /// </summary>
         public override Location Location
         {
-            get => new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
+            get => _locationCurve ?? (Location)new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
             set
             {
-                if (value is LocationPoint lp)
+                if (value is LocationCurve lc)
+                {
+                    _locationCurve = lc;
+                    Transform = AlongCurve(lc.Curve);
+                }
+                else if (value is LocationPoint lp)
                 {
                     Transform t = GetTransform();
                     t.Origin = lp.Point;
                     Transform = t;
                 }
             }
+        }
+
+        private static Transform AlongCurve(Curve curve)
+        {
+            XYZ start = curve.GetEndPoint(0);
+            XYZ x = curve is Line line ? line.Direction : (curve.GetEndPoint(1) - start).Normalize();
+            XYZ z = XYZ.BasisZ - x * XYZ.BasisZ.DotProduct(x);
+            z = z.IsZeroLength() ? XYZ.BasisX - x * XYZ.BasisX.DotProduct(x) : z;
+            z = z.Normalize();
+            Transform t = Transform.Identity;
+            t.Origin = start;
+            t.BasisX = x;
+            t.BasisZ = z;
+            t.BasisY = z.CrossProduct(x);
+            return t;
         }
 
         public ICollection<ElementId> GetSubComponentIds() =>
