@@ -8,6 +8,31 @@ namespace Autodesk.Revit.DB
         public ElementType(Document document, Category category, string name) : base(document, category, name)
         {
         }
+
+        /// <summary>
+        /// A new type of the same kind and category named <paramref name="name"/>, with a copy of this type's parameters
+        /// and geometry.
+        /// </summary>
+        /// <exception cref="Exceptions.ArgumentException">A type of that kind is named so already.</exception>
+        public ElementType Duplicate(string name)
+        {
+            if (string.IsNullOrEmpty(name) || Document.Elements.OfType<ElementType>().Any(t => t.GetType() == GetType() && t.Category == Category && t.Name == name))
+            {
+                throw new Exceptions.ArgumentException($"The name \"{name}\" is empty or taken by another type.");
+            }
+
+            ElementType copy = NewOfSameKind(name);
+            copy.CopyParametersFrom(this);
+            foreach (GeometryObject geometryObject in Geometry)
+            {
+                copy.Geometry.Add(geometryObject);
+            }
+
+            return copy;
+        }
+
+        /// <summary>An empty type of this kind, in this document and category; the kinds the stand-in copies override it.</summary>
+        protected virtual ElementType NewOfSameKind(string name) => new ElementType(Document, Category, name);
     }
 
     public enum FamilyPlacementType
@@ -36,6 +61,37 @@ namespace Autodesk.Revit.DB
 
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
+
+        private readonly List<Tuple<Definition, object>> _instanceParameters = new List<Tuple<Definition, object>>();
+
+        /// <summary>
+        /// The stand-in's way to define an instance parameter of the family (Revit defines it in the family document):
+        /// every instance placed afterwards carries it, starting at <paramref name="defaultValue"/>.
+        /// </summary>
+        public Definition AddInstanceParameter(string name, StorageType storageType, object defaultValue = null)
+        {
+            Tuple<Definition, object> existing = _instanceParameters.FirstOrDefault(p => p.Item1.Name == name);
+            if (existing != null)
+            {
+                return existing.Item1;
+            }
+
+            var definition = new Definition(name, storageType, BuiltInParameter.INVALID) { Id = Document.NewParameterId() };
+            _instanceParameters.Add(Tuple.Create(definition, defaultValue ?? DefaultValue(storageType)));
+            return definition;
+        }
+
+        /// <summary>The instance parameters of the family with their starting values.</summary>
+        internal IEnumerable<Tuple<Definition, object>> InstanceParameters => _instanceParameters;
+
+        private static object DefaultValue(StorageType storageType) => storageType switch
+        {
+            StorageType.Double => 0.0,
+            StorageType.Integer => 0,
+            StorageType.String => string.Empty,
+            StorageType.ElementId => ElementId.InvalidElementId,
+            _ => null
+        };
     }
 
     public class FamilySymbol : ElementType
@@ -50,6 +106,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive { get; private set; }
 
         public void Activate() => IsActive = true;
+
+        protected override ElementType NewOfSameKind(string name) => new FamilySymbol(Family, name);
     }
 
     /// <summary>An element placed with its own coordinate system.</summary>
@@ -78,6 +136,10 @@ namespace Autodesk.Revit.DB
             TypeId = symbol?.Id ?? ElementId.InvalidElementId;
             _point = location;
             Transform = Transform.CreateTranslation(location);
+            foreach (Tuple<Definition, object> parameter in symbol?.Family?.InstanceParameters ?? Enumerable.Empty<Tuple<Definition, object>>())
+            {
+                AddParameter(parameter.Item1, parameter.Item2);
+            }
         }
 
         public FamilySymbol Symbol
@@ -153,19 +215,46 @@ namespace Autodesk.Revit.DB
         public bool FacingFlipped { get; set; }
         public bool Mirrored { get; set; }
 
-        /// <summary>The location point follows the transform's origin.</summary>
+        private LocationCurve _locationCurve;
+
+        /// <summary>
+        /// The location point follows the transform's origin. A curve-driven instance (a beam, a brace) is given a
+        /// location curve instead: its transform then starts at the curve's start, its X along a straight curve (from
+        /// start to end otherwise) and its Z as close to the model's up as that allows, so that the type's geometry lies
+        /// along the curve.
+        /// </summary>
         public override Location Location
         {
-            get => new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
+            get => _locationCurve ?? (Location)new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
             set
             {
-                if (value is LocationPoint lp)
+                if (value is LocationCurve lc)
+                {
+                    _locationCurve = lc;
+                    Transform = AlongCurve(lc.Curve);
+                }
+                else if (value is LocationPoint lp)
                 {
                     Transform t = GetTransform();
                     t.Origin = lp.Point;
                     Transform = t;
                 }
             }
+        }
+
+        private static Transform AlongCurve(Curve curve)
+        {
+            XYZ start = curve.GetEndPoint(0);
+            XYZ x = curve is Line line ? line.Direction : (curve.GetEndPoint(1) - start).Normalize();
+            XYZ z = XYZ.BasisZ - x * XYZ.BasisZ.DotProduct(x);
+            z = z.IsZeroLength() ? XYZ.BasisX - x * XYZ.BasisX.DotProduct(x) : z;
+            z = z.Normalize();
+            Transform t = Transform.Identity;
+            t.Origin = start;
+            t.BasisX = x;
+            t.BasisZ = z;
+            t.BasisY = z.CrossProduct(x);
+            return t;
         }
 
         public ICollection<ElementId> GetSubComponentIds() =>

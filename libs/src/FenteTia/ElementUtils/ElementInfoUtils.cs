@@ -24,34 +24,67 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>
-        /// "Family: Type" of the element; with <paramref name="typeOnly"/> only the type's name. A system element gives
-        /// its category and type names.
+        /// "Family: Type" of the element; a system element gives its category and type names. With
+        /// <paramref name="byTypeParameter"/> the type is the one the element's "Family and Type" parameter names, when
+        /// it has that parameter (otherwise, and for an unchanged element, the result is the same).
         /// </summary>
-        public static string GetFamilyAndTypeName(this Element element, bool typeOnly = false)
+        public static string GetFamilyAndTypeName(this Element element, bool byTypeParameter = false)
         {
             if (element == null)
             {
                 return string.Empty;
             }
 
-            string typeName = GetObjectTypeAsElement(element)?.Name ?? element.Name;
-            return typeOnly ? typeName : $"{GetFamilyName(element)}: {typeName}";
+            Element type = GetObjectTypeAsElement(element);
+            if (byTypeParameter)
+            {
+                ElementId typeId = element.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM)?.AsElementId();
+                if (typeId != null && typeId != ElementId.InvalidElementId && element.Document.GetElement(typeId) is ElementType named)
+                {
+                    type = named;
+                }
+            }
+
+            string typeName = type?.Name ?? element.Name;
+            string familyName = type is FamilySymbol symbol ? symbol.FamilyName : GetFamilyName(element);
+            return $"{familyName}: {typeName}";
         }
 
         /// <summary>
-        /// Gives the element the type <paramref name="typeId"/>; <paramref name="changed"/> tells whether it was changed
-        /// (it is not when the element has that type already).
+        /// Gives the element the type <paramref name="typeId"/>; the id the element has afterwards, the invalid id when
+        /// the type could not be given. When Revit answers with another element (it replaced the element),
+        /// <paramref name="changed"/> is true and <paramref name="element"/> is that new element.
         /// </summary>
-        public static void ChangeTypeId(ref Element element, ElementId typeId, ref bool changed)
+        public static ElementId ChangeTypeId(ref Element element, ElementId typeId, ref bool changed)
         {
             changed = false;
-            if (element == null || typeId == null || element.GetTypeId() == typeId || element.Document.GetElement(typeId) is not ElementType)
+            if (element == null || typeId == null || !(element.Document.GetElement(typeId) is ElementType))
             {
-                return;
+                return ElementId.InvalidElementId;
             }
 
-            element.ChangeTypeId(typeId);
-            changed = true;
+            if (element.GetTypeId() == typeId)
+            {
+                return element.Id;
+            }
+
+            ElementId newId;
+            try
+            {
+                newId = element.ChangeTypeId(typeId);
+            }
+            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            {
+                return ElementId.InvalidElementId;
+            }
+
+            if (newId != null && newId != ElementId.InvalidElementId && newId != element.Id)
+            {
+                element = element.Document.GetElement(newId);
+                changed = true;
+            }
+
+            return newId ?? ElementId.InvalidElementId;
         }
     }
 }
