@@ -16,7 +16,11 @@ namespace Autodesk.Revit.UI
         public UIApplication(ApplicationServices.Application application)
         {
             Application = application;
+            Current = this;
         }
+
+        /// <summary>The application made last: the one the host runs external events with.</summary>
+        internal static UIApplication Current { get; private set; }
 
         public ApplicationServices.Application Application { get; }
 
