@@ -4,7 +4,6 @@ using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Services;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
-using FenteTia.GeometryAnalyzer.Extentions;
 using FenteTia.MepUtils;
 using FenteTia.Revit.Extentions.Utilities;
 using Autodesk.Revit.DB;

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using FenteTia.ElementExtentions.Cs;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
 
 namespace FenteTia.CutOpening.Structural.Models.Collections

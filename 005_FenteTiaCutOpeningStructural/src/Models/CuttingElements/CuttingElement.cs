@@ -18,7 +18,6 @@ using FenteTia.Revit.Extentions.Common.StorageClasses;
 using FenteTia.Revit.Extentions.MEP.Common;
 using FenteTia.ElementUtils;
 using FenteTia.MepUtils;
-using FenteTia.ElementExtentions.Cs;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 using BidDataBidGroupingConstants = FenteTia.Revit.Extentions.BIDGUI.BidDataTableBuilder.BidDataBidGroupingConstants;

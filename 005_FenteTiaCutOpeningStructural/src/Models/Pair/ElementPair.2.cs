@@ -9,7 +9,6 @@ using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.Dimensi
 using FenteTia.CutOpening.Structural.Utils;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
-using FenteTia.ElementUtils.LocationCurveProviders;
 using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using FenteTia.BimCore.CoreLogger;
 using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui.Resources;
@@ -10,7 +9,6 @@ using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetection.
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimensionsAndForms;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
-using FenteTia.ElementUtils.Extentions.ElementExtentions;
 using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
 using FenteTia.LoggingUtility;

@@ -26,7 +26,6 @@ using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;
 using XYZ = Autodesk.Revit.DB.XYZ;
-using FenteTia.Revit.Extentions.Constants;
 using FenteTia.CutOpening.Mui;
 
 namespace FenteTia.CutOpening.Structural.Models.Pair

@@ -17,11 +17,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.Geometry.Contains;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers;
 
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FittingsInfoProviders;
-using FenteTia.Geometry.Extensions.Objects;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.CombinedElementsGeometryInfoProviders
 {

@@ -19,7 +19,6 @@ using FenteTia.Utilities.Extensions;
 using FenteTia.CutOpening.Domain;
 using FenteTia.CutOpening.Domain.Enums;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Structure;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 using Document = Autodesk.Revit.DB.Document;

@@ -1,6 +1,5 @@
 using FenteTia.CollectionExtensions.RangedCollection;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.ElementExtentions.FamilySummary;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;
 using Autodesk.Revit.DB;

@@ -1,6 +1,5 @@
 using FenteTia.CutOpening.Structural.Models;
 using FenteTia.ElementExtentions;
-using FenteTia.ElementExtentions.FamilySummary;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;

@@ -1,5 +1,4 @@
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.ElementExtentions.FamilySummary;
 using FenteTia.Utilities;
 using FenteTia.Wpf.Extensions.Base;
 using System.Xml.Serialization;

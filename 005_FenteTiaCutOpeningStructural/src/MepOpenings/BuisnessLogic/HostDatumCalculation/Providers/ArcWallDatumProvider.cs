@@ -6,7 +6,6 @@ using FenteTia.ElementUtils;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.GeometryAnalyzer.ValueObjects;
 using FenteTia.Geometry;
-using FenteTia.GeometryAnalyzer.Furure;
 using FenteTia.Utilities.GenericUtils;
 using FenteTia.GeometryAnalyzer.Utils;
 using FenteTia.GeometryAnalyzer.GeometryParsers.BeamParsers;

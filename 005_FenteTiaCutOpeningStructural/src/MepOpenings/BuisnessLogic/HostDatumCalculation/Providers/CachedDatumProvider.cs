@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Models;
 using FenteTia.Common.ValueProviders.Interfaces;
-using FenteTia.GeometryAnalyzer.Common;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalculation.Providers
 {

@@ -4,8 +4,6 @@ using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.GeometryAnalyzer.Models;
 using FenteTia.Utilities;
 using Autodesk.Revit.UI;
-using FenteTia.MepUtils.Interfaces;
-using FenteTia.MepUtils.Models;
 using FenteTia.Revit.Extentions.AdditionalRevitUtils.Calculators;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using Autodesk.Revit.Attributes;

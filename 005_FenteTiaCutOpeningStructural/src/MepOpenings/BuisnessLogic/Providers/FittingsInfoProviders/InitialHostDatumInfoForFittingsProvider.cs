@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.PairsParsing;
-using FenteTia.BimCore.Extensions;
 using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.FittingsInfoProviders

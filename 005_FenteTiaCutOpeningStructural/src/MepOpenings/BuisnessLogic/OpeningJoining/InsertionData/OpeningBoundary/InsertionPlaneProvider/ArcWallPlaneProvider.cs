@@ -8,7 +8,6 @@ using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Utilities;
 using Autodesk.Revit.UI;
-using FenteTia.Revit.UI.Wrappers;
 using FenteTia.ElementUtils;
 using FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.InsertionData.InsertionPlaneProvider;
 

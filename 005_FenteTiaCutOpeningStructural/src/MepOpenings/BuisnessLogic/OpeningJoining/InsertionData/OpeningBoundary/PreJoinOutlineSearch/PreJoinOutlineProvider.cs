@@ -9,7 +9,6 @@ using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Utilities;
 using Autodesk.Revit.UI;
-using FenteTia.Revit.UI.Wrappers;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.InsertionData.OpeningBoundary.PreJoinOutlineSearch
 {

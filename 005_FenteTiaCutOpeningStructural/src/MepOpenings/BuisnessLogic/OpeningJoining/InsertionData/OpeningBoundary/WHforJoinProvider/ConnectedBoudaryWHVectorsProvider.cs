@@ -12,12 +12,10 @@ using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.Utilities;
 using Autodesk.Revit.UI;
 using FenteTia.ElementUtils;
-using FenteTia.GeometryAnalyzer.Models.Transform;
 using FenteTia.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using FenteTia.GeometryAnalyzer.ValueObjects;
 using FenteTia.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using FenteTia.GeometryAnalyzer.Models;
-using FenteTia.Geometry.Models;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.InsertionData.OpeningBoundary.WHforJoinProvider
 {
