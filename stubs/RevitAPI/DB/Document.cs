@@ -61,10 +61,27 @@ namespace Autodesk.Revit.DB
 
         internal ElementId Register(Element element)
         {
-            var id = new ElementId(_nextId++);
+            ElementId id;
+            if (ReadingId.HasValue)
+            {
+                id = new ElementId(ReadingId.Value);
+                _nextId = Math.Max(_nextId, ReadingId.Value + 1);
+                ReadingId = null;
+            }
+            else
+            {
+                id = new ElementId(_nextId++);
+            }
+
             _elements.Add(id, element);
             return id;
         }
+
+        /// <summary>The id the next element made gets, as a model file read back gives it (ModelFile).</summary>
+        internal long? ReadingId { get; set; }
+
+        /// <summary>Parameter ids made from now on come after <paramref name="id"/> (ModelFile).</summary>
+        internal void ReserveParameterId(long id) => _nextParameterId = Math.Max(_nextParameterId, id + 1);
     }
 
     public class Settings

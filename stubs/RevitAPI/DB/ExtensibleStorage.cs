@@ -208,6 +208,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Schema Schema { get; }
         public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
 
+        /// <summary>The values set, by field name (model files write and read them).</summary>
+        internal IDictionary<string, object> Values => _values;
+
         public bool IsValid() => Schema != null;
 
         public bool IsValidObject => true;
@@ -284,5 +287,8 @@ namespace Autodesk.Revit.DB
         public bool DeleteEntity(Schema schema) => schema != null && _entities.Remove(schema.GUID);
 
         public IList<Guid> GetEntitySchemaGuids() => _entities.Keys.ToList();
+
+        /// <summary>The entities kept on the element, as stored (model files write and read them).</summary>
+        internal IDictionary<Guid, Entity> Entities => _entities;
     }
 }

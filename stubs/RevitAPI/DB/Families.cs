@@ -84,6 +84,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The instance parameters of the family with their starting values.</summary>
         internal IEnumerable<Tuple<Definition, object>> InstanceParameters => _instanceParameters;
 
+        /// <summary>Adds an instance parameter of a given definition (a model file read back).</summary>
+        internal void AddInstanceParameter(Definition definition, object defaultValue) => _instanceParameters.Add(Tuple.Create(definition, defaultValue));
+
         private static object DefaultValue(StorageType storageType) => storageType switch
         {
             StorageType.Double => 0.0,
