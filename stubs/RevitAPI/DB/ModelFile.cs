@@ -30,7 +30,12 @@
 // Height, HeightDirection); Pipe (Diameter); CableTray (Width, Height, HeightDirection); Conduit (Diameter);
 // FamilyInstance (Host, SuperComponent, StructuralType, HandFlipped, FacingFlipped, Mirrored, CanFlipHand,
 // CanFlipFacing, Transform, a location curve when curve-driven); Opening (Host, IsRectBoundary, Points);
-// InsulationLiningBase (Host, Thickness). Any other element class is written as its nearest kind above.
+// InsulationLiningBase (Host, Thickness); FaceWall (Width); DirectShape, Group, GroupType, RevitLinkType (their
+// geometry and members through Geometry and Group). A family instance's MEP connectors are written as
+// <MEPModel><Connector Id Shape Width Height Radius Domain ConnectorType Origin BasisX BasisY BasisZ/></MEPModel>, and
+// every connection of an element's connectors as <Connection Connector="0" ToElement="1005" ToConnector="1"/>.
+// Not kept: link instances (their linked document), an instance's host face reference, swept profiles, parameter
+// data types. Any other element class is written as its nearest kind above.
 // Lengths are in feet, angles in radians, numbers in the invariant culture, round-trip precision; points are
 // "x y z". Ids are kept: an element read back has the id and unique id it was written with.
 using System.Globalization;
@@ -144,6 +149,21 @@ namespace Autodesk.Revit.DB
                 Restore(document, pair.Item1, pair.Item2, definitions);
             }
 
+            // Third pass: connections between connectors, once every element has its connectors.
+            foreach (Tuple<Element, XElement> pair in read)
+            {
+                foreach (XElement c in pair.Item2.Elements("Connection"))
+                {
+                    Connector own = Connectors(pair.Item1).FirstOrDefault(k => k.Id == (int)c.Attribute("Connector"));
+                    Element other = document.GetElement(new ElementId((long)c.Attribute("ToElement")));
+                    Connector to = other == null ? null : Connectors(other).FirstOrDefault(k => k.Id == (int)c.Attribute("ToConnector"));
+                    if (own != null && to != null && !own.IsConnectedTo(to))
+                    {
+                        own.ConnectTo(to);
+                    }
+                }
+            }
+
             document.ActiveView = document.GetElement(new ElementId((long?)root.Attribute("ActiveView") ?? -1)) as View;
             application?.AddDocument(document);
             return document;
@@ -200,6 +220,9 @@ namespace Autodesk.Revit.DB
                 case CeilingAndFloor slab:
                     x.Add(new XAttribute("Thickness", Num(slab.Thickness)), new XElement("Points", Points(slab.Outline)));
                     break;
+                case FaceWall faceWall:
+                    x.Add(new XAttribute("Width", Num(faceWall.Width)));
+                    break;
                 case RoofBase roof:
                     x.Add(new XAttribute("Thickness", Num(roof.Thickness)), new XElement("Points", Points(roof.Outline)));
                     break;
@@ -218,9 +241,18 @@ namespace Autodesk.Revit.DB
                         new XAttribute("HandFlipped", instance.HandFlipped), new XAttribute("FacingFlipped", instance.FacingFlipped),
                         new XAttribute("Mirrored", instance.Mirrored), new XAttribute("CanFlipHand", instance.CanFlipHand),
                         new XAttribute("CanFlipFacing", instance.CanFlipFacing));
-                    Transform t = instance.GetTransform();
-                    x.Add(new XElement("Transform", new XAttribute("Origin", Point(t.Origin)), new XAttribute("BasisX", Point(t.BasisX)),
-                        new XAttribute("BasisY", Point(t.BasisY)), new XAttribute("BasisZ", Point(t.BasisZ))));
+                    x.Add(WriteTransform("Transform", instance.GetTransform()));
+                    if (instance.MEPModel != null)
+                    {
+                        x.Add(new XElement("MEPModel", instance.MEPModel.ConnectorManager.Connectors.Select(c =>
+                        {
+                            XElement connector = WriteTransform("Connector", c.CoordinateSystem);
+                            connector.Add(new XAttribute("Id", c.Id), new XAttribute("Shape", c.Shape), new XAttribute("Width", Num(c.Width)), new XAttribute("Height", Num(c.Height)),
+                                new XAttribute("Radius", Num(c.Radius)), new XAttribute("Domain", c.Domain), new XAttribute("ConnectorType", c.ConnectorType));
+                            return connector;
+                        })));
+                    }
+
                     break;
                 case Opening opening:
                     x.Add(new XAttribute("Host", opening.Host?.Id.Value ?? -1), new XAttribute("IsRectBoundary", opening.IsRectBoundary),
@@ -241,6 +273,12 @@ namespace Autodesk.Revit.DB
                 case LocationCurve curve when WriteCurve(curve.Curve) is XElement c:
                     x.Add(new XElement("Location", c));
                     break;
+            }
+
+            foreach (Connector c in Connectors(element))
+            {
+                x.Add(c.AllRefs.Where(o => o.Owner?.Id != null).Select(o => new XElement("Connection", new XAttribute("Connector", c.Id),
+                    new XAttribute("ToElement", o.Owner.Id.Value), new XAttribute("ToConnector", o.Id))));
             }
 
             foreach (Parameter parameter in element.Parameters.Where(p => p.Computed == null))
@@ -264,6 +302,23 @@ namespace Autodesk.Revit.DB
             return x;
         }
 
+        private static IEnumerable<Connector> Connectors(Element element) =>
+            (element as MEPCurve)?.ConnectorManager?.Connectors ?? (element as FamilyInstance)?.MEPModel?.ConnectorManager?.Connectors ?? Enumerable.Empty<Connector>();
+
+        private static XElement WriteTransform(string name, Transform t) =>
+            new XElement(name, new XAttribute("Origin", Point(t.Origin)), new XAttribute("BasisX", Point(t.BasisX)),
+                new XAttribute("BasisY", Point(t.BasisY)), new XAttribute("BasisZ", Point(t.BasisZ)));
+
+        private static Transform ReadTransform(XElement t)
+        {
+            Transform transform = Transform.Identity;
+            transform.Origin = ParsePoint((string)t.Attribute("Origin"));
+            transform.BasisX = ParsePoint((string)t.Attribute("BasisX"));
+            transform.BasisY = ParsePoint((string)t.Attribute("BasisY"));
+            transform.BasisZ = ParsePoint((string)t.Attribute("BasisZ"));
+            return transform;
+        }
+
         private static string KindOf(Element element) => element switch
         {
             Level _ => "Level",
@@ -275,11 +330,16 @@ namespace Autodesk.Revit.DB
             RoofType _ => "RoofType",
             HostObjAttributes _ => "HostObjAttributes",
             MEPSystemType _ => "MEPSystemType",
+            GroupType _ => "GroupType",
+            RevitLinkType _ => "RevitLinkType",
             ElementType _ => "ElementType",
             Wall _ => "Wall",
             Floor _ => "Floor",
             Ceiling _ => "Ceiling",
             RoofBase _ => "RoofBase",
+            FaceWall _ => "FaceWall",
+            DirectShape _ => "DirectShape",
+            Group _ => "Group",
             Duct _ => "Duct",
             Pipe _ => "Pipe",
             CableTray _ => "CableTray",
@@ -331,8 +391,18 @@ namespace Autodesk.Revit.DB
                     {
                         Abbreviation = (string)x.Attribute("Abbreviation") ?? string.Empty
                     };
+                case "GroupType":
+                    return new GroupType(document, name);
+                case "RevitLinkType":
+                    return new RevitLinkType(document, name);
                 case "ElementType":
                     return new ElementType(document, category, name);
+                case "FaceWall":
+                    return new FaceWall(document, D("Width"), name);
+                case "DirectShape":
+                    return new DirectShape(document, category, name);
+                case "Group":
+                    return new Group(document, name);
                 case "Wall":
                     return new Wall(document, curve, D("Width"), name);
                 case "Floor":
@@ -414,12 +484,22 @@ namespace Autodesk.Revit.DB
                     XElement t = x.Element("Transform");
                     if (t != null)
                     {
-                        Transform transform = Transform.Identity;
-                        transform.Origin = ParsePoint((string)t.Attribute("Origin"));
-                        transform.BasisX = ParsePoint((string)t.Attribute("BasisX"));
-                        transform.BasisY = ParsePoint((string)t.Attribute("BasisY"));
-                        transform.BasisZ = ParsePoint((string)t.Attribute("BasisZ"));
-                        instance.Transform = transform;
+                        instance.Transform = ReadTransform(t);
+                    }
+
+                    XElement mepModel = x.Element("MEPModel");
+                    if (mepModel != null)
+                    {
+                        instance.MEPModel = new MEPModel(instance);
+                        foreach (XElement c in mepModel.Elements("Connector"))
+                        {
+                            instance.MEPModel.ConnectorManager.Connectors.Insert(new Connector(instance, (int)c.Attribute("Id"), ReadTransform(c),
+                                Parse<ConnectorProfileType>(c, "Shape"), (double)c.Attribute("Width"), (double)c.Attribute("Height"), Parse<Domain>(c, "Domain"))
+                            {
+                                Radius = (double?)c.Attribute("Radius") ?? 0,
+                                ConnectorType = Parse<ConnectorType>(c, "ConnectorType")
+                            });
+                        }
                     }
 
                     break;
