@@ -34,8 +34,8 @@
 // geometry and members through Geometry and Group). A family instance's MEP connectors are written as
 // <MEPModel><Connector Id Shape Width Height Radius Domain ConnectorType Origin BasisX BasisY BasisZ/></MEPModel>, and
 // every connection of an element's connectors as <Connection Connector="0" ToElement="1005" ToConnector="1"/>.
-// Not kept: link instances (their linked document), an instance's host face reference, swept profiles, parameter
-// data types. Any other element class is written as its nearest kind above.
+// An instance placed on a face keeps <HostFace Element="1002" Normal="x y z" Origin="x y z"/>: read back, it refers to
+// the host's planar face of that normal and plane. Not kept: link instances (their linked document), swept profiles. Any other element class is written as its nearest kind above.
 // Lengths are in feet, angles in radians, numbers in the invariant culture, round-trip precision; points are
 // "x y z". Ids are kept: an element read back has the id and unique id it was written with.
 using System.Globalization;
@@ -123,6 +123,16 @@ namespace Autodesk.Revit.DB
                     IsShared = (bool?)d.Attribute("Shared") ?? false,
                     GUID = Guid.TryParse((string)d.Attribute("Guid"), out Guid guid) ? guid : Guid.Empty
                 };
+                if (d.Attribute("DataType") != null)
+                {
+                    definition.DataType = new ForgeTypeId((string)d.Attribute("DataType"));
+                }
+
+                if (d.Attribute("GroupType") != null)
+                {
+                    definition.GroupTypeId = new ForgeTypeId((string)d.Attribute("GroupType"));
+                }
+
                 long id = (long?)d.Attribute("Id") ?? -1;
                 if (definition.BuiltInParameter == BuiltInParameter.INVALID)
                 {
@@ -242,6 +252,12 @@ namespace Autodesk.Revit.DB
                         new XAttribute("Mirrored", instance.Mirrored), new XAttribute("CanFlipHand", instance.CanFlipHand),
                         new XAttribute("CanFlipFacing", instance.CanFlipFacing));
                     x.Add(WriteTransform("Transform", instance.GetTransform()));
+                    if (instance.HostFace?.GeometryObject is PlanarFace hostFace)
+                    {
+                        x.Add(new XElement("HostFace", new XAttribute("Element", instance.HostFace.ElementId.Value), new XAttribute("Normal", Point(hostFace.FaceNormal)),
+                            new XAttribute("Origin", Point(hostFace.Origin))));
+                    }
+
                     if (instance.MEPModel != null)
                     {
                         x.Add(new XElement("MEPModel", instance.MEPModel.ConnectorManager.Connectors.Select(c =>
@@ -487,6 +503,13 @@ namespace Autodesk.Revit.DB
                         instance.Transform = ReadTransform(t);
                     }
 
+                    XElement hostFace = x.Element("HostFace");
+                    if (hostFace != null)
+                    {
+                        instance.HostFace = FindFace(document.GetElement(new ElementId((long)hostFace.Attribute("Element"))),
+                            ParsePoint((string)hostFace.Attribute("Normal")), ParsePoint((string)hostFace.Attribute("Origin")));
+                    }
+
                     XElement mepModel = x.Element("MEPModel");
                     if (mepModel != null)
                     {
@@ -560,6 +583,16 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>A reference to the planar face of <paramref name="host"/> with the normal, whose plane holds the point.</summary>
+        private static Reference FindFace(Element host, XYZ normal, XYZ origin)
+        {
+            IEnumerable<Solid> solids = host?.get_Geometry(new Options())?.SelectMany(g => g is GeometryInstance gi ? gi.GetInstanceGeometry() : (IEnumerable<GeometryObject>)new[] { g })
+                .OfType<Solid>() ?? Enumerable.Empty<Solid>();
+            PlanarFace face = solids.SelectMany(s => s.Faces.Cast<Face>().OfType<PlanarFace>())
+                .FirstOrDefault(f => f.FaceNormal.IsAlmostEqualTo(normal) && Math.Abs((origin - f.Origin).DotProduct(f.FaceNormal)) < 1e-9);
+            return face == null ? null : new Reference(host.Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, face);
+        }
+
         private static bool SameDefinition(Definition a, Definition b) =>
             a.BuiltInParameter != BuiltInParameter.INVALID ? a.BuiltInParameter == b.BuiltInParameter : b.BuiltInParameter == BuiltInParameter.INVALID && a.Name == b.Name;
 
@@ -576,7 +609,8 @@ namespace Autodesk.Revit.DB
 
         private static XElement WriteDefinition(Definition d, int key) =>
             new XElement("Definition", new XAttribute("Key", key), new XAttribute("Name", d.Name ?? string.Empty), new XAttribute("StorageType", d.StorageType),
-                new XAttribute("BuiltIn", d.BuiltInParameter), new XAttribute("Id", d.Id.Value), new XAttribute("Shared", d.IsShared), new XAttribute("Guid", d.GUID));
+                new XAttribute("BuiltIn", d.BuiltInParameter), new XAttribute("Id", d.Id.Value), new XAttribute("Shared", d.IsShared), new XAttribute("Guid", d.GUID),
+                d.DataType == null ? null : new XAttribute("DataType", d.DataType.TypeId), new XAttribute("GroupType", d.GroupTypeId?.TypeId ?? string.Empty));
 
         private static XElement WriteSchema(Schema schema) =>
             new XElement("Schema", new XAttribute("Guid", schema.GUID), new XAttribute("Name", schema.SchemaName ?? string.Empty),
