@@ -80,6 +80,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The id the next element made gets, as a model file read back gives it (ModelFile).</summary>
         internal long? ReadingId { get; set; }
 
+        /// <summary>Element ids made from now on come after <paramref name="id"/> (ModelFile).</summary>
+        internal void ReserveElementId(long id) => _nextId = Math.Max(_nextId, id + 1);
+
         /// <summary>Parameter ids made from now on come after <paramref name="id"/> (ModelFile).</summary>
         internal void ReserveParameterId(long id) => _nextParameterId = Math.Max(_nextParameterId, id + 1);
     }

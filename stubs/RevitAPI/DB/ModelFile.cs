@@ -36,6 +36,9 @@
 // every connection of an element's connectors as <Connection Connector="0" ToElement="1005" ToConnector="1"/>.
 // An instance placed on a face keeps <HostFace Element="1002" Normal="x y z" Origin="x y z"/>: read back, it refers to
 // the host's planar face of that normal and plane. Not kept: link instances (their linked document), swept profiles. Any other element class is written as its nearest kind above.
+// Made by hand, a file may leave out an element's Id (it gets the next free one), UniqueId (a new one), Kind (a plain
+// Element) and every attribute of its kind (zero or false), and may give a parameter its own definition:
+// <Parameter Name="Mark" StorageType="String" BuiltIn="ALL_MODEL_MARK" Value="W1"/> (BuiltIn may be left out).
 // Lengths are in feet, angles in radians, numbers in the invariant culture, round-trip precision; points are
 // "x y z". Ids are kept: an element read back has the id and unique id it was written with.
 using System.Globalization;
@@ -143,10 +146,12 @@ namespace Autodesk.Revit.DB
                 definitions[(string)d.Attribute("Key")] = definition;
             }
 
+            // Elements written without an id (by hand) get ids after those of the file.
+            document.ReserveElementId(root.Elements("Element").Select(e => (long?)e.Attribute("Id") ?? 0).DefaultIfEmpty(0).Max());
             var read = new List<Tuple<Element, XElement>>();
             foreach (XElement e in root.Elements("Element"))
             {
-                document.ReadingId = (long)e.Attribute("Id");
+                document.ReadingId = (long?)e.Attribute("Id");
                 Element element = CreateElement(document, e, definitions);
                 document.ReadingId = null;
                 element.UniqueId = (string)e.Attribute("UniqueId") ?? element.UniqueId;
@@ -536,6 +541,17 @@ namespace Autodesk.Revit.DB
 
             foreach (XElement p in x.Elements("Parameter"))
             {
+                if (p.Attribute("Definition") == null)
+                {
+                    // Written by hand: the parameter names its definition itself.
+                    StorageType storageType = Parse<StorageType>(p, "StorageType");
+                    BuiltInParameter builtIn = p.Attribute("BuiltIn") == null ? BuiltInParameter.INVALID : Parse<BuiltInParameter>(p, "BuiltIn");
+                    Parameter own = element.AddParameter((string)p.Attribute("Name"), storageType, builtIn);
+                    own.RawValue = ParseValue(p, storageType);
+                    own.IsReadOnly = (bool?)p.Attribute("ReadOnly") ?? false;
+                    continue;
+                }
+
                 Definition definition = definitions[(string)p.Attribute("Definition")];
                 Parameter parameter = element.Parameters.FirstOrDefault(q => q.Definition == definition) ??
                                       element.Parameters.FirstOrDefault(q => q.Computed == null && SameDefinition(q.Definition, definition));
