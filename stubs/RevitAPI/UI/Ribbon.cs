@@ -512,9 +512,9 @@ namespace Autodesk.Revit.UI
                 throw new Exceptions.ArgumentNullException("item");
             }
 
-            if (data.Any(d => d is SplitButtonData) || data.Select(d => d.Name).Distinct().Count() != data.Length)
+            if (data.Select(d => d.Name).Distinct().Count() != data.Length)
             {
-                throw new Exceptions.ArgumentException("A stack takes push and pulldown buttons of distinct names.");
+                throw new Exceptions.ArgumentException("The items of a stack need distinct names.");
             }
 
             List<RibbonItem> items = data.Select(NewItem).ToList();

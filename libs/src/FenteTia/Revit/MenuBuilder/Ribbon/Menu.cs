@@ -13,11 +13,11 @@ namespace FenteTia.Revit.MenuBuilder.Ribbon
         }
 
         /// <summary>
-        /// A button for the command <typeparamref name="T"/>: named after its full name, its text keyed by
+        /// A button for the external command <typeparamref name="T"/> (the host checks it is one when the button is
+        /// pressed): named after its full name, its text keyed by
         /// <paramref name="textKey"/> (the class name when not given), its image by <paramref name="imageKey"/>.
         /// </summary>
         public IMenuItem CreatePushItem<T>(string textKey = null, string imageKey = null)
-            where T : IExternalCommand
         {
             Type command = typeof(T);
             return new PushMenuItem

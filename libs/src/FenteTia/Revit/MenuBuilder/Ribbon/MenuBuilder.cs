@@ -136,7 +136,7 @@ namespace FenteTia.Revit.MenuBuilder.Ribbon
                     {
                         AvailabilityClassName = push.AvailabilityClassName
                     };
-                    data.ToolTip = Localized(push.TextKey + "ToolTip") ?? data.Text;
+                    data.ToolTip = Localized(push.TextKey + "ToolTip");
                     data.LongDescription = Localized(push.TextKey + "LongDescription");
                     imageKey = push.ImageKey ?? push.TextKey;
                     break;
