@@ -1,7 +1,7 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB, Autodesk.Revit.ApplicationServices): model files.
 // Application.OpenDocumentFile reads, Document.SaveAs / Save write, a plain XML file of the stand-in document:
 //
-//   <Model Title="Project" DisplayUnitSystem="METRIC" ActiveView="1001">
+//   <Model Title="Project" DisplayUnitSystem="METRIC" ActiveView="1001" ActiveProjectLocation="1002">
 //     <Schemas>                                  the extensible-storage schemas the elements' entities use
 //       <Schema Guid="..." Name="..." Vendor="..." Documentation="..." ReadAccess="Public" WriteAccess="Public">
 //         <Field Name="..." Type="System.String" Documentation="..."/>
@@ -26,8 +26,8 @@
 // (ViewType, IsTemplate, ViewDirection, UpDirection); Family (FamilyPlacementType, IsInPlace); FamilySymbol (Family,
 // IsActive); WallType (WallKind, Width); HostObjAttributes; RoofType (StructureWidth); ProjectLocation (EastWest,
 // NorthSouth, Elevation, Angle); MEPSystemType (Classification, Abbreviation);
-// Wall (Width, Height, Flipped, StackedWallOwner); Floor, Ceiling, RoofBase (Thickness, Points); Duct (Shape, Width,
-// Height, HeightDirection); Pipe (Diameter); CableTray (Width, Height, HeightDirection); Conduit (Diameter);
+// Wall (Width, Height, Flipped, StackedWallOwner); Floor, Ceiling, RoofBase (Thickness, Points); Duct, Pipe, CableTray,
+// Conduit (Shape, Width, Height, HeightDirection; a pipe's or conduit's Width is its diameter);
 // FamilyInstance (Host, SuperComponent, StructuralType, HandFlipped, FacingFlipped, Mirrored, CanFlipHand,
 // CanFlipFacing, Transform, a location curve when curve-driven); Opening (Host, IsRectBoundary, Points);
 // InsulationLiningBase (Host, Thickness); FaceWall (Width); DirectShape, Group, GroupType, RevitLinkType (their
@@ -93,6 +93,7 @@ namespace Autodesk.Revit.DB
                 new XAttribute("Title", document.Title ?? string.Empty),
                 new XAttribute("DisplayUnitSystem", document.DisplayUnitSystem),
                 new XAttribute("ActiveView", document.ActiveView?.Id.Value ?? -1),
+                new XAttribute("ActiveProjectLocation", document.ActiveProjectLocationIfAny?.Id.Value ?? -1),
                 new XElement("Schemas", schemas.Values.Select(WriteSchema)),
                 new XElement("Definitions", definitions.OrderBy(d => d.Value).Select(d => WriteDefinition(d.Key, d.Value))),
                 elements);
@@ -180,6 +181,11 @@ namespace Autodesk.Revit.DB
             }
 
             document.ActiveView = document.GetElement(new ElementId((long?)root.Attribute("ActiveView") ?? -1)) as View;
+            if (document.GetElement(new ElementId((long?)root.Attribute("ActiveProjectLocation") ?? -1)) is ProjectLocation location)
+            {
+                document.ActiveProjectLocation = location;
+            }
+
             application?.AddDocument(document);
             return document;
         }

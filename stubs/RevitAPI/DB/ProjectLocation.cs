@@ -44,6 +44,9 @@ namespace Autodesk.Revit.DB
     {
         private ProjectLocation _activeProjectLocation;
 
+        /// <summary>The active project location when one was made or set; null otherwise (model files).</summary>
+        internal ProjectLocation ActiveProjectLocationIfAny => _activeProjectLocation;
+
         public ProjectLocation ActiveProjectLocation
         {
             get => _activeProjectLocation ??= new ProjectLocation(this);
