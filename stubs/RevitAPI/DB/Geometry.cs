@@ -37,18 +37,6 @@ namespace Autodesk.Revit.DB
         public double V { get; }
     }
 
-    public class BoundingBoxUV
-    {
-        public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
-        {
-            Min = new UV(minU, minV);
-            Max = new UV(maxU, maxV);
-        }
-
-        public UV Min { get; }
-        public UV Max { get; }
-    }
-
     /// <summary>A point found on a curve or face: the point, its parameter(s) and its distance from the given point.</summary>
     public class IntersectionResult
     {
@@ -616,9 +604,6 @@ namespace Autodesk.Revit.DB
 
         public SetComparisonResult Intersect(Curve curve) => Intersect(curve, out _);
 
-        public virtual bool IsInside(UV point) => true;
-
-        public virtual BoundingBoxUV GetBoundingBox() => new BoundingBoxUV(0, 0, 0, 0);
     }
 
     /// <summary>
@@ -698,19 +683,6 @@ namespace Autodesk.Revit.DB
             }
 
             return true;
-        }
-
-        public override bool IsInside(UV point) => ContainsPlanePoint(Evaluate(point));
-
-        public override BoundingBoxUV GetBoundingBox()
-        {
-            if (_boundary == null)
-            {
-                return base.GetBoundingBox();
-            }
-
-            List<UV> uvs = _boundary.Select(ToUV).ToList();
-            return new BoundingBoxUV(uvs.Min(p => p.U), uvs.Min(p => p.V), uvs.Max(p => p.U), uvs.Max(p => p.V));
         }
 
         public override IntersectionResult Project(XYZ point)
