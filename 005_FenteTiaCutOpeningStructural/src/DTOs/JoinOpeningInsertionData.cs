@@ -3,7 +3,7 @@ using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.ElementExtentions;
 using FenteTia.GeometryAnalyzer.Models;
-using FenteTia.Revit.Extentions.InsertElements;
+using InsertElements = FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using System.Collections.Generic;
 
 

@@ -14,7 +14,7 @@ using FenteTia.ElementUtils.CreateElementUtils;
 using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
 using FenteTia.MepUtils;
-using FenteTia.Revit.Extentions.InsertElements;
+using InsertElements = FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.Revit.Extentions.MEP.Common;
 using FenteTia.Revit.Extentions.MEP.DuctAccesories;
 using FenteTia.Utilities;

@@ -30,7 +30,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
     using FenteTia.CutOpening.Structural.Persistance.StructuralOpeningsConfig;
 
     using static FenteTia.CutOpening.Structural.Utils.CommonOpening;
-    using static FenteTia.Revit.Extentions.InsertElements.InsertElements;
+    using FenteTia.Revit.Extentions.InsertElements.InsertElements;
     using Autodesk.Revit.UI;
     using FenteTia.Utilities.AppDomainUtils;
     using FenteTia.Revit.Extentions.Common;

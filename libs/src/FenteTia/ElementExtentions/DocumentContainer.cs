@@ -73,6 +73,9 @@ namespace FenteTia.ElementExtentions
 
         public Autodesk.Revit.DB.View ActiveView => Doc?.ActiveView;
 
+        /// <summary>The element of the project document with this id; null when there is none.</summary>
+        public Element GetElement(long id) => Doc?.GetElement(new ElementId(id));
+
         /// <summary>The command's transaction on the project; null before the first start.</summary>
         public Transaction Transaction { get; private set; }
 

@@ -9,6 +9,12 @@ namespace FenteTia.ElementExtentions
     /// </summary>
     public class ParameterInfo : ParameterInfoBase
     {
+        /// <summary>A picker entry that is no parameter of the model.</summary>
+        public bool Virtual { get; set; }
+
+        /// <summary>The entry's id in a picker.</summary>
+        public string Uid { get; set; }
+
         public ParameterInfo()
         {
         }

@@ -11,7 +11,7 @@ using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.Revit.Extentions.InsertElements;
-using static FenteTia.Revit.Extentions.InsertElements.InsertElements;
+using FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.Utilities;
 using FenteTia.MepUtils;
 

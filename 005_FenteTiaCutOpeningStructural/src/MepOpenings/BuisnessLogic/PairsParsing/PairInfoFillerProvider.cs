@@ -7,7 +7,7 @@ using FenteTia.CutOpening.Structural.Models.CuttingElements;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
-using FenteTia.Revit.Extentions.InsertElements;
+using InsertElements = FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using FenteTia.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.Domain.Enums;

@@ -1,6 +1,6 @@
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.Geometry;
-using FenteTia.Revit.Extentions.InsertElements;
+using InsertElements = FenteTia.Revit.Extentions.InsertElements.InsertElements;
 using DB = Autodesk.Revit.DB;
 
 namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoining.InsertionData
