@@ -44,7 +44,8 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
-        private static XYZ DefaultDirection(XYZ normal) => Plane.CreateByNormalAndOrigin(normal, XYZ.Zero).XVec;
+        /// <summary>The X of an instance placed with no direction: up on a vertical face, else the face plane's X.</summary>
+        private static XYZ DefaultDirection(XYZ normal) => Math.Abs(normal.Z) < 1e-9 ? XYZ.BasisZ : Plane.CreateByNormalAndOrigin(normal, XYZ.Zero).XVec;
 
         public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType)
         {

@@ -221,14 +221,18 @@ namespace Autodesk.Revit.DB
         private LocationCurve _locationCurve;
 
         /// <summary>
-        /// The location point follows the transform's origin. A curve-driven instance (a beam, a brace) is given a
+        /// The location point follows the transform's origin; a face-based instance's point stays on its face. A curve-driven instance (a beam, a brace) is given a
         /// location curve instead: its transform then starts at the curve's start, its X along a straight curve (from
         /// start to end otherwise) and its Z as close to the model's up as that allows, so that the type's geometry lies
         /// along the curve.
         /// </summary>
         public override Location Location
         {
-            get => _locationCurve ?? (Location)new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X));
+            get => _locationCurve ?? (Location)new LocationPoint(Transform.Origin, Math.Atan2(Transform.BasisX.Y, Transform.BasisX.X))
+            {
+                // Setting the point moves the instance, as in the host.
+                PointSet = p => Location = new LocationPoint(p)
+            };
             set
             {
                 if (value is LocationCurve lc)
@@ -239,7 +243,8 @@ namespace Autodesk.Revit.DB
                 else if (value is LocationPoint lp)
                 {
                     Transform t = GetTransform();
-                    t.Origin = lp.Point;
+                    // A face-based instance stays on its face.
+                    t.Origin = (HostFace?.GeometryObject as Face)?.Project(lp.Point)?.XYZPoint ?? lp.Point;
                     Transform = t;
                 }
             }

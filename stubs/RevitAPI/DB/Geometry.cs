@@ -1363,8 +1363,22 @@ namespace Autodesk.Revit.DB
             Rotation = rotation;
         }
 
-        public XYZ Point { get; set; }
+        private XYZ _point;
+
+        public XYZ Point
+        {
+            get => _point;
+            set
+            {
+                _point = value;
+                PointSet?.Invoke(value);
+            }
+        }
+
         public double Rotation { get; set; }
+
+        /// <summary>What a new point does to the element that this location belongs to.</summary>
+        internal Action<XYZ> PointSet { get; set; }
     }
 
     public class LocationCurve : Location

@@ -25,11 +25,20 @@ namespace FenteTia.ElementUtils
         public static Parameter GetParameter(this Element element, string name) => element?.LookupParameter(name);
 
         /// <summary>
-        /// The parameter of that name on the element, or else on its type. Shared parameters keep their name whatever
-        /// the language of the host, so the name finds them in any language.
+        /// The parameter of that name on the element, or else on its type. The name may list the parameter's names in
+        /// several languages, separated by ';': the first that the element or its type has answers.
         /// </summary>
-        public static Parameter GetMultiLanguageParameter(this Element element, string name) =>
-            element == null ? null : element.LookupParameter(name) ?? ElementInfoUtils.GetObjectTypeAsElement(element)?.LookupParameter(name);
+        public static Parameter GetMultiLanguageParameter(this Element element, string name)
+        {
+            if (element == null || name == null)
+            {
+                return null;
+            }
+
+            Element type = ElementInfoUtils.GetObjectTypeAsElement(element);
+            return name.Split(';').Select(n => n.Trim()).Where(n => n.Length > 0)
+                .Select(n => element.LookupParameter(n) ?? type?.LookupParameter(n)).FirstOrDefault(p => p != null);
+        }
 
         /// <summary>As <see cref="GetMultiLanguageParameter"/>, for shared parameters only.</summary>
         public static Parameter GetMultiLanguageSharedParameter(Element element, string name)
