@@ -6,15 +6,12 @@ namespace FenteTia.CutOpening.Domain.Enums;
 public enum CuttingElementType
 {
     /// <summary>
-    /// Not set; CategoryAndShape.IsValid rejects it.
+    /// Not set, or not resolved yet: a new cutting element starts so, CutOpeningPairParserMaster resolves the type when
+    /// it finds this value, and CategoryAndShape.IsValid rejects it.
     /// </summary>
-    Undefined = 0,
+    Unknown = 0,
+    Undefined = Unknown,
     None,
-
-    /// <summary>
-    /// Not resolved yet; CutOpeningPairParserMaster resolves the type when it finds this value.
-    /// </summary>
-    Unknown,
     CategoryNotFound,
     SupportedFittingsCutting,
     SupportedStructuralCutting,

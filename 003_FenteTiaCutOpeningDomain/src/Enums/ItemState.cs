@@ -6,11 +6,11 @@ namespace FenteTia.CutOpening.Domain.Enums;
 public enum ItemState
 {
     Opening = 0,
-    Joined,
-    Manual,
 
     /// <summary>
-    /// Auto-joined group, the spelling CompleteRecalculationUpdater checks.
+    /// Auto-joined group; Jointed is the spelling CompleteRecalculationUpdater checks.
     /// </summary>
-    Jointed
+    Joined,
+    Jointed = Joined,
+    Manual
 }
