@@ -8,6 +8,7 @@ using Ac.Mui.Utils;
 using FenteTia.Utilities.AppDomainUtils;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Revit.Extentions.Common;
+using REX = FenteTia.Revit.Extentions.Common.REX;
 
 using FenteTia.LoggingUtility.Implementations;
 using FenteTia.LoggingUtility;

@@ -7,7 +7,6 @@ using Autodesk.Revit.UI;
 using FenteTia.ElementExtentions;
 using FenteTia.Repository.Repositories.Interfaces;
 
-using Ac.AppApi.AcCommands;
 using Ac.AppApi.Controllers.Interfaces;
 
 using FenteTia.Common.Command;

@@ -2,7 +2,6 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using Ac.AppApi.AcCommands;
 using FenteTia.Common.Command;
 using Ac.Gui.Controls;
 
