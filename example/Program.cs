@@ -1,0 +1,126 @@
+// The start: a host program doing Revit's part and no more. It reads the add-in manifest, creates the application
+// class it names and calls OnStartup on a stand-in UIControlledApplication, then prints the ribbon built and the
+// docable menu. Given a model file and a command class, it opens the model, runs the command's Execute as Revit
+// would, raises Idling, saves the model and prints the elements the run added, changed or removed.
+//   CutOpening.Example.exe [model.xml CommandClass [output.xml]] [--manifest path.addin]
+using System.IO;
+using System.Reflection;
+using System.Xml.Linq;
+using Ac.AppApi.Controllers.Interfaces;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace CutOpening.Example
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            List<string> rest = args.ToList();
+            int m = rest.IndexOf("--manifest");
+            string manifest = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenteTia.CutOpening.addin");
+            if (m >= 0 && m + 1 < rest.Count)
+            {
+                manifest = rest[m + 1];
+                rest.RemoveRange(m, 2);
+            }
+
+            // Revit's part: the application add-in of the manifest, its assembly relative to the manifest.
+            XElement addIn = XDocument.Load(manifest).Root.Elements("AddIn").First(a => (string)a.Attribute("Type") == "Application");
+            string assemblyPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(manifest)), (string)addIn.Element("Assembly"));
+            Assembly assembly = Assembly.LoadFrom(assemblyPath);
+            string className = (string)addIn.Element("FullClassName");
+            var controlled = new UIControlledApplication();
+            if (assembly.GetType(className) == null)
+            {
+                // As Revit does, a failed add-in is reported and the host goes on without it.
+                Console.WriteLine($"{assembly.GetName().Name} has no class {className}: the add-in is not started.");
+            }
+            else
+            {
+                var application = (IExternalApplication)assembly.CreateInstance(className);
+                Console.WriteLine($"{(string)addIn.Element("Name")}: OnStartup {application.OnStartup(controlled)}");
+                Console.Write(controlled.Describe());
+            }
+
+            UIApplication uiApp = controlled.UIApplication;
+            foreach (Type type in assembly.GetTypes().Where(t => typeof(IDocableMenuCreator).IsAssignableFrom(t) && !t.IsAbstract))
+            {
+                Console.WriteLine($"Docable menu ({type.FullName})");
+                foreach (var group in ((IDocableMenuCreator)Activator.CreateInstance(type)).CreateDocableAplicationMenus(uiApp).MenuGroups)
+                {
+                    Console.WriteLine($"  {group.Definition.Text}");
+                    group.MenuItems.ForEach(i => Console.WriteLine($"    {i.Text} [{i.ClassName}]"));
+                }
+            }
+
+            if (rest.Count < 2)
+            {
+                return 0;
+            }
+
+            Document document = uiApp.Application.OpenDocumentFile(rest[0]);
+            uiApp.ActiveUIDocument = new UIDocument(document);
+            Dictionary<string, string> before = Elements(document);
+            Type commandType = assembly.GetTypes().FirstOrDefault(t => t.FullName == rest[1] || t.Name == rest[1]);
+            if (!(commandType != null && Activator.CreateInstance(commandType) is IExternalCommand command))
+            {
+                Console.WriteLine($"No external command {rest[1]} in {assembly.GetName().Name}.");
+                return 1;
+            }
+
+            string message = string.Empty;
+            Result result;
+            try
+            {
+                result = command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+            }
+            catch (Exception e)
+            {
+                // As Revit does, a command that throws has failed; the host reports it and goes on.
+                result = Result.Failed;
+                message = e.GetBaseException().Message;
+            }
+
+            Console.WriteLine($"{commandType.FullName}: {result} {message}");
+            controlled.RaiseIdling();
+
+            string output = rest.Count > 2 ? rest[2] : Path.ChangeExtension(rest[0], ".out.xml");
+            document.SaveAs(output);
+            Dictionary<string, string> after = Elements(document);
+            Console.WriteLine($"Saved {output}");
+            foreach (var e in after.Where(e => !before.ContainsKey(e.Key)))
+            {
+                Console.WriteLine($"  added {e.Key}");
+            }
+
+            foreach (var e in after.Where(e => before.TryGetValue(e.Key, out string old) && old != e.Value))
+            {
+                Console.WriteLine($"  changed {e.Key}");
+            }
+
+            foreach (var e in before.Where(e => !after.ContainsKey(e.Key)))
+            {
+                Console.WriteLine($"  removed {e.Key}");
+            }
+
+            Console.WriteLine($"{after.Count} elements; {after.Count(e => !before.ContainsKey(e.Key))} added, " +
+                $"{after.Count(e => before.TryGetValue(e.Key, out string old) && old != e.Value)} changed, {before.Count(e => !after.ContainsKey(e.Key))} removed");
+            return 0;
+        }
+
+        /// <summary>The document's elements as the model file writes them, by "id kind name".</summary>
+        private static Dictionary<string, string> Elements(Document document)
+        {
+            string path = Path.GetTempFileName();
+            string documentPath = document.PathName, title = document.Title;
+            document.SaveAs(path);
+            document.PathName = documentPath;
+            document.Title = title;
+            XDocument model = XDocument.Load(path);
+            File.Delete(path);
+            return model.Root.Elements("Element").ToDictionary(
+                e => $"{(string)e.Attribute("Id")} {(string)e.Attribute("Kind")} \"{(string)e.Attribute("Name")}\"", e => e.ToString());
+        }
+    }
+}
