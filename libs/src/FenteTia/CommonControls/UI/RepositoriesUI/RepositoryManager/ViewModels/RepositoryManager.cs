@@ -1,5 +1,7 @@
 using System.IO;
+using Prism.Events;
 using System.Xml.Serialization;
+using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using FenteTia.Repository.Configuration;
 using FenteTia.Repository.Configuration.Interfaces;
 
@@ -26,6 +28,39 @@ namespace FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
         }
 
         public string FolderPath { get; }
+
+        /// <summary>The configuration a window works on (see <see cref="RepositoryManagerFactory{T}.ConstructRepositoryManager"/>).</summary>
+        public T Current { get; set; }
+
+        /// <summary>
+        /// Saves what a configuration window publishes: save writes the configuration and records it as current;
+        /// save as first gives it a GUID of its own, so it is kept beside the one it was made from.
+        /// </summary>
+        internal void Subscribe(IEventAggregator eventAggregator)
+        {
+            eventAggregator.GetEvent<RepositorySaveEvent<T>>().Subscribe(SaveAsCurrent);
+            eventAggregator.GetEvent<RepositorySaveAsEvent<T>>().Subscribe(item =>
+            {
+                if (item is IXmlConfiguration xml)
+                {
+                    xml.GUID = Guid.NewGuid().ToString();
+                    xml.IsPedefinedConfig = false;
+                }
+                else if (item is IConfiguration configuration)
+                {
+                    configuration.GUID = Guid.NewGuid().ToString();
+                }
+
+                SaveAsCurrent(item);
+            });
+        }
+
+        private void SaveAsCurrent(T item)
+        {
+            Save(item);
+            SetCurrent(item);
+            Current = item;
+        }
 
         /// <summary>The configurations of the folder, read from its XML files; files of another kind are skipped.</summary>
         public List<T> LoadAll()

@@ -1,4 +1,5 @@
 using FenteTia.Repository.Data.Factory.Interfaces;
+using Prism.Events;
 
 namespace FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
 {
@@ -12,6 +13,23 @@ namespace FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
         /// when given, else the one whose GUID the folder records as current, else the first one of the folder; when
         /// the folder holds none, the first of the defaults of <paramref name="defaultFactory"/>.
         /// </summary>
+        /// <summary>
+        /// The repository manager of <paramref name="folderPath"/> with its current configuration (as
+        /// <see cref="GetCurrentConfig"/>); when <paramref name="subscribeToEvents"/>, it saves what the window publishes
+        /// through <paramref name="eventAggregator"/>.
+        /// </summary>
+        public RepositoryManager<T> ConstructRepositoryManager(IEventAggregator eventAggregator, string folderPath, string configurationName,
+            IFactory<List<T>> defaultFactory, bool subscribeToEvents)
+        {
+            var manager = new RepositoryManager<T>(folderPath) { Current = GetCurrentConfig(folderPath, configurationName, defaultFactory) };
+            if (subscribeToEvents)
+            {
+                manager.Subscribe(eventAggregator);
+            }
+
+            return manager;
+        }
+
         public T GetCurrentConfig(string folderPath, string configurationName, IFactory<List<T>> defaultFactory)
         {
             var manager = new RepositoryManager<T>(folderPath);

@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace FenteTia.DataAnalytics.GoogleAnalytics
+{
+    /// <summary>
+    /// Stand-in of the usage analytics: tracking of a window is attached, and nothing is sent.
+    /// </summary>
+    public static class WindowTrackingExtensions
+    {
+        public static void AttachGATrakcingToWindow(this Window window)
+        {
+        }
+    }
+}
