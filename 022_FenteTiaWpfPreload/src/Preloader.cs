@@ -34,7 +34,7 @@ public static class Preloader
         new Ac.WpfControls.IntegerUpDown();
 
         new TreeListViewCustom.TextChangedBehavior();
-        new ToolTipModlessWindow.HelpItem();
+        new HelpWindow.ToolTipModlessWindow.HelpItem();
 
         // Loads the behaviors library for markup that uses its actions or triggers.
         new Microsoft.Xaml.Behaviors.Media.PlaySoundAction();

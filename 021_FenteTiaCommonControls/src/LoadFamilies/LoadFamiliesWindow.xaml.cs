@@ -1,5 +1,3 @@
-using FenteTia.GlobalConstants.JsonModels.RemoteProvider;
-using FenteTia.Repository.FolderWatcher;
 using FenteTia.Wpf.Preload;
 using System.Windows;
 using System.Windows.Controls;

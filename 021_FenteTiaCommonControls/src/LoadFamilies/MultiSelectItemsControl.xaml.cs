@@ -17,7 +17,7 @@ namespace FenteTia.CommonControls.LoadFamilies
         /// <summary>
         /// Последовательность элементов
         /// </summary>
-        public List<MultiSelectItemModel<T>> Items
+        public List<SelectItemModel<T>> Items
         {
             get => _items;
             // Only replacing the list notifies. Adding to or removing from the List itself does
@@ -31,7 +31,7 @@ namespace FenteTia.CommonControls.LoadFamilies
         /// <summary>
         /// Starts empty rather than null.
         /// </summary>
-        private List<MultiSelectItemModel<T>> _items = new List<MultiSelectItemModel<T>>();
+        private List<SelectItemModel<T>> _items = new List<SelectItemModel<T>>();
 
         #region INotifyPropertyChanged Members
 

@@ -6,7 +6,7 @@ namespace Autodesk.Revit.Creation
     using Autodesk.Revit.DB;
 
     /// <summary>The element factory of a document (<c>doc.Create</c>).</summary>
-    public class Document
+    public partial class Document
     {
         private readonly DB.Document _document;
 

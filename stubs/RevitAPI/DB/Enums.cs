@@ -93,7 +93,8 @@ namespace Autodesk.Revit.DB
         OST_FabricationHangers = -2008193,
         OST_SWallRectOpening = -2000997,
         OST_IOSModelGroups = -2000095,
-        OST_RvtLinks = -2001352
+        OST_RvtLinks = -2001352,
+        OST_Dimensions = -2000260
     }
 
     public enum ConnectorProfileType

@@ -37,6 +37,41 @@ namespace Ac.Mui
         }
 
         /// <summary>
+        /// As <see cref="GetString(Assembly, string, string)"/>, in <paramref name="language"/> when one is given, with a
+        /// colon or an ellipsis put after the text when asked.
+        /// </summary>
+        public static string GetString(Assembly assembly, string key, string defaultValue, string language, bool addColon, bool addEllipsis)
+        {
+            string interfaceLanguage = Language;
+            try
+            {
+                Language = language ?? interfaceLanguage;
+                return GetString(assembly, key, defaultValue) + (addColon ? ":" : string.Empty) + (addEllipsis ? "..." : string.Empty);
+            }
+            finally
+            {
+                Language = interfaceLanguage;
+            }
+        }
+
+        /// <summary>
+        /// Sets the text of <paramref name="container"/> and of every control in it, at any depth, to the text its name
+        /// keys in the loaded modules' string tables; a control whose name no table holds keeps its text.
+        /// </summary>
+        public static void SetControlsText(System.Windows.Forms.Control container)
+        {
+            if (!string.IsNullOrEmpty(container.Name))
+            {
+                container.Text = GetString(container.Name, container.Text);
+            }
+
+            foreach (System.Windows.Forms.Control control in container.Controls)
+            {
+                SetControlsText(control);
+            }
+        }
+
+        /// <summary>
         /// Reads the text of <paramref name="key"/> from the string tables of the loaded modules, the first table that holds
         /// the key answering; a key no table holds gives <paramref name="defaultValue"/>.
         /// </summary>

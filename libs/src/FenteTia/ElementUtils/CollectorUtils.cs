@@ -53,6 +53,10 @@ namespace FenteTia.ElementUtils
         public static List<Element> GetElementTypes(Document document, ElementFilter filter) =>
             new FilteredElementCollector(document).WhereElementIsElementType().WherePasses(filter).ToList();
 
+        /// <summary>The elements (not types) of the class <paramref name="type"/>.</summary>
+        public static List<Element> GetElementsOfCategoryClass(Document document, Type type) =>
+            new FilteredElementCollector(document).OfClass(type).WhereElementIsNotElementType().ToList();
+
         /// <summary>The element types of the category.</summary>
         public static List<ElementType> GetElementTypes(Document document, BuiltInCategory category) =>
             new FilteredElementCollector(document).WhereElementIsElementType().OfCategory(category).Cast<ElementType>().ToList();

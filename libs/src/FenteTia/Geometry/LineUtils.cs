@@ -44,6 +44,13 @@ namespace FenteTia.Geometry
 
         public static XYZ GetEndPoint(Line line, int index) => line.GetEndPoint(index);
 
+        /// <summary>True for two lines with the same end points, in either order (to 1e-6 feet).</summary>
+        public static bool AreLinesEqual(Line a, Line b)
+        {
+            XYZ a0 = a.GetEndPoint(0), a1 = a.GetEndPoint(1), b0 = b.GetEndPoint(0), b1 = b.GetEndPoint(1);
+            return a0.IsAlmostEqualTo(b0, 1e-6) && a1.IsAlmostEqualTo(b1, 1e-6) || a0.IsAlmostEqualTo(b1, 1e-6) && a1.IsAlmostEqualTo(b0, 1e-6);
+        }
+
         /// <summary>The line made longer by <paramref name="startExtension"/> before its start and <paramref name="endExtension"/> after its end.</summary>
         public static Line LengthenLine(this Line line, double startExtension, double endExtension)
         {

@@ -8,6 +8,14 @@ namespace FenteTia.Geometry.Extensions
         /// <summary>The direction of the curve: a line's own, another curve's from its start to its end.</summary>
         public static XYZ Direction(this Curve curve) => VectorUtils.GetVectorOfCurve(curve);
 
+        /// <summary>The line moved across its direction so that it runs through <paramref name="point"/>.</summary>
+        public static Line MoveTo(this Line line, XYZ point)
+        {
+            XYZ offset = point - line.Origin;
+            offset -= line.Direction * offset.DotProduct(line.Direction);
+            return (Line)line.CreateTransformed(Transform.CreateTranslation(offset));
+        }
+
         /// <summary>The point where the two curves cross (taken as unbound lines for lines); null when they do not.</summary>
         public static XYZ GetIntersectionPoint(this Curve curve, Curve other)
         {

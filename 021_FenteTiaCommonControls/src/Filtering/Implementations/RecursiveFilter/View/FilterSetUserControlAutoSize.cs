@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FenteTia.ElementUtils.Entities;
 
 namespace FenteTia.CommonControls.Filtering.Implementations.RecursiveFilter.View
 {

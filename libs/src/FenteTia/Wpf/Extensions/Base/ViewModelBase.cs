@@ -16,7 +16,7 @@ namespace FenteTia.Wpf.Extensions.Base
         }
 
         /// <summary>Whether the view may close now.</summary>
-        public virtual bool CanClose() => true;
+        public virtual bool CanClose(object parameter = null) => true;
 
         /// <summary>Asks the view to close with the dialog result <paramref name="isPositiveCase"/>.</summary>
         public void CloseView(bool isPositiveCase)
