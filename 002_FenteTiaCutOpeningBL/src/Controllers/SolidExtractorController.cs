@@ -10,7 +10,7 @@ using FenteTia.GeometryAnalyzer.Utils;
 using FenteTia.GeometryAnalyzer.ValueObjects;
 using Autodesk.Revit.DB;
 using FenteTia.ElementExtentions.DocumentExt;
-using FenteTia.ElementExtentions.DocumentExt.DocumentInfoExtensions;
+using static FenteTia.ElementExtentions.DocumentExt.DocumentInfoExtensions;
 using FenteTia.BimCore.ExtensionMethods;
 
 namespace FenteTia.CutOpening.BL.Controllers

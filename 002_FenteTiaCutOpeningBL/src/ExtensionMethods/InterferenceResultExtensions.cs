@@ -41,7 +41,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods
 		internal static bool IsStructuralFramingAndGeometryElement(this IInterferenceResult item) 
 			=> item.Host.E.IsSupportedStructuralHostElementCo() && !item.Cutter.E.IsMepCurveCo() && !item.Cutter.E.IsFramingElementCo();
 
-		internal static Solid GetHostSolid(this IInterferenceResult item, Transform t)
+		internal static Solid GetHostSolid(this IInterferenceResult item, Transform t = null)
         {
             // A null transform means host coordinates are used as they are.
             t ??= Transform.Identity;

@@ -8,7 +8,6 @@ using FenteTia.BimCore.Services.ElementProviders;
 using FenteTia.BimCore.Services.ElementProviders.ByCategories;
 using FenteTia.Common.Filtering.Implementations;
 using FenteTia.Common.Filtering.Interfaces;
-using FenteTia.CommonControls.UI.Dialogs.MessageBox;
 using FenteTia.CommonControls.UI.Progress;
 using FenteTia.CutOpening.BL.Infrastructure.Processing;
 using FenteTia.CutOpening.BL.Providers;
@@ -23,17 +22,14 @@ using FenteTia.ElementUtils;
 using FenteTia.ElementUtils.ExtensionMethods;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
-using FenteTia.GeometryAnalyzer.Extensions;
 using FenteTia.LoggingUtility;
 using Autodesk.Revit.DB;
 using FenteTia.BimCore.ExtensionMethods;
-using FenteTia.CommonControls.UI.Dialogs;
 using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.BL.Infrastructure.ElementsProviders;
 using FenteTia.Utilities.Extensions;
 using FenteTia.CollectionExtensions;
-using FenteTia.CommonControls.UI.Dialogs.Progress;
 
 namespace FenteTia.CutOpening.BL.Infrastructure
 {

@@ -6,10 +6,8 @@ using FenteTia.CommonControls.UI.Progress;
 using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.BL.Infrastructure.Processing;
-using FenteTia.CutOpening.BL.ObservationService;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
-using FenteTia.CutOpening.Domain.DataStructures.ParsingResults.InteroperabilityHelpers;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;
 using FenteTia.ElementExtentions;
@@ -29,7 +27,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 	/// 2) set processing interface with Using
 	/// 
 	/// </summary>
-	public class OpeningsBuilder
+	public partial class OpeningsBuilder
 	{
 		private readonly DocumentContainer _docH;
 		private readonly MasterElementParsingController _masterParser;

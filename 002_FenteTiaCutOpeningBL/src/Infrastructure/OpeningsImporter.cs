@@ -18,7 +18,6 @@ using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;
 using FenteTia.ElementExtentions;
-using FenteTia.Geometry.BoundaryAnalyzer.Extensions;
 using FenteTia.LoggingUtility;
 using FenteTia.Repository.Repositories.Interfaces;
 using Autodesk.Revit.DB;

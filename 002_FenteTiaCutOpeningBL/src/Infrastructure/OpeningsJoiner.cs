@@ -18,6 +18,7 @@ using FenteTia.CutOpening.Domain.DTO;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementExtentions.DocumentExt;
+using FenteTia.ElementUtils;
 using FenteTia.Geometry;
 using FenteTia.Geometry.Extensions;
 using FenteTia.LoggingUtility;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using FenteTia.BimCore.Element;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CollectionExtensions;
 using FenteTia.Common.Infrastructure;

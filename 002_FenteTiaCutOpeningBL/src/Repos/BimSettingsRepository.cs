@@ -3,7 +3,6 @@ using System.IO;
 using FenteTia.BimCore.Enums;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimCore.Models.Parameters;
-using FenteTia.BimTreeCore.Grouping;
 using FenteTia.CollectionExtensions;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CutOpening.Domain.DTO.BimSettings;
@@ -22,7 +21,7 @@ namespace FenteTia.CutOpening.BL.Repos
     {
         public static IRepository<CutOpeningBimTreeSettings> ConstructRepository()
         {
-            var pathBimSettings = Path.Combine(MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "BimParametersSettings.xml");
+            var pathBimSettings = Path.Combine(Structural.MepOpenings.MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "BimParametersSettings.xml");
             return RepositoryXmlBuilder<CutOpeningBimTreeSettings>.Create(pathBimSettings)
                 .SetDefaultProvider(new DefaultBimTreeSettingsRepositoryProviderFactory())
                 .SetLoadProcessingFunc(AddDefaultIfEmpty)

@@ -15,7 +15,7 @@ namespace FenteTia.CutOpening.BL.Repos
     {
         public static IRepository<ClashCommonSettings> ConstructRepository()
         {
-            var clascCommonSettings = Path.Combine(MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "ClashCommonSettings.xml");
+            var clascCommonSettings = Path.Combine(Structural.MepOpenings.MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "ClashCommonSettings.xml");
 
             return RepositoryXmlBuilder<ClashCommonSettings>.Create(clascCommonSettings)
                 .SetDefaultProvider(new DefaultClashCommonSettingsFactory())

@@ -17,7 +17,7 @@ namespace FenteTia.CutOpening.BL.Repos
     {
         public static IRepository<InterferenceCategoriesConfiguration> ConstructRepository()
         {
-            var pathBimSettings = Path.Combine(MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "InterferenceCategoriesConfiguration.xml");
+            var pathBimSettings = Path.Combine(Structural.MepOpenings.MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), "InterferenceCategoriesConfiguration.xml");
             return RepositoryXmlBuilder<InterferenceCategoriesConfiguration>.Create(pathBimSettings)
                 .SetDefaultProvider(new DefaultInterferenceCategoriesSettingsFactory())
                 .Build();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
-using FenteTia.CutOpening.Domain.DataStructures.OpeningDefinition;
 using FenteTia.CutOpening.Domain.DTO.IntersectionCategories;
 using FenteTia.CutOpening.Domain.DTO.OpeningSymbols;
 using FenteTia.CutOpening.Structural.MepOpenings;
@@ -22,7 +21,7 @@ namespace FenteTia.CutOpening.BL.Repos
         /// </summary>
         public static IRepository<OpeningSymbolsConfiguration> ConstructRepository(string dut)
         {
-            var openingSymbolsSettingsPath = Path.Combine(MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), dut + "_SelectedOpeningFamilyNames.xml");
+            var openingSymbolsSettingsPath = Path.Combine(Structural.MepOpenings.MepOpeningsConfig.ConfigManagerCutOpening.GetCOConfigurationsFolderPath(), dut + "_SelectedOpeningFamilyNames.xml");
             return RepositoryXmlBuilder<OpeningSymbolsConfiguration>.Create(openingSymbolsSettingsPath)
                                                                     .SetDefaultProvider(new DefaultOpeningSymbolsSettingsFactory(dut[0]))
                                                                     .Build();

@@ -23,5 +23,8 @@ namespace FenteTia.CutOpening.Domain.DTO
 
         public XYZPoint Min { get; set; }
         public XYZPoint Max { get; set; }
+
+        /// <summary>The box's diagonal from its minimum to its maximum corner; null when either is missing or they meet.</summary>
+        public Line GetGeometryLine() => Min == null || Max == null || Min.XYZ.IsAlmostEqualTo(Max.XYZ) ? null : Line.CreateBound(Min.XYZ, Max.XYZ);
     }
 }

@@ -9,6 +9,9 @@ namespace FenteTia.CutOpening.Domain.DTO
     {
         public OpeningShape Shape { get; set; }
         public ItemDimensions Dimensions { get; set; } = new ItemDimensions();
+
+        /// <summary>The shape and sizes the opening had before they were last changed; null when none are kept.</summary>
+        public ShapeAndDimensions Previous { get; set; }
     }
 
     /// <summary>
@@ -16,6 +19,10 @@ namespace FenteTia.CutOpening.Domain.DTO
     /// </summary>
     public class InsertElevation
     {
+        public CalculationSystem ElevationSystem { get; set; }
+        public double ElevationBottom { get; set; }
+        public double ElevationCenter { get; set; }
+        public double ElevationTop { get; set; }
     }
 
     /// <summary>
@@ -23,6 +30,14 @@ namespace FenteTia.CutOpening.Domain.DTO
     /// </summary>
     public class ApprovalInformation
     {
+        public bool Approved { get; set; }
+        public string ApprovedBy { get; set; }
+        public string ApprovedComment { get; set; }
+        public bool ApprovalCommentVisible { get; set; }
+        public bool Declined { get; set; }
+        public string DeclinedBy { get; set; }
+        public string DeclinedReason { get; set; }
+        public bool DeclinedReasonVisible { get; set; }
     }
 
     /// <summary>
@@ -68,6 +83,14 @@ namespace FenteTia.CutOpening.Domain.DTO
         public double ActualHeightOrOuterDiameter => Math.Abs(DimOD) > 1.0e-9 ? DimOD : HeightOrOuterDiameter;
 
         /// <summary>Depth of the opening.</summary>
+        /// <summary>The width (or the diameter of a round section), as the setting searches read it.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public double Width => WidthOrInnerDiameter;
+
+        /// <summary>The height (or the outer diameter of a round section).</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public double Height => HeightOrOuterDiameter;
+
         public double Depth { get; set; }
 
         /// <summary>True when the opening cuts only part of the host's depth.</summary>

@@ -45,6 +45,23 @@ namespace Autodesk.Revit.DB
         /// <summary>Metric or imperial: how the model shows lengths.</summary>
         public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
 
+        private Units _units;
+
+        /// <summary>The model's display units; those of its unit system until set.</summary>
+        public Units GetUnits() => _units ?? new Units(DisplayUnitSystem);
+
+        public void SetUnits(Units units) => _units = units;
+
+        private ProjectInfo _projectInformation;
+
+        /// <summary>The model's project information element, made when first asked for.</summary>
+        public ProjectInfo ProjectInformation => _projectInformation ??= new ProjectInfo(this);
+
+        /// <summary>The id of the model's version, the same for the whole session.</summary>
+        public Guid VersionGuid { get; } = Guid.NewGuid();
+
+        public static DocumentVersion GetDocumentVersion(Document document) => new DocumentVersion(document.VersionGuid);
+
         /// <summary>The view the user works in; set by the host or the test.</summary>
         public View ActiveView { get; set; }
 
@@ -107,5 +124,25 @@ namespace Autodesk.Revit.DB
 
             return result;
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The project information element of a model.</summary>
+    public class ProjectInfo : Element
+    {
+        public ProjectInfo(Document document)
+            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_ProjectInformation), "Project Information")
+        {
+        }
+    }
+
+    /// <summary>A model's version id.</summary>
+    public class DocumentVersion
+    {
+        public DocumentVersion(Guid versionGuid) => VersionGUID = versionGuid;
+
+        public Guid VersionGUID { get; }
     }
 }

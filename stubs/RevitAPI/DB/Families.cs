@@ -174,6 +174,8 @@ namespace Autodesk.Revit.DB
 
         public SweptProfile GetSweptProfile() => SweptProfile;
 
+        public bool HasSweptProfile() => SweptProfile != null;
+
         /// <summary>An extension the family is driven by (such as a steel connection); null for a plain family.</summary>
         public object ExtensionUtility { get; set; }
 

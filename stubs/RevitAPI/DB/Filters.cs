@@ -36,6 +36,13 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
 
+        /// <summary>The elements not owned by a view (every model element: the stand-in has no view-specific ones but views).</summary>
+        public FilteredElementCollector WhereElementIsViewIndependent() => Where(e => !(e is View));
+
+        public void Dispose()
+        {
+        }
+
         public FilteredElementCollector WherePasses(ElementFilter filter) => Where(filter.PassesElement);
 
         public FilteredElementCollector Excluding(ICollection<ElementId> ids) => Where(e => !ids.Contains(e.Id));
@@ -210,6 +217,18 @@ namespace Autodesk.Revit.DB
             BoundingBoxXYZ box = element?.get_BoundingBox(null);
             return box != null && _outline.Intersects(new Outline(box.Min, box.Max), _tolerance);
         }
+    }
+
+    /// <summary>Passes the elements whose solids share volume with the solid.</summary>
+    public class ElementIntersectsSolidFilter : ElementFilter
+    {
+        private readonly Solid _solid;
+
+        public ElementIntersectsSolidFilter(Solid solid, bool inverted = false) : base(inverted) => _solid = solid;
+
+        protected override bool Passes(Element element) =>
+            element.get_Geometry(new Options())?.SelectMany(g => g is GeometryInstance gi ? gi.GetInstanceGeometry() : (IEnumerable<GeometryObject>)new[] { g })
+                .OfType<Solid>().Any(s => s.Intersect(_solid).Volume > 1e-9) ?? false;
     }
 
     /// <summary>Passes the elements whose bounding box lies inside the outline, grown by the tolerance.</summary>

@@ -1120,37 +1120,62 @@ namespace Autodesk.Revit.DB
         /// <summary>The part of this convex solid inside the convex solid <paramref name="other"/>: empty when they are apart.</summary>
         public Solid Intersect(Solid other)
         {
-            List<List<XYZ>> polygons = _faces.Select(f => f.Boundary.ToList()).ToList();
-            List<XYZ> normals = _faces.Select(f => f.FaceNormal).ToList();
-            foreach (PlanarFace cutter in other._faces)
-            {
-                var newPolygons = new List<List<XYZ>>();
-                var newNormals = new List<XYZ>();
-                var cutPoints = new List<XYZ>();
-                for (int k = 0; k < polygons.Count; k++)
-                {
-                    List<XYZ> clipped = ClipPolygon(polygons[k], cutter, cutPoints);
-                    if (clipped.Count >= 3)
-                    {
-                        newPolygons.Add(clipped);
-                        newNormals.Add(normals[k]);
-                    }
-                }
-
-                List<XYZ> cap = OrderAround(cutPoints, cutter.FaceNormal);
-                if (cap.Count >= 3)
-                {
-                    newPolygons.Add(cap);
-                    newNormals.Add(cutter.FaceNormal);
-                }
-
-                polygons = newPolygons;
-                normals = newNormals;
-            }
-
-            var result = new Solid(polygons.Select((p, i) => new PlanarFace(p, normals[i])));
+            Solid result = other._faces.Aggregate(this, (s, cutter) => s.Clip(cutter.Origin, cutter.FaceNormal));
             result.SetOwner(OwnerId);
             return result;
+        }
+
+        /// <summary>
+        /// This solid less <paramref name="other"/>, as convex pieces: for each face of the other, the part of what is
+        /// left that lies outside that face. The pieces' faces make up the solid, so its volume is the sum of theirs.
+        /// </summary>
+        public Solid Difference(Solid other)
+        {
+            var faces = new List<PlanarFace>();
+            Solid rest = this;
+            foreach (PlanarFace cutter in other._faces)
+            {
+                faces.AddRange(rest.Clip(cutter.Origin, cutter.FaceNormal.Negate())._faces);
+                rest = rest.Clip(cutter.Origin, cutter.FaceNormal);
+            }
+
+            var result = new Solid(faces);
+            result.SetOwner(OwnerId);
+            return result;
+        }
+
+        /// <summary>This solid and the part of <paramref name="other"/> outside it, as convex pieces.</summary>
+        public Solid Union(Solid other)
+        {
+            var result = new Solid(_faces.Concat(other.Difference(this)._faces));
+            result.SetOwner(OwnerId);
+            return result;
+        }
+
+        /// <summary>The part of the solid behind the plane through <paramref name="origin"/> facing <paramref name="normal"/>.</summary>
+        private Solid Clip(XYZ origin, XYZ normal)
+        {
+            var newPolygons = new List<List<XYZ>>();
+            var newNormals = new List<XYZ>();
+            var cutPoints = new List<XYZ>();
+            foreach (PlanarFace face in _faces)
+            {
+                List<XYZ> clipped = ClipPolygon(face.Boundary.ToList(), origin, normal, cutPoints);
+                if (clipped.Count >= 3)
+                {
+                    newPolygons.Add(clipped);
+                    newNormals.Add(face.FaceNormal);
+                }
+            }
+
+            List<XYZ> cap = OrderAround(cutPoints, normal);
+            if (cap.Count >= 3 && newPolygons.Count > 0)
+            {
+                newPolygons.Add(cap);
+                newNormals.Add(normal);
+            }
+
+            return new Solid(newPolygons.Select((p, i) => new PlanarFace(p, newNormals[i])));
         }
 
         internal void SetOwner(ElementId ownerId)
@@ -1162,13 +1187,13 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        private static List<XYZ> ClipPolygon(List<XYZ> polygon, PlanarFace cutter, List<XYZ> cutPoints)
+        private static List<XYZ> ClipPolygon(List<XYZ> polygon, XYZ origin, XYZ normal, List<XYZ> cutPoints)
         {
             var result = new List<XYZ>();
             for (int i = 0; i < polygon.Count; i++)
             {
                 XYZ a = polygon[i], b = polygon[(i + 1) % polygon.Count];
-                double da = (a - cutter.Origin).DotProduct(cutter.FaceNormal), db = (b - cutter.Origin).DotProduct(cutter.FaceNormal);
+                double da = (a - origin).DotProduct(normal), db = (b - origin).DotProduct(normal);
                 if (da <= 1e-9)
                 {
                     result.Add(a);
@@ -1231,11 +1256,11 @@ namespace Autodesk.Revit.DB
 
     public static class BooleanOperationsUtils
     {
-        /// <summary>The intersection of two convex solids; the other operations are not part of the stand-in.</summary>
+        /// <summary>Intersection, difference or union of two solids made of convex pieces (the second one convex).</summary>
         public static Solid ExecuteBooleanOperation(Solid solid0, Solid solid1, BooleanOperationsType type) =>
-            type == BooleanOperationsType.Intersect
-                ? solid0.Intersect(solid1)
-                : throw new Exceptions.InvalidOperationException($"The stand-in computes only Intersect, not {type}.");
+            type == BooleanOperationsType.Intersect ? solid0.Intersect(solid1)
+            : type == BooleanOperationsType.Difference ? solid0.Difference(solid1)
+            : solid0.Union(solid1);
     }
 
     public static class SolidUtils

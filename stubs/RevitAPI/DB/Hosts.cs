@@ -115,6 +115,17 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>A roof drawn by its footprint.</summary>
+    public class FootPrintRoof : RoofBase
+    {
+        public FootPrintRoof(Document document, IList<XYZ> outline, double thickness, string name = "Roof") : base(document, outline, thickness, name)
+        {
+        }
+
+        /// <summary>The curtain grids of a glazed roof; null for a plain roof.</summary>
+        public object CurtainGrids { get; set; }
+    }
+
     /// <summary>A hole cut in a host by a boundary: a rectangular opening in a wall, a shaft or a slab opening.</summary>
     public class Opening : Element
     {

@@ -58,6 +58,14 @@ namespace Autodesk.Revit.DB
 
         public bool IsConnectedTo(Connector other) => _connected.Contains(other);
 
+        /// <summary>Whether the connector is its family's primary one (the first, id 0 or 1) or its secondary one.</summary>
+        public bool IsPrimary { get; set; }
+
+        public bool IsSecondary { get; set; }
+
+        /// <summary>The family connector's information: null for a connector of a duct, pipe or other curve.</summary>
+        public MEPConnectorInfo GetMEPConnectorInfo() => Owner is FamilyInstance ? new MEPConnectorInfo(IsPrimary, IsSecondary) : null;
+
         public void ConnectTo(Connector other)
         {
             _connected.Add(other);
@@ -276,6 +284,7 @@ namespace Autodesk.Revit.DB.Plumbing
     public enum PipeSystemType
     {
         UndefinedSystemType = 0,
+        Undefined = UndefinedSystemType,
         SupplyHydronic = 7,
         ReturnHydronic = 8,
         Sanitary = 16,
@@ -348,5 +357,49 @@ namespace Autodesk.Revit.DB.Electrical
         {
             SetDouble("Diameter(Trade Size)", BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM, Width);
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>
+    /// A fabrication part (duct, pipe or hanger of a fabrication service): an element of a category whose geometry is
+    /// the meshes it is given, with connectors.
+    /// </summary>
+    public class FabricationPart : Element
+    {
+        public FabricationPart(Document document, BuiltInCategory category, IEnumerable<Mesh> meshes)
+            : base(document, document.Settings.Categories.get_Item(category), category.ToString().Replace("OST_", string.Empty))
+        {
+            ConnectorManager = new ConnectorManager(this);
+            foreach (Mesh mesh in meshes) Geometry.Add(mesh);
+        }
+
+        public ConnectorManager ConnectorManager { get; }
+    }
+
+    /// <summary>A triangulated surface given by its vertices, three per triangle.</summary>
+    public class Mesh : GeometryObject
+    {
+        public Mesh(IList<XYZ> vertices) => Vertices = vertices;
+
+        public IList<XYZ> Vertices { get; }
+        public int NumTriangles => Vertices.Count / 3;
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>What a family connector is to its family.</summary>
+    public class MEPConnectorInfo
+    {
+        public MEPConnectorInfo(bool isPrimary, bool isSecondary)
+        {
+            IsPrimary = isPrimary;
+            IsSecondary = isSecondary;
+        }
+
+        public bool IsPrimary { get; }
+        public bool IsSecondary { get; }
     }
 }

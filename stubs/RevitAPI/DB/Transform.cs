@@ -22,6 +22,17 @@ namespace Autodesk.Revit.DB
         public XYZ BasisY { get; set; }
         public XYZ BasisZ { get; set; }
 
+        /// <summary>The transform with its basis vectors scaled by <paramref name="scale"/>, its origin kept.</summary>
+        public Transform ScaleBasis(double scale)
+        {
+            Transform t = Identity;
+            t.Origin = Origin;
+            t.BasisX = BasisX * scale;
+            t.BasisY = BasisY * scale;
+            t.BasisZ = BasisZ * scale;
+            return t;
+        }
+
         public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
 
         public static Transform CreateTranslation(XYZ vector)

@@ -34,6 +34,9 @@ namespace Autodesk.Revit.DB
     public static class SpecTypeId
     {
         public static ForgeTypeId Number { get; } = new ForgeTypeId("autodesk.spec.aec:number-2.0.0");
+
+        /// <summary>A value of the program's own kind, with no unit.</summary>
+        public static ForgeTypeId Custom { get; } = new ForgeTypeId("autodesk.spec:custom-1.0.0");
         public static ForgeTypeId Length { get; } = new ForgeTypeId("autodesk.spec.aec:length-2.0.0");
         public static ForgeTypeId Area { get; } = new ForgeTypeId("autodesk.spec.aec:area-2.0.0");
         public static ForgeTypeId Angle { get; } = new ForgeTypeId("autodesk.spec.aec:angle-2.0.0");
@@ -57,6 +60,7 @@ namespace Autodesk.Revit.DB
     public static class UnitTypeId
     {
         public static ForgeTypeId Feet { get; } = new ForgeTypeId("autodesk.unit.unit:feet-1.0.1");
+        public static ForgeTypeId Custom { get; } = new ForgeTypeId("autodesk.unit.unit:custom-1.0.0");
         public static ForgeTypeId Inches { get; } = new ForgeTypeId("autodesk.unit.unit:inches-1.0.1");
         public static ForgeTypeId Meters { get; } = new ForgeTypeId("autodesk.unit.unit:meters-1.0.1");
         public static ForgeTypeId Centimeters { get; } = new ForgeTypeId("autodesk.unit.unit:centimeters-1.0.1");
@@ -137,5 +141,33 @@ namespace Autodesk.Revit.DB
         public static double ConvertFromInternalUnits(double value, ForgeTypeId unit) => value * Factor(unit);
 
         public static double Convert(double value, ForgeTypeId from, ForgeTypeId to) => ConvertFromInternalUnits(ConvertToInternalUnits(value, from), to);
+    }
+
+    /// <summary>How a kind of value is shown: its display unit.</summary>
+    public class FormatOptions
+    {
+        private readonly ForgeTypeId _unit;
+
+        public FormatOptions(ForgeTypeId unit) => _unit = unit;
+
+        public ForgeTypeId GetUnitTypeId() => _unit;
+    }
+
+    /// <summary>
+    /// A model's display units: lengths in millimetres in a metric model and in feet in an imperial one, angles in
+    /// degrees, unless set otherwise.
+    /// </summary>
+    public class Units
+    {
+        private readonly Dictionary<ForgeTypeId, FormatOptions> _options = new Dictionary<ForgeTypeId, FormatOptions>();
+        private readonly DisplayUnit _system;
+
+        public Units(DisplayUnit system) => _system = system;
+
+        public FormatOptions GetFormatOptions(ForgeTypeId spec) =>
+            _options.TryGetValue(spec, out FormatOptions o) ? o
+            : new FormatOptions(spec == SpecTypeId.Angle ? UnitTypeId.Degrees : _system == DisplayUnit.METRIC ? UnitTypeId.Millimeters : UnitTypeId.Feet);
+
+        public void SetFormatOptions(ForgeTypeId spec, FormatOptions options) => _options[spec] = options;
     }
 }

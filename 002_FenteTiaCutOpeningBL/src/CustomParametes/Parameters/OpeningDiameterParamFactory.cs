@@ -9,7 +9,6 @@ using FenteTia.Utilities;
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert;
-using FenteTia.CutOpening.BL.Trigers;
 using FenteTia.CutOpening.Structural;
 
 // ReSharper disable InconsistentNaming

@@ -35,7 +35,7 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
                 ValueConverterFromApi = new EmptyValueConverter(),
                 ValueConverterToApi = new EmptyValueConverter(),
                 ParameterProvider = new StringByParamValueProvider(
-                     new BimCore.Services.Parameters.ParameterByMultiParameterNamesProvider(
+                     new ParameterByMultiParameterNamesProvider(
                         GlobalParametersOpenings.ParameterNameInsertedBy, false)),
             };
             return p;

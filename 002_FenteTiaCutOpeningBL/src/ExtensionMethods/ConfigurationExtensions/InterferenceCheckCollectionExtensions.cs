@@ -32,17 +32,17 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
 
             // minSide is the smaller of the two cutter dimensions. For 0.3 by 0.5 it is 0.3, and
             // maxSide is 0.5.
-            var minSide = double.IsPositive(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var minSide = 0 <= (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter 
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
-            var maxSide = double.IsNegative(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var maxSide = 0 > (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
             // For a box, maxSide grows to the actual height when that is larger; it is never
             // reduced here.
             if (pair.Cutter.Shape == OpeningShape.Box)
             {
-                maxSide = double.IsNegative(pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;               
+                maxSide = 0 > (pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;               
             }
             // With no rows yet, the first row starts at the default From and runs up to maxSide.
             if (list.Count == 0)

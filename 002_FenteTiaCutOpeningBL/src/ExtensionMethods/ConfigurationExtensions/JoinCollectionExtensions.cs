@@ -32,16 +32,16 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
 
             // minSide and maxSide are the smaller and larger cutter dimensions, for example 0.3
             // and 0.5 for a 0.5 by 0.3 duct.
-            var minSide = double.IsPositive(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var minSide = 0 <= (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
-            var maxSide = double.IsNegative(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var maxSide = 0 > (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
             // For a box, maxSide is raised to the actual height when that is larger.
             if (pair.Cutter.Shape == OpeningShape.Box)
             {
-                maxSide = double.IsNegative(pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;
+                maxSide = 0 > (pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;
             }
             // An empty list gets one row from the default From up to maxSide.
             if (list.Count == 0)

@@ -30,16 +30,16 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
 
             // minSide and maxSide are the smaller and larger cutter dimensions, for example 0.3
             // and 0.5.
-            var minSide = double.IsPositive(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var minSide = 0 <= (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
-            var maxSide = double.IsNegative(pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
+            var maxSide = 0 > (pair.Cutter.Dimensions.HeightOrOuterDiameter - pair.Cutter.Dimensions.WidthOrInnerDiameter)
                         ? pair.Cutter.Dimensions.WidthOrInnerDiameter
                         : pair.Cutter.Dimensions.HeightOrOuterDiameter;
             // For a box, maxSide may grow to the actual height.
             if (pair.Cutter.Shape == OpeningShape.Box)
             {
-                maxSide = double.IsNegative(pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;
+                maxSide = 0 > (pair.Cutter.Dimensions.ActualHeightOrOuterDiameter - maxSide) ? maxSide : pair.Cutter.Dimensions.ActualHeightOrOuterDiameter;
             }
             // The first row's cut offset starts equal to the cutter's insulation thickness.
             if (list.Count == 0)

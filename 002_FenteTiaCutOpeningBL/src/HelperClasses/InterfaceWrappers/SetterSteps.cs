@@ -33,7 +33,7 @@ namespace FenteTia.CutOpening.BL.HelperClasses.InterfaceWrappers
         TNext Set(ClashToDtoConverter converter);
     }
 
-    public interface ISetRepository<out TNext, in TDto>
+    public interface ISetRepository<out TNext, TDto>
     {
         TNext Set(IRepository<TDto> repository);
     }

@@ -38,11 +38,11 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 		/// unchanged.
 		/// </summary>
 		public static IInterferenceItemProcessing ToProcessingPipeline( this IEnumerable<IInterferenceItemProcessing> rules, 
-			bool stopOnInvalid = false )
+			bool addNullProcessor = false )
 		{
 			IInterferenceItemProcessing result = DoNothing.Empty;
 			foreach ( var r in rules )
-				result = !stopOnInvalid ? result.Then(r) : result.ThenStopOnInvalid(r);
+				result = !addNullProcessor ? result.Then(r) : result.ThenStopOnInvalid(r);
 
 			return result;
 		}

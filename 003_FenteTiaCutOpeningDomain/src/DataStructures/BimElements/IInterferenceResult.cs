@@ -17,6 +17,7 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements
     {
         string InternalUid { get; }
         string Uid { get; }
+        string Id { get; }
         AnalysisResult AnalysisResult { get; set; }
         ItemState State { get; set; }
         ItemAction RequiredAction { get; set; }

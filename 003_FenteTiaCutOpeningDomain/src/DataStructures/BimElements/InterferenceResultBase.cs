@@ -24,6 +24,7 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements
         private ICutter _cutter;
 
         public string Uid { get; protected set; }
+        public string Id => Uid;
         public string InternalUid { get; private set; } = Guid.NewGuid().ToString();
 
         public ItemState State { get; set; }

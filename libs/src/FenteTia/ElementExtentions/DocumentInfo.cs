@@ -19,6 +19,12 @@ namespace FenteTia.ElementExtentions
         public string UID => LinkDocInst?.UniqueId ?? string.Empty;
         public string DocTitle => Doc?.Title;
 
+        public string ProjectInformationUid => Doc?.ProjectInformation.UniqueId;
+        public string ProjectVersionUid => Doc == null ? null : Document.GetDocumentVersion(Doc).VersionGUID.ToString();
+
+        /// <summary>The IFC id of the project (its project information's IFC GUID); null when it has none.</summary>
+        public string ProjectLevelIfcUid => Doc?.ProjectInformation.get_Parameter(BuiltInParameter.IFC_GUID)?.AsString();
+
         public Transform GetTransform() => LinkDocInst?.GetTransform() ?? Transform.Identity;
 
         /// <summary>

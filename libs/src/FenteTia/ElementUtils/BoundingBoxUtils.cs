@@ -21,6 +21,26 @@ namespace FenteTia.ElementUtils
             return new Outline(a, b);
         }
 
+        /// <summary>The outline holding the bounding boxes of all the elements; null when none has one.</summary>
+        public static Outline GetOutline(List<Element> elements)
+        {
+            Outline result = null;
+            foreach (Outline outline in elements.Select(GetOutline).Where(o => o != null))
+            {
+                if (result == null)
+                {
+                    result = new Outline(outline);
+                }
+                else
+                {
+                    result.AddPoint(outline.MinimumPoint);
+                    result.AddPoint(outline.MaximumPoint);
+                }
+            }
+
+            return result;
+        }
+
         public static Outline GetOutline(Element element) => GetOutline(GetBoundingBox(element));
 
         public static XYZ GetBoundingBoxMidPoint(BoundingBoxXYZ box) => box == null ? null : box.Transform.OfPoint((box.Min + box.Max) / 2);

@@ -24,7 +24,7 @@ namespace FenteTia.ElementUtils
             new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).OfCategory(category).Cast<FamilySymbol>().ToList();
 
         /// <summary>The family types of any of the categories.</summary>
-        public static List<FamilySymbol> GetFamilySymbolsOfCategories(Document document, IEnumerable<BuiltInCategory> categories)
+        public static List<FamilySymbol> GetFamilySymbolsOfCategories(this Document document, IEnumerable<BuiltInCategory> categories)
         {
             var set = new HashSet<BuiltInCategory>(categories);
             return new FilteredElementCollector(document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()

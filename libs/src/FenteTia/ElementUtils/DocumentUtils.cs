@@ -18,6 +18,10 @@ namespace FenteTia.ElementUtils
             element != null && document != null && document.GetElement(element.Id) == element && document.Delete(element.Id).Count > 0;
 
         /// <summary>Deletes those of the elements that are in <paramref name="document"/>; the number deleted.</summary>
+        /// <summary>Deletes the elements of the ids from the document; gives how many were deleted.</summary>
+        public static int DeleteElements(this IEnumerable<ElementId> ids, Document document) =>
+            DeleteElements(ids.Select(document.GetElement).Where(e => e != null).ToList(), document);
+
         public static int DeleteElements(this IEnumerable<Element> elements, Document document) =>
             (elements ?? Enumerable.Empty<Element>()).Count(e => DeleteElement(document, e));
 

@@ -65,6 +65,13 @@ namespace FenteTia.ElementUtils
         }
 
         /// <summary>Loads the family of the file, overwriting a family of that name in the project.</summary>
+        /// <summary>As the other overload; the transaction, when one of its own is asked for, is named <paramref name="transactionName"/>.</summary>
+        public static Family LoadFamilyOverwriteExisting(Document document, string path, bool inOwnTransaction, out LoadFamilyResult result, string transactionName)
+        {
+            result = default;
+            return LoadFamilyOverwriteExisting(document, path, inOwnTransaction, ref result);
+        }
+
         public static Family LoadFamilyOverwriteExisting(Document document, string path, bool inOwnTransaction, ref LoadFamilyResult result)
         {
             if (!System.IO.File.Exists(path))

@@ -71,3 +71,33 @@ namespace FenteTia.ElementUtils
         public static CylindricalFace GetCylindricalFaceOnArc(Arc arc) => arc == null ? null : new CylindricalFace(arc.Center, arc.Normal, arc.Radius);
     }
 }
+
+namespace FenteTia.ElementUtils
+{
+    public static class HostObjectElementExtensions
+    {
+        private static IEnumerable<PlanarFace> TopFaces(HostObject host) =>
+            Geometry.Extensions.FaceExtensions.GetSolids(host).SelectMany(s => s.Faces.OfType<PlanarFace>()).Where(f => f.FaceNormal.Z > 1e-6);
+
+        /// <summary>True when every upward face of the host is planar with one normal (a flat, unsloped top).</summary>
+        public static bool AllTopFacesArePlanarWithSameNormal(this HostObject host)
+        {
+            var faces = TopFaces(host).ToList();
+            return faces.Count > 0 && faces.All(f => f.FaceNormal.IsAlmostEqualTo(faces[0].FaceNormal));
+        }
+
+        /// <summary>The normal of the host's top (a wall's orientation for a wall).</summary>
+        public static XYZ GetHostObjectNormal(this HostObject host) =>
+            host is Wall wall ? wall.Orientation : TopFaces(host).FirstOrDefault()?.FaceNormal ?? XYZ.BasisZ;
+
+        /// <summary>The element's parameter, or its type's when the element has none.</summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, BuiltInParameter parameter) =>
+            element?.get_Parameter(parameter) ?? element?.Document?.GetElement(element.GetTypeId())?.get_Parameter(parameter);
+
+        /// <summary>True for a curtain wall (a wall whose type is of the curtain kind).</summary>
+        public static bool IsCurtainWall(this Wall wall) => wall?.WallType?.Kind == WallKind.Curtain;
+
+        /// <summary>True when the element is placed along a straight line.</summary>
+        public static bool IsElementLineBased(this Element e) => (e?.Location as LocationCurve)?.Curve is Line;
+    }
+}

@@ -9,6 +9,8 @@ namespace FenteTia.ElementUtils
         Finish1,
         Finish2,
         Coating,
+        /// <summary>The first coating layer of a floor, ceiling or roof: its top face.</summary>
+        Coating1,
         Exterior,
         Interior,
         Outer,

@@ -66,6 +66,16 @@ namespace FenteTia.ElementUtils
         /// As <see cref="GetLevelByElevation(double, bool, Document, bool)"/> with the nearest level as fallback, among
         /// <paramref name="levels"/> or else among the document's.
         /// </summary>
+        /// <summary>
+        /// As the other overload, among <paramref name="levels"/>; with <paramref name="exactOnly"/> only a level at the
+        /// elevation is taken (no nearest one), with <paramref name="above"/> the nearest above is preferred.
+        /// </summary>
+        public static Level GetLevelByElevationOrNearest(this double elevation, bool below, Document document, List<Level> levels, bool exactOnly, bool above)
+        {
+            List<Level> list = levels ?? document.GetAllLevels();
+            return GetLevelByElevation(elevation, below && !above, !exactOnly, ref list);
+        }
+
         public static Level GetLevelByElevationOrNearest(this double elevation, bool below, Document document, List<Level> levels = null)
         {
             List<Level> list = levels ?? document.GetAllLevels();
@@ -103,6 +113,13 @@ namespace FenteTia.ElementUtils
             (levels ?? document.GetAllLevels()).FirstOrDefault(l => l.Name == name);
 
         /// <summary>The name of the element's level; with <paramref name="withElevation"/> followed by its elevation. Empty when none.</summary>
+        /// <summary>The name of the element's level (its host's when it has none), the level itself in <paramref name="level"/>.</summary>
+        public static string GetLevelName(Element element, out Level level)
+        {
+            level = null;
+            return GetLevelName(element, ref level, false, true);
+        }
+
         public static string GetLevelName(Element element, bool withElevation)
         {
             Level level = null;

@@ -99,7 +99,7 @@ namespace FenteTia.Geometry
             Transform.CreateRotationAtPoint(axis, angle, center).OfPoint(point);
 
         /// <summary>The point in the document's shared coordinates (east/west, north/south, elevation).</summary>
-        public static XYZ TransformPointByProjectLocation(XYZ point, Document document)
+        public static XYZ TransformPointByProjectLocation(this XYZ point, Document document)
         {
             ProjectPosition p = document.ActiveProjectLocation.GetProjectPosition(point);
             return new XYZ(p.EastWest, p.NorthSouth, p.Elevation);
@@ -108,6 +108,14 @@ namespace FenteTia.Geometry
 
     public static class AngleUtils
     {
+        private const double AngleTolerance = 1e-6;
+
+        /// <summary>True for an angle (radians) of 0 or π.</summary>
+        public static bool Is0Or180(double angle) => Math.Abs(angle) < AngleTolerance || Math.Abs(angle - Math.PI) < AngleTolerance;
+
+        /// <summary>True for an angle (radians) of 0 or 2π.</summary>
+        public static bool Is0Or360(double angle) => Math.Abs(angle) < AngleTolerance || Math.Abs(angle - 2 * Math.PI) < AngleTolerance;
+
         /// <summary>The angle from <paramref name="from"/> to <paramref name="to"/> about <paramref name="normal"/>, in [0, 2π).</summary>
         public static double GetAngleOnPlane(XYZ from, XYZ to, XYZ normal) => from.AngleOnPlaneTo(to, normal);
 

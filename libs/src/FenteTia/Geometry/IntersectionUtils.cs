@@ -165,5 +165,59 @@ namespace FenteTia.Geometry
                 }
             }
         }
+
+        /// <summary>The points where the curve crosses the solid's faces, each with its face (the transform placing it).</summary>
+        public static List<FaceAndPoint> FindIntersectionsWithFaces(Solid solid, Curve curve, Transform transform = null, bool transformPoints = false)
+        {
+            var result = new List<FaceAndPoint>();
+            if (solid == null || curve == null)
+            {
+                return result;
+            }
+
+            foreach (Face face in solid.Faces)
+            {
+                var faceAndTransform = new FaceAndTransfom(face, transform);
+                foreach (XYZ point in FindIntersectionMethod(curve, face) ?? new List<XYZ>())
+                {
+                    result.Add(new FaceAndPoint { Face = faceAndTransform, Point = transformPoints ? faceAndTransform.T.OfPoint(point) : point });
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The points where the line crosses the faces of the element's solids. A solid of an instance's symbol is met
+        /// in the symbol's coordinates (the line taken there); its face keeps the instance transform and the point stays
+        /// in the face's coordinates.
+        /// </summary>
+        public static List<FaceAndPoint> FindIntersectionsWithFacesWithSolidsWithTransform(Line line, Element element)
+        {
+            var result = new List<FaceAndPoint>();
+            GeometryElement geometry = element?.get_Geometry(new Options { ComputeReferences = true });
+            if (geometry == null || line == null)
+            {
+                return result;
+            }
+
+            foreach (GeometryObject o in geometry)
+            {
+                if (o is Solid solid)
+                {
+                    result.AddRange(FindIntersectionsWithFaces(solid, line));
+                }
+                else if (o is GeometryInstance instance)
+                {
+                    Curve local = line.CreateTransformed(instance.Transform.Inverse);
+                    foreach (Solid symbolSolid in instance.GetSymbolGeometry().OfType<Solid>())
+                    {
+                        result.AddRange(FindIntersectionsWithFaces(symbolSolid, local, instance.Transform));
+                    }
+                }
+            }
+
+            return result;
+        }
     }
 }

@@ -19,6 +19,9 @@ namespace FenteTia.Geometry
         /// <summary>True for a vector along the model's Z axis, either way.</summary>
         public static bool IsVertical(this XYZ vector) => vector != null && Math.Abs(Math.Abs(vector.Normalize().Z) - 1) < Tolerance;
 
+        /// <summary>True when the two directions are the same within <paramref name="tolerance"/>.</summary>
+        public static bool IsVectorsEqual(this XYZ a, XYZ b, double tolerance) => a != null && b != null && a.Normalize().IsAlmostEqualTo(b.Normalize(), tolerance);
+
         public static bool IsVectorsEqual(this XYZ a, XYZ b) => a != null && b != null && a.Normalize().IsAlmostEqualTo(b.Normalize(), Tolerance);
 
         /// <summary>The part of <paramref name="vector"/> in the plane, normalized.</summary>

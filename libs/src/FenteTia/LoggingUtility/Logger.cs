@@ -27,6 +27,8 @@ namespace FenteTia.LoggingUtility
         public static void WriteLine(string message, Exception exception) => Write(message, null, exception, null, false);
 
         /// <summary>Logs <paramref name="exception"/> raised while handling <paramref name="item"/>.</summary>
+        public static void WriteLine(string message, Exception exception, object item) => Write(message, null, exception, item, true);
+
         public static void WriteLine(Exception exception, object item) => Write(null, null, exception, item, true);
 
         public static void WriteLine(MethodBase method, Exception exception) => Write(null, method, exception, null, false);

@@ -11,12 +11,12 @@ namespace FenteTia.MepUtils
         /// <summary>True for an MEP element: a duct, pipe, tray or conduit, or a family instance with connectors.</summary>
         public static bool IsMepInstance(Element element) => element is MEPCurve || element is FamilyInstance { MEPModel: not null };
 
-        public static string GetSystemClassification(Element element) => Text(element, BuiltInParameter.RBS_SYSTEM_CLASSIFICATION_PARAM);
+        public static string GetSystemClassification(this Element element) => Text(element, BuiltInParameter.RBS_SYSTEM_CLASSIFICATION_PARAM);
 
-        public static string GetSystemName(Element element) => Text(element, BuiltInParameter.RBS_SYSTEM_NAME_PARAM);
+        public static string GetSystemName(this Element element) => Text(element, BuiltInParameter.RBS_SYSTEM_NAME_PARAM);
 
         /// <summary>The element's system type (piping or duct system type); null when it has none.</summary>
-        public static Element GetSystemType(Element element)
+        public static Element GetSystemType(this Element element)
         {
             if (element == null)
             {
@@ -42,10 +42,10 @@ namespace FenteTia.MepUtils
         public static string GetSystemTypeName(Element element) => GetSystemType(element)?.Name;
 
         /// <summary>The service type of a cable tray or conduit; empty for other elements.</summary>
-        public static string GetServiceType(Element element) => Text(element, BuiltInParameter.RBS_CTC_SERVICE_TYPE);
+        public static string GetServiceType(this Element element) => Text(element, BuiltInParameter.RBS_CTC_SERVICE_TYPE);
 
         /// <summary>The piping system kind of a pipe or pipe fitting, from its system type's classification.</summary>
-        public static PipeSystemType GetPipeSystemType(Element element)
+        public static PipeSystemType GetPipeSystemType(this Element element)
         {
             string classification = (GetSystemType(element) as MEPSystemType)?.SystemClassification.ToString() ?? GetSystemClassification(element);
             return Enum.TryParse(classification, out PipeSystemType type) ? type : PipeSystemType.UndefinedSystemType;

@@ -4,7 +4,6 @@ using FenteTia.BimCore.Services.Parameters;
 using FenteTia.BimCore.Services.Parameters.ValueConverter;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert;
-using FenteTia.CutOpening.Domain.DataStructures.BimElements.Opening;
 using FenteTia.CutOpening.Mui;
 using FenteTia.ElementExtentions;
 

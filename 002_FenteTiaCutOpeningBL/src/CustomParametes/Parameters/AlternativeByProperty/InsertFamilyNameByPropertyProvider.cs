@@ -3,15 +3,12 @@ using Autodesk.Revit.DB.Structure;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimCore.Services.Parameters;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert;
-using FenteTia.CutOpening.Domain.DataStructures.BimElements.Opening;
 using FenteTia.CutOpening.Structural;
 using FenteTia.GeometryAnalyzer.ValueObjects;
 using FenteTia.Utilities.Extensions;
-using FenteTia.Utilities.ValueStorage;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Electrical;
 using FenteTia.Common.ValueProviders.Interfaces;
-using FenteTia.BimCore.Services.ParameterProvider;
 
 namespace FenteTia.CutOpening.BL.CustomParametes.Parameters.AlternativeByProperty
 {

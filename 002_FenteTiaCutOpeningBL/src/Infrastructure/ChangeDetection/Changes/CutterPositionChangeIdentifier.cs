@@ -19,7 +19,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Changes
     /// <summary>
     /// Provides changes for Insert(Extension Cube/Cylinder) intersected by solid(slanted duct/pipe)
     /// </summary>
-    public class CutterPositionChangeIdentifier : ChangeProviderBase, ISetMasterElementParsingController<ISetSolidIntersectionParsingController<CutterPositionChangeIdentifier>>
+    public class CutterPositionChangeIdentifier : ChangeProviderBase, ISetMasterElementParsingController<ISetSolidIntersectionParsingController<CutterPositionChangeIdentifier>>, ISetSolidIntersectionParsingController<CutterPositionChangeIdentifier>
     {
         /// <summary>
         /// Stable identifier for this provider; the constructor copies it into the base field so

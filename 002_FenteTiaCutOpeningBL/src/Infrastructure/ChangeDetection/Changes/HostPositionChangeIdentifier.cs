@@ -21,7 +21,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Changes
     /// <summary>
     /// Provides changes for Host(Pipe/Duct/Cable Tray) and Insert(Opening Type H/W)
     /// </summary>
-    public class HostPositionChangeIdentifier : ChangeProviderBase, ISetMasterElementParsingController<ISetSolidIntersectionParsingController<HostPositionChangeIdentifier>>
+    public class HostPositionChangeIdentifier : ChangeProviderBase, ISetMasterElementParsingController<ISetSolidIntersectionParsingController<HostPositionChangeIdentifier>>, ISetSolidIntersectionParsingController<HostPositionChangeIdentifier>
     {
         public static string UID = "8A6F4397-CAB9-443E-B9EE-C4C94D529F54";
 

@@ -6,7 +6,7 @@ using FenteTia.ElementExtentions;
 
 namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Changes
 {
-    public class ImportParameterValuesChangeIdentifier : ChangeProviderBase
+    public partial class ImportParameterValuesChangeIdentifier : ChangeProviderBase
     {
         public static string UID = "A63AF089-9EF8-4BE6-B4F1-3264BD6FDC5B";
         private List<IParamInfo> _parameters;

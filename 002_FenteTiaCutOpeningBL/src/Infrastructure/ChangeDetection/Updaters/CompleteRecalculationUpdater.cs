@@ -4,20 +4,11 @@ using System.Linq;
 using FenteTia.BimCore.ExtensionMethods;
 using FenteTia.CollectionExtensions;
 using FenteTia.CutOpening.BL.ExtensionMethods;
-using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.ParsingResults.DepthAndThickness;
-using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.ParsingResults.InsertionPoint;
-using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.ParsingResults.LongitudinalOrientation;
-using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.ParsingResults.RoundInsert;
-using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.ParsingResults.TransverseOrientation;
 using FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.Rules;
-using FenteTia.CutOpening.BL.Infrastructure.Constrained;
 using FenteTia.CutOpening.BL.Infrastructure.ExistingItems;
 using FenteTia.CutOpening.BL.Infrastructure.Processing;
-using FenteTia.CutOpening.BL.Infrastructure.RevitFamilies;
-using FenteTia.CutOpening.BL.Models;
 using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
-using FenteTia.CutOpening.Domain.DataStructures.CutOpening.Host;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.ElementExtentions;
@@ -37,7 +28,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
     /// Recalculates openings whose cutting geometry, host, orientation, coordinate system or slope
     /// changed, rebuilding either a single opening or a merged group from its sub-items.
     /// </summary>
-    public class CompleteRecalculationUpdater : ItemUpdater
+    public partial class CompleteRecalculationUpdater : ItemUpdater
     {
         private ExistingItemsExtractor _existingItemsExtractor;
         private OpeningsBuilder _openingBuilder;

@@ -10,7 +10,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing.SingleItemRules
 	/// <summary>
 	/// Loads the approval custom parameters for the document when it is constructed.
 	/// </summary>
-	public class ApprovalParametersSetRule : IInterferenceItemProcessing
+	public partial class ApprovalParametersSetRule : IInterferenceItemProcessing
 	{
 		private readonly IEnumerable<IParamInfo> _params;
 

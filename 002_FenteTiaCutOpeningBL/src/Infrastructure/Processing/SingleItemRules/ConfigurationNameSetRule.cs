@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using FenteTia.BimCore.Models.Parameters;
 using FenteTia.CutOpening.BL.CustomParametes.Parameters;
-using FenteTia.CutOpening.Domain.Configurations;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 using FenteTia.ElementExtentions;

@@ -14,5 +14,5 @@ public interface IInsulationsCollection {
     /// Picks an insulation entry for thickness insTh; what is returned when no entry matches, and
     /// what the action argument changes, depends on the implementation.
     /// </summary>
-    IInsulation GetApropriateInsulation(double insTh, PerformAction action);
+    IInsulation GetApropriateInsulation(double insTh, PerformAction action = PerformAction.FindOrCreate);
 }

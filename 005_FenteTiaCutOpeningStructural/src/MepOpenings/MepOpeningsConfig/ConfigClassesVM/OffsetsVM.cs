@@ -87,6 +87,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
             set { SetProperty(ref _from, value); }
         }
 
+        public double UpperRangeValue => To;
+
         public double To
         {
             get { return _to; }

@@ -30,6 +30,9 @@ namespace FenteTia.BimCore.ExtensionMethods
         }
 
         /// <summary>The member walls of a stacked wall; empty for any other element.</summary>
+        /// <summary>True for a stacked wall (made of member walls).</summary>
+        public static bool IsStackedWall(this IBimElement element) => element?.E is Wall { IsStackedWall: true };
+
         public static List<IBimElement> GetStackedWallMembers(this IBimElement element)
         {
             if (element?.E is not Wall wall)

@@ -8,5 +8,8 @@ namespace FenteTia.CollectionExtensions.RangedCollection
         double From { get; set; }
 
         double To { get; set; }
+
+        /// <summary>The upper end of the range (<see cref="To"/>), as the setting searches read it.</summary>
+        double UpperRangeValue { get; }
     }
 }

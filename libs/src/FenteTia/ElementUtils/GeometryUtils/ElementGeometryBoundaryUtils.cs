@@ -11,8 +11,25 @@ namespace FenteTia.ElementUtils.GeometryUtils
         public XYZ Top { get; set; }
     }
 
+    /// <summary>A solid as it lies in its own geometry, with the transform that places it in the document.</summary>
+    public class SolidAndTransform
+    {
+        public SolidAndTransform(Solid solid, Transform transform = null)
+        {
+            Solid = solid;
+            T = transform ?? Transform.Identity;
+        }
+
+        public Solid Solid { get; }
+        public Transform T { get; }
+    }
+
     public static class ElementGeometryBoundaryUtils
     {
+        /// <summary>The vertices of the solids, placed in the document.</summary>
+        public static List<XYZ> GetAllPointsInGeometry(this IEnumerable<SolidAndTransform> solids) =>
+            solids.Where(s => s?.Solid != null).SelectMany(s => s.Solid.Vertices.Select(s.T.OfPoint)).ToList();
+
         /// <summary>
         /// Of the points, the first and last along <paramref name="widthDirection"/> (left, right) and along
         /// <paramref name="heightDirection"/> (bottom, top); null for no points.

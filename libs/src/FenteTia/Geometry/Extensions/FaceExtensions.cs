@@ -46,10 +46,10 @@ namespace FenteTia.Geometry.Extensions
 
         /// <summary>The element's solids with volume, mapped by <paramref name="transform"/> (the identity when null).</summary>
         public static List<Solid> GetVisibleSolids(this Element element, Transform transform) =>
-            element.GetSolids().Select(s => transform == null ? s : SolidUtils.CreateTransformed(s, transform)).ToList();
+            element.GetSolids().Select(s => transform == null ? s : Autodesk.Revit.DB.SolidUtils.CreateTransformed(s, transform)).ToList();
 
         /// <summary>The element's bounding box as seen in <paramref name="view"/> (the model's when null).</summary>
-        public static BoundingBoxXYZ GetBoundingBox(this Element element, Autodesk.Revit.DB.View view) => element?.get_BoundingBox(view);
+        public static BoundingBoxXYZ GetBoundingBox(this Element element, Autodesk.Revit.DB.View view = null) => element?.get_BoundingBox(view);
 
         /// <summary>The box as a solid, in model coordinates; null for an empty box.</summary>
         public static Solid GetBoundingBoxAsSolid(this BoundingBoxXYZ box)
@@ -59,7 +59,7 @@ namespace FenteTia.Geometry.Extensions
                 return null;
             }
 
-            return SolidUtils.CreateTransformed(Solid.CreateBox(box.Min, box.Max), box.Transform ?? Transform.Identity);
+            return Autodesk.Revit.DB.SolidUtils.CreateTransformed(Solid.CreateBox(box.Min, box.Max), box.Transform ?? Transform.Identity);
         }
     }
 }

@@ -5,14 +5,17 @@ namespace FenteTia.Geometry.Extensions
     public static class GeometryComparisonExtensions
     {
         /// <summary>True when the two points lie within <paramref name="tolerance"/> of each other.</summary>
-        public static bool ArePointsEqual(this XYZ point, XYZ other, double tolerance) => point.DistanceTo(other) <= tolerance;
+        /// <summary>True when the points are apart by more than <paramref name="tolerance"/>.</summary>
+        public static bool ArePointsNotEqual(this XYZ point, XYZ other, double tolerance = 1e-6) => !point.ArePointsEqual(other, tolerance);
+
+        public static bool ArePointsEqual(this XYZ point, XYZ other, double tolerance = 1e-6) => point.DistanceTo(other) <= tolerance;
 
         /// <summary>True when the two vectors are equal, or one is the reverse of the other.</summary>
         public static bool AreEqualInAnyDirection(this XYZ vector, XYZ other, double tolerance) =>
             vector.ArePointsEqual(other, tolerance) || vector.ArePointsEqual(other.Negate(), tolerance);
 
         /// <summary>True when the two bound curves have the same end points, in either order.</summary>
-        public static bool AreEqualInAnyDirection(this Curve curve, Curve other, double tolerance)
+        public static bool AreEqualInAnyDirection(this Curve curve, Curve other, double tolerance = 1e-6)
         {
             if (curve is Line a && other is Line b)
             {

@@ -23,6 +23,21 @@ namespace FenteTia.GeometryAnalyzer.Models
             E = element;
         }
 
+        /// <summary>A face of <paramref name="element"/> placed in the document by <paramref name="transform"/>.</summary>
+        public FaceInfo(Face face, Element element, Transform transform) : this(face, face?.Reference, element)
+        {
+            T = transform ?? Transform.Identity;
+        }
+
+        public Transform T { get; set; } = Transform.Identity;
+
+        /// <summary>The face's reference as stable text; faces found again on the same element give the same text.</summary>
+        public string StableRepresentationGuid => GUID;
+
+        /// <summary>The faces of the host on each of the sides.</summary>
+        public static List<FaceInfo> GetFacesInfo(HostObject host, IEnumerable<LayerType> sides) =>
+            sides.SelectMany(side => GetFacesInfo(host, side)).ToList();
+
         public Face F { get; set; }
         public Reference R { get; set; }
         public Element E { get; set; }
@@ -63,6 +78,7 @@ namespace FenteTia.GeometryAnalyzer.Models
                     direction = (host as Wall)?.Orientation.Negate();
                     break;
                 case LayerType.Top:
+                case LayerType.Coating1:
                     direction = XYZ.BasisZ;
                     break;
                 case LayerType.Bottom:

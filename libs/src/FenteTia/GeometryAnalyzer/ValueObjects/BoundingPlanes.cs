@@ -6,7 +6,7 @@ namespace FenteTia.GeometryAnalyzer.ValueObjects
     /// The planes that bound an element or an opening: left and right across its width, top and bottom across its
     /// height, back and front across its depth (along its direction). Any of them may be missing.
     /// </summary>
-    public class BoundingPlanes
+    public partial class BoundingPlanes
     {
         private const double Tolerance = 1e-6;
 

@@ -16,6 +16,14 @@ namespace FenteTia.GeometryAnalyzer.ValueObjects
         /// The positive sense of <paramref name="vector"/>: the vector itself, or its reverse when its first coordinate
         /// that is not zero is negative, so that both faces of a host give the same direction.
         /// </summary>
+        /// <summary>Turns the three directions by <paramref name="transform"/>.</summary>
+        public void ApplyTransform(Transform transform)
+        {
+            Normal = transform.OfVector(Normal);
+            LeftToRight = transform.OfVector(LeftToRight);
+            BottomToTop = transform.OfVector(BottomToTop);
+        }
+
         public XYZ GetPV(XYZ vector)
         {
             const double tolerance = 1e-9;

@@ -12,11 +12,15 @@ namespace FenteTia.GeometryAnalyzer.ValueObjects
             L = l;
         }
 
-        public XYZ W { get; }
-        public XYZ H { get; }
-        public XYZ L { get; }
+        public XYZ W { get; set; }
+        public XYZ H { get; set; }
+        public XYZ L { get; set; }
 
         /// <summary>Width along the transform's X, height along its Y, length along its Z.</summary>
+        /// <summary>The three directions turned by <paramref name="transform"/>.</summary>
+        public SizeVectors GetTransformed(Transform transform) =>
+            new SizeVectors(transform.OfVector(W), transform.OfVector(H), transform.OfVector(L));
+
         public static SizeVectors Create(Transform transform) => new SizeVectors(transform.BasisX, transform.BasisY, transform.BasisZ);
     }
 }

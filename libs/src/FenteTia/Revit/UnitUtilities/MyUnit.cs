@@ -76,3 +76,14 @@ namespace FenteTia.Revit.UnitUtilities
         }
     }
 }
+
+namespace FenteTia.Revit.UnitUtilities
+{
+    /// <summary>Lengths given in a display unit, as the host's internal length (feet).</summary>
+    public static class DisplayUnitToApiExtensions
+    {
+        public static double DUT_MILLIMETERS_ToApi(this double value) => Autodesk.Revit.DB.UnitUtils.ConvertToInternalUnits(value, Autodesk.Revit.DB.UnitTypeId.Millimeters);
+
+        public static double DUT_DECIMAL_INCHES_ToApi(this double value) => Autodesk.Revit.DB.UnitUtils.ConvertToInternalUnits(value, Autodesk.Revit.DB.UnitTypeId.Inches);
+    }
+}

@@ -74,3 +74,14 @@ namespace FenteTia.Utilities.Comparers
         }
     }
 }
+
+namespace FenteTia.Utilities.Comparers
+{
+    /// <summary>Alphanumeric order ("P2" before "P10") that ignores case, the same in every culture.</summary>
+    public class AlphanumComparatorIvariantCultureInfo<T> : AlphanumComparatorFast<T>
+    {
+        public AlphanumComparatorIvariantCultureInfo() : base(true)
+        {
+        }
+    }
+}

@@ -23,5 +23,20 @@ namespace FenteTia.Utilities.Extensions
         {
             return first > second && !DoubleUtilities.IsDoublesEqual(first, second, tolerance);
         }
+
+        /// <summary>Equal within the default tolerance.</summary>
+        public static bool IsDoublesEqual(this double first, double second) => DoubleUtilities.IsDoublesEqual(first, second);
+
+        /// <summary>Equal within the default tolerance.</summary>
+        public static bool IsDoubleEqual(this double first, double second) => DoubleUtilities.IsDoublesEqual(first, second);
+
+        /// <summary>Equal within <paramref name="tolerance"/>.</summary>
+        public static bool IsDoublesEqualWithTolerance(this double first, double second, double tolerance) => DoubleUtilities.IsDoublesEqual(first, second, tolerance);
+
+        /// <summary>Greater than or equal within the default tolerance.</summary>
+        public static bool IsMoreOrEqual(this double first, double second) => DoubleUtilities.IsMoreOrEqual(first, second);
+
+        /// <summary>The id number of the element's category; -1 for an element without one.</summary>
+        public static long GetCategoryId(this Autodesk.Revit.DB.Element element) => element?.Category?.Id.Value ?? -1;
     }
 }

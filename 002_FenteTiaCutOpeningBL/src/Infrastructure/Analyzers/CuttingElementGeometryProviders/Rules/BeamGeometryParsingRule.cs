@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using FenteTia.BimCore.Models.BimElement;
 using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
@@ -11,7 +12,6 @@ using FenteTia.Geometry;
 using FenteTia.GeometryAnalyzer.Utils;
 using FenteTia.GeometryAnalyzer.ValueObjects;
 using FenteTia.LoggingUtility;
-using FenteTia.Revit.Extentions.Extensions;
 using FenteTia.Revit.Extentions.InsertElements;
 using FenteTia.Utilities.Extensions.DoubleExtensionMethods;
 using Autodesk.Revit.DB;
@@ -149,7 +149,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.CuttingElementGeometry
                         double ipurWidth = 0;
                         double ipurHeight = 0;
 
-                        cuttingElement.E.GetBeamWHbySolid(out ipurWidth, out ipurHeight);
+                        cuttingElement.E.GetBeamWHbySolid(ref ipurWidth, ref ipurHeight);
 
                         if (!ipurWidth.IsDoubleEqual(0) && !ipurHeight.IsDoubleEqual(0))
                         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FenteTia.CutOpening.BL.Abstract;
 using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;

@@ -9,7 +9,6 @@ using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Host;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.Common.Excecutors.Base;
 using FenteTia.Common.Excecutors.Interfaces;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementExtentions.DocumentExt;

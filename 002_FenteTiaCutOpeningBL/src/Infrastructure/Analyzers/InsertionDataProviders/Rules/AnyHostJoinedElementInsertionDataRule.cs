@@ -2,7 +2,6 @@ using System;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.Common.Excecutors.Interfaces;
 using FenteTia.CutOpening.BL.Controllers;
-using FenteTia.CutOpening.Domain.DataStructures.JoinedGeometry;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 

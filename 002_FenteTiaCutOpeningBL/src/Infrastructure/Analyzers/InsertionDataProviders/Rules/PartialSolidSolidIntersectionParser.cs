@@ -8,7 +8,6 @@ using Autodesk.Revit.DB;
 
 using System.Linq;
 
-using FenteTia.WorkshopDrawings.Model;
 
 namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.Rules;
 

@@ -22,7 +22,6 @@ using Autodesk.Revit.DB;
 using FenteTia.LoggingUtility;
 using FenteTia.ElementUtils.GeometryUtils;
 using FenteTia.Common.Infrastructure;
-using FenteTia.WorkshopDrawings.Model;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 
 namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders.Rules

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using FenteTia.BimCore.Enums;
 using FenteTia.BimCore.Models.BimElement;
 
 namespace FenteTia.BimCore.Models.Parameters
@@ -10,7 +11,27 @@ namespace FenteTia.BimCore.Models.Parameters
     public interface IParamInfo
     {
         string Name { get; }
-        object this[IBimElement element, bool instance, bool type, bool asString] { get; set; }
-        object this[Element element, bool instance, bool type, bool asString] { get; set; }
+        string Uid { get; }
+        ParameterSource Source { get; }
+        ParameterValueType ValueType { get; }
+        StorageType ParamStorageType { get; }
+        BuiltInParameter OriginalBiP { get; }
+        /// <summary>What finds the model parameter on an element and reads and writes its value.</summary>
+        Common.ValueProviders.Interfaces.IValueGeterAndSetter<Element, Parameter, object> ParameterProvider { get; }
+        object this[IBimElement element, bool instance = true, bool type = true, bool asString = false] { get; set; }
+        object this[Element element, bool instance = true, bool type = true, bool asString = false] { get; set; }
+    }
+
+    /// <summary>A parameter of the program's own, computed from the element or kept in a model parameter.</summary>
+    public interface IParamInfoCustom : IParamInfo
+    {
+        /// <summary>The model's own parameter of the same name, read where the element has it.</summary>
+        void SetActualParamInfo(IParamInfo paramInfo);
+    }
+
+    /// <summary>A parameter whose values are the members of an enumeration.</summary>
+    public interface IEnumParamInfo : IParamInfo
+    {
+        Type EnumType { get; }
     }
 }

@@ -12,6 +12,9 @@ namespace FenteTia.Revit.Extentions.InsertElements.InsertElements
     {
         private XYZ _basisVector;
 
+        /// <summary>The width, height and run (basis) directions as size vectors.</summary>
+        public GeometryAnalyzer.ValueObjects.SizeVectors GetSizeVectors() => new GeometryAnalyzer.ValueObjects.SizeVectors(WidthVector, HeigthVector, BasisVector);
+
         public MepCurveWHVectors()
         {
         }

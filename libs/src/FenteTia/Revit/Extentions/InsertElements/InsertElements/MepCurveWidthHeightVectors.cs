@@ -26,7 +26,7 @@ namespace FenteTia.Revit.Extentions.InsertElements.InsertElements
         /// From the connector that points along the curve's positive direction (start to end), so that curves drawn either
         /// way give the same vectors for the same direction.
         /// </summary>
-        public static MepCurveWHVectors GetMepCurveWHVectorsByPositiveDirection(Element mepCurve)
+        public static MepCurveWHVectors GetMepCurveWHVectorsByPositiveDirection(this Element mepCurve)
         {
             Curve curve = (mepCurve?.Location as LocationCurve)?.Curve;
             if (curve == null)

@@ -17,7 +17,7 @@ namespace FenteTia.Revit.Extentions.Common.Controls.Modify2MenuCommands
         /// <paramref name="messages"/>. Returns the last element's elevation (0 when none was measured).
         /// </summary>
         public static double CalculateElevationss(string code, List<Element> elements, string parameterName, UIApplication uiApp,
-            bool roundToMillimeters, Level level, bool onlyEmpty, bool justCalculate, List<string> messages = null)
+            bool roundToMillimeters, Level level, bool onlyEmpty = false, bool justCalculate = false, List<string> messages = null)
         {
             double result = 0;
             string position = string.IsNullOrEmpty(code) ? "C" : code.Substring(code.Length - 1).ToUpperInvariant();
