@@ -109,3 +109,22 @@ namespace Autodesk.Revit.DB
         }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    public partial class Document
+    {
+        private ProjectInfo _projectInformation;
+
+        /// <summary>The project information element, made on first use.</summary>
+        public ProjectInfo ProjectInformation => _projectInformation ??= new ProjectInfo(this);
+    }
+
+    /// <summary>The project information of a document: the project's name (Revit's default "Project Name").</summary>
+    public class ProjectInfo : Element
+    {
+        public ProjectInfo(Document document) : base(document, null, "Project Name")
+        {
+        }
+    }
+}

@@ -47,3 +47,17 @@ namespace Autodesk.Revit.DB
         }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>A field a schedule can show: the parameter it reads.</summary>
+    public class SchedulableField
+    {
+        public SchedulableField(ElementId parameterId)
+        {
+            ParameterId = parameterId;
+        }
+
+        public ElementId ParameterId { get; }
+    }
+}

@@ -17,7 +17,6 @@ using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
 using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
 using FenteTia.Revit.Extentions.BIDGUI.Interfaces;
-using FormWrapper = FenteTia.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyModlessFormControls.FormWrapper;
 using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.ElementUtils;
 using FenteTia.Global;

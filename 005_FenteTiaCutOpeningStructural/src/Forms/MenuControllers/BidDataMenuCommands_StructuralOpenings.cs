@@ -1,39 +1,22 @@
 using FenteTia.Revit.Extentions.BIDGUI.CommandManager;
 using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
-using FenteTia.Revit.Extentions.BIDGUI.Factories;
 using FenteTia.Revit.Extentions.BIDGUI.UserControls;
 using FenteTia.Revit.Extentions.BIDGUI.Utils;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.Forms.Controllers;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Utilities.Messages;
 using FenteTia.ElementExtentions;
-using FenteTia.Revit.Extentions.BIDGUI.Forms;
 using FenteTia.Revit.MenuBuilder;
 using RevitAPIUI = Autodesk.Revit.UI;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RevitAPI = Autodesk.Revit.DB;
-using FenteTia.Revit.Extentions.BIDGUI.Controllers;
 using System.Linq;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
-using FenteTia.Utilities.WPF;
-using FenteTia.Utilities.WPF.InputLine;
-using FenteTia.CutOpening.Structural.Models.Pair.Comparers;
-using FenteTia.CutOpening.Structural.Utilities.Comparers;
-using FenteTia.CutOpening.Structural.Forms.Controllers.Checks;
-using FenteTia.CutOpening.Structural.Managers.Linq;
-using FenteTia.CutOpening.Structural.Models.Raw;
-using FenteTia.Masterformat.Revit;
 using Autodesk.Revit.DB;
-using static FenteTia.BimCore.Commands.MessagesStructuralOpenings;
-using FenteTia.Repository.Settings.MefContracts;
-using FenteTia.CutOpening.Structural.Models.Communications;
 using FenteTia.CutOpening.Structural.Forms.StructuralOpenings;
-using FenteTia.CutOpening.Structural.Models.CutOperation.ElementJoin;
-using FenteTia.ValidationUtils.ElementUtils;
 
 namespace FenteTia.CutOpening.Structural.Forms.MenuControllers
 {

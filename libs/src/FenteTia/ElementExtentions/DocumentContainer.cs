@@ -67,6 +67,9 @@ namespace FenteTia.ElementExtentions
         /// <summary>The project and the linked documents, each once.</summary>
         public List<Document> AllDocuments => AllDocumentsInfo.Select(i => i.Doc).Distinct().ToList();
 
+        /// <summary>The name of the project (its project information).</summary>
+        public string ProjectInformationName => Doc?.ProjectInformation?.Name;
+
         public string CurrentProjectFileNameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(Doc?.PathName ?? string.Empty);
 
         public DisplayUnit DisplayUnitSystem => Doc?.DisplayUnitSystem ?? DisplayUnit.METRIC;

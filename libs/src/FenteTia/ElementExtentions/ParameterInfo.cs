@@ -26,6 +26,7 @@ namespace FenteTia.ElementExtentions
         /// <summary>Describes a parameter of an element; with <paramref name="readValue"/> its value is read too.</summary>
         public ParameterInfo(Parameter parameter, bool readValue) : base(parameter.Definition.Name, parameter.StorageType)
         {
+            P = parameter;
             BuiltinParam = parameter.Definition.BuiltInParameter;
             ParameterId = parameter.Id.Value;
             GUID = parameter.IsShared ? parameter.GUID.ToString() : string.Empty;
@@ -43,6 +44,10 @@ namespace FenteTia.ElementExtentions
                 };
             }
         }
+
+        /// <summary>The parameter this entry was read from; null for one made by name.</summary>
+        [XmlIgnore]
+        public Parameter P { get; set; }
 
         /// <summary>True for a built-in parameter.</summary>
         [XmlIgnore]

@@ -1,0 +1,52 @@
+using System.Data;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using FenteTia.ElementExtentions;
+using FenteTia.Revit.Extentions.BIDGUI.UserControls;
+
+namespace FenteTia.Revit.Extentions.BIDGUI.ElementViewController
+{
+    /// <summary>
+    /// Shows the elements of the selected grid rows in the model: they become the selection of the active document.
+    /// The element data is read from the rows' column <c>elementColumnName</c>.
+    /// </summary>
+    public class ElementViewControl
+    {
+        private readonly UcBidData _bidData;
+        private readonly string _elementColumnName;
+        private readonly DocumentContainer _docHolder;
+
+        public ElementViewControl(UcBidData bidData, string elementColumnName, DocumentContainer docHolder)
+        {
+            _bidData = bidData;
+            _elementColumnName = elementColumnName;
+            _docHolder = docHolder;
+        }
+
+        public bool SelectInProject { get; set; } = true;
+
+        public void InitializeConroller()
+        {
+            _bidData.dataGridView.SelectionChanged += (s, e) => SelectElementsInProject(SelectInProject);
+        }
+
+        /// <summary>With <paramref name="select"/>, the active document's selection becomes the selected rows' elements of that document.</summary>
+        public void SelectElementsInProject(bool select)
+        {
+            SelectInProject = select;
+            var uiDoc = _docHolder?.ActiveUiDocument;
+            if (!select || uiDoc == null)
+            {
+                return;
+            }
+
+            var ids = _bidData.dataGridView.SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow).Distinct()
+                .Select(r => (r.DataBoundItem as DataRowView)?.Row)
+                .Where(r => r != null && r.Table.Columns.Contains(_elementColumnName))
+                .Select(r => (r[_elementColumnName] as ElementInfoCS)?.Element)
+                .Where(e => e != null && e.Document == uiDoc.Document)
+                .Select(e => e.Id).ToList();
+            uiDoc.Selection.SetElementIds(ids);
+        }
+    }
+}

@@ -1,0 +1,352 @@
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using FenteTia.ElementExtentions;
+using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
+using FenteTia.Revit.Extentions.BIDGUI.ElementViewController;
+using FenteTia.Revit.Extentions.BIDGUI.Interfaces;
+using FenteTia.Revit.Extentions.BIDGUI.Utils;
+
+namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
+{
+    /// <summary>
+    /// The element grid control: a tree of the table's rows grouped by <see cref="GroupFields"/> (or by the
+    /// <see cref="ITreeViewController"/>) beside a grid of the rows of the selected node, its commands in a menu strip
+    /// and a context menu, and Select categories, OK and Cancel buttons. The grid shows copies of the table's rows
+    /// (<see cref="_newOldRows"/> maps each copy to its row); an edit by the user is written back to the table.
+    /// </summary>
+    public class UcBidData : UserControl
+    {
+        public TreeView treeView;
+        public DataGridView dataGridView;
+        public SplitContainer splitContainerTreeAndDataGridView;
+        public Panel panelGrid;
+        public TableLayoutPanel tableLayoutPanelMainControl;
+        public Button ButtonSelectCategories;
+        public Button ButtonOK;
+        public Button ButtonCancel;
+        public ElementViewControl _elementViewControl;
+
+        protected Dictionary<DataRow, DataRow> _newOldRows = new Dictionary<DataRow, DataRow>();
+
+        public UcBidData()
+        {
+            treeView = new TreeView { Name = "treeView", Dock = DockStyle.Fill, HideSelection = false };
+            dataGridView = new DataGridView
+            {
+                Name = "dataGridView", Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
+                SelectionMode = DataGridViewSelectionMode.CellSelect, RowHeadersVisible = true
+            };
+            panelGrid = new Panel { Name = "panelGrid", Dock = DockStyle.Fill };
+            panelGrid.Controls.Add(dataGridView);
+            splitContainerTreeAndDataGridView = new SplitContainer { Name = "splitContainerTreeAndDataGridView", Dock = DockStyle.Fill };
+            splitContainerTreeAndDataGridView.Panel1.Controls.Add(treeView);
+            splitContainerTreeAndDataGridView.Panel2.Controls.Add(panelGrid);
+            ButtonSelectCategories = new Button { Name = "buttonSelectCategories", Text = "...", AutoSize = true };
+            ButtonOK = new Button { Name = "buttonOK", Text = "OK", AutoSize = true };
+            ButtonCancel = new Button { Name = "buttonCancel", Text = "Cancel", AutoSize = true };
+            tableLayoutPanelMainControl = new TableLayoutPanel { Name = "tableLayoutPanelMainControl", Dock = DockStyle.Bottom, AutoSize = true, ColumnCount = 4, RowCount = 1 };
+            tableLayoutPanelMainControl.Controls.Add(ButtonSelectCategories, 0, 0);
+            tableLayoutPanelMainControl.Controls.Add(ButtonOK, 2, 0);
+            tableLayoutPanelMainControl.Controls.Add(ButtonCancel, 3, 0);
+            Controls.Add(splitContainerTreeAndDataGridView);
+            Controls.Add(tableLayoutPanelMainControl);
+
+            FilterAndSortControl = new FilterAndSortControl();
+            FormContentController = new FormContentController(this);
+            treeView.AfterSelect += treeView_AfterSelect;
+            dataGridView.CellBeginEdit += (s, e) => dataGridView_CellBeginEdit(s, e);
+            dataGridView.CellValidating += (s, e) => dataGridView_CellValidating(s, e);
+            dataGridView.CellDoubleClick += (s, e) => dataGridView_CellDoubleClick(s, e);
+            dataGridView.CellValueChanged += (s, e) => dataGridView_CellValueChanged(s, e);
+            ButtonOK.Click += (s, e) => OKClick?.Invoke(s, e);
+            ButtonCancel.Click += (s, e) => CancelClick?.Invoke(s, e);
+        }
+
+        public event EventHandler OKClick;
+
+        public event EventHandler CancelClick;
+
+        public BidDataHolder BidDataHolder { get; set; } = new BidDataHolder();
+
+        public DocumentContainer DocumentHolder { get; set; }
+
+        public BidDataCommandsController CommandsController { get; set; }
+
+        public ITreeViewController ITreeViewController { get; set; }
+
+        public FormContentController FormContentController { get; set; }
+
+        public FilterAndSortControl FilterAndSortControl { get; set; }
+
+        public bool AllowMultiCategory { get; set; }
+
+        /// <summary>The columns the tree groups the rows by, outermost first.</summary>
+        public List<string> GroupFields { get; set; }
+
+        /// <summary>The table rows under each tree node.</summary>
+        public Dictionary<TreeNode, List<DataRow>> TreeRows { get; set; }
+
+        public string TreeViewRootName { get; set; }
+
+        public string LibraryLocation { get; set; }
+
+        public string ModelessDomainName { get; set; }
+
+        /// <summary>Set when the user begins an edit that may be written back to the table.</summary>
+        public bool AllowCellValueChanged { get; set; }
+
+        public virtual void InitializeCommandsManager(BidDataCommandsController predefinedCommandsController)
+        {
+            CommandsController = predefinedCommandsController ?? new BidDataCommandsController_Elements(this);
+            CommandsController.CreateSideMenuPlaceHolder();
+            CommandsController.CreateContextMenu();
+            CommandsController.RegisterExecutors(new List<CommandManager.CommandExecutor> { new CommandManager.ToolStripMenuItemCommandExecutor() });
+            CommandsController.AddCommandsToCommandManager();
+            CommandsController.CreateContextMenuItems();
+            CommandsController.AssignMenuStripItemInstancesToCommandUiInstances();
+            CommandsController.InsertToolStripItemsToContextMenu(CommandsController.contextMenuStrip, BimTreeCore.GlobalConstants.GetMainElementContextMenuCommandsOrder(false));
+            CommandsController.CreateMenuStripItemsFromContexMenuItems();
+            CommandsController.AssignMenuStripInstancesToCommandUiInstances();
+            CommandsController.InsertMenuStripItemsToMenuStripControl(BimTreeCore.GlobalConstants.GetMainElementContextMenuCommandsOrder(false));
+            CommandsController.HideCommands();
+        }
+
+        /// <summary>
+        /// Reads the grouping and the parameter columns the user last chose for this grid (files of the tool's
+        /// application data), or the form's defaults.
+        /// </summary>
+        public void InitializeContentControllers(bool showParameters, bool showGrouping, bool showSchedules, string parametersFile, string groupingFile, string scheduleFile = "")
+        {
+            FormContentController.Load(parametersFile, groupingFile);
+        }
+
+        /// <summary>A section box that follows the selection in the model view: not kept by this grid.</summary>
+        public void InitializeDynamicSectionBox(string modelessDomainName, bool show = false)
+        {
+        }
+
+        public Control GetControlByName(string name) => GuiControlUtils.GetControlByName(this, name);
+
+        /// <summary>Refills the tree from the table, through the tree controller when there is one.</summary>
+        public virtual void UpdateTree()
+        {
+            if (ITreeViewController != null)
+            {
+                ITreeViewController.UpdateTree();
+                return;
+            }
+
+            TreeRows = new Dictionary<TreeNode, List<DataRow>>();
+            treeView.Nodes.Clear();
+            if (BidDataHolder?.DT == null || BidDataHolder.DT.Rows.Count == 0)
+            {
+                dataGridView.DataSource = null;
+                return;
+            }
+
+            GroupFields = FormContentController.GetSelectedGroupFields();
+            TreeNode root = treeView.Nodes.Add(TreeViewRootName ?? DocumentHolder?.ProjectInformationName ?? "Document");
+            TreeRows[root] = new List<DataRow>();
+            foreach (DataRow row in BidDataHolder.DT.Rows)
+            {
+                TreeNode node = root;
+                foreach (string field in GroupFields.Where(f => BidDataHolder.DT.Columns.Contains(f)))
+                {
+                    string text = row[field]?.ToString() ?? string.Empty;
+                    node = node.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == text) ?? node.Nodes.Add(text);
+                }
+
+                if (!TreeRows.TryGetValue(node, out List<DataRow> rows))
+                {
+                    TreeRows[node] = rows = new List<DataRow>();
+                }
+
+                rows.Add(row);
+            }
+
+            root.Expand();
+            treeView.SelectedNode = root;
+        }
+
+        protected virtual void treeView_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            if (e?.Node == null || BidDataHolder?.DT == null)
+            {
+                return;
+            }
+
+            DataTable visible = BidDataHolder.DT.Clone();
+            _newOldRows.Clear();
+            ViewGridRows(visible, e.Node, BidDataHolder.SelectedElements);
+            AllowCellValueChanged = false;
+            dataGridView.DataSource = visible;
+            foreach (DataGridViewColumn column in dataGridView.Columns)
+            {
+                column.Visible = column.Name != BidDataHolder.ElementInfoColumnName && !BidDataHolder.HiddenColumns.Contains(column.Name);
+                column.ReadOnly = BidDataHolder.ReadOnlyColumnsColumns.Contains(column.Name) || BidDataHolder.InfoColumns.Contains(column.Name);
+            }
+
+            SetGridMultiLanguage();
+            ColorCells();
+        }
+
+        /// <summary>Adds to <paramref name="t"/> a copy of each row of <paramref name="node"/> and of its children.</summary>
+        public virtual void ViewGridRows(DataTable t, TreeNode node, List<ElementInfoCS> viewOnlyElements)
+        {
+            foreach (TreeNode child in node.Nodes)
+            {
+                ViewGridRows(t, child, viewOnlyElements);
+            }
+
+            if (TreeRows == null || !TreeRows.TryGetValue(node, out List<DataRow> rows))
+            {
+                return;
+            }
+
+            foreach (DataRow row in rows.Where(r => r.RowState != DataRowState.Deleted && r.RowState != DataRowState.Detached))
+            {
+                if (viewOnlyElements != null && viewOnlyElements.Count > 0 && CheckIfRowShouldBeOmmited(row, viewOnlyElements))
+                {
+                    continue;
+                }
+
+                DataRow copy = t.NewRow();
+                copy.ItemArray = row.ItemArray;
+                _newOldRows.Add(copy, row);
+                t.Rows.Add(copy);
+            }
+        }
+
+        /// <summary>True when the row's element is not among <paramref name="viewOnlyElements"/>.</summary>
+        protected virtual bool CheckIfRowShouldBeOmmited(DataRow row, List<ElementInfoCS> viewOnlyElements) =>
+            !viewOnlyElements.Contains(BidDataUtils.GetElementInfoFromDataGridRow(row));
+
+        /// <summary>Column headers: the localized text of each column name.</summary>
+        public virtual void SetGridMultiLanguage()
+        {
+            foreach (DataGridViewColumn column in dataGridView.Columns)
+            {
+                column.HeaderText = Ac.Mui.Localization.GetString(column.Name, column.Name);
+            }
+        }
+
+        /// <summary>Read-only cells grey.</summary>
+        public virtual void ColorCells()
+        {
+            foreach (DataGridViewColumn column in dataGridView.Columns)
+            {
+                column.DefaultCellStyle.BackColor = column.ReadOnly ? SystemColors.Control : SystemColors.Window;
+            }
+        }
+
+        protected virtual void dataGridView_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            e.Cancel = dataGridView.Columns[e.ColumnIndex].ReadOnly;
+            AllowCellValueChanged = !e.Cancel;
+        }
+
+        protected virtual void dataGridView_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+        {
+        }
+
+        protected virtual void dataGridView_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+        }
+
+        /// <summary>Writes a value the user entered back to the table row the grid row copies.</summary>
+        protected virtual void dataGridView_CellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (AllowCellValueChanged && e.RowIndex >= 0 && e.ColumnIndex >= 0)
+            {
+                DataGridViewRow row = dataGridView.Rows[e.RowIndex];
+                BidDataUtils.UpdateValueInDataTableAndTreeRowsCollection(BidDataHolder.DT, row, dataGridView.Columns[e.ColumnIndex].Name, row.Cells[e.ColumnIndex].Value, ref _newOldRows);
+            }
+        }
+
+        public virtual void buttonConfigureGrouping_Click(object sender, EventArgs e)
+        {
+        }
+
+        public void menuItemChangeValue_Click(object sender, EventArgs e) => menuItemChangeValue_ClickTask(sender, e);
+
+        /// <summary>Starts the edit of the current cell.</summary>
+        public virtual void menuItemChangeValue_ClickTask(object sender, EventArgs e)
+        {
+            if (dataGridView.CurrentCell != null)
+            {
+                dataGridView.BeginEdit(true);
+            }
+        }
+
+        public void menuItemSelectColumn_Click(object sender, EventArgs e)
+        {
+            foreach (int column in dataGridView.SelectedCells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex).Distinct().ToList())
+            {
+                foreach (DataGridViewRow row in dataGridView.Rows)
+                {
+                    row.Cells[column].Selected = true;
+                }
+            }
+        }
+
+        /// <summary>Shows only the rows whose value in the current cell's column equals the current cell's.</summary>
+        public void menuItemFilterBySelectedData_Click(object sender, EventArgs e)
+        {
+            if (dataGridView.CurrentCell != null && dataGridView.DataSource is DataTable table)
+            {
+                string column = dataGridView.CurrentCell.OwningColumn.Name;
+                string value = Convert.ToString(dataGridView.CurrentCell.Value);
+                table.DefaultView.RowFilter = value.Length == 0
+                    ? $"[{column}] IS NULL OR Convert([{column}], 'System.String') = ''"
+                    : $"Convert([{column}], 'System.String') = '{value.Replace("'", "''")}'";
+            }
+        }
+
+        /// <summary>Shows the distinct values of the current cell's column.</summary>
+        public void menuItemDistinctValues_Click(object sender, EventArgs e)
+        {
+            if (dataGridView.CurrentCell != null)
+            {
+                int column = dataGridView.CurrentCell.ColumnIndex;
+                var values = dataGridView.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).Distinct().OrderBy(v => v);
+                MessageBox.Show(string.Join(Environment.NewLine, values), dataGridView.Columns[column].HeaderText);
+            }
+        }
+
+        public void menuItemRemoveFilter_Click(object sender, EventArgs e)
+        {
+            if (dataGridView.DataSource is DataTable table)
+            {
+                table.DefaultView.RowFilter = string.Empty;
+            }
+        }
+
+        /// <summary>Sorts by the current cell's column, ascending, or descending when it is already sorted ascending.</summary>
+        public void menuItemSort_Click(object sender, EventArgs e)
+        {
+            if (dataGridView.CurrentCell != null)
+            {
+                DataGridViewColumn column = dataGridView.CurrentCell.OwningColumn;
+                bool ascending = dataGridView.SortedColumn != column || dataGridView.SortOrder != SortOrder.Ascending;
+                dataGridView.Sort(column, ascending ? System.ComponentModel.ListSortDirection.Ascending : System.ComponentModel.ListSortDirection.Descending);
+            }
+        }
+
+        public void menuItemCopyToClipboard_Click(object sender, EventArgs e)
+        {
+            DataObject content = dataGridView.GetClipboardContent();
+            if (content != null)
+            {
+                Clipboard.SetDataObject(content);
+            }
+        }
+    }
+
+    /// <summary>How the tree of a grid control is sorted.</summary>
+    public class FilterAndSortControl
+    {
+        /// <summary>Sort the table by the grouping fields before the tree is filled.</summary>
+        public bool SortTreeView { get; set; } = true;
+    }
+}
