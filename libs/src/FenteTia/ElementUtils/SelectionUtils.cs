@@ -5,6 +5,10 @@ namespace FenteTia.ElementUtils
 {
     public static class SelectionUtils
     {
+        /// <summary>The selected elements that <paramref name="selectionFilter"/> allows (all when it is null).</summary>
+        public static List<Element> GetElementsFromSelection(UIDocument uiDocument, Autodesk.Revit.UI.Selection.ISelectionFilter selectionFilter) =>
+            GetElementsFromSelection(uiDocument, null, selectionFilter == null ? null : (Func<Element, bool>)selectionFilter.AllowElement);
+
         /// <summary>
         /// The selected elements whose category is one of <paramref name="categoryIds"/> (all when it is null or empty)
         /// and that pass <paramref name="filter"/>, when one is given.

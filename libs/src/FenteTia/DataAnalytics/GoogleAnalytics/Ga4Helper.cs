@@ -17,6 +17,14 @@ namespace FenteTia.DataAnalytics.GoogleAnalytics
         }
     }
 
+    /// <summary>Usage tracking of windows. The stand-in tracks nothing.</summary>
+    public static class Ga4TrackerHelper
+    {
+        public static void AttachGATrakcingToWindow(System.Windows.Window window, bool trackClosing)
+        {
+        }
+    }
+
     /// <summary>Parameter values of the analytics events.</summary>
     public static class CommonEventParameterValue
     {
