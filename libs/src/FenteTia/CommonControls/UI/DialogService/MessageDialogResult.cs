@@ -10,6 +10,7 @@ namespace FenteTia.CommonControls.UI.DialogService
         Ok = OK,
         Okay = OK,
         Yes,
-        No
+        No,
+        Information
     }
 }

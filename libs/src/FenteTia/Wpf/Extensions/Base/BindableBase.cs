@@ -26,6 +26,11 @@ namespace FenteTia.Wpf.Extensions.Base
             return true;
         }
 
+        /// <summary>Lets go of what the object holds; nothing for a plain bindable object.</summary>
+        public virtual void Dispose()
+        {
+        }
+
         /// <summary>Raises <see cref="PropertyChanged"/> for <paramref name="propertyName"/>.</summary>
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {

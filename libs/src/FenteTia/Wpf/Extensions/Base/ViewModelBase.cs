@@ -10,6 +10,18 @@ namespace FenteTia.Wpf.Extensions.Base
         /// <summary>Asks the view to close; the argument is the dialog result (true for a confirmed dialog).</summary>
         public event Action<bool> Close;
 
+        private Enums.UiState _uiStatus;
+
+        /// <summary>Whether the view takes commands now or is busy.</summary>
+        public Enums.UiState UiStatus
+        {
+            get => _uiStatus;
+            set => SetProperty(ref _uiStatus, value);
+        }
+
+        /// <summary>The window that shows this view model.</summary>
+        public System.Windows.Window ParentUIWindow { get; set; }
+
         /// <summary>Called by the view once it is loaded.</summary>
         public virtual void ViewLoaded()
         {
