@@ -4,8 +4,8 @@ using FenteTia.Common.Excecutors.Interfaces;
 namespace FenteTia.Common.Excecutors.Implementations
 {
     /// <summary>
-    /// Runs actions of a modeless window in the host's API context: each one is queued and an external event asks the
-    /// host to run the queue.
+    /// Runs the tasks of a modeless window in the host's API context: each task is queued and an external event is
+    /// raised, whose handler runs the queued tasks in order.
     /// </summary>
     public class ActionExecutor : IExecutor<Action>, IExternalEventHandler
     {
@@ -22,11 +22,6 @@ namespace FenteTia.Common.Excecutors.Implementations
 
         public void ExecuteWithExternalEvent(Action task)
         {
-            if (task == null)
-            {
-                return;
-            }
-
             lock (_tasks)
             {
                 _tasks.Enqueue(task);
@@ -35,7 +30,6 @@ namespace FenteTia.Common.Excecutors.Implementations
             _externalEvent.Raise();
         }
 
-        /// <summary>Runs the queued actions in order (called by the host).</summary>
         public void Execute(UIApplication app)
         {
             while (true)
@@ -51,7 +45,7 @@ namespace FenteTia.Common.Excecutors.Implementations
                     task = _tasks.Dequeue();
                 }
 
-                task();
+                task?.Invoke();
             }
         }
 
