@@ -541,6 +541,7 @@ namespace FenteTia.CutOpening.Structural
         public static string RoundFaceOpeningSymbolName = "Round Face Opening";
 
         public static string MenuItemJoinOpenings = "commandJoinOpenings";
+        public static string ParameterNameMarking = "globalCaptionMarking";
         public static string MenuItemUnjoinOpenings = "commandUnjoinOpenings";
         public static string MenuItemInsertUpdate = "menuItemInsertUpdate";
         public static string MenuItemRecheckChanges = "menuItemRecheckChanges";

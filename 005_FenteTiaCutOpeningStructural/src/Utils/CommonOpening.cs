@@ -241,5 +241,17 @@ namespace FenteTia.CutOpening.Structural.Utils
             outerFaces.Add(Tuple.Create(first.Face, (Transform)null));
             outerFaces.Add(Tuple.Create(last.Face, (Transform)null));
         }
+
+        /// <summary>
+        /// True when the grid row's element is the opening of its pair: a Generic Model family instance that is the
+        /// pair's inserted element.
+        /// </summary>
+        public static bool IsOpening(this FenteTia.ElementExtentions.ElementInfoCS info)
+        {
+            var pair = info?.AdditionalData as FenteTia.CutOpening.Structural.Models.Pair.ElementPair;
+            Element element = info?.Element;
+            return pair?.oElement != null && element is FamilyInstance && element.Id == pair.oElement.Id &&
+                   element.Category?.Id.Value == (long)BuiltInCategory.OST_GenericModel;
+        }
     }
 }

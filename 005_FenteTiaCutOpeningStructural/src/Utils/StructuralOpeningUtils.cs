@@ -444,5 +444,17 @@ namespace FenteTia.CutOpening.Structural.Utils
 
             return new XYZ(first.X - second.X, first.Y - second.Y, 0).GetLength();
         }
+
+        /// <summary>True when the element is a structural opening this tool inserted: one kept in its document's structural-openings storage.</summary>
+        public static bool IsStructuralOpening(this Element element)
+        {
+            if (element == null)
+            {
+                return false;
+            }
+
+            var pairs = FenteTia.CutOpening.Structural.Models.Collections.StructuralElementPairCollection.ReadElementPairCollectionForDocument(element.Document);
+            return pairs != null && pairs.Any(p => p != null && string.Equals(p.GUID, element.UniqueId, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

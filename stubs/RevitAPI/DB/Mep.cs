@@ -350,3 +350,52 @@ namespace Autodesk.Revit.DB.Electrical
         }
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Breaking an MEP curve in two at a point (MechanicalUtils/PlumbingUtils.BreakCurve).</summary>
+    internal static class MepCurveBreaker
+    {
+        /// <summary>
+        /// The curve keeps its part from its start to <paramref name="point"/>; a new curve of the same kind and size
+        /// takes the rest, with the connections of the old end. Returns the new curve's id.
+        /// </summary>
+        internal static ElementId Break(Document document, ElementId curveId, XYZ point, Func<MEPCurve, Line, MEPCurve> makeLike)
+        {
+            if (!(document.GetElement(curveId) is MEPCurve curve))
+            {
+                throw new Exceptions.ArgumentException("The element is not an MEP curve.");
+            }
+
+            Line line = curve.Line;
+            XYZ onLine = line.Project(point)?.XYZPoint ?? point;
+            Connector end = curve.ConnectorManager.Lookup(1);
+            var endRefs = end.AllRefs.ToList();
+            endRefs.ForEach(end.DisconnectFrom);
+            curve.Location = new LocationCurve(Line.CreateBound(line.GetEndPoint(0), onLine));
+            curve.SetSize(curve.Width, curve.Height);
+            MEPCurve part = makeLike(curve, Line.CreateBound(onLine, line.GetEndPoint(1)));
+            part.LevelId = curve.LevelId;
+            endRefs.ForEach(part.ConnectorManager.Lookup(1).ConnectTo);
+            return part.Id;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public static class MechanicalUtils
+    {
+        public static ElementId BreakCurve(Document document, ElementId ductId, XYZ point) =>
+            MepCurveBreaker.Break(document, ductId, point, (c, l) => new Duct(document, l, c.Shape, c.Width, c.Height, c.HeightDirection));
+    }
+}
+
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public static class PlumbingUtils
+    {
+        public static ElementId BreakCurve(Document document, ElementId pipeId, XYZ point) =>
+            MepCurveBreaker.Break(document, pipeId, point, (c, l) => new Pipe(document, l, c.Width));
+    }
+}

@@ -136,6 +136,8 @@ namespace Autodesk.Revit.DB
 
         public string GetName() => Name;
 
+        public void SetName(string name) => Name = name;
+
         public TransactionStatus Start() => DoStart();
 
         public TransactionStatus Start(string name)

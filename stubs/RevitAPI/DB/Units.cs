@@ -139,3 +139,28 @@ namespace Autodesk.Revit.DB
         public static double Convert(double value, ForgeTypeId from, ForgeTypeId to) => ConvertFromInternalUnits(ConvertToInternalUnits(value, from), to);
     }
 }
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>The units settings of a document: its unit system.</summary>
+    public class Units
+    {
+        public Units(UnitSystem unitSystem)
+        {
+            UnitSystem = unitSystem;
+        }
+
+        public UnitSystem UnitSystem { get; }
+    }
+
+    public enum UnitSystem
+    {
+        Metric = 0,
+        Imperial = 1
+    }
+
+    public partial class Document
+    {
+        public Units GetUnits() => new Units(DisplayUnitSystem == DisplayUnit.IMPERIAL ? UnitSystem.Imperial : UnitSystem.Metric);
+    }
+}

@@ -1,4 +1,5 @@
 using FenteTia.CommonControls.UI.DialogService;
+using FenteTia.CommonControls.UI.GetValueViews;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
@@ -19,6 +20,7 @@ using FenteTia.Revit.Extentions.BIDGUI.UserControls;
 using FenteTia.Revit.Extentions.BIDGUI.Utils;
 using FenteTia.Revit.Extentions.Common.Controls;
 using FenteTia.Revit.Extentions.Common.Enums;
+using FenteTia.Revit.Extentions.Migrate2013.Schedules;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Revit.UnitUtilities;
 using FenteTia.Utilities;
@@ -28,6 +30,7 @@ using FenteTia.Wpf.Extensions.Base;
 using FenteTia.Wpf.Styles;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using FenteTia.ProgressBar;
 using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
 using FenteTia.CutOpening.Domain.Enums;
 using System;
@@ -41,6 +44,7 @@ using System.Windows.Forms;
 using FenteTia.Common.Excecutors.AppDomainBasedStatic;
 using FenteTia.CutOpening.Structural.Services;
 using DataGridView = System.Windows.Forms.DataGridView;
+using FenteTia.Common.Model;
 
 
 namespace FenteTia.CutOpening.Structural.Forms.Controllers
@@ -1583,7 +1587,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
             }
         }
 
-        private static void UpdatePairDataTableRows(ElementPair updatedPair, List<DataRow> pairRows)
+        private void UpdatePairDataTableRows(ElementPair updatedPair, List<DataRow> pairRows)
         {
             if (updatedPair.PairStateType != ElementChangeType.Delete || updatedPair.PairStateType != ElementChangeType.DeletedLinkedWindow)
             {

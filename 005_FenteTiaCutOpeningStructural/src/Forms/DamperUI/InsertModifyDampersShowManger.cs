@@ -17,10 +17,12 @@ using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
 using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
 using FenteTia.Revit.Extentions.BIDGUI.Interfaces;
+using FormWrapper = FenteTia.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyModlessFormControls.FormWrapper;
 using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.ElementUtils;
 using FenteTia.Global;
 using FenteTia.Utilities;
+using FenteTia.Utilities.Extensions;
 
 namespace FenteTia.CutOpening.Structural.Forms.DamperUI
 {

@@ -21,6 +21,7 @@ using FenteTia.ElementUtils.StorageClasses;
 using FenteTia.Geometry;
 using FenteTia.Global;
 using FenteTia.Revit.Extentions.BIDGUI.Utils;
+using FenteTia.Revit.Extentions.Common.Controls.Modify2.SideBar;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;

@@ -13,6 +13,7 @@ using FenteTia.Wpf.Controls.Converters;
 using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
+using FenteTia.Revit.Extentions.Common.Controls.Modify2.Controllers.ModifyModlessFormControls;
 using FenteTia.ElementUtils;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;

@@ -482,7 +482,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// <param name="elementPairs">The element pairs.</param>
         /// <param name="currentDoc">The current document.</param>
         /// <returns></returns>
-        public static List<ElementInfoCS> ConvertElementPairsToElementInfoCSList(List<ElementPair> elementPairs,
+        public static List<ElementInfoCS> ConvertElementPairsToElementInfoCSList(this List<ElementPair> elementPairs,
             Document currentDoc)
         {
             // Produces, for each pair, a host entry followed by a cutting entry. Null pairs are
@@ -574,7 +574,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// </summary>
         /// <param name="pair">The pair.</param>
         /// <returns></returns>
-        public static ElementInfoCS GetPairsHostElementInfo(ElementPair pair)
+        public static ElementInfoCS GetPairsHostElementInfo(this ElementPair pair)
         {
             // Returns null when the pair has no host element or when building the entry throws. If
             // the host has no element, the entry is returned without Init but still carries the
@@ -606,7 +606,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         /// </summary>
         /// <param name="pair">The pair.</param>
         /// <returns></returns>
-        public static ElementInfoCS GetPairsCuttingElementInfo(ElementPair pair)
+        public static ElementInfoCS GetPairsCuttingElementInfo(this ElementPair pair)
         {
             // The pair's own element is used first and the cutting element's element second, so a
             // pair that already has its own element is shown by that element rather than by the

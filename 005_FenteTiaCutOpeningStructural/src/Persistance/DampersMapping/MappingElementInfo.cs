@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
 using System.Xml.Serialization;
 using FenteTia.ElementExtentions;
 
@@ -34,6 +37,31 @@ namespace FenteTia.CutOpening.Structural.Persistance.DampersMapping
 
             return new MappingElementInfo { Category = info.Category, Family = info.Family, Type = info.Type };
         }
+
+        /// <summary>"Family: Type" as the mapping grid lists it; empty for the blank entry.</summary>
+        [XmlIgnore]
+        public string FamilyAndType => string.IsNullOrEmpty(Family) && string.IsNullOrEmpty(Type) ? string.Empty : Family + ": " + Type;
+
+        /// <summary>The entry itself: the value a mapping grid cell holds.</summary>
+        [XmlIgnore]
+        public MappingElementInfo MappingElementInfoObject => this;
+
+        /// <summary>The mapping entries of the damper types <paramref name="damperTypes"/> of the duct profile <paramref name="profile"/>.</summary>
+        public static List<MappingElementInfo> CreateMappingElementsInfo(ConnectorProfileType profile, List<Element> damperTypes)
+        {
+            return (damperTypes ?? new List<Element>()).Select(t => new MappingElementInfo
+            {
+                Category = t.Category?.Name ?? string.Empty,
+                Family = (t as FamilySymbol)?.FamilyName ?? string.Empty,
+                Type = t.Name,
+                MappingColumnName = Enum.GetName(typeof(ConnectorProfileType), profile)
+            }).ToList();
+        }
+
+        /// <summary>Entries are the same when they name the same category, family and type (a grid cell's value is found among its choices so).</summary>
+        public override bool Equals(object obj) => obj is MappingElementInfo other && Category == other.Category && Family == other.Family && Type == other.Type;
+
+        public override int GetHashCode() => (Category + "|" + Family + "|" + Type).GetHashCode();
 
         /// <summary>True when this entry names the category, family and type of <paramref name="info"/>.</summary>
         public bool IsFor(ElementInfoCS info)

@@ -28,7 +28,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
     /// from the ElementPair stored in each row's element info. Column names are string keys shared
     /// with the forms, so renaming one here breaks the grid binding.
     /// </summary>
-    public class TableBuilderExtensions
+    public static class TableBuilderExtensions
     {
         #region Helpers for Read Table
         /// <summary>
@@ -164,7 +164,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// <summary>
         /// Заполнение данных по генеральной части таблицы, затрагивает только ячейки таблицы, генерация в БД - в другом месте
         /// </summary>
-        public static void FillGeneralOpeningsData(Document doc, DataRow r, ElementPair pair)
+        public static void FillGeneralOpeningsData(this Document doc, DataRow r, ElementPair pair)
         {
             //headColumnOpeningShape caption text
             r["globalCaptionOpeningShape"] = pair.CurrentElementForm.GetDescription();
@@ -224,7 +224,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// <summary>
         /// Функция заполняет "не Revit параметры" Modify таблицы
         /// </summary>
-        public static void FillModifyOpeningData(Document doc, DataRow r, ElementPair pair)
+        public static void FillModifyOpeningData(this Document doc, DataRow r, ElementPair pair)
         {
             // The elevation comes from the placed opening's parameter, not from the pair, and is
             // filled only when the opening exists and has that parameter.
@@ -252,7 +252,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// <summary>
         /// Функция умеет подгонять данные по существующему открытию и обновлять строку таблицы
         /// </summary>
-        public static void RefillModifyOpeningsDataByOpening(DataRow r, ElementPair pair)
+        public static void RefillModifyOpeningsDataByOpening(this DataRow r, ElementPair pair)
         {
             // Without a placed opening the row keeps the values computed from the pair.
             if (pair.oElement != null)
@@ -438,7 +438,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// list for a null table, a missing column or any exception, so callers cannot tell a
         /// failure from "no pairs".
         /// </summary>
-        public static List<string> GetDistinctPairGuids(DataTable dt)
+        public static List<string> GetDistinctPairGuids(this DataTable dt)
         {
             List<string> resLst = new List<string>();
 
@@ -455,7 +455,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
 
             return resLst;
         }
-        public static List<string> GetDistinctPairGuids(DataGridView dgv)
+        public static List<string> GetDistinctPairGuids(this DataGridView dgv)
         {
             List<string> resLst = new List<string>();
 
@@ -484,7 +484,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// A row without the pair column throws inside the lambda, and the catch then makes the
         /// whole result empty rather than skipping that row. A null cell value does the same.
         /// </summary>
-        public static List<string> GetDistinctPairGuids(List<DataGridViewRow> dgvRows)
+        public static List<string> GetDistinctPairGuids(this List<DataGridViewRow> dgvRows)
         {
             List<string> resLst = new List<string>();
 
@@ -503,7 +503,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         }
 
         //Interference Report
-        public static DataRow GetInterferenceElementRow(List<DataRow> rows, List<Type> interferenceElementTypes)
+        public static DataRow GetInterferenceElementRow(this List<DataRow> rows, List<Type> interferenceElementTypes)
         {
             try
             {
@@ -525,7 +525,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
 
             return null;
         }
-        public static DataGridViewRow GetInterferenceElementRow(List<DataGridViewRow> rows, List<Type> interferenceElementTypes)
+        public static DataGridViewRow GetInterferenceElementRow(this List<DataGridViewRow> rows, List<Type> interferenceElementTypes)
         {
             try
             {
@@ -571,7 +571,7 @@ namespace FenteTia.CutOpening.Structural.Services.TableBuilderHelper
         /// Collects the ElementPair from each row that has additional data. A non-pair value makes
         /// Cast throw, and the catch then returns an empty list for the whole selection.
         /// </summary>
-        public static List<ElementPair> ExtractElementPairs(List<DataGridViewRow> dgvRows)
+        public static List<ElementPair> ExtractElementPairs(this List<DataGridViewRow> dgvRows)
         {
             List<ElementPair> pairs = new List<ElementPair>();
 

@@ -17,6 +17,9 @@ namespace Ac.Mui
         /// </summary>
         public static string Language { get; set; }
 
+        /// <summary>When set, texts are given as their keys (to see which key a text comes from).</summary>
+        public static bool DebugMode { get; set; }
+
         /// <summary>
         /// Reads the text of <paramref name="key"/> from the module's string table; a key the table lacks, or a module
         /// without one, gives <paramref name="defaultValue"/>.
@@ -77,6 +80,11 @@ namespace Ac.Mui
         /// </summary>
         public static string GetString(string key, string defaultValue = "")
         {
+            if (DebugMode)
+            {
+                return key;
+            }
+
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (assembly.IsDynamic)

@@ -19,7 +19,7 @@ namespace FenteTia.ElementExtentions
         /// instance is kept.
         /// </param>
         /// <param name="collectLinks">Whether the loaded links are collected at all.</param>
-        public DocumentContainer(UIApplication uiApp, bool includeCopyPastedLinkInstances, bool collectLinks)
+        public DocumentContainer(UIApplication uiApp, bool includeCopyPastedLinkInstances = false, bool collectLinks = true)
         {
             UiApp = uiApp;
             IncludeCopyPastedLinkInstances = includeCopyPastedLinkInstances;

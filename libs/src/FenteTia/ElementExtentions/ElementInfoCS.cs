@@ -18,6 +18,18 @@ namespace FenteTia.ElementExtentions
             Init(element, null, true);
         }
 
+        public ElementInfoCS(Element element, bool withMepData)
+        {
+            Init(element, null, withMepData);
+        }
+
+        /// <summary>"Family: Type" of the element.</summary>
+        public string Family_And_Type => Family + ": " + Type;
+
+        /// <summary>The data of each element of <paramref name="elements"/> (of <paramref name="document"/> or its links), with their MEP data when asked.</summary>
+        public static List<ElementInfoCS> ConvertElementsToElementInfoCSList(Document document, List<Element> elements, bool withMepData = true) =>
+            (elements ?? new List<Element>()).Where(e => e != null).Select(e => new ElementInfoCS(e, withMepData)).ToList();
+
         public Element Element { get; set; }
 
         /// <summary>The element's host (for an insert such as an opening); null when it has none.</summary>

@@ -27,6 +27,10 @@ namespace FenteTia.ElementExtentions
         public ParameterInfo(Parameter parameter, bool readValue) : base(parameter.Definition.Name, parameter.StorageType)
         {
             P = parameter;
+            IsReadOnly = parameter.IsReadOnly;
+            IsShared = parameter.IsShared;
+            Instance = !(parameter.Element is ElementType);
+            UnitType = parameter.Definition.GetDataType();
             BuiltinParam = parameter.Definition.BuiltInParameter;
             ParameterId = parameter.Id.Value;
             GUID = parameter.IsShared ? parameter.GUID.ToString() : string.Empty;
@@ -104,8 +108,25 @@ namespace FenteTia.ElementExtentions
 
         /// <summary>The stored value as a number; 0 when it is not one.</summary>
         [XmlIgnore]
-        public double ApiValueDouble =>
-            double.TryParse(ApiValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : 0;
+        public double ApiValueDouble
+        {
+            get => double.TryParse(ApiValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : 0;
+            set => ApiValue = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool IsShared { get; set; }
+
+        /// <summary>An instance parameter (not one of the element's type).</summary>
+        public bool Instance { get; set; } = true;
+
+        /// <summary>The spec of the parameter's value (length, text, ...).</summary>
+        [XmlIgnore]
+        public ForgeTypeId UnitType { get; set; }
+
+        /// <summary>The key of the parameter's localized name, for parameters the tool names itself.</summary>
+        public string mlCode { get; set; }
 
         /// <summary>The "Mark" parameter.</summary>
         public static ParameterInfo GetMarkParameterInfo() =>

@@ -8,6 +8,13 @@ namespace FenteTia.ElementUtils
         /// <summary>Regenerates the document so that the changes made so far show in its geometry.</summary>
         public static void RegenerateDocument(Document document) => document?.Regenerate();
 
+        /// <summary>Regenerates the document and redraws its active view.</summary>
+        public static void RegenerateWithRefreshActiveView(UIDocument uiDocument)
+        {
+            uiDocument?.Document?.Regenerate();
+            uiDocument?.RefreshActiveView();
+        }
+
         public static void RegenerateDocument(UIApplication uiApp) => RegenerateDocument(uiApp?.ActiveUIDocument?.Document);
     }
 }

@@ -109,6 +109,22 @@ namespace FenteTia.ElementUtils
             }
         }
 
+        /// <summary>
+        /// Sets a value as the user typed it: a length in the document's display units for length parameters,
+        /// otherwise as <see cref="SetParameterValue(Parameter, object)"/> takes it.
+        /// </summary>
+        public static bool SetParameterValueNonApi(Document document, Parameter parameter, object value)
+        {
+            if (parameter != null && parameter.StorageType == StorageType.Double && value is string text && SpecTypeId.Length.Equals(parameter.Definition.GetDataType()))
+            {
+                bool parsed = false;
+                double feet = Revit.UnitUtilities.MyUnit.ConvertLengthToApiFromVisibleStringValue(text, document, ref parsed);
+                return parsed && SetParameterValue(parameter, feet);
+            }
+
+            return SetParameterValue(parameter, value);
+        }
+
         public static bool SetParameterValue(this Element element, string name, object value) => SetParameterValue(GetMultiLanguageParameter(element, name), value);
 
         public static bool SetParameterValue(this Element element, BuiltInParameter parameter, object value) => SetParameterValue(GetParameter(element, parameter), value);

@@ -5,6 +5,9 @@ namespace FenteTia.ElementUtils
 {
     public static class SelectionUtils
     {
+        /// <summary>Empties the selection of the document.</summary>
+        public static void ClearSelection(UIDocument uiDocument) => uiDocument?.Selection.SetElementIds(new List<ElementId>());
+
         /// <summary>The selected elements that <paramref name="selectionFilter"/> allows (all when it is null).</summary>
         public static List<Element> GetElementsFromSelection(UIDocument uiDocument, Autodesk.Revit.UI.Selection.ISelectionFilter selectionFilter) =>
             GetElementsFromSelection(uiDocument, null, selectionFilter == null ? null : (Func<Element, bool>)selectionFilter.AllowElement);
@@ -13,7 +16,7 @@ namespace FenteTia.ElementUtils
         /// The selected elements whose category is one of <paramref name="categoryIds"/> (all when it is null or empty)
         /// and that pass <paramref name="filter"/>, when one is given.
         /// </summary>
-        public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds, Func<Element, bool> filter)
+        public static List<Element> GetElementsFromSelection(UIDocument uiDocument, List<long> categoryIds, Func<Element, bool> filter = null)
         {
             if (uiDocument == null)
             {

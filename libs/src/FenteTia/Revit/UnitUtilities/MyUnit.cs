@@ -74,5 +74,13 @@ namespace FenteTia.Revit.UnitUtilities
             bool parsed = false;
             return ConvertLengthToApiFromVisibleStringValue(value, document, ref parsed);
         }
+
+        /// <summary>Whether values of the spec <paramref name="spec"/> are shown in display units: lengths here.</summary>
+        public static bool HasDisplayUnitType(ForgeTypeId spec) => spec != null && spec.Equals(SpecTypeId.Length);
+
+        /// <summary>A value of the parameter in internal units as the user sees it: a length in the document's units, else as a number.</summary>
+        public static string ConvertFromApiToVisibleStringValue(double value, Document document, Parameter parameter) =>
+            HasDisplayUnitType(parameter?.Definition.GetDataType()) ? value.ConvertLengthFromApiToVisibleStringValue(document)
+                : value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
     }
 }

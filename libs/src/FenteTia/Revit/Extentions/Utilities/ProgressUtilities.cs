@@ -25,6 +25,14 @@ namespace FenteTia.Revit.Extentions.Utilities
             Trace("shown");
         }
 
+        /// <summary>Shows the report under the status <paramref name="title"/>, with a cancel button when asked.</summary>
+        public static void Show(string title, bool showCancel = false, bool topMost = false)
+        {
+            SetStatus(title);
+            CancelButtonShown = showCancel;
+            Show();
+        }
+
         public static void Hide()
         {
             Shown = false;

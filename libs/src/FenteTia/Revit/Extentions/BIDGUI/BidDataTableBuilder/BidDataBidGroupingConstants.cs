@@ -13,5 +13,9 @@ namespace FenteTia.Revit.Extentions.BIDGUI.BidDataTableBuilder
 
         public static List<ParameterInfo> GetBidGroupingMechanicalParameterInfos() =>
             new[] { "System Name", "System Type", "Space Name", "Space Number", "Zone Name" }.Select(Text).ToList();
+
+        /// <summary>The common grouping parameters, then the MEP ones when <paramref name="withMechanical"/>.</summary>
+        public static List<ParameterInfo> GetBidGroupingParameterInfos(bool withMechanical) =>
+            withMechanical ? GetBidGroupingCommonParameterInfos().Concat(GetBidGroupingMechanicalParameterInfos()).ToList() : GetBidGroupingCommonParameterInfos();
     }
 }

@@ -38,9 +38,10 @@ namespace FenteTia.Revit.Extentions.BIDGUI.CommandsController
 
         public List<Command> Commands => _commandManager.Commands;
 
-        public static ToolStripMenuItem CreateToolStripMenuItem(string name, string text, string image = "", string shortcut = "")
+        /// <summary>A menu item named <paramref name="menuItemName"/>, showing <paramref name="textMui"/> when given, else the localized text of <paramref name="text"/>.</summary>
+        public static ToolStripMenuItem CreateToolStripMenuItem(string menuItemName, string text, string iconResourceName = "", string textMui = "")
         {
-            return new ToolStripMenuItem(Ac.Mui.Localization.GetString(text, text)) { Name = name };
+            return new ToolStripMenuItem(string.IsNullOrEmpty(textMui) ? Ac.Mui.Localization.GetString(text, text) : textMui) { Name = menuItemName };
         }
 
         /// <summary>The menu strip over the grid that the items are put in.</summary>

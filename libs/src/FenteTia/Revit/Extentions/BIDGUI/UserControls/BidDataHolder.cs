@@ -54,6 +54,15 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
         /// <summary>Adds the caller's columns and values once the table is built.</summary>
         public Action<DataTable, Document> AddAdditionalDataForTable { get; set; }
 
+        /// <summary>Fills the empty cells of the selected parameters' columns of every row from its element.</summary>
+        public void AddMissingValues()
+        {
+            foreach (DataRow row in DT?.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted) ?? Enumerable.Empty<DataRow>())
+            {
+                Utils.BidDataUtils.AddMissingValues(SelectedParameters, row);
+            }
+        }
+
         /// <summary>
         /// Builds <see cref="DT"/> from <see cref="AllElements"/>; with <paramref name="readAllParameters"/> every
         /// parameter of the elements becomes a column, otherwise the selected ones only.

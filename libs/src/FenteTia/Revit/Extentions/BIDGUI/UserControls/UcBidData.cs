@@ -1,6 +1,8 @@
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Control = System.Windows.Forms.Control;
 using FenteTia.ElementExtentions;
 using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
 using FenteTia.Revit.Extentions.BIDGUI.ElementViewController;
@@ -52,7 +54,7 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
             Controls.Add(splitContainerTreeAndDataGridView);
             Controls.Add(tableLayoutPanelMainControl);
 
-            FilterAndSortControl = new FilterAndSortControl();
+            FilterAndSortControl = new FilterAndSortControl(this);
             FormContentController = new FormContentController(this);
             treeView.AfterSelect += treeView_AfterSelect;
             dataGridView.CellBeginEdit += (s, e) => dataGridView_CellBeginEdit(s, e);
@@ -66,6 +68,22 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
         public event EventHandler OKClick;
 
         public event EventHandler CancelClick;
+
+        /// <summary>Raised before selected rows are deleted, after each deletion and after all of them.</summary>
+        public EventHandler BeforeDelete;
+
+        public EventHandler AfterDelete;
+
+        public EventHandler AfterDeletedAllOfSelected;
+
+        /// <summary>Raised after the grouping was configured again.</summary>
+        public EventHandler AfterConfigure;
+
+        /// <summary>Whether cells are coloured when shown.</summary>
+        public bool performColoring = true;
+
+        /// <summary>Whether changes of the model are followed by the grid (off while the grid itself writes many).</summary>
+        public bool ExecuteUpdater { get; set; } = true;
 
         public BidDataHolder BidDataHolder { get; set; } = new BidDataHolder();
 
@@ -264,8 +282,58 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
             }
         }
 
+        /// <summary>Lets the user choose the grouping fields again and rebuilds the tree.</summary>
         public virtual void buttonConfigureGrouping_Click(object sender, EventArgs e)
         {
+            if (FormContentController.InvokeGroupingSelection((sender as Control)?.Text, null, false))
+            {
+                UpdateTree();
+                AfterConfigure?.Invoke(sender, e);
+            }
+        }
+
+        /// <summary>Opens a transaction on the grid's document (none when one is open already).</summary>
+        protected void StartTransaction(string name)
+        {
+            if (DocumentHolder?.Transaction == null || !DocumentHolder.Transaction.HasStarted())
+            {
+                DocumentHolder?.StartTransaction(name);
+            }
+        }
+
+        /// <summary>Commits the open transaction, or rolls it back with <paramref name="rollBack"/>; nothing when none is open.</summary>
+        protected void EndTransaction(bool rollBack = false)
+        {
+            if (DocumentHolder?.Transaction != null && DocumentHolder.Transaction.HasStarted() && !DocumentHolder.Transaction.HasEnded())
+            {
+                if (rollBack)
+                {
+                    DocumentHolder.RollBackTransaction();
+                }
+                else
+                {
+                    DocumentHolder.CommitTransaction(false, true);
+                }
+            }
+        }
+
+        /// <summary>Adds to <paramref name="elements"/> the element of the grid row when it is one of the active document.</summary>
+        protected void ExtractElementForDelete(ElementSet elements, DataGridViewRow row)
+        {
+            Element element = BidDataUtils.GetElementInfoFromDataGridRow(row)?.Element;
+            if (element != null && element.IsValidObject && (DocumentHolder?.CurrentProjectDocument == null || element.Document == DocumentHolder.CurrentProjectDocument))
+            {
+                elements.Insert(element);
+            }
+        }
+
+        /// <summary>Deletes <paramref name="elements"/> from their document (inside the open transaction).</summary>
+        protected void DeleteElements(ElementSet elements)
+        {
+            foreach (Element element in elements.Cast<Element>().Where(e => e.IsValidObject).ToList())
+            {
+                element.Document.Delete(element.Id);
+            }
         }
 
         public void menuItemChangeValue_Click(object sender, EventArgs e) => menuItemChangeValue_ClickTask(sender, e);
@@ -343,10 +411,61 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
         }
     }
 
-    /// <summary>How the tree of a grid control is sorted.</summary>
+    /// <summary>
+    /// How the tree of a grid control is sorted, and its filter and selected node kept over a rebuild of the tree:
+    /// collected before it and set again after it.
+    /// </summary>
     public class FilterAndSortControl
     {
+        private readonly UcBidData _bidData;
+        private string _rowFilter;
+        private string _nodePath;
+
+        public FilterAndSortControl(UcBidData bidData)
+        {
+            _bidData = bidData;
+        }
+
         /// <summary>Sort the table by the grouping fields before the tree is filled.</summary>
         public bool SortTreeView { get; set; } = true;
+
+        public void CollectUiData() => _rowFilter = (_bidData.dataGridView.DataSource as System.Data.DataTable)?.DefaultView.RowFilter;
+
+        public void SetUiData()
+        {
+            if (!string.IsNullOrEmpty(_rowFilter) && _bidData.dataGridView.DataSource is System.Data.DataTable table)
+            {
+                try
+                {
+                    table.DefaultView.RowFilter = _rowFilter;
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        public void TemporaryStoreVisibleElements() => _nodePath = _bidData.treeView.SelectedNode?.FullPath;
+
+        public void TemporaryRestoreSeenElements()
+        {
+            TreeNode node = Find(_bidData.treeView.Nodes, _nodePath);
+            if (node != null)
+            {
+                _bidData.treeView.SelectedNode = node;
+            }
+        }
+
+        private static TreeNode Find(TreeNodeCollection nodes, string path)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.FullPath == path) return node;
+                TreeNode found = Find(node.Nodes, path);
+                if (found != null) return found;
+            }
+
+            return null;
+        }
     }
 }

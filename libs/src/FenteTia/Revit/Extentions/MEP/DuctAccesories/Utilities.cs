@@ -80,5 +80,36 @@ namespace FenteTia.Revit.Extentions.MEP.DuctAccesories
                 .OrderByDescending(e => (e - point).DotProduct(direction)).First();
             return (farEnd - reach).DotProduct(direction.Normalize()) > 1e-6;
         }
+
+        /// <summary>
+        /// Puts <paramref name="symbol"/> in line into <paramref name="mepCurve"/> at <paramref name="point"/>: the curve
+        /// is broken there (the new part is <paramref name="newMepCurve"/>), the accessory is placed on the curve's level,
+        /// turned along the curve with its width along the curve's width, and centred on the point.
+        /// </summary>
+        public static FamilyInstance InsertAccesory(Document document, FamilySymbol symbol, XYZ point, MEPCurve mepCurve, out MEPCurve newMepCurve)
+        {
+            newMepCurve = null;
+            if (document == null || symbol == null || point == null || mepCurve == null)
+            {
+                return null;
+            }
+
+            if (!symbol.IsActive)
+            {
+                symbol.Activate();
+            }
+
+            Line line = mepCurve.Line;
+            XYZ onCurve = line.Project(point)?.XYZPoint ?? point;
+            ElementId newId = mepCurve is Autodesk.Revit.DB.Mechanical.Duct
+                ? Autodesk.Revit.DB.Mechanical.MechanicalUtils.BreakCurve(document, mepCurve.Id, onCurve)
+                : Autodesk.Revit.DB.Plumbing.PlumbingUtils.BreakCurve(document, mepCurve.Id, onCurve);
+            newMepCurve = document.GetElement(newId) as MEPCurve;
+            FamilyInstance accessory = document.Create.NewFamilyInstance(onCurve, symbol, document.GetElement(mepCurve.LevelId) as Level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
+            XYZ width = line.Direction.CrossProduct(mepCurve.HeightDirection);
+            RotateAccesoryByMepCurveVectors(document, accessory, onCurve, new MepCurveWHVectors(width, mepCurve.HeightDirection), line.Direction);
+            CorrectPosition(document, accessory, onCurve);
+            return accessory;
+        }
     }
 }

@@ -22,5 +22,9 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
         public UIApplication UiApp { get; }
 
         public string BackupFolder => _backupFolderProvider?.Invoke();
+
+        /// <summary>Opens the Smart Dimensions window (modeless) over the configurations of <paramref name="configurationFolderProvider"/>.</summary>
+        public static Result ShowSmartDimensionsMovableMenu(Func<string> configurationFolderProvider, UIApplication uiApp) =>
+            new Starts.OpenAsyncCollapsableSubView(uiApp, null).Start(uiApp, new SmartDimensionsAsyncMainViewVM(false, configurationFolderProvider, uiApp), false);
     }
 }
