@@ -52,11 +52,6 @@ namespace Autodesk.Revit.DB
 
         public void SetUnits(Units units) => _units = units;
 
-        private ProjectInfo _projectInformation;
-
-        /// <summary>The model's project information element, made when first asked for.</summary>
-        public ProjectInfo ProjectInformation => _projectInformation ??= new ProjectInfo(this);
-
         /// <summary>The id of the model's version, the same for the whole session.</summary>
         public Guid VersionGuid { get; } = Guid.NewGuid();
 
@@ -129,11 +124,18 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>The project information element of a model.</summary>
+    public partial class Document
+    {
+        private ProjectInfo _projectInformation;
+
+        /// <summary>The project information element, made on first use.</summary>
+        public ProjectInfo ProjectInformation => _projectInformation ??= new ProjectInfo(this);
+    }
+
+    /// <summary>The project information of a document: the project's name (Revit's default "Project Name").</summary>
     public class ProjectInfo : Element
     {
-        public ProjectInfo(Document document)
-            : base(document, document.Settings.Categories.get_Item(BuiltInCategory.OST_ProjectInformation), "Project Information")
+        public ProjectInfo(Document document) : base(document, null, "Project Name")
         {
         }
     }

@@ -154,7 +154,7 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>
-    /// A model's display units: lengths in millimetres in a metric model and in feet in an imperial one, angles in
+    /// A model's display units and unit system: lengths in millimetres in a metric model and in feet in an imperial one, angles in
     /// degrees, unless set otherwise.
     /// </summary>
     public class Units
@@ -164,10 +164,26 @@ namespace Autodesk.Revit.DB
 
         public Units(DisplayUnit system) => _system = system;
 
+        public Units(UnitSystem unitSystem) : this(unitSystem == UnitSystem.Imperial ? DisplayUnit.IMPERIAL : DisplayUnit.METRIC)
+        {
+        }
+
+        /// <summary>The document's unit system.</summary>
+        public UnitSystem UnitSystem => _system == DisplayUnit.IMPERIAL ? UnitSystem.Imperial : UnitSystem.Metric;
+
         public FormatOptions GetFormatOptions(ForgeTypeId spec) =>
             _options.TryGetValue(spec, out FormatOptions o) ? o
             : new FormatOptions(spec == SpecTypeId.Angle ? UnitTypeId.Degrees : _system == DisplayUnit.METRIC ? UnitTypeId.Millimeters : UnitTypeId.Feet);
 
         public void SetFormatOptions(ForgeTypeId spec, FormatOptions options) => _options[spec] = options;
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public enum UnitSystem
+    {
+        Metric = 0,
+        Imperial = 1
     }
 }

@@ -1,9 +1,7 @@
-using FenteTia.CollectionExtensions.ExtendedList;
 using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.CommonControls.UI.GetValueViews;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Enums;
-using FenteTia.CutOpening.Structural.MepOpenings.FormContentControllers;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.CutOpening.Structural.Models.Collections;
 using FenteTia.CutOpening.Structural.Models.CuttingElements;
@@ -14,33 +12,25 @@ using FenteTia.CutOpening.Structural.Utils;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementExtentions.StorageClasses;
 using FenteTia.ElementUtils;
-using FenteTia.Revit.Extentions.Autodesk.Extensions.Revit.ElementExtensions;
 using FenteTia.Revit.Extentions.BIDGUI.BidDataTableBuilder;
 using FenteTia.Revit.Extentions.BIDGUI.CommandManager;
 using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
-using FenteTia.Revit.Extentions.BIDGUI.ContextMenu;
 using FenteTia.Revit.Extentions.BIDGUI.ElementViewController;
 using FenteTia.Revit.Extentions.BIDGUI.UserControls;
-using FenteTia.Revit.Extentions.BIDGUI.ViewControls;
 using FenteTia.Revit.Extentions.BIDGUI.Utils;
 using FenteTia.Revit.Extentions.Common.Controls;
 using FenteTia.Revit.Extentions.Common.Enums;
-using FenteTia.Revit.Extentions.Common.Settings;
 using FenteTia.Revit.Extentions.Migrate2013.Schedules;
-using FenteTia.Revit.Extentions.MepUtils.Schedules;
 using FenteTia.Revit.Extentions.Utilities;
-using FenteTia.Revit.Extentions.Utilities.RtfCommon;
 using FenteTia.Revit.UnitUtilities;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Extensions;
 using FenteTia.Wpf.Controls;
-using FenteTia.Wpf.Controls.Interfaces;
 using FenteTia.Wpf.Extensions.Base;
 using FenteTia.Wpf.Styles;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using FenteTia.ProgressBar;
-using FenteTia.CutOpening.Structural.Models.ModifyOpeningData;
 using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
 using FenteTia.CutOpening.Domain.Enums;
 using System;
@@ -1597,7 +1587,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
             }
         }
 
-        private static void UpdatePairDataTableRows(ElementPair updatedPair, List<DataRow> pairRows)
+        private void UpdatePairDataTableRows(ElementPair updatedPair, List<DataRow> pairRows)
         {
             if (updatedPair.PairStateType != ElementChangeType.Delete || updatedPair.PairStateType != ElementChangeType.DeletedLinkedWindow)
             {

@@ -19,7 +19,7 @@ namespace FenteTia.ElementExtentions
         /// instance is kept.
         /// </param>
         /// <param name="collectLinks">Whether the loaded links are collected at all.</param>
-        public DocumentContainer(UIApplication uiApp, bool includeCopyPastedLinkInstances, bool collectLinks)
+        public DocumentContainer(UIApplication uiApp, bool includeCopyPastedLinkInstances = false, bool collectLinks = true)
         {
             UiApp = uiApp;
             IncludeCopyPastedLinkInstances = includeCopyPastedLinkInstances;
@@ -66,6 +66,9 @@ namespace FenteTia.ElementExtentions
 
         /// <summary>The project and the linked documents, each once.</summary>
         public List<Document> AllDocuments => AllDocumentsInfo.Select(i => i.Doc).Distinct().ToList();
+
+        /// <summary>The name of the project (its project information).</summary>
+        public string ProjectInformationName => Doc?.ProjectInformation?.Name;
 
         public string CurrentProjectFileNameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(Doc?.PathName ?? string.Empty);
 

@@ -1,23 +1,29 @@
+using System.Windows.Media;
+
 namespace FenteTia.CommonControls.UI.DialogService
 {
-    /// <summary>Shows messages to the user from view models and controllers.</summary>
+    /// <summary>Shows messages to the user and gives the button pressed.</summary>
     public interface IMessageDialogService
     {
-        /// <summary>A message with an OK button; <paramref name="result"/> names the kind of message.</summary>
-        MessageDialogResult ShowOkDialog(string title, string message, MessageDialogResult result, object image = null);
+        /// <summary>
+        /// Shows <paramref name="message"/> under <paramref name="title"/>, asking yes or no when <paramref name="buttons"/>
+        /// is <see cref="MessageDialogResult.Yes"/> or <see cref="MessageDialogResult.No"/>, else with an OK button.
+        /// </summary>
+        MessageDialogResult ShowMessage(string title, string message, MessageDialogResult buttons, MessageDialogIcon icon, ImageSource image = null);
 
-        /// <summary>A message with the button <paramref name="buttons"/> and the icon given.</summary>
-        MessageDialogResult ShowMessage(string title, string message, MessageDialogResult buttons, MessageDialogIcon icon, object image = null);
+        /// <summary>Shows <paramref name="message"/> with an OK button, as information unless <paramref name="kind"/> says otherwise.</summary>
+        MessageDialogResult ShowOkDialog(string title, string message, MessageDialogResult kind, ImageSource image = null);
     }
 
-    /// <summary>The message boxes of <see cref="MessageBoxService"/>.</summary>
+    /// <summary>The messages as message boxes; the box shows no image.</summary>
     public class MessageDialogService : IMessageDialogService
     {
-        public MessageDialogResult ShowOkDialog(string title, string message, MessageDialogResult result, object image = null) =>
-            MessageBoxService.Show(message, title);
+        public MessageDialogResult ShowMessage(string title, string message, MessageDialogResult buttons, MessageDialogIcon icon, ImageSource image = null) =>
+            buttons == MessageDialogResult.Yes || buttons == MessageDialogResult.No
+                ? MessageBoxService.ShowYesNo(message, title, buttons, icon)
+                : MessageBoxService.Show(message, title, MessageDialogResult.OK, icon);
 
-        public MessageDialogResult ShowMessage(string title, string message, MessageDialogResult buttons, MessageDialogIcon icon, object image = null) =>
-            MessageBoxService.Show(message, title, buttons, icon, null,
-                buttons == MessageDialogResult.Yes || buttons == MessageDialogResult.No ? new[] { MessageDialogResult.Yes, MessageDialogResult.No } : null);
+        public MessageDialogResult ShowOkDialog(string title, string message, MessageDialogResult kind, ImageSource image = null) =>
+            MessageBoxService.Show(message, title, MessageDialogResult.OK, MessageDialogIcon.Information);
     }
 }
