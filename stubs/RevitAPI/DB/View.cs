@@ -26,6 +26,25 @@ namespace Autodesk.Revit.DB
         public XYZ UpDirection { get; set; } = XYZ.BasisZ;
         public XYZ RightDirection => UpDirection.CrossProduct(ViewDirection).Normalize();
         public Level GenLevel => Document.GetElement(LevelId) as Level;
+
+        /// <summary>The elements the view shows alone for now; empty when it shows all.</summary>
+        public ICollection<ElementId> TemporaryIsolatedElementIds { get; private set; } = new List<ElementId>();
+
+        public void IsolateElementsTemporary(ICollection<ElementId> elementIds) => TemporaryIsolatedElementIds = elementIds.ToList();
+
+        public void DisableTemporaryViewMode(TemporaryViewMode mode)
+        {
+            if (mode == TemporaryViewMode.TemporaryHideIsolate)
+            {
+                TemporaryIsolatedElementIds = new List<ElementId>();
+            }
+        }
+    }
+
+    public enum TemporaryViewMode
+    {
+        RevealHiddenElements = 1,
+        TemporaryHideIsolate = 2
     }
 
     public class View3D : View

@@ -7,10 +7,5 @@ namespace FenteTia.CutOpening.UI.Views.BimProperties
     /// </summary>
     public partial class PropertiesViewCo : UserControl
     {
-        public PropertiesViewCo()
-        {
-            // Loads the properties layout from XAML; named elements are null until then.
-            InitializeComponent();
-        }
     }
 }

@@ -18,6 +18,15 @@ namespace FenteTia.BimCore.ExtensionMethods
             }
         }
 
+        /// <summary>
+        /// References to the elements as the project sees them: a linked element's through its link instance; elements
+        /// no longer in their document are left out.
+        /// </summary>
+        public static List<Reference> CollectReferencesForCurrentDocument(this IEnumerable<IBimElement> elements) =>
+            elements.Where(e => e.HasElement())
+                .Select(e => e.DocInst is RevitLinkInstance link ? new Reference(e.E).CreateLinkReference(link) : new Reference(e.E))
+                .ToList();
+
         /// <summary>The stacked wall that owns this wall member, read through the same document information.</summary>
         public static IBimElement GetStackedWallParent(this IBimElement element)
         {
