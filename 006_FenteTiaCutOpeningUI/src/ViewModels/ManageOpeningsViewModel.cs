@@ -62,7 +62,7 @@ using CutOpeningMui = FenteTia.CutOpening.Mui.CutOpeningMui;
 
 namespace FenteTia.CutOpening.UI.ViewModels
 {
-  public class ManageOpeningsViewModel : ViewModelBaseWithUIValidation, IRequiredFieldSetter<Window, ManageOpeningsViewModel>
+  public partial class ManageOpeningsViewModel : ViewModelBaseWithUIValidation, IRequiredFieldSetter<Window, ManageOpeningsViewModel>
   {
     private IExecutor<Action> _taskExecutor;
     private IEventAggregator _eventAggregator;

@@ -3,7 +3,7 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements
     /// <summary>
     /// A part of a clash result: its host, its crossing element or its opening.
     /// </summary>
-    public interface IInterferenceComponent
+    public interface IInterferenceComponent : ISubComponent<IInterferenceResult>
     {
     }
 

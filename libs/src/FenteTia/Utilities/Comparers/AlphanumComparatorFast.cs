@@ -74,3 +74,14 @@ namespace FenteTia.Utilities.Comparers
         }
     }
 }
+
+namespace FenteTia.Utilities.Comparers
+{
+    /// <summary>The natural order of <see cref="AlphanumComparatorFast{T}"/>, letters compared without regard to case.</summary>
+    public class AlphanumComparatorIvariantCultureInfo<T> : AlphanumComparatorFast<T>
+    {
+        public AlphanumComparatorIvariantCultureInfo() : base(true)
+        {
+        }
+    }
+}
