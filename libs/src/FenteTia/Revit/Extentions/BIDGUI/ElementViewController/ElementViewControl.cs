@@ -2,13 +2,15 @@ using System.Data;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using FenteTia.ElementExtentions;
+using FenteTia.Global;
 using FenteTia.Revit.Extentions.BIDGUI.UserControls;
 
 namespace FenteTia.Revit.Extentions.BIDGUI.ElementViewController
 {
     /// <summary>
-    /// Shows the elements of the selected grid rows in the model: they become the selection of the active document.
-    /// The element data is read from the rows' column <c>elementColumnName</c>.
+    /// Shows elements in the model: the elements of the selected grid rows become the selection of the active document
+    /// (the element data is read from the rows' column <c>elementColumnName</c>), and elements are shown alone in the
+    /// active view, and all of them again.
     /// </summary>
     public class ElementViewControl
     {
@@ -23,7 +25,15 @@ namespace FenteTia.Revit.Extentions.BIDGUI.ElementViewController
             _docHolder = docHolder;
         }
 
+        public ElementViewControl(DocumentContainer docH)
+        {
+            _docHolder = docH;
+        }
+
         public bool SelectInProject { get; set; } = true;
+
+        /// <summary>How the window that uses this control is shown.</summary>
+        public FormDialogType FormDialogType { get; set; }
 
         public void InitializeConroller()
         {
@@ -35,7 +45,7 @@ namespace FenteTia.Revit.Extentions.BIDGUI.ElementViewController
         {
             SelectInProject = select;
             var uiDoc = _docHolder?.ActiveUiDocument;
-            if (!select || uiDoc == null)
+            if (!select || uiDoc == null || _bidData == null)
             {
                 return;
             }
@@ -48,5 +58,12 @@ namespace FenteTia.Revit.Extentions.BIDGUI.ElementViewController
                 .Select(e => e.Id).ToList();
             uiDoc.Selection.SetElementIds(ids);
         }
+
+        /// <summary>Shows only <paramref name="elements"/> in the active view, for now.</summary>
+        public void InitIsolateElements(List<Element> elements) =>
+            _docHolder.ActiveView?.IsolateElementsTemporary(elements.Select(e => e.Id).ToList());
+
+        /// <summary>Ends the isolation: the active view shows every element again.</summary>
+        public void UnhideHiddenElements() => _docHolder.ActiveView?.DisableTemporaryViewMode(TemporaryViewMode.TemporaryHideIsolate);
     }
 }
