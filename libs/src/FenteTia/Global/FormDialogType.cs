@@ -1,8 +1,12 @@
 namespace FenteTia.Global
 {
-    /// <summary>How a window is shown: modal, modeless, or inside the tool's own window.</summary>
+    /// <summary>
+    /// How a tool window is shown: as a dialog (<see cref="Normal"/> and <see cref="Modal"/> both name it), modeless
+    /// beside the host, or as a window of the host's own (<see cref="MineWindow"/>).
+    /// </summary>
     public enum FormDialogType
     {
+        Normal,
         Modal,
         Modeless,
         MineWindow
