@@ -2,7 +2,6 @@ using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimTreeCore.UI.Events;
 using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
-using FenteTia.CutOpening.UI.RevitCommands.ProviderCommands;
 using FenteTia.ElementExtentions;
 using FenteTia.Common.Excecutors.Interfaces;
 using Autodesk.Revit.DB;
@@ -16,7 +15,6 @@ using System.Collections.Generic;
 using FenteTia.Global;
 using FenteTia.LoggingUtility;
 using FenteTia.BimCore.ExtensionMethods;
-using FenteTia.ElementUtils.ExtensionMethods;
 using FenteTia.CollectionExtensions;
 
 namespace FenteTia.CutOpening.UI.Controllers

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
-using FenteTia.BimTreeCore.Navigation;
 using FenteTia.CutOpening.UI.ViewModels.NavigationTree;
-using FenteTia.Wpf.Styles.Model;
 using FenteTia.Wpf.Styles.Utilities;
 using FenteTia.CutOpening.Domain.Enums;
 

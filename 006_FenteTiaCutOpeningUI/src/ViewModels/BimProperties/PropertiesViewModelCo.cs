@@ -9,12 +9,10 @@ using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimCore.Models.Parameters;
 using FenteTia.BimTreeCore.Factories.ModelPropertiesColumns;
 using FenteTia.BimTreeCore.UI.Events;
-using FenteTia.BimTreeCore.UI.Factories.ModelPropertiesColumns.SetProvider;
 using FenteTia.BimTreeCore.UI.Model;
 using FenteTia.BimTreeCore.ViewModels.ModelPropertiesViewModels;
 using FenteTia.CollectionExtensions;
 using FenteTia.CommonControls.UI.Progress;
-using FenteTia.CommonControls.UX.VersionSelector;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Clipper;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Host;
@@ -29,8 +27,6 @@ using FenteTia.ElementExtentions;
 using FenteTia.Common.Excecutors.Interfaces;
 using FenteTia.Utilities;
 using Prism.Events;
-using Utils = FenteTia.BimTreeCore.Utils;
-using Prism.Commands;
 
 
 namespace FenteTia.CutOpening.UI.ViewModels.BimProperties

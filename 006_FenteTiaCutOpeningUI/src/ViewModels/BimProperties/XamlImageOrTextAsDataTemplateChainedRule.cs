@@ -13,7 +13,6 @@ using FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert;
 using FenteTia.Wpf.Styles.Controls;
 using FenteTia.Common.ValueProviders.Interfaces;
 using FenteTia.ElementExtentions;
-using FenteTia.Common.Converters;
 using FenteTia.Common.Excecutors.Interfaces;
 
 namespace FenteTia.CutOpening.UI.ViewModels.BimProperties

@@ -6,7 +6,6 @@ using FenteTia.Wpf.Styles.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using FenteTia.Common.Extensions;
 
 namespace FenteTia.CutOpening.UI.ViewModels.BimProperties
 {

@@ -14,9 +14,6 @@ using Autodesk.Revit.DB;
 using FenteTia.BimCore.Models.Parameters;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.Common.Filtering.Interfaces;
-using FenteTia.LoggingUtility.Handlers;
-using FenteTia.Revit.Extentions.Document;
-using FenteTia.CutOpening.Domain.Helpers;
 using Autodesk.Revit.DB.Structure;
 using FenteTia.CutOpening.Mui;
 

@@ -8,8 +8,6 @@ using FenteTia.CutOpening.BL;
 using FenteTia.CutOpening.BL.Repos;
 using FenteTia.CutOpening.Domain.DataStructures;
 using FenteTia.CutOpening.Domain.DTO.OpeningSymbols;
-using FenteTia.CutOpening.UI.CQE.Commands;
-using FenteTia.CutOpening.UI.CQE.Handlers.Commands.PairsVisibility;
 using FenteTia.ElementExtentions;
 using FenteTia.Repository.Repositories.Interfaces;
 using FenteTia.Utilities;
@@ -17,7 +15,6 @@ using FenteTia.Wpf.Extensions.Base;
 using Prism.Events;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using FenteTia.LoggingUtility.Handlers;
 
 namespace FenteTia.CutOpening.UI.ViewModels.OpeningSymbols
 {

@@ -1,14 +1,12 @@
 using FenteTia.CutOpening.BL.Repos;
 using FenteTia.CutOpening.Domain.DTO.BimSettings;
 using FenteTia.CutOpening.Domain.Enums;
-using FenteTia.CutOpening.UI.CQE.Commands;
 using FenteTia.CutOpening.UI.Events;
 using FenteTia.Repository.Repositories.Interfaces;
 using FenteTia.Wpf.Extensions.Base;
 using Prism.Events;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using FenteTia.LoggingUtility.Handlers;
 
 namespace FenteTia.CutOpening.UI.ViewModels.PairsVisibility
 {
