@@ -20,7 +20,7 @@ namespace FenteTia.Wpf.Extensions.Base
         }
 
         /// <summary>The window that shows this view model.</summary>
-        public System.Windows.Window ParentUIWindow { get; set; }
+        public object ParentUIWindow { get; set; }
 
         /// <summary>Called by the view once it is loaded.</summary>
         public virtual void ViewLoaded()
