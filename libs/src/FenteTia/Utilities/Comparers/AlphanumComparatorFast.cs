@@ -77,7 +77,7 @@ namespace FenteTia.Utilities.Comparers
 
 namespace FenteTia.Utilities.Comparers
 {
-    /// <summary>Alphanumeric order ("P2" before "P10") that ignores case, the same in every culture.</summary>
+    /// <summary>The natural order of <see cref="AlphanumComparatorFast{T}"/>, letters compared without regard to case.</summary>
     public class AlphanumComparatorIvariantCultureInfo<T> : AlphanumComparatorFast<T>
     {
         public AlphanumComparatorIvariantCultureInfo() : base(true)

@@ -2,23 +2,21 @@ using Autodesk.Revit.DB;
 
 namespace FenteTia.BimCore.Models.Categories
 {
-    /// <summary>
-    /// A choice of categories: those that can be chosen and those chosen. Each setter keeps the given list.
-    /// </summary>
+    /// <summary>The categories one may choose from, and those chosen.</summary>
     public class CategoriesModel
     {
         private List<Category> _available = new List<Category>();
         private List<Category> _selected = new List<Category>();
 
-        public CategoriesModel SetAvailable(List<Category> categories)
+        public CategoriesModel SetAvailable(IEnumerable<Category> categories)
         {
-            _available = categories ?? new List<Category>();
+            _available = categories?.ToList() ?? new List<Category>();
             return this;
         }
 
-        public CategoriesModel SetSelected(List<Category> categories)
+        public CategoriesModel SetSelected(IEnumerable<Category> categories)
         {
-            _selected = categories ?? new List<Category>();
+            _selected = categories?.ToList() ?? new List<Category>();
             return this;
         }
 

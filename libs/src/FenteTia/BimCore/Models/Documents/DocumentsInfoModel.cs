@@ -2,31 +2,28 @@ using FenteTia.ElementExtentions;
 
 namespace FenteTia.BimCore.Models.Documents
 {
-    /// <summary>
-    /// A choice of documents (the project and its links): those that can be chosen and those chosen.
-    /// </summary>
+    /// <summary>The documents (the project and its links) one may search in, and those chosen.</summary>
     public class DocumentsInfoModel
     {
         private List<DocumentInfo> _available = new List<DocumentInfo>();
         private List<DocumentInfo> _selected = new List<DocumentInfo>();
 
-        public DocumentsInfoModel SetAvailable(List<DocumentInfo> documents)
+        public DocumentsInfoModel SetAvailable(IEnumerable<DocumentInfo> documents)
         {
-            _available = documents ?? new List<DocumentInfo>();
+            _available = documents?.ToList() ?? new List<DocumentInfo>();
             return this;
         }
 
-        public DocumentsInfoModel SetSelected(List<DocumentInfo> documents)
+        public DocumentsInfoModel SetSelected(IEnumerable<DocumentInfo> documents)
         {
-            _selected = documents ?? new List<DocumentInfo>();
+            _selected = documents?.ToList() ?? new List<DocumentInfo>();
             return this;
         }
 
-        public List<DocumentInfo> GetAvailable() => _available;
+        /// <summary>The documents to choose from; without <paramref name="withLinks"/> only the project.</summary>
+        public List<DocumentInfo> GetAvailable(bool withLinks) => _available.Where(d => withLinks || d.LinkDocInst == null).ToList();
 
-        public List<DocumentInfo> GetSelected() => _selected;
-
-        /// <summary>The chosen documents; without <paramref name="includeLinks"/> only the main model among them.</summary>
-        public List<DocumentInfo> GetSelected(bool includeLinks) => includeLinks ? _selected : _selected.Where(d => d.LinkDocInst == null).ToList();
+        /// <summary>The chosen documents; without <paramref name="withLinks"/> only the project, when chosen.</summary>
+        public List<DocumentInfo> GetSelected(bool withLinks) => _selected.Where(d => withLinks || d.LinkDocInst == null).ToList();
     }
 }
