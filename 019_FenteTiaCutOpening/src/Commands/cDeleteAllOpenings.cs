@@ -13,31 +13,23 @@ using FenteTia.LoggingUtility;
 using FenteTia.BimCore.Models;
 using FenteTia.BimCore.Services.ElementProviders.ByCategories;
 using FenteTia.CollectionExtensions;
-using FenteTia.CutOpening.Commands.Models;
 using FenteTia.CutOpening.BL;
 using FenteTia.CutOpening.BL.Infrastructure.ExistingItems;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Models.Collections;
 using FenteTia.CutOpening.Structural.Models.Pair;
-using FenteTia.CutOpening.Structural.Persistence.ElementPairs;
-using FenteTia.CutOpening.Structural.Persistence.ElementPairs.Raw.Serializators;
-using FenteTia.CutOpening.Structural.Persistence.Structure2JSON.Models;
 using FenteTia.DataAnalytics.GoogleAnalytics;
 using FenteTia.Common.Excecutors.AppDomainBasedStatic;
 using FenteTia.CutOpening.Structural.Forms.DamperUI;
 using FenteTia.CutOpening.Structural.MepOpenings.UI.WPF;
 using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
-using FenteTia.CutOpening.Structural.Smart2D.DocView;
 using FenteTia.Utilities;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.CutOpening.Structural.FailureHandling;
 
-using FenteTia.CutOpening.Structural.UI.WPF.FormOpenings;
 using FenteTia.Revit.MenuBuilder.Enums;
 using FenteTia.CommonControls.UI.DialogService;
-using FenteTia.CutOpening.Structural.Persistence.Structure2JSON;
-using FenteTia.CutOpening.Structural.Smart2D;
 
 namespace FenteTia.CutOpening.Commands
 {

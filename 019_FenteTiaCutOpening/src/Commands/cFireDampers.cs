@@ -11,26 +11,19 @@ using FenteTia.ElementExtentions;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimCore.Services;
 using FenteTia.CutOpening.Mui;
-using FenteTia.CutOpening.Commands.Models;
 using FenteTia.Revit.MenuBuilder;
 using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities;
-using FenteTia.DataAnalytics.GoogleAnalytics.Payloads;
-using FenteTia.CutOpening.Structural.Persistence.ElementPairs;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.MepOpenings.UI.WPF;
 using System.IO.Compression;
 using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
 using FenteTia.Common.Excecutors.AppDomainBasedStatic;
 using FenteTia.CutOpening.Structural.Forms.DamperUI;
-using FenteTia.CommonControls.UI.UiHelper;
 using FenteTia.CutOpening.Commands;
 using System.Windows;
 using FenteTia.CutOpening.Structural.Commands;
-using FenteTia.CutOpening.Structural.Persistence.Dampers;
 using FenteTia.CommonControls.UI.DialogService;
-using FenteTia.CutOpening.Structural.Forms.DamperUI.InsertModify;
-using FenteTia.CutOpening.Structural.Forms.OpeningUI.InsertBaseInfo;
 using FenteTia.CutOpening.Structural.MepOpenings.Models;
 
 namespace FenteTia.CutOpening.Commands

@@ -17,9 +17,7 @@ using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.CutOpening.BL.Repos;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Structural;
-using FenteTia.CutOpening.Structural.Forms.ProgressGUI;
 using FenteTia.CutOpening.Structural.MepOpenings;
-using FenteTia.CutOpening.Structural.WpfControls;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.LoggingUtility;
@@ -77,7 +75,7 @@ namespace FenteTia.CutOpening.Commands
             coreController.DocH.StartTransactionGroup(CurrentPackage.Component.DisplayName);
             coreController.DocH.StartTransaction(CutOpeningMui.GetString("globalCaptionJoinUnjoinOpenings"),
                 new FailureHandlingPreprocessor(UiApp));
-            var configSet = new ConfigurationSet(doch, MepOpeningsConfig.ConfigClassesVM.ConfigurationVM.GetCurrentConfig(),
+            var configSet = new ConfigurationSet(doch, Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM.ConfigurationVM.GetCurrentConfig(),
                 OpeningSymbolsSelectionRepository.GetCurrentConfig(doch.DisplayUnitSystem.ToString()));
 
             try

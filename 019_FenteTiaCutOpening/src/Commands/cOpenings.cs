@@ -6,7 +6,6 @@ using FenteTia.LoggingUtility;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using FenteTia.CutOpening.Structural.Forms.OpeningMain;
 using FenteTia.CutOpening.Structural.Commands;
 using FenteTia.CutOpening.UI.Views;
 using FenteTia.ElementExtentions;

@@ -2,7 +2,6 @@ using Ac.AppApi.Controllers.Interfaces;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using FenteTia.CutOpening.Structural.Forms.OpeningMain;
 using FenteTia.CutOpening.Structural.MepOpenings;
 using FenteTia.CommonControls;
 using FenteTia.Common.Command;
@@ -41,7 +40,7 @@ namespace FenteTia.CutOpening.Commands
             var result = Result.Cancelled;
             // The instance is created only for its side effect and is never used afterwards.
             var ch = new CommonControlsHack();
-            var showResult = MepOpeningsConfig.TMainWindow2SCutOpeningShower.ShowForm(CutOpeningMui.GetString("cOpeningsConfiguration"), UiApp, cEHelp.GetHelpURL());
+            var showResult = Structural.MepOpenings.MepOpeningsConfig.TMainWindow2SCutOpeningShower.ShowForm(CutOpeningMui.GetString("cOpeningsConfiguration"), UiApp, cEHelp.GetHelpURL());
             // A null dialog result is treated the same as false.
             if (showResult.HasValue && showResult.Value)
             {

@@ -1,6 +1,5 @@
 using Ac.AppApi.Controllers.Interfaces;
 using FenteTia.Common.Command;
-using FenteTia.CutOpening.Structural.Forms.OpeningMain;
 using FenteTia.CommonControls;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

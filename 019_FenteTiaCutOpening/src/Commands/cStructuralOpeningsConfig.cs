@@ -10,7 +10,6 @@ using FenteTia.Repository.Repositories.Interfaces;
 using Ac.AppApi.Controllers.Interfaces;
 
 using FenteTia.Common.Command;
-using FenteTia.Common.Constants;
 
 using FenteTia.CutOpening.Structural.Persistance.StructuralOpeningsConfig;
 using FenteTia.CutOpening.Structural.Forms.StructuralOpening.ViewModels;
