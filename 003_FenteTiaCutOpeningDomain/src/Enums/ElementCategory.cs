@@ -3,6 +3,10 @@ namespace FenteTia.CutOpening.Domain.Enums;
 /// <summary>
 /// Category of the cutting element an opening is made for: ducts, pipes by system, trays, framing.
 /// </summary>
+/// <remarks>
+/// The classifier and the configuration name the same kinds differently (DuctRectangular and RectangularDuct,
+/// PipeHeating and HydronicPipe, ...): such names are one value.
+/// </remarks>
 public enum ElementCategory
 {
     /// <summary>
@@ -16,12 +20,8 @@ public enum ElementCategory
 
     // Ducts, duct fittings and accessories
     Duct,
-    DuctRound,
     DuctRectangular,
     DuctOval,
-    RoundDuct,
-    RectangularDuct,
-    OvalDuct,
     Ducts,
     Ducts_Round,
     Ducts_Rectangular,
@@ -56,11 +56,6 @@ public enum ElementCategory
     PipeRainWater,
     PipeCooling,
     PipeHeating,
-    FireProtectionPipe,
-    PlumbingPipe,
-    SanitaryPipe,
-    HydronicPipe,
-    OtherPipe,
     UtilityPipe,
 
     // Cable trays, conduits and cables
@@ -108,5 +103,16 @@ public enum ElementCategory
     Table,
     OtherFittingsSpecifications,
     SpecialFittingsSpecifications,
-    Other
+    Other,
+
+    // Other names of the kinds above.
+    DuctRound = Duct,
+    RoundDuct = Duct,
+    RectangularDuct = DuctRectangular,
+    OvalDuct = DuctOval,
+    FireProtectionPipe = PipeFireExtinguish,
+    PlumbingPipe = PipeCooling,
+    SanitaryPipe = PipeRainWater,
+    HydronicPipe = PipeHeating,
+    OtherPipe = PipeOther,
 }

@@ -146,6 +146,20 @@ namespace Autodesk.Revit.DB
             Location = new LocationCurve(line);
             HeightDirection = heightDirection;
             SetSize(width, height);
+            // The section as the size readers take it: height (or outer diameter), width (or inner diameter) and wall
+            // thickness (none: the stand-in's curves are sized by their outside).
+            foreach ((BuiltInParameter parameter, Func<object> value) in new (BuiltInParameter, Func<object>)[]
+            {
+                (BuiltInParameter.MEP_SECTION_HEIGHT_OR_OUTER_DIAMETER, () => Height),
+                (BuiltInParameter.MEP_SECTION_WIDTH_OR_INNER_DIAMETER, () => Width),
+                (BuiltInParameter.MEP_SECTION_WALL_THICKNESS, () => 0.0)
+            })
+            {
+                Parameter section = AddParameter(parameter.ToString(), StorageType.Double, parameter);
+                section.IsReadOnly = true;
+                section.Computed = value;
+            }
+
             if (CanBeInsulated)
             {
                 foreach (BuiltInParameter parameter in new[] { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, BuiltInParameter.RBS_CALCULATED_INSULATION_THICKNESS })

@@ -99,6 +99,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                 switch (element.SourceCategory)
                 {
                     case ElementCategory.Ducts:
+                    case ElementCategory.RoundDuct: case ElementCategory.RectangularDuct: case ElementCategory.OvalDuct:
                         insulationSettings = DuctsInsulations;
                         break;
                     case ElementCategory.DuctFitting:
@@ -110,6 +111,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                     case ElementCategory.PipeFitting:
                     case ElementCategory.PipeSegments:
                     case ElementCategory.FlexPipe:
+                    case ElementCategory.FireProtectionPipe: case ElementCategory.PlumbingPipe: case ElementCategory.SanitaryPipe: case ElementCategory.HydronicPipe: case ElementCategory.OtherPipe:
                         insulationSettings = PipesInsulations;
                         break;
                     case ElementCategory.Conduit:
