@@ -12,8 +12,8 @@ namespace FenteTia.BimCore.Models.Parameters
     /// A parameter of the program's own. On an element that <see cref="IsParamValidForElement"/> accepts, its value is
     /// the property that <see cref="PropertyValueProvider"/> / <see cref="PropertyValueSetter"/> read and write;
     /// elsewhere, and on a plain model element, it is the model parameter that <see cref="ParameterProvider"/> finds,
-    /// its value passed through <see cref="ValueConverterFromApi"/> when read and <see cref="ValueConverterToApi"/>
-    /// when written.
+    /// in the model's own units; read as text it is passed through <see cref="ValueConverterFromApi"/> (shown units).
+    /// <see cref="ValueConverterToApi"/> is the way back, for whoever takes a shown value.
     /// </summary>
     public class ParamInfoCustom : IParamInfoCustom
     {
@@ -80,14 +80,14 @@ namespace FenteTia.BimCore.Models.Parameters
                     return null;
                 }
 
-                object value = ValueConverterFromApi.Convert(ParameterProvider.Provide(element));
-                return asString ? value?.ToString() : value;
+                object value = ParameterProvider.Provide(element);
+                return asString ? ValueConverterFromApi.Convert(value)?.ToString() : value;
             }
             set
             {
                 if (element != null)
                 {
-                    ParameterProvider?.SetValue(element, ValueConverterToApi.Convert(value));
+                    ParameterProvider?.SetValue(element, value);
                 }
             }
         }

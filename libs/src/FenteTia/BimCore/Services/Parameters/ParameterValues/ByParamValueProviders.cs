@@ -5,27 +5,30 @@ namespace FenteTia.BimCore.Services.Parameters.ParameterValues
 {
     /// <summary>
     /// Reads and writes the value of the parameter that <see cref="ParameterProvider"/> finds on an element, as
-    /// <typeparamref name="T"/>. An element without that parameter, or with an empty one, reads null where
-    /// <c>nullWhenMissing</c> was asked, else the default value.
+    /// <typeparamref name="T"/>; with <c>searchInType</c>, the element's type is read when the element has no such
+    /// parameter. No parameter, or an empty one, reads the default value.
     /// </summary>
     public abstract class ByParamValueProvider<T> : IValueGeterAndSetter<Element, Parameter, object>
     {
-        private readonly bool _nullWhenMissing;
+        private readonly bool _searchInType;
 
-        protected ByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool nullWhenMissing)
+        protected ByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool searchInType)
         {
             ParameterProvider = parameterProvider;
-            _nullWhenMissing = nullWhenMissing;
+            _searchInType = searchInType;
         }
+
+        private Parameter Find(Element element) =>
+            ParameterProvider?.Provide(element) ?? (_searchInType && element != null ? ParameterProvider?.Provide(element.Document?.GetElement(element.GetTypeId())) : null);
 
         public IValueProvider<Element, Parameter> ParameterProvider { get; set; }
 
         public object Provide(Element element)
         {
-            Parameter parameter = ParameterProvider?.Provide(element);
+            Parameter parameter = Find(element);
             if (parameter == null || !parameter.HasValue)
             {
-                return _nullWhenMissing ? null : (object)default(T);
+                return default(T);
             }
 
             return Read(parameter);
@@ -33,7 +36,7 @@ namespace FenteTia.BimCore.Services.Parameters.ParameterValues
 
         public bool SetValue(Element element, object value)
         {
-            Parameter parameter = ParameterProvider?.Provide(element);
+            Parameter parameter = Find(element);
             return parameter != null && !parameter.IsReadOnly && value != null && Write(parameter, value);
         }
 
@@ -48,8 +51,8 @@ namespace FenteTia.BimCore.Services.Parameters.ParameterValues.Double
     /// <summary>A number parameter's value.</summary>
     public class DoubleByParamValueProvider : ByParamValueProvider<double>
     {
-        public DoubleByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool nullWhenMissing = false)
-            : base(parameterProvider, nullWhenMissing)
+        public DoubleByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool searchInType = false)
+            : base(parameterProvider, searchInType)
         {
         }
 
@@ -64,8 +67,8 @@ namespace FenteTia.BimCore.Services.Parameters.ParameterValues.String
     /// <summary>A parameter's value as text (a number parameter's as its shown text).</summary>
     public class StringByParamValueProvider : ByParamValueProvider<string>
     {
-        public StringByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool nullWhenMissing = false)
-            : base(parameterProvider, nullWhenMissing)
+        public StringByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool searchInType = false)
+            : base(parameterProvider, searchInType)
         {
         }
 
@@ -86,8 +89,8 @@ namespace FenteTia.BimCore.Services.Parameters.ParameterValues.Integer
     /// <summary>An integer parameter's value.</summary>
     public class IntegerByParamValueProvider : ByParamValueProvider<int>
     {
-        public IntegerByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool nullWhenMissing = false)
-            : base(parameterProvider, nullWhenMissing)
+        public IntegerByParamValueProvider(IValueProvider<Element, Parameter> parameterProvider, bool searchInType = false)
+            : base(parameterProvider, searchInType)
         {
         }
 
