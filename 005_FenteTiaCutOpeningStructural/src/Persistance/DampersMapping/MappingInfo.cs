@@ -23,10 +23,11 @@ namespace FenteTia.CutOpening.Structural.Persistance.DampersMapping
         /// <summary>The host types with their damper types.</summary>
         public List<MappingElementInfo> MappingElementsInfo { get; set; } = new List<MappingElementInfo>();
 
-        /// <summary>The mapping entries of the host type described by <paramref name="info"/>.</summary>
+        /// <summary>The damper types mapped to the host type described by <paramref name="info"/>, each with the profile column it was chosen in.</summary>
         public List<MappingElementInfo> GetInfoForElement(ElementInfoCS info)
         {
-            return MappingElementsInfo?.Where(m => m != null && m.IsFor(info)).ToList() ?? new List<MappingElementInfo>();
+            return MappingElementsInfo?.Where(m => m != null && m.IsFor(info)).SelectMany(m => m.mappedTo ?? new List<MappingElementInfo>()).ToList()
+                   ?? new List<MappingElementInfo>();
         }
 
         /// <summary>
@@ -43,7 +44,6 @@ namespace FenteTia.CutOpening.Structural.Persistance.DampersMapping
 
             string column = Enum.GetName(typeof(ConnectorProfileType), profile);
             MappingElementInfo damper = GetInfoForElement(new ElementInfoCS(host))
-                .SelectMany(m => m.mappedTo ?? new List<MappingElementInfo>())
                 .FirstOrDefault(d => d != null && d.MappingColumnName == column);
             if (damper == null)
             {

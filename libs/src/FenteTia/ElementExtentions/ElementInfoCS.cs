@@ -68,7 +68,7 @@ namespace FenteTia.ElementExtentions
                 return;
             }
 
-            Element type = element.Document.GetElement(element.GetTypeId());
+            Element type = element as ElementType ?? element.Document.GetElement(element.GetTypeId());
             string Text(Element e, BuiltInParameter p, string name) =>
                 e?.get_Parameter(p)?.AsValueString() ?? e?.LookupParameter(name)?.AsValueString() ?? string.Empty;
 

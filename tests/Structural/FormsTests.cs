@@ -1,0 +1,70 @@
+using System.Data;
+using System.Windows.Forms;
+
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using FenteTia.CutOpening.Structural;
+using FenteTia.CutOpening.Structural.Forms.DamperUI;
+using FenteTia.CutOpening.Structural.Forms.MenuControllers;
+using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
+using FenteTia.ElementExtentions;
+using Xunit;
+
+namespace FenteTia.CutOpening.Tests.Structural
+{
+    /// <summary>The WinForms forms of 005 opened (under Xvfb) over a stand-in document, showing its rows.</summary>
+    public class FormsTests
+    {
+        private readonly Document _doc = new Document();
+        private readonly UIApplication _uiApp;
+
+        public FormsTests()
+        {
+            _uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(_doc) };
+        }
+
+        private FamilySymbol NewDamperType(string name) =>
+            new FamilySymbol(new Family(_doc, _doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctAccessory), "Fire Damper"), name);
+
+        [Fact]
+        public void DamperMappingFormListsHostTypesWithTheirSavedDamper()
+        {
+            var concrete = new WallType(_doc, "Concrete 200");
+            new WallType(_doc, "Brick 120");
+            FamilySymbol damper = NewDamperType("D200");
+            List<MappingElementInfo> choices = MappingElementInfo.CreateMappingElementsInfo(ConnectorProfileType.Round, new List<Element> { damper });
+            MappingElementInfo concreteEntry = MappingElementInfo.CreateMappingElementInfo(new ElementInfoCS(concrete));
+            concreteEntry.mappedTo = new List<MappingElementInfo> { choices[0] };
+            using (var t = new Transaction(_doc, "mapping"))
+            {
+                t.Start();
+                MappingPersistance.WriteElementPairCollectionForDocument(_doc, new MappingInfo(new List<MappingElementInfo> { concreteEntry }));
+                t.Commit();
+            }
+
+            using (var form = new FormDampersConfiguration())
+            {
+                var bidData = form.bidData;
+                bidData.MappingColumnsData = new List<MappingColumnData> { new MappingColumnData(new DataColumn("Round", typeof(MappingElementInfo)), choices) };
+                bidData.DocumentHolder = new DocumentContainer(_uiApp, false);
+                bidData.BidDataHolder.DocumentHolder = bidData.DocumentHolder;
+                bidData.BidDataHolder.FormDefaultGrouping = GlobalParametersOpenings.DefaultInitialDampersConfigurationGrouping();
+                bidData.BidDataHolder.FormDefaultParameters = GlobalParametersOpenings.DefaultInitialDampersConfigurationParameters();
+                bidData.InitializeCommandsManager(new BidDataMenuCommands_DampersConfiguration(bidData));
+                bidData.BidDataHolder.AllElements = ElementInfoCS.ConvertElementsToElementInfoCSList(_doc,
+                    _doc.Elements.OfType<HostObjAttributes>().Cast<Element>().ToList());
+                bidData.BidDataHolder.BuildTable();
+                bidData.AddDampersConfigurationColumnsAndFillInitialData(MappingPersistance.ReadDampertMappingInfoForDocument(_doc));
+                bidData.UpdateTree();
+
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
+
+                Assert.Equal(2, bidData.dataGridView.Rows.Count);
+                DataGridViewRow concreteRow = bidData.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Type"].Value == "Concrete 200");
+                Assert.Equal(choices[0], concreteRow.Cells["Round"].Value);
+                form.Close();
+            }
+        }
+    }
+}
