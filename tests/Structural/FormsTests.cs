@@ -4,7 +4,16 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using FenteTia.CutOpening.Structural;
+using Autodesk.Revit.DB.Mechanical;
+using FenteTia.CutOpening.Structural.Enums;
+using FenteTia.CutOpening.Structural.Forms.Controllers;
 using FenteTia.CutOpening.Structural.Forms.DamperUI;
+using FenteTia.CutOpening.Structural.Forms.OpeningInterferenceReader;
+using FenteTia.CutOpening.Structural.Forms.StructuralOpenings;
+using FenteTia.CutOpening.Structural.Models.Pair;
+using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
+using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
+using FenteTia.Revit.Extentions.BIDGUI.UserControls;
 using FenteTia.CutOpening.Structural.Forms.MenuControllers;
 using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
 using FenteTia.ElementExtentions;
@@ -64,6 +73,54 @@ namespace FenteTia.CutOpening.Tests.Structural
                 DataGridViewRow concreteRow = bidData.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Type"].Value == "Concrete 200");
                 Assert.Equal(choices[0], concreteRow.Cells["Round"].Value);
                 form.Close();
+            }
+        }
+
+        /// <summary>Two ducts crossing a wall, as pairs of the grid; the grid is filled as the forms' show managers fill it.</summary>
+        private int ShowPairs(Form form, UcBidData bidData, ModelDataAnalyzerOld coData, bool byHost)
+        {
+            var wall = new Wall(_doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), 1);
+            var pairs = new[] { 5.0, 12.0 }.Select(x =>
+                new ElementPair(new Duct(_doc, Line.CreateBound(new XYZ(x, -5, 3), new XYZ(x, 5, 3)), ConnectorProfileType.Rectangular, 1, 0.5), wall)).ToList();
+            coData.InsertedPairs = pairs;
+            bidData.DocumentHolder = coData.DocManager.DocH;
+            bidData.BidDataHolder.DocumentHolder = bidData.DocumentHolder;
+            bidData.BidDataHolder.HiddenColumns = new List<string> { GlobalParametersOpenings.ColumnNamePairGuid, "COPseudoUID" };
+            bidData.BidDataHolder.FormDefaultGrouping = GlobalParametersOpenings.DefaultInitialGrouping();
+            bidData.BidDataHolder.FormDefaultParameters = GlobalParametersOpenings.DefaultInitialStructuralOpeningsParameters();
+            bidData.BidDataHolder.AddAdditionalDataForTable = TableBuilderExtensions.AddStructuralOpeningsData;
+            bidData.ITreeViewController = byHost ? new TreeViewControllerOpeningsByHostElement(bidData) : new TreeViewControllerOpeningsByCuttingElement(bidData);
+            bidData.InitializeContentControllers(false, false, false, "", "", "");
+            bidData.BidDataHolder.AllElements = pairs.ConvertElementPairsToElementInfoCSList(_doc);
+            bidData.BidDataHolder.BuildTable();
+            bidData.UpdateTree();
+            form.Show();
+            System.Windows.Forms.Application.DoEvents();
+            int rows = bidData.dataGridView.Rows.Count;
+            form.Close();
+            return rows;
+        }
+
+        [Fact]
+        public void OpeningFormsShowARowForEachElementOfEachPair()
+        {
+            var coBim = new CoBimCoreManager(_uiApp, false);
+            using (var structural = new FormStructuralOpenings())
+            {
+                structural.bidData.COData = new ModelDataAnalyzerOld(coBim);
+                Assert.Equal(4, ShowPairs(structural, structural.bidData, structural.bidData.COData, true));
+            }
+
+            using (var openings = new FormInsertModifyOpenings(null, null, null))
+            {
+                openings.bidData.COData = new ModelDataAnalyzerOld(coBim);
+                Assert.Equal(4, ShowPairs(openings, openings.bidData, openings.bidData.COData, false));
+            }
+
+            using (var dampers = new FormInsertModifyDampers())
+            {
+                dampers.bidData.COData = new ModelDataAnalyzerOld(coBim);
+                Assert.Equal(4, ShowPairs(dampers, dampers.bidData, dampers.bidData.COData, false));
             }
         }
     }
