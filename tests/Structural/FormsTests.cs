@@ -72,7 +72,15 @@ namespace FenteTia.CutOpening.Tests.Structural
                 Assert.Equal(2, bidData.dataGridView.Rows.Count);
                 DataGridViewRow concreteRow = bidData.dataGridView.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Type"].Value == "Concrete 200");
                 Assert.Equal(choices[0], concreteRow.Cells["Round"].Value);
-                form.Close();
+
+                // OK keeps the mapping in the document: the brick type now gets the damper too, the concrete one keeps it.
+                DataRow brick = bidData.BidDataHolder.DT.Rows.Cast<DataRow>().Single(r => (string)r["Type"] == "Brick 120");
+                brick["Round"] = choices[0];
+                form.bidData_OkClick(form, EventArgs.Empty);
+                MappingInfo saved = MappingPersistance.ReadDampertMappingInfoForDocument(_doc);
+                Assert.Equal(new[] { "Brick 120", "Concrete 200" }, saved.MappingElementsInfo.Select(m => m.Type).OrderBy(t => t));
+                Assert.All(saved.MappingElementsInfo, m => Assert.Equal("D200", Assert.Single(m.mappedTo).Type));
+                Assert.Equal(DialogResult.OK, form.DialogResult);
             }
         }
 
