@@ -45,6 +45,18 @@ namespace Autodesk.Revit.DB
         /// <summary>Metric or imperial: how the model shows lengths.</summary>
         public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
 
+        private Units _units;
+
+        /// <summary>The model's display units; those of its unit system until set.</summary>
+        public Units GetUnits() => _units ?? new Units(DisplayUnitSystem);
+
+        public void SetUnits(Units units) => _units = units;
+
+        /// <summary>The id of the model's version, the same for the whole session.</summary>
+        public Guid VersionGuid { get; } = Guid.NewGuid();
+
+        public static DocumentVersion GetDocumentVersion(Document document) => new DocumentVersion(document.VersionGuid);
+
         /// <summary>The view the user works in; set by the host or the test.</summary>
         public View ActiveView { get; set; }
 
@@ -126,5 +138,13 @@ namespace Autodesk.Revit.DB
         public ProjectInfo(Document document) : base(document, null, "Project Name")
         {
         }
+    }
+
+    /// <summary>A model's version id.</summary>
+    public class DocumentVersion
+    {
+        public DocumentVersion(Guid versionGuid) => VersionGUID = versionGuid;
+
+        public Guid VersionGUID { get; }
     }
 }

@@ -33,5 +33,21 @@ namespace FenteTia.CollectionExtensions
                 action(item);
             }
         }
+
+        /// <summary>The items with distinct keys, the first of each key kept, in their order.</summary>
+        public static List<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> key)
+        {
+            var seen = new HashSet<TKey>();
+            return source?.Where(item => seen.Add(key(item))).ToList() ?? new List<T>();
+        }
+
+        /// <summary>Adds the items of every group of the dictionary.</summary>
+        public static void AddRange<TKey, T>(this List<T> list, Dictionary<TKey, List<T>> groups)
+        {
+            foreach (List<T> group in groups?.Values ?? Enumerable.Empty<List<T>>())
+            {
+                list.AddRange(group ?? new List<T>());
+            }
+        }
     }
 }

@@ -20,6 +20,11 @@ namespace FenteTia.Common.Model
             Name = name;
         }
 
+        /// <summary>A value shown under <paramref name="name"/>, with no id.</summary>
+        public DisplayModel(string name, T value) : this(value, null, name)
+        {
+        }
+
         public T Value { get; }
         public string Id { get; }
         public string Name { get; }
@@ -37,7 +42,6 @@ namespace FenteTia.Common.Model
     {
         public static DisplayModel<T> ToDisplayModel<T>(this T value, string id, string name) => new DisplayModel<T>(value, id, name);
 
-        /// <summary>The value shown under <paramref name="name"/>, which is also its id.</summary>
-        public static DisplayModel<T> ToDisplayModel<T>(this T value, string name) => new DisplayModel<T>(value, name, name);
+        public static DisplayModel<T> ToDisplayModel<T>(this T value, string name) => new DisplayModel<T>(name, value);
     }
 }
