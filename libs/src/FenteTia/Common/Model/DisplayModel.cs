@@ -13,6 +13,10 @@ namespace FenteTia.Common.Model
     {
         private bool _isSelected;
 
+        public DisplayModel(string name, T value) : this(value, null, name)
+        {
+        }
+
         public DisplayModel(T value, string id, string name)
         {
             Value = value;
@@ -35,6 +39,8 @@ namespace FenteTia.Common.Model
 
     public static class DisplayModelExtensions
     {
+        public static DisplayModel<T> ToDisplayModel<T>(this T value, string name) => new DisplayModel<T>(name, value);
+
         public static DisplayModel<T> ToDisplayModel<T>(this T value, string id, string name) => new DisplayModel<T>(value, id, name);
     }
 }

@@ -34,6 +34,8 @@ namespace FenteTia.CommonControls.UI.Progress
         IProgressReportService SetParentsUiState(ViewModelBase parent);
 
         void Show(string title = "", string comment = "");
+        /// <summary>Shows the progress, with its cancel button when asked.</summary>
+        void Show(bool withCancelButton);
         void Hide();
         void Reset();
         void SetTitle(string title);
@@ -76,6 +78,15 @@ namespace FenteTia.CommonControls.UI.Progress
             }
 
             Raise(ProgressReportType.Init, title, comment);
+        }
+
+        public void Show(bool withCancelButton)
+        {
+            Show();
+            if (withCancelButton)
+            {
+                ShowCancelButton();
+            }
         }
 
         public void Hide()

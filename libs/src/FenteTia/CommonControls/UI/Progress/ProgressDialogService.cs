@@ -35,7 +35,7 @@ namespace FenteTia.CommonControls.UI.Progress
                     _window = new Window
                     {
                         Title = e.Title,
-                        Content = new StackPanel { Children = { _comment, new ProgressBar { IsIndeterminate = true, Height = 12, Margin = new Thickness(12) } } },
+                        Content = new StackPanel { Children = { _comment, new System.Windows.Controls.ProgressBar { IsIndeterminate = true, Height = 12, Margin = new Thickness(12) } } },
                         Topmost = _topMost,
                         Width = 360,
                         SizeToContent = SizeToContent.Height,
