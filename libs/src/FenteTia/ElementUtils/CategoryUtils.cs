@@ -4,9 +4,8 @@ namespace FenteTia.ElementUtils
 {
     public static class CategoryUtils
     {
-        /// <summary>The categories of <paramref name="elements"/>, each once, in the order first met.</summary>
+        /// <summary>The categories of <paramref name="elements"/>, each once, in order of first occurrence.</summary>
         public static List<Category> ExtractAvailableCategoriesFromElements(this IEnumerable<Element> elements) =>
-            (elements ?? Enumerable.Empty<Element>()).Where(e => e?.Category != null)
-                .GroupBy(e => e.Category.Id.Value).Select(g => g.First().Category).ToList();
+            (elements ?? Enumerable.Empty<Element>()).Where(e => e?.Category != null).Select(e => e.Category).GroupBy(c => c.Id.Value).Select(g => g.First()).ToList();
     }
 }

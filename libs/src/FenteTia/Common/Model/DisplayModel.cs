@@ -13,16 +13,15 @@ namespace FenteTia.Common.Model
     {
         private bool _isSelected;
 
+        public DisplayModel(string name, T value) : this(value, null, name)
+        {
+        }
+
         public DisplayModel(T value, string id, string name)
         {
             Value = value;
             Id = id;
             Name = name;
-        }
-
-        /// <summary>A value shown under <paramref name="name"/>, with no id.</summary>
-        public DisplayModel(string name, T value) : this(value, null, name)
-        {
         }
 
         public T Value { get; }
@@ -40,8 +39,8 @@ namespace FenteTia.Common.Model
 
     public static class DisplayModelExtensions
     {
-        public static DisplayModel<T> ToDisplayModel<T>(this T value, string id, string name) => new DisplayModel<T>(value, id, name);
-
         public static DisplayModel<T> ToDisplayModel<T>(this T value, string name) => new DisplayModel<T>(name, value);
+
+        public static DisplayModel<T> ToDisplayModel<T>(this T value, string id, string name) => new DisplayModel<T>(value, id, name);
     }
 }
