@@ -25,6 +25,7 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
         public Panel panelGrid;
         public TableLayoutPanel tableLayoutPanelMainControl;
         public Button ButtonSelectCategories;
+        public Button ButtonConfigureGrouping;
         public Button ButtonOK;
         public Button ButtonCancel;
         public ElementViewControl _elementViewControl;
@@ -45,12 +46,16 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
             splitContainerTreeAndDataGridView.Panel1.Controls.Add(treeView);
             splitContainerTreeAndDataGridView.Panel2.Controls.Add(panelGrid);
             ButtonSelectCategories = new Button { Name = "buttonSelectCategories", Text = "...", AutoSize = true };
+            ButtonConfigureGrouping = new Button { Name = "buttonConfigureGrouping", Text = Ac.Mui.Localization.GetString("buttonConfigureGrouping", "Grouping..."), AutoSize = true };
             ButtonOK = new Button { Name = "buttonOK", Text = "OK", AutoSize = true };
             ButtonCancel = new Button { Name = "buttonCancel", Text = "Cancel", AutoSize = true };
-            tableLayoutPanelMainControl = new TableLayoutPanel { Name = "tableLayoutPanelMainControl", Dock = DockStyle.Bottom, AutoSize = true, ColumnCount = 4, RowCount = 1 };
-            tableLayoutPanelMainControl.Controls.Add(ButtonSelectCategories, 0, 0);
-            tableLayoutPanelMainControl.Controls.Add(ButtonOK, 2, 0);
-            tableLayoutPanelMainControl.Controls.Add(ButtonCancel, 3, 0);
+            tableLayoutPanelMainControl = new TableLayoutPanel { Name = "tableLayoutPanelMainControl", Dock = DockStyle.Bottom, AutoSize = true, ColumnCount = 5, RowCount = 1 };
+            // The first column is left free for a legend or a file box of the form; the buttons follow it.
+            tableLayoutPanelMainControl.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            tableLayoutPanelMainControl.Controls.Add(ButtonSelectCategories, 1, 0);
+            tableLayoutPanelMainControl.Controls.Add(ButtonConfigureGrouping, 2, 0);
+            tableLayoutPanelMainControl.Controls.Add(ButtonOK, 3, 0);
+            tableLayoutPanelMainControl.Controls.Add(ButtonCancel, 4, 0);
             Controls.Add(splitContainerTreeAndDataGridView);
             Controls.Add(tableLayoutPanelMainControl);
 
@@ -61,6 +66,7 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
             dataGridView.CellValidating += (s, e) => dataGridView_CellValidating(s, e);
             dataGridView.CellDoubleClick += (s, e) => dataGridView_CellDoubleClick(s, e);
             dataGridView.CellValueChanged += (s, e) => dataGridView_CellValueChanged(s, e);
+            ButtonConfigureGrouping.Click += (s, e) => buttonConfigureGrouping_Click(s, e);
             ButtonOK.Click += (s, e) => OKClick?.Invoke(s, e);
             ButtonCancel.Click += (s, e) => CancelClick?.Invoke(s, e);
         }
