@@ -13,6 +13,7 @@ using FenteTia.CutOpening.Structural.Forms.StructuralOpenings;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair;
 using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
+using FenteTia.Revit.Extentions.BIDGUI.CommandsController;
 using FenteTia.Revit.Extentions.BIDGUI.UserControls;
 using FenteTia.CutOpening.Structural.Forms.MenuControllers;
 using FenteTia.CutOpening.Structural.Persistance.DampersMapping;
@@ -85,14 +86,17 @@ namespace FenteTia.CutOpening.Tests.Structural
         }
 
         /// <summary>Two ducts crossing a wall, as pairs of the grid; the grid is filled as the forms' show managers fill it.</summary>
-        private int ShowPairs(Form form, UcBidData bidData, ModelDataAnalyzerOld coData, bool byHost)
+        private int ShowPairs(Form form, UcBidData bidData, ModelDataAnalyzerOld coData, bool byHost, BidDataCommandsController commands)
         {
+            bidData.InitializeCommandsManager(commands);
             var wall = new Wall(_doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), 1);
             var pairs = new[] { 5.0, 12.0 }.Select(x =>
                 new ElementPair(new Duct(_doc, Line.CreateBound(new XYZ(x, -5, 3), new XYZ(x, 5, 3)), ConnectorProfileType.Rectangular, 1, 0.5), wall)).ToList();
             bidData.ITreeViewController = byHost ? new TreeViewControllerOpeningsByHostElement(bidData) : new TreeViewControllerOpeningsByCuttingElement(bidData);
             ShowPairsIn(form, bidData, coData, pairs);
             int rows = bidData.dataGridView.Rows.Count;
+            // The form's grid commands are in the grid's context menu under their names.
+            Assert.Contains(GlobalConstants.menuItemCopyToClipboard, bidData.CommandsController.contextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name));
             form.Close();
             return rows;
         }
@@ -122,19 +126,19 @@ namespace FenteTia.CutOpening.Tests.Structural
             using (var structural = new FormStructuralOpenings())
             {
                 structural.bidData.COData = new ModelDataAnalyzerOld(coBim);
-                Assert.Equal(4, ShowPairs(structural, structural.bidData, structural.bidData.COData, true));
+                Assert.Equal(4, ShowPairs(structural, structural.bidData, structural.bidData.COData, true, new BidDataMenuCommands_StructuralOpenings(structural)));
             }
 
             using (var openings = new FormInsertModifyOpenings(null, null, null))
             {
                 openings.bidData.COData = new ModelDataAnalyzerOld(coBim);
-                Assert.Equal(4, ShowPairs(openings, openings.bidData, openings.bidData.COData, false));
+                Assert.Equal(4, ShowPairs(openings, openings.bidData, openings.bidData.COData, false, new BidDataMenuCommands_InserModify(openings)));
             }
 
             using (var dampers = new FormInsertModifyDampers())
             {
                 dampers.bidData.COData = new ModelDataAnalyzerOld(coBim);
-                Assert.Equal(4, ShowPairs(dampers, dampers.bidData, dampers.bidData.COData, false));
+                Assert.Equal(4, ShowPairs(dampers, dampers.bidData, dampers.bidData.COData, false, new BidDataMenuCommands_InserModifyDampers(dampers)));
             }
         }
 
