@@ -1,20 +1,33 @@
-using System.Windows;
 using System.Windows.Media;
 using FenteTia.Wpf.Styles;
 
 namespace FenteTia.Wpf.Controls
 {
-    /// <summary>The shared theme resources for WPF: brushes of the theme colors, and resources by name.</summary>
+    /// <summary>
+    /// The shared resources of the tools' windows (icons, templates, brushes) by key: the window that loads the theme
+    /// puts them here, and code without a window of its own reads them; a theme key nobody put gives a brush of the
+    /// theme's color, any other key nobody put gives null.
+    /// </summary>
     public static class SharedResources
     {
-        /// <summary>A brush of the color of <paramref name="key"/>.</summary>
-        public static Brush GetResource(ThemeResourceKey key)
-        {
-            System.Drawing.Color c = SharedResourcesExtensions.GetColor(key);
-            return new SolidColorBrush(Color.FromArgb(c.A, c.R, c.G, c.B));
-        }
+        private static readonly Dictionary<object, object> Resources = new Dictionary<object, object>();
 
-        /// <summary>The resource of that name in the application's resources; null when there is none.</summary>
-        public static object GetResource(string key) => Application.Current?.TryFindResource(key);
+        public static void SetResource(object key, object value) => Resources[key] = value;
+
+        public static object GetResource(object key)
+        {
+            if (key != null && Resources.TryGetValue(key, out object value))
+            {
+                return value;
+            }
+
+            if (key is ThemeResourceKey theme)
+            {
+                System.Drawing.Color c = SharedResourcesExtensions.GetColor(theme);
+                return new SolidColorBrush(Color.FromArgb(c.A, c.R, c.G, c.B));
+            }
+
+            return null;
+        }
     }
 }
