@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using FenteTia.BimCore.ExtensionMethods;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimTreeCore.Converters;
 using FenteTia.BimTreeCore.ViewModels.ModelPropertiesViewModels;

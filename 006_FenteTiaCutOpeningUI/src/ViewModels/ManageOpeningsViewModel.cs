@@ -23,7 +23,6 @@ using FenteTia.CommonControls.UI.Progress;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CutOpening.BL;
-using FenteTia.CutOpening.BL.Commands;
 using FenteTia.CutOpening.BL.HelperClasses.DataStructures;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;

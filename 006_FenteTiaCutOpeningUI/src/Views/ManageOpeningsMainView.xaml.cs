@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.UI;
 using FenteTia.Wpf.Extensions.Base;
 using FenteTia.Revit.Extentions;
-using FenteTia.CutOpening.BL.OpeningConfiguration;
 using FenteTia.CutOpening.Domain;
 using FenteTia.CutOpening.UI.ViewModels;
 using Binding = System.Windows.Data.Binding;

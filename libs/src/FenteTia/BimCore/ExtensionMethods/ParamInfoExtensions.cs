@@ -18,6 +18,17 @@ namespace FenteTia.BimCore.ExtensionMethods
         public static bool IsValidForElement(this IParamInfo parameter, IBimElement element) =>
             parameter is not ParamInfoCustom custom || custom.IsParamValidForElement == null || custom.IsParamValidForElement(element);
 
+        /// <summary>One parameter for each name and kind of value: parameters of the categories that are the same column.</summary>
+        public static List<IParamInfo> GroupParamsByNameAndValueType(this IEnumerable<IParamInfo> parameters) =>
+            parameters.GroupBy(p => (p.Name, p.ValueType)).Select(g => g.First()).ToList();
+
+        /// <summary>The value converted; as text when <paramref name="asText"/>.</summary>
+        public static object Convert(this Common.ValueConverter.IValueConverter converter, object value, bool asText)
+        {
+            object converted = converter.Convert(value);
+            return asText ? converted?.ToString() : converted;
+        }
+
         public static ParamInfoDto ToDto(this IParamInfo parameter) => new ParamInfoDto
         {
             Uid = parameter.Uid,

@@ -12,5 +12,11 @@ namespace FenteTia.BimTreeCore.Persistance
 
         /// <summary>The parameters shown as columns, in order.</summary>
         public List<ParamInfoUidDto> ColumnParameterGuids { get; set; } = new List<ParamInfoUidDto>();
+
+        /// <summary>The groups of parameters offered for grouping.</summary>
+        public List<string> GroupingParametersGroupsGuids { get; set; } = new List<string>();
+
+        /// <summary>Whether the section box of the 3D view follows the selected elements.</summary>
+        public bool ShowDynamicSectionBox { get; set; }
     }
 }

@@ -15,8 +15,17 @@ namespace FenteTia.BimCore.Models.Parameters
     /// its value passed through <see cref="ValueConverterFromApi"/> when read and <see cref="ValueConverterToApi"/>
     /// when written.
     /// </summary>
-    public class ParamInfoCustom : IParamInfoCustom
+    public class ParamInfoCustom : IParamInfoCustom, IAlternativeParamInfo
     {
+        public string NameSource => $"{Name} ({Source})";
+        public Enumerations.DisplayGroupType DisplayGroup { get; set; }
+
+        /// <summary>True when the value can be written neither to the element nor to a model parameter.</summary>
+        public bool IsReadOnly => PropertyValueSetter == null && ParameterProvider == null;
+
+        /// <summary>This parameter where it holds a value of its own for the element, else the model parameter it stands for.</summary>
+        public IParamInfo GetParameter(IBimElement element) => HasProperty(element) || ActualParamInfo == null ? this : ActualParamInfo;
+
         public string Name { get; set; }
         public List<string> AlternativeNames { get; set; } = new List<string>();
         public string Uid { get; set; }

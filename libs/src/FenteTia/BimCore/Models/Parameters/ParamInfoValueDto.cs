@@ -26,5 +26,14 @@ namespace FenteTia.BimCore.Models.Parameters
         public static ParamInfoUidDto Create(string uid) => new ParamInfoUidDto { Uid = uid };
 
         public static ParamInfoUidDto Create(string uid, string alternativeUid) => new ParamInfoUidDto { Uid = uid, AlternativeUid = alternativeUid };
+
+        /// <summary>The ids of the parameter, and of the model parameter it stands for, if any.</summary>
+        public static ParamInfoUidDto Create(IParamInfo parameter) =>
+            Create(parameter.Uid, (parameter as ParamInfoCustom)?.ActualParamInfo?.Uid);
+
+        /// <summary>Whether <paramref name="parameter"/> is the parameter stored here, by either id.</summary>
+        public bool Contains(IParamInfo parameter) =>
+            ExtensionMethods.ParamInfoExtensions.SameOrAlternativeUid(parameter, Uid)
+            || AlternativeUid != null && ExtensionMethods.ParamInfoExtensions.SameOrAlternativeUid(parameter, AlternativeUid);
     }
 }

@@ -85,6 +85,14 @@ namespace FenteTia.BimCore.Services.Parameters
 
         public IValueGeterAndSetter<Element, Parameter, object> ParameterProvider { get; }
 
+        public string NameSource => $"{Name} ({Source})";
+        public Enumerations.DisplayGroupType DisplayGroup { get; set; }
+
+        /// <summary>False: a model parameter's own read-only state shows when the value is written.</summary>
+        public bool IsReadOnly => false;
+
+        public Common.ValueConverter.IValueConverter ValueConverterFromApi { get; } = new ValueConverter.EmptyValueConverter();
+
         public string Name { get; }
         public string Uid { get; }
 
