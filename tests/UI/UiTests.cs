@@ -4,6 +4,8 @@ using Autodesk.Revit.UI;
 using FenteTia.BimCore.Models.BimElement;
 using FenteTia.BimCore.Models.Categories;
 using FenteTia.BimCore.Models.Documents;
+using FenteTia.BimCore.Models.Parameters;
+using FenteTia.BimTreeCore.ViewModels.ModelPropertiesViewModels;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Clipper;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements.Host;
@@ -11,6 +13,7 @@ using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 using FenteTia.CutOpening.Domain.DTO.IntersectionCategories;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.UI.Extentions;
+using FenteTia.CutOpening.UI.ViewModels.BimProperties;
 using FenteTia.CutOpening.UI.ViewModels.InterferenceCategories;
 using FenteTia.ElementExtentions;
 using Prism.Events;
@@ -65,6 +68,24 @@ namespace FenteTia.CutOpening.Tests.UI
             vm.HostCategoriesVm.Items.Single(i => i.Cat == floors).IsSelected = true;
             Assert.Empty(vm.UiErrors);
             Assert.Same(floors, vm.GetHost().GetSelected().Single());
+        }
+
+        [Fact]
+        public void GridValuesAreReadOncePerRowUntilTheCacheIsCleared()
+        {
+            int reads = 0;
+            var parameter = new ParamInfoCustom { Name = "Mark", Uid = "mark", PropertyValueProvider = e => ++reads };
+            var wall = ElementAndDocInstance.Create(new Wall(_doc, Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), 1));
+            var row = new BimElementDisplayModel("g", "r", wall.UID, 1, wall);
+            var collector = new ParameterValuesCollector();
+
+            collector.Collect(row, new List<IParamInfo> { parameter });
+            collector.Collect(row, new List<IParamInfo> { parameter });
+            Assert.Equal(1, row.ParameterValues["mark"]);
+
+            collector.ClearCache();
+            collector.Collect(row, new List<IParamInfo> { parameter });
+            Assert.Equal(2, row.ParameterValues["mark"]);
         }
     }
 }
