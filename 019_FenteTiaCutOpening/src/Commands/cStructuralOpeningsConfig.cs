@@ -76,8 +76,8 @@ namespace FenteTia.CutOpening.Commands
             IRepository<StructuralOpeningsSettings> rep = StructuralOpeningsSettings.ConstructRepository();
 
             var vm = new StructuralOpeningsSettingsMainViewModel(
-                docContainer: docContainer
-                , rep: rep
+                docH: docContainer
+                , settingsRep: rep
                 );
 
             return vm;

@@ -69,6 +69,10 @@ namespace FenteTia.BimCore.Services.ElementProviders.ByCategories
             return this;
         }
 
+        /// <summary>The categories given as the categories themselves (as the elements carry them).</summary>
+        public ByDocumentInfoProvider ForCategories(List<Category> categories) =>
+            ForCategories(categories?.Where(c => c != null).Select(c => c.BuiltInCategory).Distinct().ToList());
+
         public ByDocumentInfoProvider ByView(View view)
         {
             _view = view;
