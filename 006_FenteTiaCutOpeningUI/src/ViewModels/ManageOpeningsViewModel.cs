@@ -5,34 +5,28 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using FenteTia.BimCore.Models.Lists;
 using FenteTia.BimCore.Models.Parameters;
 using FenteTia.BimTreeCore.Resources;
-using FenteTia.BimTreeCore.UI.Commands;
 using FenteTia.BimTreeCore.UI.Events;
 using FenteTia.BimTreeCore.UI.Grouping;
 using FenteTia.BimTreeCore.UI.Model;
 using FenteTia.BimTreeCore.UI.Tools;
 using FenteTia.BimTreeCore.UI.TreeOrganizerViews;
 using FenteTia.BimTreeCore.ViewModels.MenuManager;
-using FenteTia.BimTreeCore.ViewModels.Tree;
 using FenteTia.CollectionExtensions;
 using FenteTia.Common.Events;
 using FenteTia.Common.Excecutors.Implementations;
 using FenteTia.Common.Excecutors.Interfaces;
 using FenteTia.Common.Infrastructure;
-using FenteTia.Common.UI.Commands;
 using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.CommonControls.UI.Progress;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CutOpening.BL;
-using FenteTia.CutOpening.BL.Commands;
 using FenteTia.CutOpening.BL.HelperClasses.DataStructures;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
 using FenteTia.CutOpening.Domain.DTO.BimSettings;
-using FenteTia.CutOpening.Domain.DTO.Configuration;
 using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.MepOpenings;
@@ -51,7 +45,6 @@ using FenteTia.CutOpening.UI.Views.InterferenceCategories;
 using FenteTia.ElementExtentions;
 using FenteTia.LoggingUtility;
 using FenteTia.Repository.Repositories.Interfaces;
-using FenteTia.Revit.Extentions.Elements;
 using FenteTia.Utilities;
 using FenteTia.Utilities.Comparers;
 using FenteTia.Wpf.Extensions.Base;
@@ -62,7 +55,7 @@ using CutOpeningMui = FenteTia.CutOpening.Mui.CutOpeningMui;
 
 namespace FenteTia.CutOpening.UI.ViewModels
 {
-  public class ManageOpeningsViewModel : ViewModelBaseWithUIValidation, IRequiredFieldSetter<Window, ManageOpeningsViewModel>
+  public partial class ManageOpeningsViewModel : ViewModelBaseWithUIValidation, IRequiredFieldSetter<Window, ManageOpeningsViewModel>
   {
     private IExecutor<Action> _taskExecutor;
     private IEventAggregator _eventAggregator;

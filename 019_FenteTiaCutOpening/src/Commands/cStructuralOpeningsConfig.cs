@@ -10,7 +10,6 @@ using FenteTia.Repository.Repositories.Interfaces;
 using Ac.AppApi.Controllers.Interfaces;
 
 using FenteTia.Common.Command;
-using FenteTia.Common.Constants;
 
 using FenteTia.CutOpening.Structural.Persistance.StructuralOpeningsConfig;
 using FenteTia.CutOpening.Structural.Forms.StructuralOpening.ViewModels;
@@ -77,8 +76,8 @@ namespace FenteTia.CutOpening.Commands
             IRepository<StructuralOpeningsSettings> rep = StructuralOpeningsSettings.ConstructRepository();
 
             var vm = new StructuralOpeningsSettingsMainViewModel(
-                docContainer: docContainer
-                , rep: rep
+                docH: docContainer
+                , settingsRep: rep
                 );
 
             return vm;

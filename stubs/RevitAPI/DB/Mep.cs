@@ -58,6 +58,14 @@ namespace Autodesk.Revit.DB
 
         public bool IsConnectedTo(Connector other) => _connected.Contains(other);
 
+        /// <summary>Whether the connector is its family's primary one (the first, id 0 or 1) or its secondary one.</summary>
+        public bool IsPrimary { get; set; }
+
+        public bool IsSecondary { get; set; }
+
+        /// <summary>The family connector's information: null for a connector of a duct, pipe or other curve.</summary>
+        public MEPConnectorInfo GetMEPConnectorInfo() => Owner is FamilyInstance ? new MEPConnectorInfo(IsPrimary, IsSecondary) : null;
+
         public void ConnectTo(Connector other)
         {
             _connected.Add(other);
@@ -138,6 +146,20 @@ namespace Autodesk.Revit.DB
             Location = new LocationCurve(line);
             HeightDirection = heightDirection;
             SetSize(width, height);
+            // The section as the size readers take it: height (or outer diameter), width (or inner diameter) and wall
+            // thickness (none: the stand-in's curves are sized by their outside).
+            foreach ((BuiltInParameter parameter, Func<object> value) in new (BuiltInParameter, Func<object>)[]
+            {
+                (BuiltInParameter.MEP_SECTION_HEIGHT_OR_OUTER_DIAMETER, () => Height),
+                (BuiltInParameter.MEP_SECTION_WIDTH_OR_INNER_DIAMETER, () => Width),
+                (BuiltInParameter.MEP_SECTION_WALL_THICKNESS, () => 0.0)
+            })
+            {
+                Parameter section = AddParameter(parameter.ToString(), StorageType.Double, parameter);
+                section.IsReadOnly = true;
+                section.Computed = value;
+            }
+
             if (CanBeInsulated)
             {
                 foreach (BuiltInParameter parameter in new[] { BuiltInParameter.RBS_REFERENCE_INSULATION_THICKNESS, BuiltInParameter.RBS_CALCULATED_INSULATION_THICKNESS })
@@ -276,6 +298,7 @@ namespace Autodesk.Revit.DB.Plumbing
     public enum PipeSystemType
     {
         UndefinedSystemType = 0,
+        Undefined = UndefinedSystemType,
         SupplyHydronic = 7,
         ReturnHydronic = 8,
         Sanitary = 16,
@@ -348,5 +371,98 @@ namespace Autodesk.Revit.DB.Electrical
         {
             SetDouble("Diameter(Trade Size)", BuiltInParameter.RBS_CONDUIT_DIAMETER_PARAM, Width);
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>
+    /// A fabrication part (duct, pipe or hanger of a fabrication service): an element of a category whose geometry is
+    /// the meshes it is given, with connectors.
+    /// </summary>
+    public class FabricationPart : Element
+    {
+        public FabricationPart(Document document, BuiltInCategory category, IEnumerable<Mesh> meshes)
+            : base(document, document.Settings.Categories.get_Item(category), category.ToString().Replace("OST_", string.Empty))
+        {
+            ConnectorManager = new ConnectorManager(this);
+            foreach (Mesh mesh in meshes) Geometry.Add(mesh);
+        }
+
+        public ConnectorManager ConnectorManager { get; }
+    }
+
+    /// <summary>A triangulated surface given by its vertices, three per triangle.</summary>
+    public class Mesh : GeometryObject
+    {
+        public Mesh(IList<XYZ> vertices) => Vertices = vertices;
+
+        public IList<XYZ> Vertices { get; }
+        public int NumTriangles => Vertices.Count / 3;
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>What a family connector is to its family.</summary>
+    public class MEPConnectorInfo
+    {
+        public MEPConnectorInfo(bool isPrimary, bool isSecondary)
+        {
+            IsPrimary = isPrimary;
+            IsSecondary = isSecondary;
+        }
+
+        public bool IsPrimary { get; }
+        public bool IsSecondary { get; }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>Breaking an MEP curve in two at a point (MechanicalUtils/PlumbingUtils.BreakCurve).</summary>
+    internal static class MepCurveBreaker
+    {
+        /// <summary>
+        /// The curve keeps its part from its start to <paramref name="point"/>; a new curve of the same kind and size
+        /// takes the rest, with the connections of the old end. Returns the new curve's id.
+        /// </summary>
+        internal static ElementId Break(Document document, ElementId curveId, XYZ point, Func<MEPCurve, Line, MEPCurve> makeLike)
+        {
+            if (!(document.GetElement(curveId) is MEPCurve curve))
+            {
+                throw new Exceptions.ArgumentException("The element is not an MEP curve.");
+            }
+
+            Line line = curve.Line;
+            XYZ onLine = line.Project(point)?.XYZPoint ?? point;
+            Connector end = curve.ConnectorManager.Lookup(1);
+            var endRefs = end.AllRefs.ToList();
+            endRefs.ForEach(end.DisconnectFrom);
+            curve.Location = new LocationCurve(Line.CreateBound(line.GetEndPoint(0), onLine));
+            curve.SetSize(curve.Width, curve.Height);
+            MEPCurve part = makeLike(curve, Line.CreateBound(onLine, line.GetEndPoint(1)));
+            part.LevelId = curve.LevelId;
+            endRefs.ForEach(part.ConnectorManager.Lookup(1).ConnectTo);
+            return part.Id;
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public static class MechanicalUtils
+    {
+        public static ElementId BreakCurve(Document document, ElementId ductId, XYZ point) =>
+            MepCurveBreaker.Break(document, ductId, point, (c, l) => new Duct(document, l, c.Shape, c.Width, c.Height, c.HeightDirection));
+    }
+}
+
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public static class PlumbingUtils
+    {
+        public static ElementId BreakCurve(Document document, ElementId pipeId, XYZ point) =>
+            MepCurveBreaker.Break(document, pipeId, point, (c, l) => new Pipe(document, l, c.Width));
     }
 }

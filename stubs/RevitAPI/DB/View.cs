@@ -26,6 +26,25 @@ namespace Autodesk.Revit.DB
         public XYZ UpDirection { get; set; } = XYZ.BasisZ;
         public XYZ RightDirection => UpDirection.CrossProduct(ViewDirection).Normalize();
         public Level GenLevel => Document.GetElement(LevelId) as Level;
+
+        /// <summary>The elements the view shows alone for now; empty when it shows all.</summary>
+        public ICollection<ElementId> TemporaryIsolatedElementIds { get; private set; } = new List<ElementId>();
+
+        public void IsolateElementsTemporary(ICollection<ElementId> elementIds) => TemporaryIsolatedElementIds = elementIds.ToList();
+
+        public void DisableTemporaryViewMode(TemporaryViewMode mode)
+        {
+            if (mode == TemporaryViewMode.TemporaryHideIsolate)
+            {
+                TemporaryIsolatedElementIds = new List<ElementId>();
+            }
+        }
+    }
+
+    public enum TemporaryViewMode
+    {
+        RevealHiddenElements = 1,
+        TemporaryHideIsolate = 2
     }
 
     public class View3D : View
@@ -45,5 +64,19 @@ namespace Autodesk.Revit.DB
             _sectionBox = box;
             IsSectionBoxActive = box != null;
         }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    /// <summary>A field a schedule can show: the parameter it reads.</summary>
+    public class SchedulableField
+    {
+        public SchedulableField(ElementId parameterId)
+        {
+            ParameterId = parameterId;
+        }
+
+        public ElementId ParameterId { get; }
     }
 }

@@ -22,6 +22,7 @@ using FenteTia.CommonControls.UI.DialogService;
 using FenteTia.ElementUtils;
 using FenteTia.Global;
 using FenteTia.Utilities;
+using FenteTia.Utilities.Extensions;
 
 namespace FenteTia.CutOpening.Structural.Forms.DamperUI
 {

@@ -24,7 +24,6 @@ using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
 using FenteTia.CutOpening.Structural.Forms.MenuControllers;
 using FenteTia.CutOpening.Mui;
 using FenteTia.CutOpening.Structural.Forms.Controllers;
-using FenteTia.CutOpening.Standard;
 using FenteTia.CutOpening.Structural.Forms;
 using FenteTia.Revit.Extentions.BIDGUI.Interfaces;
 using System.Linq;

@@ -18,6 +18,15 @@ namespace FenteTia.BimCore.ExtensionMethods
             }
         }
 
+        /// <summary>
+        /// References to the elements as the project sees them: a linked element's through its link instance; elements
+        /// no longer in their document are left out.
+        /// </summary>
+        public static List<Reference> CollectReferencesForCurrentDocument(this IEnumerable<IBimElement> elements) =>
+            elements.Where(e => e.HasElement())
+                .Select(e => e.DocInst is RevitLinkInstance link ? new Reference(e.E).CreateLinkReference(link) : new Reference(e.E))
+                .ToList();
+
         /// <summary>The stacked wall that owns this wall member, read through the same document information.</summary>
         public static IBimElement GetStackedWallParent(this IBimElement element)
         {
@@ -30,6 +39,9 @@ namespace FenteTia.BimCore.ExtensionMethods
         }
 
         /// <summary>The member walls of a stacked wall; empty for any other element.</summary>
+        /// <summary>True for a stacked wall (made of member walls).</summary>
+        public static bool IsStackedWall(this IBimElement element) => element?.E is Wall { IsStackedWall: true };
+
         public static List<IBimElement> GetStackedWallMembers(this IBimElement element)
         {
             if (element?.E is not Wall wall)
