@@ -1,5 +1,6 @@
 using System.IO;
 using FenteTia.CommonControls.Services;
+using FenteTia.Utilities.AppDomainUtils;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using Prism.Events;
@@ -8,21 +9,28 @@ using Xunit;
 namespace FenteTia.CutOpening.Tests.Structural
 {
     /// <summary>Opening configurations saved as XML files in the configurations folder and read back.</summary>
+    [Collection("Application data")]
     public class ConfigurationVMTests
     {
+        /// <summary>
+        /// Runs <paramref name="action"/> with the configurations folder set to a new empty folder; the folder choice is
+        /// kept in an application-data folder of this run only (other runs on the machine keep their own).
+        /// </summary>
         private static T InConfigFolder<T>(Func<string, T> action)
         {
             string folder = Path.Combine(Path.GetTempPath(), "co-config-" + Guid.NewGuid().ToString("N"));
-            var paths = ConfigurePathsController.Create().SetInitialPersonalPath(ConfigManagerCutOpening.GetConfigurationsFolderPath());
-            paths.SetActiveLocation(folder);
+            string component = ConfigAppDomain.GetComponentName();
+            ConfigAppDomain.SetComponentName("tests-" + Guid.NewGuid().ToString("N"));
+            string toolFolder = ApplicationData.GetApplicationDataAndToolFolder();
+            ConfigurePathsController.Create().SetInitialPersonalPath(ConfigManagerCutOpening.GetConfigurationsFolderPath()).SetActiveLocation(folder);
             try
             {
                 return action(folder);
             }
             finally
             {
-                paths.SetActiveLocation(null);
-                if (Directory.Exists(folder)) Directory.Delete(folder, true);
+                ConfigAppDomain.SetComponentName(component);
+                foreach (string f in new[] { folder, toolFolder }.Where(Directory.Exists)) Directory.Delete(f, true);
             }
         }
 
