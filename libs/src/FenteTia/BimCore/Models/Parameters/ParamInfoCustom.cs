@@ -12,11 +12,20 @@ namespace FenteTia.BimCore.Models.Parameters
     /// A parameter of the program's own. On an element that <see cref="IsParamValidForElement"/> accepts, its value is
     /// the property that <see cref="PropertyValueProvider"/> / <see cref="PropertyValueSetter"/> read and write;
     /// elsewhere, and on a plain model element, it is the model parameter that <see cref="ParameterProvider"/> finds,
-    /// its value passed through <see cref="ValueConverterFromApi"/> when read and <see cref="ValueConverterToApi"/>
-    /// when written.
+    /// in the model's own units; read as text it is passed through <see cref="ValueConverterFromApi"/> (shown units).
+    /// <see cref="ValueConverterToApi"/> is the way back, for whoever takes a shown value.
     /// </summary>
-    public class ParamInfoCustom : IParamInfoCustom
+    public class ParamInfoCustom : IParamInfoCustom, IAlternativeParamInfo
     {
+        public string NameSource => $"{Name} ({Source})";
+        public Enumerations.DisplayGroupType DisplayGroup { get; set; }
+
+        /// <summary>True when the value can be written neither to the element nor to a model parameter.</summary>
+        public bool IsReadOnly => PropertyValueSetter == null && ParameterProvider == null;
+
+        /// <summary>This parameter where it holds a value of its own for the element, else the model parameter it stands for.</summary>
+        public IParamInfo GetParameter(IBimElement element) => HasProperty(element) || ActualParamInfo == null ? this : ActualParamInfo;
+
         public string Name { get; set; }
         public List<string> AlternativeNames { get; set; } = new List<string>();
         public string Uid { get; set; }
@@ -80,14 +89,14 @@ namespace FenteTia.BimCore.Models.Parameters
                     return null;
                 }
 
-                object value = ValueConverterFromApi.Convert(ParameterProvider.Provide(element));
-                return asString ? value?.ToString() : value;
+                object value = ParameterProvider.Provide(element);
+                return asString ? ValueConverterFromApi.Convert(value)?.ToString() : value;
             }
             set
             {
                 if (element != null)
                 {
-                    ParameterProvider?.SetValue(element, ValueConverterToApi.Convert(value));
+                    ParameterProvider?.SetValue(element, value);
                 }
             }
         }
