@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
 
     public class DimensionType : ElementType
     {
-        internal DimensionType(Document document, string name) : base(document, document?.Settings.Categories.get_Item(BuiltInCategory.OST_Dimensions), name)
+        public DimensionType(Document document, string name) : base(document, document?.Settings.Categories.get_Item(BuiltInCategory.OST_Dimensions), name)
         {
         }
     }

@@ -5,7 +5,7 @@ using FenteTia.Revit.FramingDimensioning.UI.Views;
 
 namespace FenteTia.Revit.FramingDimensioning.Plugin.Starts
 {
-    /// <summary>Opens the Smart Dimensions window (its measure rules) over a view model, modal or modeless.</summary>
+    /// <summary>Opens the Smart Dimensions window over a view model, modal or modeless.</summary>
     public class OpenAsyncCollapsableSubView
     {
         private readonly Window _owner;
@@ -22,14 +22,7 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Starts
         /// </summary>
         public Result Start(UIApplication uiApp, SmartDimensionsAsyncMainViewVM vm, bool modal)
         {
-            var window = new Window
-            {
-                Title = "Smart Dimensions",
-                Content = new MeasureRulesView(),
-                DataContext = vm,
-                Owner = _owner,
-                SizeToContent = SizeToContent.WidthAndHeight
-            };
+            var window = new SmartDimensionsWindow { DataContext = vm, Owner = _owner };
             if (modal)
             {
                 return window.ShowDialog() == true ? Result.Succeeded : Result.Cancelled;

@@ -22,8 +22,9 @@ namespace FenteTia.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
     }
 
     /// <summary>
-    /// Measures the length of an element along its location line, between the two faces that close its ends, in the
-    /// view given, else the provided view, else the active one.
+    /// Measures the length of an element along its location line (a hosted instance's along its host's, as an opening's
+    /// width along its wall), between the two faces that close its ends, in the view given, else the provided view,
+    /// else the active one.
     /// </summary>
     public class ElementMeasurerGeneric
     {
@@ -43,7 +44,7 @@ namespace FenteTia.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         {
             var dimensions = new List<Dimension>();
             view ??= _viewProvider?.Provide() ?? _uiDoc.ActiveView;
-            if (!((element.Location as LocationCurve)?.Curve is Line line))
+            if (!((element.Location as LocationCurve ?? (element as FamilyInstance)?.Host?.Location as LocationCurve)?.Curve is Line line))
             {
                 return dimensions;
             }

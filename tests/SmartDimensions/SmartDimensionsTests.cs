@@ -1,0 +1,106 @@
+using System.IO;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using FenteTia.CutOpening.Commands;
+using FenteTia.Licensing;
+using FenteTia.Revit.FramingDimensioning.Plugin.Providers;
+using Xunit;
+
+namespace FenteTia.CutOpening.Tests.SmartDimensions
+{
+    /// <summary>Smart Dimensions: its view model's measure action in the active view, and its configurations kept in the backup folder.</summary>
+    public class SmartDimensionsTests : IDisposable
+    {
+        private readonly Document _doc = new Document();
+        private readonly UIApplication _uiApp;
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "sdim-" + Guid.NewGuid().ToString("N"));
+
+        public SmartDimensionsTests()
+        {
+            var app = new Autodesk.Revit.ApplicationServices.Application();
+            app.AddDocument(_doc);
+            _uiApp = new UIApplication(app) { ActiveUIDocument = new UIDocument(_doc) };
+            _doc.ActiveView = new View(_doc, "Level 1", ViewType.FloorPlan);
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+        }
+
+        private List<Dimension> Dimensions() => new FilteredElementCollector(_doc).OfClass(typeof(Dimension)).Cast<Dimension>().ToList();
+
+        /// <summary>Two openings in a wall, given out of order, and one outside it; two dimension types.</summary>
+        private (FamilyInstance left, FamilyInstance right) TwoOpeningsInAWall()
+        {
+            new DimensionType(_doc, "Linear");
+            new DimensionType(_doc, "Openings");
+            var wall = new Wall(_doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), 0.8);
+            var symbol = new FamilySymbol(new Family(_doc, _doc.Settings.Categories.get_Item(BuiltInCategory.OST_GenericModel), "Opening"), "Opening");
+            symbol.Geometry.Add(Solid.CreateBox(new XYZ(-0.5, -0.4, -0.5), new XYZ(0.5, 0.4, 0.5)));
+            var right = new FamilyInstance(_doc, symbol, new XYZ(12, 0, 3)) { Host = wall };
+            var left = new FamilyInstance(_doc, symbol, new XYZ(5, 0, 3)) { Host = wall };
+            new FamilyInstance(_doc, symbol, new XYZ(8, 5, 3));
+            return (left, right);
+        }
+
+        [Fact]
+        public void MeasureDimensionsTheWallsOpeningsBetweenThemAndEachOnesWidth()
+        {
+            (FamilyInstance left, FamilyInstance right) = TwoOpeningsInAWall();
+            var vm = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
+            vm.SelectedConfiguration.DimensionTypeName = "Openings";
+            vm.SelectedConfiguration.Offset = 2;
+
+            vm.MeasureCommand.Execute(null);
+
+            List<Dimension> dimensions = Dimensions();
+            Assert.Equal(3, dimensions.Count);
+            Assert.All(dimensions, d => Assert.Equal("Openings", d.DimensionType.Name));
+            Dimension between = dimensions.Single(d => d.References.All(r => r.GeometryObject == null));
+            Assert.Equal(new[] { left.Id, right.Id }, between.References.Select(r => r.ElementId));
+            var line = (Line)between.Curve;
+            Assert.True(line.Direction.CrossProduct(XYZ.BasisX).IsZeroLength());
+            Assert.Equal(2, line.Origin.Y, 6);
+            Assert.Equal(new[] { left.Id, right.Id }, dimensions.Where(d => d != between).Select(d => d.References[0].ElementId).OrderBy(id => id == right.Id));
+        }
+
+        [Fact]
+        public void ConfigurationsSavedInTheBackupFolderAreReadBack()
+        {
+            var vm = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
+            vm.SelectedConfiguration.Name = "Walls";
+            vm.SelectedConfiguration.DimensionTypeName = "Openings";
+            vm.SelectedConfiguration.Offset = 1.5;
+            vm.SaveCommand.Execute(null);
+
+            var fresh = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
+            Assert.Equal("Default", fresh.SelectedConfiguration.Name);
+            fresh.LoadCommand.Execute(null);
+            MeasureConfiguration read = Assert.Single(fresh.Configurations);
+            Assert.Same(read, fresh.SelectedConfiguration);
+            Assert.Equal(("Walls", "Openings", 1.5), (read.Name, read.DimensionTypeName, read.Offset));
+            Assert.Equal("Walls", new SmartDimensionsAsyncMainViewVM(true, () => _folder, _uiApp).SelectedConfiguration.Name);
+        }
+
+        [Fact]
+        public void CommandStopsAtTheLicenceCheckAndCreatesNothing()
+        {
+            TwoOpeningsInAWall();
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                new cSmartDimensions().Start(_uiApp);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains(Licenses.RefusedMessage, output.ToString());
+            Assert.Empty(Dimensions());
+        }
+    }
+}
