@@ -40,7 +40,6 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
         public SmartDimensionsAsyncMainViewVM(bool startWithBackups, Func<string> backupFolderProvider, UIApplication uiApp)
         {
             _backupFolderProvider = backupFolderProvider;
-            UiApp = uiApp;
             _measureEvent = ExternalEvent.Create(this);
             MeasureCommand = new RelayCommand(_ => _measureEvent.Raise());
             SaveCommand = new RelayCommand(_ => Save());
@@ -56,8 +55,6 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
         /// <summary>Shows the Smart Dimensions window, modeless, over the configurations of the folder given.</summary>
         public static void ShowSmartDimensionsMovableMenu(Func<string> backupFolderProvider, UIApplication uiApp) =>
             new OpenAsyncCollapsableSubView(uiApp, null).Start(uiApp, new SmartDimensionsAsyncMainViewVM(false, backupFolderProvider, uiApp), false);
-
-        public UIApplication UiApp { get; }
 
         public string BackupFolder => _backupFolderProvider?.Invoke();
 
