@@ -53,7 +53,7 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
         }
 
         /// <summary>Shows the Smart Dimensions window, modeless, over the configurations of the folder given.</summary>
-        public static void ShowSmartDimensionsMovableMenu(Func<string> backupFolderProvider, UIApplication uiApp) =>
+        public static Result ShowSmartDimensionsMovableMenu(Func<string> backupFolderProvider, UIApplication uiApp) =>
             new OpenAsyncCollapsableSubView(uiApp, null).Start(uiApp, new SmartDimensionsAsyncMainViewVM(false, backupFolderProvider, uiApp), false);
 
         public string BackupFolder => _backupFolderProvider?.Invoke();
