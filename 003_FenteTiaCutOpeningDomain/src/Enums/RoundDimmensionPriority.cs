@@ -1,11 +1,11 @@
 namespace FenteTia.CutOpening.Domain.Enums;
 
 /// <summary>
-/// Which size of a round cutting element the opening settings look at (CommonSettingsVM.RoundDimPriority).
+/// Which size of a round cutting element the opening settings look at (CommonSettingsVM.RoundDimPriority): its
+/// (outer) diameter, named in two spellings that are the same value.
 /// </summary>
 public enum RoundDimmensionPriority
 {
     Diameter,
-    /// <summary>The outer diameter.</summary>
-    Outer,
+    Outer = Diameter
 }
