@@ -34,12 +34,14 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
     public class SmartDimensionsAsyncMainViewVM : BindableBase, IExternalEventHandler
     {
         private readonly Func<string> _backupFolderProvider;
+        private readonly UIApplication _uiApp;
         private readonly ExternalEvent _measureEvent;
         private MeasureConfiguration _selectedConfiguration;
 
         public SmartDimensionsAsyncMainViewVM(bool startWithBackups, Func<string> backupFolderProvider, UIApplication uiApp)
         {
             _backupFolderProvider = backupFolderProvider;
+            _uiApp = uiApp;
             _measureEvent = ExternalEvent.Create(this);
             MeasureCommand = new RelayCommand(_ => _measureEvent.Raise());
             SaveCommand = new RelayCommand(_ => Save());
@@ -107,10 +109,13 @@ namespace FenteTia.Revit.FramingDimensioning.Plugin.Providers
 
         public string GetName() => "Smart Dimensions";
 
-        /// <summary>Measures the openings of the active view under the selected configuration, in one transaction.</summary>
+        /// <summary>
+        /// Measures the openings of the active view of the view model's application under the selected configuration,
+        /// in one transaction.
+        /// </summary>
         public void Execute(UIApplication app)
         {
-            var docH = new DocumentContainer(app, false, false);
+            var docH = new DocumentContainer(_uiApp, false, false);
             Document doc = docH.Doc;
             View view = docH.ActiveView;
             var rule = new ElementMeasureRule
