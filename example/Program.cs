@@ -44,13 +44,32 @@ namespace CutOpening.Example
             }
 
             UIApplication uiApp = controlled.UIApplication;
-            foreach (Type type in assembly.GetTypes().Where(t => typeof(IDocableMenuCreator).IsAssignableFrom(t) && !t.IsAbstract))
+            // Types that can't be loaded here (windows, where WPF is missing) are left out, as the host leaves them.
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+
+            foreach (Type type in types.Where(t => typeof(IDocableMenuCreator).IsAssignableFrom(t) && !t.IsAbstract))
             {
                 Console.WriteLine($"Docable menu ({type.FullName})");
-                foreach (var group in ((IDocableMenuCreator)Activator.CreateInstance(type)).CreateDocableAplicationMenus(uiApp).MenuGroups)
+                try
                 {
-                    Console.WriteLine($"  {group.Definition.Text}");
-                    group.MenuItems.ForEach(i => Console.WriteLine($"    {i.Text} [{i.ClassName}]"));
+                    foreach (var group in ((IDocableMenuCreator)Activator.CreateInstance(type)).CreateDocableAplicationMenus(uiApp).MenuGroups)
+                    {
+                        Console.WriteLine($"  {group.Definition.Text}");
+                        group.MenuItems.ForEach(i => Console.WriteLine($"    {i.Text} [{i.ClassName}]"));
+                    }
+                }
+                catch (TypeLoadException e)
+                {
+                    // Under Mono a method naming a class that holds a WPF window can't be compiled: WPF is missing.
+                    Console.WriteLine($"  not built here: {e.Message}");
                 }
             }
 
@@ -62,7 +81,7 @@ namespace CutOpening.Example
             Document document = uiApp.Application.OpenDocumentFile(rest[0]);
             uiApp.ActiveUIDocument = new UIDocument(document);
             Dictionary<string, string> before = Elements(document);
-            Type commandType = assembly.GetTypes().FirstOrDefault(t => t.FullName == rest[1] || t.Name == rest[1]);
+            Type commandType = types.FirstOrDefault(t => t.FullName == rest[1] || t.Name == rest[1]);
             if (!(commandType != null && Activator.CreateInstance(commandType) is IExternalCommand command))
             {
                 Console.WriteLine($"No external command {rest[1]} in {assembly.GetName().Name}.");

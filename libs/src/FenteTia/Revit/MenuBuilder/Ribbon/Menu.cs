@@ -27,8 +27,24 @@ namespace FenteTia.Revit.MenuBuilder.Ribbon
                 ImageKey = imageKey,
                 AssemblyPath = _menuBuilder.AssemblyPath,
                 ClassName = command.FullName,
-                AvailabilityClassName = typeof(IExternalCommandAvailability).IsAssignableFrom(command) ? command.FullName : null
+                AvailabilityClassName = SaysWhenAvailable(command) ? command.FullName : null
             };
+        }
+
+        /// <summary>
+        /// Whether the command tells the host when it can run. A command class that can't be loaded here (one holding a
+        /// window where WPF is missing, as under Mono) tells nothing; the host loads it when the button is pressed.
+        /// </summary>
+        private static bool SaysWhenAvailable(Type command)
+        {
+            try
+            {
+                return typeof(IExternalCommandAvailability).IsAssignableFrom(command);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         public IMenuItem CreateSeparator() => new SeparatorMenuItem();
