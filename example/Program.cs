@@ -29,19 +29,10 @@ namespace CutOpening.Example
             XElement addIn = XDocument.Load(manifest).Root.Elements("AddIn").First(a => (string)a.Attribute("Type") == "Application");
             string assemblyPath = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(manifest)), (string)addIn.Element("Assembly"));
             Assembly assembly = Assembly.LoadFrom(assemblyPath);
-            string className = (string)addIn.Element("FullClassName");
+            var application = (IExternalApplication)assembly.CreateInstance((string)addIn.Element("FullClassName"));
             var controlled = new UIControlledApplication();
-            if (assembly.GetType(className) == null)
-            {
-                // As Revit does, a failed add-in is reported and the host goes on without it.
-                Console.WriteLine($"{assembly.GetName().Name} has no class {className}: the add-in is not started.");
-            }
-            else
-            {
-                var application = (IExternalApplication)assembly.CreateInstance(className);
-                Console.WriteLine($"{(string)addIn.Element("Name")}: OnStartup {application.OnStartup(controlled)}");
-                Console.Write(controlled.Describe());
-            }
+            Console.WriteLine($"{(string)addIn.Element("Name")}: OnStartup {application.OnStartup(controlled)}");
+            Console.Write(controlled.Describe());
 
             UIApplication uiApp = controlled.UIApplication;
             // Types that can't be loaded here (windows, where WPF is missing) are left out, as the host leaves them.
@@ -84,7 +75,7 @@ namespace CutOpening.Example
             Type commandType = types.FirstOrDefault(t => t.FullName == rest[1] || t.Name == rest[1]);
             if (!(commandType != null && Activator.CreateInstance(commandType) is IExternalCommand command))
             {
-                Console.WriteLine($"No external command {rest[1]} in {assembly.GetName().Name}.");
+                Console.WriteLine($"No external command {rest[1]} that can be loaded here in {assembly.GetName().Name} (under Mono a class holding a WPF window can't be).");
                 return 1;
             }
 
