@@ -30,17 +30,12 @@ public enum AnalysisCategory
     Opening,
     Import,
     MinElementSize,
-    Inserted,
     Parsing,
     Insertion,
     Rejected,
     Geometry,
     Revit,
     NotProcessed,
-    Created,
-    Existing,
-    ReplacingImport,
-    JoiningImport,
     InsertError,
     MissingSettings,
     Fixed,
@@ -69,5 +64,14 @@ public enum AnalysisCategory
     InsertedIntersecting,
     InsertedInterfering,
     Intersecting,
-    BetweenCategory
+    BetweenCategory,
+
+    // An opening found in place as inserted (AnalysisResult.CreateInserted) is what IsInserted reads: one value.
+    Inserted = CreatedOpening,
+
+    // An import request's item under the name the import reads it by (OpeningsImporter.Import): one value.
+    Created = ImportNewOpening,
+    Existing = ImportWithChanges,
+    ReplacingImport = ImportIsSubItemOpening,
+    JoiningImport = ImportIsJoinedOpening
 }

@@ -37,6 +37,18 @@ namespace Autodesk.Revit.DB
             return deleted;
         }
 
+        /// <summary>
+        /// The elements of the model as they stand, for a transaction to restore when rolled back: the stand-in takes back
+        /// the elements added and deleted since, not the changes of their values.
+        /// </summary>
+        internal List<KeyValuePair<ElementId, Element>> SnapshotElements() => _elements.ToList();
+
+        internal void RestoreElements(List<KeyValuePair<ElementId, Element>> elements)
+        {
+            _elements.Clear();
+            elements?.ForEach(e => _elements.Add(e.Key, e.Value));
+        }
+
         public Autodesk.Revit.ApplicationServices.Application Application { get; set; }
         public bool IsFamilyDocument { get; set; }
         public bool IsModifiable { get; set; } = true;

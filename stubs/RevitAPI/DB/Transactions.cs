@@ -1,5 +1,6 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): transactions, sub-transactions and groups with their state.
-// Changes are made at once on the in-memory model; RollBack marks the transaction rolled back but does not undo them.
+// Changes are made at once on the in-memory model; RollBack takes back the elements added and deleted since the start
+// (not the changes of their values).
 namespace Autodesk.Revit.DB
 {
     public enum TransactionStatus
@@ -17,6 +18,7 @@ namespace Autodesk.Revit.DB
     public abstract class TransactionBase : IDisposable
     {
         private TransactionStatus _status = TransactionStatus.Uninitialized;
+        private List<KeyValuePair<ElementId, Element>> _elementsAtStart;
 
         protected TransactionBase(Document document, string name)
         {
@@ -42,6 +44,7 @@ namespace Autodesk.Revit.DB
             }
 
             _status = TransactionStatus.Started;
+            _elementsAtStart = Document?.SnapshotElements();
             return _status;
         }
 
@@ -53,6 +56,11 @@ namespace Autodesk.Revit.DB
             }
 
             _status = end;
+            if (end == TransactionStatus.RolledBack)
+            {
+                Document?.RestoreElements(_elementsAtStart);
+            }
+
             return _status;
         }
 
@@ -60,7 +68,7 @@ namespace Autodesk.Revit.DB
         {
             if (_status == TransactionStatus.Started)
             {
-                _status = TransactionStatus.RolledBack;
+                DoEnd(TransactionStatus.RolledBack);
             }
         }
     }

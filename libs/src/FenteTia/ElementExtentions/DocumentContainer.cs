@@ -219,7 +219,10 @@ namespace FenteTia.ElementExtentions
             return _transactionGroup.Start() == TransactionStatus.Started;
         }
 
-        /// <summary>Closes the group: merged into one step when <paramref name="transactionCommited"/>, else rolled back.</summary>
+        /// <summary>
+        /// Closes the group, keeping its changes: merged into one step when <paramref name="transactionCommited"/>, else
+        /// committed as its transactions' own steps (callers pass false on paths that changed the model).
+        /// </summary>
         public bool CommitTransactionGroup(bool transactionCommited = true)
         {
             if (_transactionGroup == null || _transactionGroup.GetStatus() != TransactionStatus.Started)
@@ -229,7 +232,7 @@ namespace FenteTia.ElementExtentions
 
             return transactionCommited
                 ? _transactionGroup.Assimilate() == TransactionStatus.Committed
-                : _transactionGroup.RollBack() == TransactionStatus.RolledBack;
+                : _transactionGroup.Commit() == TransactionStatus.Committed;
         }
 
         public void RegenerateDocument() => Doc?.Regenerate();        /// <summary>Regenerates the project and redraws the active view.</summary>
