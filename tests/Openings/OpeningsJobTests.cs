@@ -7,6 +7,10 @@ using FenteTia.CutOpening.BL.CustomParametes.Parameters;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.BL.HelperClasses.DataStructures;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
+using FenteTia.CutOpening.Structural;
+using FenteTia.CutOpening.Structural.Enums;
+using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
+using FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings;
 using FenteTia.CutOpening.UI.ViewModels.Configurations;
 using FenteTia.CutOpening.UI.ViewModels.OpeningSymbols;
 using FenteTia.ElementExtentions;
@@ -93,8 +97,33 @@ namespace FenteTia.CutOpening.Tests.Openings
             Assert.True(Point(rect).IsAlmostEqualTo(new XYZ(9.84252, -0.328084, 6.56168)) && Point(round).IsAlmostEqualTo(new XYZ(16.4042, 13.12336, 9.186352)));
             Assert.Equal(("Level 1", "Walls", "Default Configuration"), (Text(rect, "Opening Level"), Text(rect, "Host Category"), Text(rect, "Insertion Configuration")));
             Assert.NotEqual(Text(rect, "Opening Mark"), Text(round, "Opening Mark"));
+            Assert.Equal(new[] { 6.069554, 6.56168, 7.053806 }, new[] { "Opening Bottom Elevation", "Opening Elevation", "Opening Top Elevation" }.Select(n => Math.Round(Value(rect, n), 6)));
             // Their records, stored on them, read back as inserted openings.
             Assert.All(Revise(), i => Assert.Equal(AnalysisCategory.Inserted, i.AnalysisResult.Category));
+        }
+
+        [Fact]
+        public void AddMissingSettingsLetsTheConfigurationPlaceACrossingItLacked()
+        {
+            // Configurations apply in the Pro edition; an empty one has no settings for the duct.
+            GlobalParametersOpenings.AppVersion = AppVersionLevel.Pro;
+            try
+            {
+                var empty = new ConfigurationVM();
+                _core.AnalyzeInterferenceResult(Search(), new ConfigurationSet(_core.DocH, empty, _config.SymbolsConfig));
+                List<IInterferenceResult> lacking = _core.OpeningsCollection.AllInterferencePairs();
+                Assert.All(lacking, i => Assert.Equal(AnalysisCategory.InvalidConfigurationStructure, i.AnalysisResult.Category));
+
+                ConfigurationVM added = new ConfigurationViewModelController(_core).AddMissingSettingsForElements(empty, lacking);
+                _core.ClearAll();
+                _core.AnalyzeInterferenceResult(Search(), new ConfigurationSet(_core.DocH, added, _config.SymbolsConfig));
+
+                Assert.All(_core.OpeningsCollection.AllInterferencePairs(), i => Assert.Equal(AnalysisCategory.NewOpening, i.AnalysisResult.Category));
+            }
+            finally
+            {
+                GlobalParametersOpenings.AppVersion = AppVersionLevel.Free;
+            }
         }
 
         private static double Value(Element e, string name) => e.LookupParameter(name).AsDouble();

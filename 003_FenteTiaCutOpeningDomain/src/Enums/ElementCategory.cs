@@ -47,10 +47,6 @@ public enum ElementCategory
     PipeCap,
     PipeAccessory,
     FlexPipe,
-    PipeFireProtection,
-    PipePlumbing,
-    PipeSanitary,
-    PipeHydronic,
     PipeOther,
     PipeFireExtinguish,
     PipeRainWater,
@@ -67,12 +63,6 @@ public enum ElementCategory
     Cable,
     SingleLineCable,
 
-    // Electrical devices
-    ElectricalFireAlarmDevices,
-    ElectricalCallPointDevices,
-    ElectricalSpeakerDevices,
-    ElectricalLightingDevices,
-    ElectricalElectricalCircuits,
 
     // Fabrication parts
     FabricationPART_Pipe,
@@ -115,4 +105,14 @@ public enum ElementCategory
     SanitaryPipe = PipeRainWater,
     HydronicPipe = PipeHeating,
     OtherPipe = PipeOther,
+    // The pipe settings of a configuration ask for the piping systems under these names too (InsulationPipeVM).
+    PipeFireProtection = PipeFireExtinguish,
+    PipePlumbing = PipeCooling,
+    PipeSanitary = PipeRainWater,
+    PipeHydronic = PipeHeating,
+    ElectricalFireAlarmDevices = PipeFireExtinguish,
+    ElectricalCallPointDevices = PipeCooling,
+    ElectricalSpeakerDevices = PipeRainWater,
+    ElectricalLightingDevices = PipeHeating,
+    ElectricalElectricalCircuits = PipeOther,
 }

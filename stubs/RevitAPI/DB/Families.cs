@@ -59,6 +59,13 @@ namespace Autodesk.Revit.DB
         public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
         public bool IsInPlace { get; set; }
 
+        /// <summary>
+        /// The names of the instance parameters that size every instance's geometry, a box of width (along the instance's
+        /// X), height (along its Y) and depth (behind its face, along -Z) centred on its origin; null when the family's
+        /// geometry is its types' own (the stand-in's family files, FamilyLoading).
+        /// </summary>
+        public string[] BoxParameters { get; set; }
+
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
 
@@ -272,7 +279,12 @@ namespace Autodesk.Revit.DB
 
         protected override IEnumerable<GeometryObject> BuildGeometry()
         {
-            if (Symbol != null && Symbol.Geometry.Count > 0)
+            if (Symbol?.Family.BoxParameters is string[] box)
+            {
+                double[] size = box.Select(n => LookupParameter(n)?.AsDouble() ?? 0).ToArray();
+                yield return Solid.CreateBox(new XYZ(-size[0] / 2, -size[1] / 2, -size[2]), new XYZ(size[0] / 2, size[1] / 2, 0)).Transformed(GetTransform());
+            }
+            else if (Symbol != null && Symbol.Geometry.Count > 0)
             {
                 // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
                 yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
