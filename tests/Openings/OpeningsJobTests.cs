@@ -11,7 +11,9 @@ using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings;
+using FenteTia.CutOpening.BL.Controllers;
 using FenteTia.CutOpening.UI.ViewModels.Configurations;
+using FenteTia.CutOpening.UI.ViewModels.InterferenceCategories;
 using FenteTia.CutOpening.UI.ViewModels.OpeningSymbols;
 using FenteTia.ElementExtentions;
 using FenteTia.Revit.Extentions.Utilities;
@@ -53,10 +55,17 @@ namespace FenteTia.CutOpening.Tests.Openings
 
         private Category Cat(BuiltInCategory c) => _doc.Settings.Categories.get_Item(c);
 
+        /// <summary>Ducts and pipes through walls and floors chosen in the categories window (as the window's command applies them), then Search.</summary>
         private List<IInterferenceResult> Search()
         {
-            _core.SetSelectedCategories(new List<Category> { Cat(BuiltInCategory.OST_DuctCurves), Cat(BuiltInCategory.OST_PipeCurves) },
-                new List<Category> { Cat(BuiltInCategory.OST_Walls), Cat(BuiltInCategory.OST_Floors) });
+            ClashCollectionController clash = _core.ClashController;
+            var vm = new InterferenceSettingsViewModel(_core.DocH, new EventAggregator(), clash.GetCutting(), clash.GetHost(),
+                clash.GetCuttingDocuments(), clash.GetHostDocuments(), clash.GetClashCommonSetting());
+            vm.ViewLoaded();
+            var chosen = new[] { BuiltInCategory.OST_DuctCurves, BuiltInCategory.OST_PipeCurves, BuiltInCategory.OST_Walls, BuiltInCategory.OST_Floors }.Select(Cat).ToList();
+            vm.CuttingCategoriesVm.Items.Concat(vm.HostCategoriesVm.Items).ToList().ForEach(i => i.IsSelected = chosen.Contains(i.Cat));
+            clash.SetCutting(vm.GetCutting());
+            clash.SetHost(vm.GetHost());
             return _core.RunInterference().ToList();
         }
 
