@@ -18,6 +18,7 @@ using FenteTia.CutOpening.UI.ViewModels.Configurations;
 using FenteTia.CutOpening.UI.ViewModels.InterferenceCategories;
 using FenteTia.CutOpening.UI.ViewModels.OpeningSymbols;
 using FenteTia.ElementExtentions;
+using FenteTia.Revit.Extentions.Utilities;
 using FenteTia.Utilities.AppDomainUtils;
 using Prism.Events;
 using Xunit;
@@ -43,7 +44,8 @@ namespace FenteTia.CutOpening.Tests.Openings
             Document doc = app.OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "openings.xml"));
             var docH = new DocumentContainer(new UIApplication(app) { ActiveUIDocument = new UIDocument(doc) });
             string library = LibraryLocationCutOpening.GetLibraryLocation(doc);
-            ConfigAppDomain.SetComponentLibaryPath(Path.GetDirectoryName(library));
+            // As Core sets it before a command starts.
+            ConfigAppDomain.SetComponentLibaryPath(LibraryUtilities.GetInstalledLibraryLocation(CurrentPackage.ComponentLibraryLocation));
             var core = new CoreController(docH, null);
             core.InitInterferenceCategories();
             var symbols = new OpeningsSymbolsSelectionViewModel(docH, null, new EventAggregator(), library, core);
