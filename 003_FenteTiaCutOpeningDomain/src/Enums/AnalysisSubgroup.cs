@@ -73,8 +73,6 @@ public enum AnalysisSubgroup
     NoOpening,
     NoHost,
     NoSupport,
-    Altered,
-    Host,
     HostLocation,
     Parameters,
     MechanicalSystem,
@@ -160,5 +158,7 @@ public enum AnalysisSubgroup
     AdditionalRightCutOffsetChanged = Dim_Right_Tol_Offset,
     AdditionalRadiusCutOffsetChanged = Dim_Radius_Tol_Offset,
     DepthOffsetChanged = Dim_Tol_Depth,
-    FaceOffsetChanged = Dim_Tol_Face
+    FaceOffsetChanged = Dim_Tol_Face,
+    Altered = CutLocationDifferentDepth,
+    Host = HostTypeIsChanged
 }
