@@ -97,6 +97,11 @@ namespace FenteTia.CutOpening.Commands
 
 				var structuralFamilies = StructuralElementPairCollection.ExtractExistingStructuralPairsFromDocument(cocoreDocH.DocH);
 
+				// Resolves each pair's oElement from the model; pairs whose element is not found
+				// keep a null oElement and are skipped below.
+				cocoreDocH.BimParser.CollectElementsForElementPairs(dataWiringDiagramPairs, false);
+				cocoreDocH.DocH.CollectElementsForStructuralOpeningElementPairs(structuralFamilies);
+
 				switch (collectInsertsFrom)
 				{
 					case InsertCollectionFrom.InView:
@@ -128,10 +133,6 @@ namespace FenteTia.CutOpening.Commands
 					return result;
 				}
 
-				// Resolves each pair's oElement from the model; pairs whose element is not found
-				// keep a null oElement and are skipped below.
-				cocoreDocH.BimParser.CollectElementsForElementPairs(dataWiringDiagramPairs, false);
-				cocoreDocH.DocH.CollectElementsForStructuralOpeningElementPairs(structuralFamilies);
 
 
 				var elementsList = new List<Element>();
@@ -179,9 +180,8 @@ namespace FenteTia.CutOpening.Commands
 		}
 
 		/// <summary>
-		/// Keeps pairs whose element is in the current selection. Run before elements are resolved,
-		/// so it depends on oElement already being set; if that throws, the unfiltered list is
-		/// returned and the full set is deleted.
+		/// Keeps pairs whose element is in the current selection. Run after elements are resolved;
+		/// if that throws, the unfiltered list is returned and the full set is deleted.
 		/// </summary>
 		private static List<ElementPair> FilterSelection(List<ElementPair> items, CutDocumentManager coCoreDocH)
 		{

@@ -85,6 +85,7 @@ namespace FenteTia.CutOpening.Commands
                 if (interferences.All(x => x.SubElements.IsNotEmpty()))
                 {
                     coreController.UnjoinOpenings(interferences, configSet);
+                    interferences = interferences.SelectMany(x => x.SubElements).ToList();
                 }
 
                 // The join also runs after a split, so the items just split apart are joined again

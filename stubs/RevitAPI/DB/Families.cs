@@ -57,6 +57,13 @@ namespace Autodesk.Revit.DB
 
         public Category FamilyCategory => Category;
         public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
+
+        /// <summary>
+        /// The stand-in's geometry driven by parameters (Revit builds it in the family document): the names of the instance
+        /// parameters giving a box's width (along X), height (along Y) and depth (below the origin's plane, along -Z), the box
+        /// centred on the origin in X and Y; null for none.
+        /// </summary>
+        public string[] BoxParameters { get; set; }
         public bool IsInPlace { get; set; }
 
         public ISet<ElementId> GetFamilySymbolIds() =>
@@ -272,7 +279,12 @@ namespace Autodesk.Revit.DB
 
         protected override IEnumerable<GeometryObject> BuildGeometry()
         {
-            if (Symbol != null && Symbol.Geometry.Count > 0)
+            if (Symbol?.Family?.BoxParameters is string[] box)
+            {
+                double[] size = box.Select(n => LookupParameter(n)?.AsDouble() ?? 0).ToArray();
+                yield return Solid.CreateBox(new XYZ(-size[0] / 2, -size[1] / 2, -size[2]), new XYZ(size[0] / 2, size[1] / 2, 0)).Transformed(GetTransform());
+            }
+            else if (Symbol != null && Symbol.Geometry.Count > 0)
             {
                 // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
                 yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());

@@ -19,8 +19,9 @@ namespace Autodesk.Revit.DB
         /// <summary>
         /// Loads the family of a file. The stand-in reads a family file as XML:
         /// <c>&lt;Family Name="..." Category="OST_GenericModel"&gt;&lt;Symbol Name="..."/&gt;...&lt;Parameter Name="..."
-        /// StorageType="Double" Instance="true" Value="..."/&gt;...&lt;/Family&gt;</c> (an instance parameter goes on every
-        /// placed instance, a type parameter on every type, each starting at its value); any other
+        /// StorageType="Double" Instance="true" Value="..."/&gt;...&lt;Box Width="..." Height="..." Depth="..."/&gt;&lt;/Family&gt;</c>
+        /// (an instance parameter goes on every placed instance, a type parameter on every type, each starting at its value;
+        /// the box, if any, names the parameters of <see cref="Family.BoxParameters"/>); any other
         /// file gives a family named after the file with one type of the same name, of the generic model category.
         /// False, with <paramref name="family"/> null, when the file is missing or the family is loaded already.
         /// </summary>
@@ -39,6 +40,7 @@ namespace Autodesk.Revit.DB
             BuiltInCategory category = BuiltInCategory.OST_GenericModel;
             var symbolNames = new List<string>();
             var parameters = new List<Tuple<string, StorageType, bool, object>>();
+            string[] box = null;
             try
             {
                 var xml = System.Xml.Linq.XDocument.Load(fileName).Root;
@@ -50,6 +52,7 @@ namespace Autodesk.Revit.DB
                         category = c;
                     }
 
+                    box = xml.Element("Box") is System.Xml.Linq.XElement b ? new[] { "Width", "Height", "Depth" }.Select(a => (string)b.Attribute(a)).ToArray() : null;
                     symbolNames.AddRange(xml.Elements("Symbol").Select(s => (string)s.Attribute("Name")).Where(s => !string.IsNullOrEmpty(s)));
                     foreach (System.Xml.Linq.XElement parameter in xml.Elements("Parameter"))
                     {
@@ -90,7 +93,7 @@ namespace Autodesk.Revit.DB
                 return true;
             }
 
-            family = new Family(this, Settings.Categories.get_Item(category), name);
+            family = new Family(this, Settings.Categories.get_Item(category), name) { BoxParameters = box };
             foreach (Tuple<string, StorageType, bool, object> parameter in parameters.Where(p => p.Item3))
             {
                 family.AddInstanceParameter(parameter.Item1, parameter.Item2, parameter.Item4);

@@ -15,10 +15,14 @@ namespace Autodesk.Revit.DB
             _document = document;
         }
 
-        /// <summary>The elements of a view: the stand-in shows every model element in every view.</summary>
+        /// <summary>
+        /// The elements of a view: the stand-in shows every model element in every view, but for those a temporary
+        /// isolation in the view leaves out.
+        /// </summary>
         public FilteredElementCollector(Document document, ElementId viewId) : this(document)
         {
-            _conditions.Add(e => !(e is View) && !(e is ElementType));
+            ICollection<ElementId> isolated = (document.GetElement(viewId) as View)?.TemporaryIsolatedElementIds;
+            _conditions.Add(e => !(e is View) && !(e is ElementType) && (isolated == null || isolated.Count == 0 || isolated.Contains(e.Id)));
         }
 
         public FilteredElementCollector(Document document, ICollection<ElementId> elementIds) : this(document)

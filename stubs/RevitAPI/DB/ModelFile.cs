@@ -23,7 +23,7 @@
 //   </Model>
 //
 // Kinds and their attributes: Element, ElementType, DataStorage; Level (Elevation); View, View3D
-// (ViewType, IsTemplate, ViewDirection, UpDirection); Family (FamilyPlacementType, IsInPlace); FamilySymbol (Family,
+// (ViewType, IsTemplate, ViewDirection, UpDirection); Family (FamilyPlacementType, IsInPlace, Box); FamilySymbol (Family,
 // IsActive); WallType (WallKind, Width); HostObjAttributes; RoofType (StructureWidth); ProjectLocation (EastWest,
 // NorthSouth, Elevation, Angle); MEPSystemType (Classification, Abbreviation);
 // Wall (Width, Height, Flipped, StackedWallOwner); Floor, Ceiling, RoofBase (Thickness, Points); Duct, Pipe, CableTray,
@@ -214,6 +214,7 @@ namespace Autodesk.Revit.DB
                     break;
                 case Family family:
                     x.Add(new XAttribute("FamilyPlacementType", family.FamilyPlacementType), new XAttribute("IsInPlace", family.IsInPlace));
+                    x.Add(family.BoxParameters == null ? null : new XAttribute("Box", string.Join(";", family.BoxParameters)));
                     x.Add(family.InstanceParameters.Select(p => new XElement("InstanceParameter",
                         new XAttribute("Definition", Key(p.Item1, definitions)), Value(p.Item2))));
                     break;
@@ -484,6 +485,7 @@ namespace Autodesk.Revit.DB
                 case Family family:
                     family.FamilyPlacementType = Parse<FamilyPlacementType>(x, "FamilyPlacementType");
                     family.IsInPlace = B("IsInPlace");
+                    family.BoxParameters = ((string)x.Attribute("Box"))?.Split(';');
                     break;
                 case FamilySymbol symbol when B("IsActive"):
                     symbol.Activate();
