@@ -57,14 +57,14 @@ namespace Autodesk.Revit.DB
 
         public Category FamilyCategory => Category;
         public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
+        public bool IsInPlace { get; set; }
 
         /// <summary>
-        /// The stand-in's geometry driven by parameters (Revit builds it in the family document): the names of the instance
-        /// parameters giving a box's width (along X), height (along Y) and depth (below the origin's plane, along -Z), the box
-        /// centred on the origin in X and Y; null for none.
+        /// The names of the instance parameters that size every instance's geometry, a box of width (along the instance's
+        /// X), height (along its Y) and depth (behind its face, along -Z) centred on its origin; null when the family's
+        /// geometry is its types' own (the stand-in's family files, FamilyLoading).
         /// </summary>
         public string[] BoxParameters { get; set; }
-        public bool IsInPlace { get; set; }
 
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
@@ -279,7 +279,7 @@ namespace Autodesk.Revit.DB
 
         protected override IEnumerable<GeometryObject> BuildGeometry()
         {
-            if (Symbol?.Family?.BoxParameters is string[] box)
+            if (Symbol?.Family.BoxParameters is string[] box)
             {
                 double[] size = box.Select(n => LookupParameter(n)?.AsDouble() ?? 0).ToArray();
                 yield return Solid.CreateBox(new XYZ(-size[0] / 2, -size[1] / 2, -size[2]), new XYZ(size[0] / 2, size[1] / 2, 0)).Transformed(GetTransform());

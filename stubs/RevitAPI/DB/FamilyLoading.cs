@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
         /// <c>&lt;Family Name="..." Category="OST_GenericModel"&gt;&lt;Symbol Name="..."/&gt;...&lt;Parameter Name="..."
         /// StorageType="Double" Instance="true" Value="..."/&gt;...&lt;Box Width="..." Height="..." Depth="..."/&gt;&lt;/Family&gt;</c>
         /// (an instance parameter goes on every placed instance, a type parameter on every type, each starting at its value;
-        /// the box, if any, names the parameters of <see cref="Family.BoxParameters"/>); any other
+        /// the box, when given, is every instance's geometry, sized by the instance parameters it names); any other
         /// file gives a family named after the file with one type of the same name, of the generic model category.
         /// False, with <paramref name="family"/> null, when the file is missing or the family is loaded already.
         /// </summary>
@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
                         category = c;
                     }
 
-                    box = xml.Element("Box") is System.Xml.Linq.XElement b ? new[] { "Width", "Height", "Depth" }.Select(a => (string)b.Attribute(a)).ToArray() : null;
+                    box = xml.Element("Box") is System.Xml.Linq.XElement b ? new[] { (string)b.Attribute("Width"), (string)b.Attribute("Height"), (string)b.Attribute("Depth") } : null;
                     symbolNames.AddRange(xml.Elements("Symbol").Select(s => (string)s.Attribute("Name")).Where(s => !string.IsNullOrEmpty(s)));
                     foreach (System.Xml.Linq.XElement parameter in xml.Elements("Parameter"))
                     {
