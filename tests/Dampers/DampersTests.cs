@@ -113,6 +113,8 @@ namespace FenteTia.CutOpening.Tests.Dampers
                 _uiApp.RaiseIdling();
                 Assert.True(form.Visible);
                 Assert.Equal(2, form.bidData.dataGridView.Rows.Count);
+                // cFireDampers.Start() first looks for this form: a second start brings it to the front instead.
+                Assert.True(FenteTia.Utilities.FormUtilities.CheckIfFormIsAlreadyOpenAndBringToFron(GlobalParametersOpenings.FormNameInsertModifyDampers));
                 // OK queues the insertion; the next idle time runs it.
                 form.bidData.ButtonOK.PerformClick();
                 _uiApp.RaiseIdling();

@@ -163,7 +163,7 @@ namespace FenteTia.CutOpening.Structural.Forms.DamperUI
 
                 #region Form Title and Controls Availability
 
-                formInserModify.Name = GlobalParametersOpenings.FormNameInsertModifyOpenings;
+                formInserModify.Name = GlobalParametersOpenings.FormNameInsertModifyDampers;
 
                 formInserModify.bidData.ButtonSelectCategories.Visible = false;
 
