@@ -1244,8 +1244,8 @@ namespace FenteTia.CutOpening.Structural
 
         /// <summary>
         /// With a link instance GUID, the lookup is limited to that one linked document and no
-        /// fallback to the id is made. Without it, the search goes through all documents by pair
-        /// GUID and then by id.
+        /// fallback to the id is made. Without it, the search goes through all documents by the
+        /// cutting element's GUID and then by its id.
         /// </summary>
         private Element GetWindowDoorOpeningForStructuralOpening(ElementPair elPair)
         {
@@ -1272,18 +1272,18 @@ namespace FenteTia.CutOpening.Structural
                 }
                 else
                 {
-                    if (!string.IsNullOrWhiteSpace(elPair.GUID))
+                    if (!string.IsNullOrWhiteSpace(elPair.CuttingElement.GUID))
                     {
-                        var opening = GetWindowDoor(elPair.GUID);
+                        var opening = GetWindowDoor(elPair.CuttingElement.GUID);
                         if (opening != null)
                         {
                             return opening;
                         }
                     }
 
-                    if (elPair.Id != -1)
+                    if (elPair.CuttingElement.Id != -1)
                     {
-                        return GetWindowDoor(elPair.Id);
+                        return GetWindowDoor(elPair.CuttingElement.Id);
                     }
                 }
             }

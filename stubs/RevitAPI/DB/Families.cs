@@ -68,7 +68,7 @@ namespace Autodesk.Revit.DB
         /// The stand-in's way to define an instance parameter of the family (Revit defines it in the family document):
         /// every instance placed afterwards carries it, starting at <paramref name="defaultValue"/>.
         /// </summary>
-        public Definition AddInstanceParameter(string name, StorageType storageType, object defaultValue = null)
+        public Definition AddInstanceParameter(string name, StorageType storageType, object defaultValue = null, BuiltInParameter builtIn = BuiltInParameter.INVALID)
         {
             Tuple<Definition, object> existing = _instanceParameters.FirstOrDefault(p => p.Item1.Name == name);
             if (existing != null)
@@ -76,7 +76,7 @@ namespace Autodesk.Revit.DB
                 return existing.Item1;
             }
 
-            var definition = new Definition(name, storageType, BuiltInParameter.INVALID) { Id = Document.NewParameterId() };
+            var definition = new Definition(name, storageType, builtIn) { Id = Document.NewParameterId() };
             _instanceParameters.Add(Tuple.Create(definition, defaultValue ?? DefaultValue(storageType)));
             return definition;
         }
@@ -277,6 +277,34 @@ namespace Autodesk.Revit.DB
                 // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
                 yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
             }
+            else if (WallInsertBox() is Solid box)
+            {
+                yield return box;
+            }
+        }
+
+        /// <summary>
+        /// A door or window in a wall whose type has no shape: the box of its width (along the hand orientation) and height
+        /// (up from its location point), through the wall's thickness; null for other instances or without a size.
+        /// </summary>
+        private Solid WallInsertBox()
+        {
+            if (!(Host is Wall wall) || Category == null
+                || Category.BuiltInCategory != BuiltInCategory.OST_Windows && Category.BuiltInCategory != BuiltInCategory.OST_Doors)
+            {
+                return null;
+            }
+
+            double Size(BuiltInParameter p) => (get_Parameter(p) ?? Symbol?.get_Parameter(p))?.AsDouble() ?? 0;
+            double width = Size(BuiltInParameter.FAMILY_WIDTH_PARAM), height = Size(BuiltInParameter.FAMILY_HEIGHT_PARAM);
+            if (width <= 0 || height <= 0)
+            {
+                return null;
+            }
+
+            Transform t = GetTransform();
+            var corners = new[] { (-1, -1), (1, -1), (1, 1), (-1, 1) };
+            return Solid.CreateExtrusion(corners.Select(c => t.OfPoint(new XYZ(c.Item1 * width / 2, c.Item2 * wall.Width / 2, 0))).ToList(), t.BasisZ, height, this);
         }
 
         /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>

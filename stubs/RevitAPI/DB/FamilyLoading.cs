@@ -20,7 +20,8 @@ namespace Autodesk.Revit.DB
         /// Loads the family of a file. The stand-in reads a family file as XML:
         /// <c>&lt;Family Name="..." Category="OST_GenericModel"&gt;&lt;Symbol Name="..."/&gt;...&lt;Parameter Name="..."
         /// StorageType="Double" Instance="true" Value="..."/&gt;...&lt;/Family&gt;</c> (an instance parameter goes on every
-        /// placed instance, a type parameter on every type, each starting at its value); any other
+        /// placed instance, a type parameter on every type, each starting at its value; a parameter may name the built-in
+        /// parameter it is, BuiltIn="FAMILY_WIDTH_PARAM"); any other
         /// file gives a family named after the file with one type of the same name, of the generic model category.
         /// False, with <paramref name="family"/> null, when the file is missing or the family is loaded already.
         /// </summary>
@@ -38,7 +39,7 @@ namespace Autodesk.Revit.DB
             string name = System.IO.Path.GetFileNameWithoutExtension(fileName);
             BuiltInCategory category = BuiltInCategory.OST_GenericModel;
             var symbolNames = new List<string>();
-            var parameters = new List<Tuple<string, StorageType, bool, object>>();
+            var parameters = new List<Tuple<string, StorageType, bool, object, BuiltInParameter>>();
             try
             {
                 var xml = System.Xml.Linq.XDocument.Load(fileName).Root;
@@ -59,7 +60,8 @@ namespace Autodesk.Revit.DB
                             continue;
                         }
 
-                        parameters.Add(Tuple.Create(parameterName, storageType, (bool?)parameter.Attribute("Instance") ?? true, ParseValue((string)parameter.Attribute("Value"), storageType)));
+                        Enum.TryParse((string)parameter.Attribute("BuiltIn") ?? "INVALID", out BuiltInParameter builtIn);
+                        parameters.Add(Tuple.Create(parameterName, storageType, (bool?)parameter.Attribute("Instance") ?? true, ParseValue((string)parameter.Attribute("Value"), storageType), builtIn));
                     }
                 }
             }
@@ -91,9 +93,9 @@ namespace Autodesk.Revit.DB
             }
 
             family = new Family(this, Settings.Categories.get_Item(category), name);
-            foreach (Tuple<string, StorageType, bool, object> parameter in parameters.Where(p => p.Item3))
+            foreach (Tuple<string, StorageType, bool, object, BuiltInParameter> parameter in parameters.Where(p => p.Item3))
             {
-                family.AddInstanceParameter(parameter.Item1, parameter.Item2, parameter.Item4);
+                family.AddInstanceParameter(parameter.Item1, parameter.Item2, parameter.Item4, parameter.Item5);
             }
 
             foreach (string symbolName in symbolNames)
@@ -104,11 +106,11 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        private static void AddTypeParameters(FamilySymbol symbol, IEnumerable<Tuple<string, StorageType, bool, object>> parameters)
+        private static void AddTypeParameters(FamilySymbol symbol, IEnumerable<Tuple<string, StorageType, bool, object, BuiltInParameter>> parameters)
         {
-            foreach (Tuple<string, StorageType, bool, object> parameter in parameters.Where(p => !p.Item3))
+            foreach (Tuple<string, StorageType, bool, object, BuiltInParameter> parameter in parameters.Where(p => !p.Item3))
             {
-                symbol.AddParameter(parameter.Item1, parameter.Item2).RawValue = parameter.Item4;
+                symbol.AddParameter(parameter.Item1, parameter.Item2, parameter.Item5).RawValue = parameter.Item4;
             }
         }
 

@@ -107,10 +107,10 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 // For a host-model element the point is used as is. Otherwise the link transform
                 // maps it, e.g. a link offset by 10 ft in X moves (2,0,0) to (12,0,0).
                 var p2 = rvtInstance == null ? p1 : rvtInstance.GetTransform().OfPoint(p1);
-                // The move runs only when the position check fails, and it uses the corrected
-                // point p3 returned by the check.
+                // The move runs only when the position check fails, and it takes the opening to the
+                // corrected point p3 returned by the check.
                 if (!StructuralOpeningUtils.IsValidPosition(oElement, p2, HostElement.oElement as Wall,
-                        out var p3)&&(oElement.MoveElement(p3, true)))
+                        out var p3)&&(oElement.MoveElement(p3 - oElement.GetLocationPointPoint(), true)))
                     flag = true;
             }
             catch{ }
