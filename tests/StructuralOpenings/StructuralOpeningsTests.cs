@@ -13,6 +13,7 @@ using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.Models.Collections;
 using FenteTia.CutOpening.Structural.Models.Pair;
 using FenteTia.CutOpening.Structural.Persistance.StructuralOpeningsConfig;
+using FenteTia.CutOpening.Structural.Services.TableBuilderHelper;
 using FenteTia.Utilities.AppDomainUtils;
 using Xunit;
 
@@ -24,7 +25,7 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
     /// the next Idling, the opening type asked for answered as a user would; and the settings of cStructuralOpeningsConfig.
     /// </summary>
     [Collection("Application data")]
-    public partial class StructuralOpeningsTests : IDisposable
+    public class StructuralOpeningsTests : IDisposable
     {
         private readonly Document _doc;
         private readonly UIApplication _uiApp;
@@ -68,7 +69,7 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
         }
 
         /// <summary>
-        /// Runs a form action and the task it queues (at the next Idling); the opening type asked for is answered with the
+        /// Runs a form action and the tasks queued (at the next Idlings); the opening type asked for is answered with the
         /// type whose name starts so (cancelled when none), the messages are closed.
         /// </summary>
         private void Run(Action action, string openingType = null)
@@ -92,7 +93,12 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
             };
             answer.Start();
             action();
-            _uiApp.RaiseIdling();
+            // The host raises Idling again and again; each time the form runs one queued task.
+            do
+            {
+                _uiApp.RaiseIdling();
+            }
+            while (StructuralOpeningsShowManger.Tasks.Count > 0);
             answer.Stop();
         }
 
@@ -166,7 +172,7 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
         }
 
         [Fact]
-        public void JoinOfTheTwoOpeningsInTheWallGivesOneCoveringBoth()
+        public void JoinOfTheTwoOpeningsInTheWallGivesOneCoveringBothAndUnjoinGivesThemBack()
         {
             FormStructuralOpenings form = Open();
             InsertBoth(form);
@@ -182,6 +188,28 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
             // From the window's left side to the door's right side, from the floor to the window's head.
             Assert.Equal(24.44228 - 7.87402, TypeValue(joined, BuiltInParameter.FAMILY_WIDTH_PARAM), 4);
             Assert.Equal(7.87402, TypeValue(joined, BuiltInParameter.FAMILY_HEIGHT_PARAM), 4);
+
+            form.bidData.dataGridView.SelectAll();
+            Run(() => form.UnjointOpenings_Click(form, EventArgs.Empty));
+
+            Assert.Equal(new[] { "M_Door Opening", "M_Window Opening" }, Openings.Select(o => o.Symbol.FamilyName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void DeleteOfARowRemovesItsOpeningAndItsWindowIsOfferedAgain()
+        {
+            FormStructuralOpenings form = Open();
+            InsertBoth(form);
+            DataGridViewRow windowRow = form.bidData.dataGridView.Rows.Cast<DataGridViewRow>()
+                .First(r => new List<DataGridViewRow> { r }.ExtractElementPairs()[0].CuttingElement.oElement.Id == Window.Id);
+
+            form.bidData.dataGridView.ClearSelection();
+            windowRow.Selected = true;
+            Run(() => form.bidData.menuItemDeleteStructuralOpeningRows_Click(form, EventArgs.Empty));
+
+            Assert.Equal("M_Door Opening", Assert.Single(Openings).Symbol.FamilyName);
+            form.buttonRecheck_Click(form, EventArgs.Empty);
+            Assert.Equal(ElementChangeType.Add, form.bidData.COData.InsertedPairs.Single(p => p.CuttingElement.oElement.Id == Window.Id).PairStateType);
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace FenteTia.Revit.Extentions.BIDGUI.UserControls
             dataGridView = new DataGridView
             {
                 Name = "dataGridView", Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
-                SelectionMode = DataGridViewSelectionMode.CellSelect, RowHeadersVisible = true
+                SelectionMode = DataGridViewSelectionMode.RowHeaderSelect, RowHeadersVisible = true
             };
             panelGrid = new Panel { Name = "panelGrid", Dock = DockStyle.Fill };
             panelGrid.Controls.Add(dataGridView);
