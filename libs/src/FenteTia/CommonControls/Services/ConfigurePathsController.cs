@@ -26,7 +26,7 @@ namespace FenteTia.CommonControls.Services
             return this;
         }
 
-        /// <summary>The chosen folder, or the initial personal folder when none is recorded.</summary>
+        /// <summary>The chosen folder, or the initial personal folder (made when missing, as the tool's own) when none is recorded.</summary>
         public string GetActiveLocation()
         {
             string file = GetLocationFile();
@@ -37,6 +37,11 @@ namespace FenteTia.CommonControls.Services
                 {
                     return location;
                 }
+            }
+
+            if (!string.IsNullOrEmpty(_initialPersonalPath))
+            {
+                Directory.CreateDirectory(_initialPersonalPath);
             }
 
             return _initialPersonalPath;

@@ -12,11 +12,13 @@ namespace FenteTia.CommonControls.UI.TreeConfiguration
     /// <summary>
     /// The configuration tree window: the tree of the bound <see cref="TreeWindowVM"/> on the left, the tabs of the
     /// selected node on the right (each shown through the data templates merged into <see cref="Window.Resources"/>),
-    /// and Save, Save as, Rename, OK and Cancel. OK closes with true, Cancel with false.
+    /// and Save, Save as, Rename, OK and Cancel. OK closes with true, Cancel with false. Above them, once a repository
+    /// is set, its configurations to choose from, the name of the one shown, New and Delete.
     /// </summary>
     public class TMainWindow2 : Window
     {
         private string _settingsFile;
+        private readonly StackPanel _repositoryBar = new StackPanel { Orientation = Orientation.Horizontal };
 
         public TMainWindow2()
         {
@@ -32,6 +34,8 @@ namespace FenteTia.CommonControls.UI.TreeConfiguration
             buttons.Children.Add(MakeButton("OK", () => DialogResult = true));
             buttons.Children.Add(MakeButton("Cancel", () => DialogResult = false));
             var panel = new DockPanel();
+            DockPanel.SetDock(_repositoryBar, Dock.Top);
+            panel.Children.Add(_repositoryBar);
             DockPanel.SetDock(buttons, Dock.Bottom);
             DockPanel.SetDock(tree, Dock.Left);
             panel.Children.Add(buttons);
@@ -50,6 +54,20 @@ namespace FenteTia.CommonControls.UI.TreeConfiguration
         public void BindCurrentConfig(TreeWindowVM config)
         {
             DataContext = config;
+        }
+
+        /// <summary>Shows the configurations of <paramref name="repository"/> (its Items, Current) with New and Delete.</summary>
+        public void SetRepository(object repository, Action add, Action delete)
+        {
+            var list = new ComboBox { Width = 250, DisplayMemberPath = "ConfigurationName", Margin = new Thickness(4) };
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Items") { Source = repository });
+            list.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new Binding("Current") { Source = repository, Mode = BindingMode.TwoWay });
+            var name = new TextBox { Width = 250, Margin = new Thickness(4) };
+            name.SetBinding(TextBox.TextProperty, new Binding("Configuration.ConfigurationName") { Mode = BindingMode.TwoWay });
+            _repositoryBar.Children.Add(list);
+            _repositoryBar.Children.Add(name);
+            _repositoryBar.Children.Add(MakeButton("New", add));
+            _repositoryBar.Children.Add(MakeButton("Delete", delete));
         }
 
         /// <summary>

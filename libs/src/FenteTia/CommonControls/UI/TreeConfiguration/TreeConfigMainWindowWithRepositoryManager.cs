@@ -1,3 +1,4 @@
+using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.Events;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CommonControls.UI.TreeConfiguration.Classes;
 using FenteTia.ElementExtentions;
@@ -9,7 +10,8 @@ namespace FenteTia.CommonControls.UI.TreeConfiguration
     /// <summary>
     /// Joins a configuration tree window to the repository manager of its configurations: the view model the window
     /// shows is the one bound to it or, opened as <see cref="FormState.New"/>, one made on the repository's current
-    /// configuration.
+    /// configuration. The window lists the repository's configurations; one chosen, added or left after a delete is
+    /// shown through a view model made on it.
     /// </summary>
     public class TreeConfigMainWindowWithRepositoryManager<TConfig, TVM> : ITreeConfigManager<TVM>
         where TConfig : class where TVM : TreeWindowVM
@@ -30,6 +32,8 @@ namespace FenteTia.CommonControls.UI.TreeConfiguration
             _eventAggregator = eventAggregator;
             _constructViewModel = constructViewModel;
             _formState = formState;
+            _form.SetRepository(repositoryManager, () => repositoryManager.Add(), () => repositoryManager.Delete(repositoryManager.Current));
+            eventAggregator.GetEvent<RepositoryChangedEvent<TConfig>>().Subscribe(item => _form.BindCurrentConfig(_constructViewModel(_eventAggregator, _docH, item)));
         }
 
         public TVM GetCurentConfigVM()

@@ -21,7 +21,7 @@ namespace FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels
         public RepositoryManager<T> ConstructRepositoryManager(IEventAggregator eventAggregator, string folderPath, string configurationName,
             IFactory<List<T>> defaultFactory, bool subscribeToEvents)
         {
-            var manager = new RepositoryManager<T>(folderPath) { Current = GetCurrentConfig(folderPath, configurationName, defaultFactory) };
+            var manager = new RepositoryManager<T>(folderPath, defaultFactory) { Current = GetCurrentConfig(folderPath, configurationName, defaultFactory) };
             if (subscribeToEvents)
             {
                 manager.Subscribe(eventAggregator);

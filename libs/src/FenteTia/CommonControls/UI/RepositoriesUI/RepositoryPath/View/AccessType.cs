@@ -5,7 +5,7 @@ namespace FenteTia.CommonControls.UI.RepositoriesUI.RepositoryPath.View
     {
         /// <summary>Only reads the configuration files.</summary>
         Read,
-        /// <summary>Reads and writes them: the folder must be writable and is created when missing.</summary>
+        /// <summary>Reads and writes them: the folder must be writable.</summary>
         ReadAndWrite
     }
 }
