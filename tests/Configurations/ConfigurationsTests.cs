@@ -8,6 +8,7 @@ using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
+using FenteTia.LoggingUtility;
 using FenteTia.Utilities.AppDomainUtils;
 using Prism.Events;
 using Xunit;
@@ -17,12 +18,18 @@ namespace FenteTia.CutOpening.Tests.Configurations
     /// <summary>Opening configurations as their window keeps them, the folder they are kept in, and the first start.</summary>
     public class ConfigurationsTests
     {
-        /// <summary>Runs <paramref name="action"/> with the application data (and so the personal configurations folder) in a new temporary folder of this run.</summary>
+        /// <summary>
+        /// Runs <paramref name="action"/> with the application data (and so the personal configurations folder) in a new
+        /// temporary folder of this run; the add-in's settings and logger Core sets are put back after.
+        /// </summary>
         private static void InRunAppData(Action<string> action)
         {
             string appData = Path.Combine(Path.GetTempPath(), "co-appdata-" + Guid.NewGuid().ToString("N"));
             string xdg = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            string component = ConfigAppDomain.GetComponentName();
+            string[] keys = new[] { "ComponentName", "ComponentDisplayName", "ComponentLibraryPath", "Language", "Product", "SubProduct", "HelpUrl" }
+                .Select(k => "FenteTia.ConfigAppDomain." + k).ToArray();
+            string[] kept = keys.Select(ConfigAppDomain.GetValue).ToArray();
+            bool noLogger = Logger.IsEmpty();
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             try
             {
@@ -31,7 +38,16 @@ namespace FenteTia.CutOpening.Tests.Configurations
             finally
             {
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", xdg);
-                ConfigAppDomain.SetComponentName(component);
+                for (int i = 0; i < keys.Length; i++)
+                {
+                    ConfigAppDomain.SetValue(keys[i], kept[i]);
+                }
+
+                if (noLogger)
+                {
+                    Logger.SetLogger(null); // Core's logger writes into this run's application data
+                }
+
                 Directory.Delete(appData, true);
             }
         }
@@ -149,7 +165,7 @@ namespace FenteTia.CutOpening.Tests.Configurations
                 try
                 {
                     core.Start(new cOpeningsConfiguration { UiApp = uiApp }); // the licence stand-in refuses: nothing runs
-                    Assert.False(Directory.Exists(ConfigManagerCutOpening.GetConfigurationsFolderPath()));
+                    Assert.False(Directory.Exists(appData));
 
                     // Behind the check. The window itself is WPF, which does not load here.
                     Assert.Throws<FileNotFoundException>(() => core.StartProtected());
