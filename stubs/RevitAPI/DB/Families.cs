@@ -289,9 +289,9 @@ namespace Autodesk.Revit.DB
                 // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
                 yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
             }
-            else if (WallInsertBox() is Solid box)
+            else if (WallInsertBox() is Solid insertBox)
             {
-                yield return box;
+                yield return insertBox;
             }
         }
 
