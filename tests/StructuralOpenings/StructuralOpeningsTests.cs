@@ -56,8 +56,6 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
 
         private Element Window => _doc.GetElement(new ElementId(7L));
 
-        private Element Door => _doc.GetElement(new ElementId(10L));
-
         private List<FamilyInstance> Openings => _doc.Elements.OfType<FamilyInstance>().Where(f => f.Symbol.FamilyName.EndsWith(" Opening")).ToList();
 
         /// <summary>The command started as Core starts it, and its form shown at the next Idling.</summary>
@@ -118,6 +116,17 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
             var settings = new StructuralOpeningsSettings();
             change(settings);
             StructuralOpeningsSettings.ConstructRepository().Save(settings);
+        }
+
+        [Fact]
+        public void CommandRunByTheHostStopsAtTheLicenceCheck()
+        {
+            string message = string.Empty;
+            new cStructuralOpenings().Execute(new ExternalCommandData(_uiApp), ref message, new ElementSet());
+            _uiApp.RaiseIdling();
+
+            Assert.Empty(Application.OpenForms.OfType<FormStructuralOpenings>());
+            Assert.Empty(Openings);
         }
 
         [Fact]
