@@ -59,6 +59,13 @@ namespace Autodesk.Revit.DB
         public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
         public bool IsInPlace { get; set; }
 
+        /// <summary>
+        /// The names of the instance parameters that size every instance's geometry, a box of width (along the instance's
+        /// X), height (along its Y) and depth (behind its face, along -Z) centred on its origin; null when the family's
+        /// geometry is its types' own (the stand-in's family files, FamilyLoading).
+        /// </summary>
+        public string[] BoxParameters { get; set; }
+
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
 
@@ -272,14 +279,19 @@ namespace Autodesk.Revit.DB
 
         protected override IEnumerable<GeometryObject> BuildGeometry()
         {
-            if (Symbol != null && Symbol.Geometry.Count > 0)
+            if (Symbol?.Family.BoxParameters is string[] box)
+            {
+                double[] size = box.Select(n => LookupParameter(n)?.AsDouble() ?? 0).ToArray();
+                yield return Solid.CreateBox(new XYZ(-size[0] / 2, -size[1] / 2, -size[2]), new XYZ(size[0] / 2, size[1] / 2, 0)).Transformed(GetTransform());
+            }
+            else if (Symbol != null && Symbol.Geometry.Count > 0)
             {
                 // Each instance reads its own copy of the type's solids, so that their faces refer to this instance.
                 yield return new GeometryInstance(new GeometryElement(Symbol.Geometry.Select(g => g is Solid s ? s.Transformed(Transform.Identity) : g)), GetTransform());
             }
-            else if (WallInsertBox() is Solid box)
+            else if (WallInsertBox() is Solid insertBox)
             {
-                yield return box;
+                yield return insertBox;
             }
         }
 
@@ -302,9 +314,7 @@ namespace Autodesk.Revit.DB
                 return null;
             }
 
-            Transform t = GetTransform();
-            var corners = new[] { (-1, -1), (1, -1), (1, 1), (-1, 1) };
-            return Solid.CreateExtrusion(corners.Select(c => t.OfPoint(new XYZ(c.Item1 * width / 2, c.Item2 * wall.Width / 2, 0))).ToList(), t.BasisZ, height, this);
+            return Solid.CreateBox(new XYZ(-width / 2, -wall.Width / 2, 0), new XYZ(width / 2, wall.Width / 2, height)).Transformed(GetTransform());
         }
 
         /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>
