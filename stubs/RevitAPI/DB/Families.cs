@@ -314,9 +314,7 @@ namespace Autodesk.Revit.DB
                 return null;
             }
 
-            Transform t = GetTransform();
-            var corners = new[] { (-1, -1), (1, -1), (1, 1), (-1, 1) };
-            return Solid.CreateExtrusion(corners.Select(c => t.OfPoint(new XYZ(c.Item1 * width / 2, c.Item2 * wall.Width / 2, 0))).ToList(), t.BasisZ, height, this);
+            return Solid.CreateBox(new XYZ(-width / 2, -wall.Width / 2, 0), new XYZ(width / 2, wall.Width / 2, height)).Transformed(GetTransform());
         }
 
         /// <summary>The instance's geometry in model coordinates: the symbol's solids placed by the transform.</summary>
