@@ -30,7 +30,7 @@ namespace FenteTia.CutOpening.Tests.StructuralLogic
             var app = new Autodesk.Revit.ApplicationServices.Application();
             app.AddDocument(_doc);
             var uiApp = new UIApplication(app) { ActiveUIDocument = new UIDocument(_doc) };
-            ConfigAppDomain.SetComponentLibaryPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "Library"));
+            ConfigAppDomain.SetComponentLibaryPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Library", "Cut Opening"));
             _wall = new Wall(_doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), 0.8);
             _manager = new CoBimCoreManager(uiApp);
         }
