@@ -1,3 +1,4 @@
+// Stand-in for the usage analytics: window tracking is attached, and nothing is sent.
 using System.Windows;
 
 namespace FenteTia.DataAnalytics.GoogleAnalytics

@@ -1,3 +1,4 @@
+// Stand-in for the update check against the maker's update service, which cannot be reached here.
 namespace FenteTia.Revit.Extentions.AppVerCheckUtils
 {
     /// <summary>
