@@ -60,6 +60,12 @@ namespace FenteTia.BimCore.Models.Parameters
                 }
 
                 object value = HasProperty(element) ? PropertyValueProvider(element) : this[element.E, instance, type, false];
+                if (!asString && value is bool flag && ParamStorageType == StorageType.Integer)
+                {
+                    // A Yes/No flag that the element holds as a bool is given as the model stores it: 1 or 0.
+                    value = flag ? 1 : 0;
+                }
+
                 return asString ? value?.ToString() : value;
             }
             set
