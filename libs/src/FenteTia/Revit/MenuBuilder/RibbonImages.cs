@@ -1,9 +1,5 @@
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Runtime.CompilerServices;
-using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using Autodesk.Revit.UI;
 
 namespace FenteTia.Revit.MenuBuilder
@@ -33,24 +29,8 @@ namespace FenteTia.Revit.MenuBuilder
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void Set(ButtonData data, Bitmap large, Bitmap small)
         {
-            data.LargeImage = ToImageSource(large ?? small);
-            data.Image = ToImageSource(small ?? large);
-        }
-
-        private static ImageSource ToImageSource(Bitmap bitmap)
-        {
-            using (var stream = new MemoryStream())
-            {
-                bitmap.Save(stream, ImageFormat.Png);
-                stream.Position = 0;
-                var image = new BitmapImage();
-                image.BeginInit();
-                image.CacheOption = BitmapCacheOption.OnLoad;
-                image.StreamSource = stream;
-                image.EndInit();
-                image.Freeze();
-                return image;
-            }
+            data.LargeImage = Utilities.ImageUtils.BitmapToImageSource(large ?? small);
+            data.Image = Utilities.ImageUtils.BitmapToImageSource(small ?? large);
         }
     }
 }
