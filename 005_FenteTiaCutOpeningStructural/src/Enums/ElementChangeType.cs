@@ -136,7 +136,7 @@ namespace FenteTia.CutOpening.Structural.Enums {
         CuttingElementNotFound,
 
         /// <summary>
-        /// Last member; adding one after it keeps every earlier value unchanged.
+        /// A member added after the others keeps every earlier value unchanged.
         /// </summary>
         IdentityDataParameterValue,
         #endregion

@@ -12,10 +12,8 @@ namespace Autodesk.Revit.ApplicationServices
         public string Username { get; set; } = Environment.UserName;
         public string LoginUserId { get; set; } = string.Empty;
 
-        /// <summary>The shortest curve the host accepts, in feet (1/256 of an inch, about 0.8 mm, in Revit).</summary>
-        public double ShortCurveTolerance => 1.0 / 256 / 12 * 2.56;
-
-        public double VertexTolerance => 0.0005233832795;
+        /// <summary>The shortest curve the host accepts, in feet (about 0.8 mm, as in Revit).</summary>
+        public double ShortCurveTolerance => 0.0025602645572916664;
 
         /// <summary>The open documents: the projects and their loaded links.</summary>
         public IEnumerable<Document> Documents => _documents;

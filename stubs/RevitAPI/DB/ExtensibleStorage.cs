@@ -73,7 +73,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string VendorId { get; }
         public AccessLevel ReadAccessLevel { get; }
         public AccessLevel WriteAccessLevel { get; }
-        public bool IsValidObject => true;
 
         public static Schema Lookup(Guid guid)
         {
@@ -94,10 +93,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Field GetField(string name) => _fields.FirstOrDefault(f => f.FieldName == name);
 
         public IList<Field> ListFields() => _fields.ToList();
-
-        public bool ReadAccessGranted() => true;
-
-        public bool WriteAccessGranted() => true;
 
         internal static Schema Register(SchemaBuilder builder)
         {
@@ -212,8 +207,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal IDictionary<string, object> Values => _values;
 
         public bool IsValid() => Schema != null;
-
-        public bool IsValidObject => true;
 
         public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(RequireField(fieldName));
 

@@ -589,8 +589,6 @@ namespace Autodesk.Revit.UI
             _handler = handler;
         }
 
-        public bool IsPending => false;
-
         public static ExternalEvent Create(IExternalEventHandler handler) =>
             new ExternalEvent(handler ?? throw new Exceptions.ArgumentNullException(nameof(handler)));
 

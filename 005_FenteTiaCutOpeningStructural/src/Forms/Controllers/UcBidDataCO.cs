@@ -1589,7 +1589,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
 
         private void UpdatePairDataTableRows(ElementPair updatedPair, List<DataRow> pairRows)
         {
-            if (updatedPair.PairStateType != ElementChangeType.Delete || updatedPair.PairStateType != ElementChangeType.DeletedLinkedWindow)
+            if (updatedPair.PairStateType != ElementChangeType.Delete && updatedPair.PairStateType != ElementChangeType.DeletedLinkedWindow)
             {
                 // Both the cutting row and the host row must exist, or neither is refreshed.
                 var opRow = pairRows.GetInterferenceElementRow(new List<Type> { typeof(CuttingElement), typeof(CombinedCuttingElement) });

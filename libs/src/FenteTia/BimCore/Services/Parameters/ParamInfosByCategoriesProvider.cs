@@ -45,7 +45,7 @@ namespace FenteTia.BimCore.Services.Parameters
                 {
                     if (parameters.All(p => p.Name != parameter.Definition.Name))
                     {
-                        parameters.Add(new ParamInfoRevit(parameter.Definition));
+                        parameters.Add(new ParamInfoRevit(parameter.Definition, parameter.IsReadOnly));
                     }
                 }
             }
@@ -71,8 +71,9 @@ namespace FenteTia.BimCore.Services.Parameters
     /// </summary>
     public class ParamInfoRevit : IParamInfo
     {
-        public ParamInfoRevit(Definition definition)
+        public ParamInfoRevit(Definition definition, bool isReadOnly)
         {
+            IsReadOnly = isReadOnly;
             Name = definition.Name;
             OriginalBiP = definition.BuiltInParameter;
             ParamStorageType = definition.StorageType;
@@ -88,8 +89,8 @@ namespace FenteTia.BimCore.Services.Parameters
         public string NameSource => $"{Name} ({Source})";
         public Enumerations.DisplayGroupType DisplayGroup { get; set; }
 
-        /// <summary>False: a model parameter's own read-only state shows when the value is written.</summary>
-        public bool IsReadOnly => false;
+        /// <summary>Whether the model parameter it was found from is read-only.</summary>
+        public bool IsReadOnly { get; }
 
         public Common.ValueConverter.IValueConverter ValueConverterFromApi { get; } = new ValueConverter.EmptyValueConverter();
 

@@ -89,7 +89,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoinin
 
                     if (!ints.IsNullOrEmptyIList())
                     {
-                        plane = directionVector.NewPlane(ints[0]);
+                        plane = PlaneUtils.NewPlane(directionVector, ints[0]);
                     }
                 }
             }
