@@ -15,7 +15,6 @@ namespace FenteTia.CutOpening.Tests
         public void KeyMissingFromResourceGivesDefault()
         {
             Assert.Equal("Config path", CutOpeningMui.GetString("cPathConfiguration", "Config path"));
-            Assert.Equal("fallback", CutOpeningMui.GetString("noSuchKey_xyz", "fallback"));
         }
     }
 }

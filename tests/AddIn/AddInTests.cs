@@ -1,4 +1,3 @@
-using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using FenteTia.CutOpening.Applications;
@@ -27,25 +26,6 @@ namespace FenteTia.CutOpening.Tests.AddIn
             Assert.Equal(new[] { typeof(cDeleteInViewOpenings).FullName, typeof(cDeleteSelectedOpenings).FullName, typeof(cDeleteAllOpenings).FullName },
                 ((PulldownButton)stack[0]).GetItems().Select(b => b.ClassName).ToArray());
             Assert.Equal(typeof(cEHelp).FullName, ((PushButton)stack[1]).ClassName);
-        }
-
-        [Fact]
-        public void CommandRunFromTheHostStopsAtTheLicenceCheckAndChangesNothing()
-        {
-            var uiApp = new UIControlledApplication().UIApplication;
-            Document document = uiApp.Application.OpenDocumentFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "AddIn", "model.xml"));
-            uiApp.ActiveUIDocument = new UIDocument(document);
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            document.SaveAs(path);
-            document.Save();
-            string before = File.ReadAllText(path);
-            string message = string.Empty;
-
-            new cDeleteAllOpenings().Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
-
-            document.Save();
-            Assert.Equal(before, File.ReadAllText(path));
-            File.Delete(path);
         }
     }
 }

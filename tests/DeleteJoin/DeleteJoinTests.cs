@@ -27,12 +27,16 @@ namespace FenteTia.CutOpening.Tests.DeleteJoin
     /// crossed by three ducts, two side by side) after the openings manager's insert, with one opening of the older tool
     /// and its stored pair beside them.
     /// </summary>
-    public class DeleteJoinTests
+    public class DeleteJoinTests : IDisposable
     {
         private readonly UIApplication _uiApp;
         private readonly Document _doc;
         private readonly List<Element> _openings;
         private readonly FamilyInstance _legacy;
+        private readonly List<System.Windows.Forms.Timer> _answering = new List<System.Windows.Forms.Timer>();
+
+        /// <summary>Stops the answers no message box has come for.</summary>
+        public void Dispose() => _answering.ForEach(t => t.Dispose());
 
         public DeleteJoinTests()
         {
@@ -62,10 +66,11 @@ namespace FenteTia.CutOpening.Tests.DeleteJoin
         private void Select(params Element[] elements) => _uiApp.ActiveUIDocument.Selection.SetElementIds(elements.Select(e => e.Id).ToList());
 
         /// <summary>Presses <paramref name="answer"/> on the next message box, as the user would; gives its caption.</summary>
-        private static List<string> Answer(DialogResult answer)
+        private List<string> Answer(DialogResult answer)
         {
             var captions = new List<string>();
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            _answering.Add(timer);
             timer.Tick += (s, e) =>
             {
                 foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
@@ -83,7 +88,11 @@ namespace FenteTia.CutOpening.Tests.DeleteJoin
         public void DeleteStopsAtTheLicenceCheckAndOnNo()
         {
             string message = null;
+            List<string> passed = Answer(DialogResult.Yes);
             new cDeleteAllOpenings().Execute(new ExternalCommandData(_uiApp), ref message, new ElementSet());
+            Dispose();
+            Assert.Empty(passed);
+            Assert.Equal(4, Remaining.Count());
 
             Answer(DialogResult.No);
             Assert.Equal(Result.Failed, new cDeleteAllOpenings { UiApp = _uiApp }.Start());

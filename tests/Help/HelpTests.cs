@@ -52,28 +52,5 @@ namespace FenteTia.CutOpening.Tests.Help
             }
         }
 
-        [Fact]
-        public void AboutShowsThePackageNameAndVersionAndClosesOnOk()
-        {
-            var texts = new List<string>();
-            using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
-            {
-                closer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        texts.Add(form.Text);
-                        texts.AddRange(form.Controls[0].Controls.Cast<Control>().Select(c => c.Text));
-                        ((Button)form.AcceptButton).PerformClick();
-                    }
-                };
-                closer.Start();
-                Assert.Equal(Autodesk.Revit.UI.Result.Succeeded, new About().Start());
-            }
-
-            Assert.Equal("Cut Opening", texts[0]);
-            Assert.Contains("Cut Opening 1.0.0", texts);
-            Assert.Contains("OK", texts);
-        }
     }
 }

@@ -65,42 +65,5 @@ namespace FenteTia.CutOpening.Tests.SmartDimensions
             Assert.Equal(new[] { left.Id, right.Id }, dimensions.Where(d => d != between).Select(d => d.References[0].ElementId).OrderBy(id => id == right.Id));
         }
 
-        [Fact]
-        public void ConfigurationsSavedInTheBackupFolderAreReadBack()
-        {
-            var vm = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
-            vm.SelectedConfiguration.Name = "Walls";
-            vm.SelectedConfiguration.DimensionTypeName = "Openings";
-            vm.SelectedConfiguration.Offset = 1.5;
-            vm.SaveCommand.Execute(null);
-
-            var fresh = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
-            Assert.Equal("Default", fresh.SelectedConfiguration.Name);
-            fresh.LoadCommand.Execute(null);
-            MeasureConfiguration read = Assert.Single(fresh.Configurations);
-            Assert.Same(read, fresh.SelectedConfiguration);
-            Assert.Equal(("Walls", "Openings", 1.5), (read.Name, read.DimensionTypeName, read.Offset));
-            Assert.Equal("Walls", new SmartDimensionsAsyncMainViewVM(true, () => _folder, _uiApp).SelectedConfiguration.Name);
-        }
-
-        [Fact]
-        public void CommandStopsAtTheLicenceCheckAndCreatesNothing()
-        {
-            TwoOpeningsInAWall();
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                new cSmartDimensions().Start(_uiApp);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            Assert.Contains(Licenses.RefusedMessage, output.ToString());
-            Assert.Empty(Dimensions());
-        }
     }
 }

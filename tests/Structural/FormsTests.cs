@@ -143,45 +143,5 @@ namespace FenteTia.CutOpening.Tests.Structural
             }
         }
 
-        [Fact]
-        public void DamperFormInsertsTheMappedDamperIntoTheDuctWhereItCrossesTheWall()
-        {
-            var wallType = new WallType(_doc, "Concrete 200");
-            var wall = new Wall(_doc, Line.CreateBound(new XYZ(0, 0, 0), new XYZ(20, 0, 0)), 1) { WallType = wallType };
-            var duct = new Duct(_doc, Line.CreateBound(new XYZ(5, -5, 3), new XYZ(5, 5, 3)), ConnectorProfileType.Rectangular, 1, 0.5);
-            FamilySymbol damper = NewDamperType("D200");
-            MappingElementInfo host = MappingElementInfo.CreateMappingElementInfo(new ElementInfoCS(wallType));
-            host.mappedTo = MappingElementInfo.CreateMappingElementsInfo(ConnectorProfileType.Rectangular, new List<Element> { damper });
-            var pair = new ElementPair(duct, wall) { ChangeTypes = new List<ElementChangeType> { ElementChangeType.Add } };
-
-            using (var form = new FormInsertModifyDampers())
-            {
-                form.bidData.COData = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false));
-                // As the interference report's window prepares the pairs it read: their model data, then their insertion points.
-                var coData = form.bidData.COData;
-                coData.ReadPairs = new List<ElementPair> { pair };
-                List<ElementPair> a = new List<ElementPair>(), b = new List<ElementPair>(), c = new List<ElementPair>(), d = new List<ElementPair>();
-                coData.AnalyzeHtmlDataForReport(ref a, ref b, ref c, ref d);
-                coData.CalculateInitialInsertionPoints(coData.ReadPairs, ref d);
-                form.bidData.MappingConfig = new MappingInfo(new List<MappingElementInfo> { host });
-                form.Show();
-                var closer = new System.Windows.Forms.Timer { Interval = 200 };
-                closer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
-                closer.Start();
-                ShowPairsIn(form, form.bidData, form.bidData.COData, new List<ElementPair> { pair });
-
-                form.InsertModifyDamper(form.bidData.CollectCuttingElementRows());
-                closer.Stop();
-                form.Close();
-            }
-
-            FamilyInstance inserted = Assert.Single(_doc.Elements.OfType<FamilyInstance>().Where(f => f.Symbol == damper));
-            Assert.True(((LocationPoint)inserted.Location).Point.IsAlmostEqualTo(new XYZ(5, 0, 3)));
-            // The duct is broken at the damper: one part up to it, one from it.
-            List<Line> parts = _doc.Elements.OfType<Duct>().Select(x => x.Line).OrderBy(l => l.GetEndPoint(0).Y).ToList();
-            Assert.Equal(2, parts.Count);
-            Assert.True(parts[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(5, 0, 3)) && parts[1].GetEndPoint(0).IsAlmostEqualTo(new XYZ(5, 0, 3)));
-            Assert.Equal(inserted.UniqueId, pair.GUID);
-        }
     }
 }

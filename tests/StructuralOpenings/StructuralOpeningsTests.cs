@@ -119,17 +119,6 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
         }
 
         [Fact]
-        public void CommandRunByTheHostStopsAtTheLicenceCheck()
-        {
-            string message = string.Empty;
-            new cStructuralOpenings().Execute(new ExternalCommandData(_uiApp), ref message, new ElementSet());
-            _uiApp.RaiseIdling();
-
-            Assert.Empty(Application.OpenForms.OfType<FormStructuralOpenings>());
-            Assert.Empty(Openings);
-        }
-
-        [Fact]
         public void FormListsAPairForEachWindowOrDoorWithTheWallItIsIn()
         {
             FormStructuralOpenings form = Open();
