@@ -18,15 +18,7 @@ namespace FenteTia.Geometry
         public static Plane NewPlane(this XYZ normal, XYZ origin, bool autoNormalize, out Exception exception)
         {
             exception = null;
-            try
-            {
-                return PlaneUtils.NewPlane(normal, origin, autoNormalize);
-            }
-            catch (Exception e)
-            {
-                exception = e;
-                return null;
-            }
+            return PlaneUtils.NewPlane(normal, origin, autoNormalize, ref exception);
         }
     }
 }
