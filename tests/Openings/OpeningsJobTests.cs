@@ -194,14 +194,20 @@ namespace FenteTia.CutOpening.Tests.Openings
         }
 
         [Fact]
-        public void ShapeChangedInTheGridSwapsTheOpeningsFamily()
+        public void ShapeChangedInTheGridSwapsTheOpeningsFamilyAndSize()
         {
             Insert();
-            IInterferenceResult item = Of(Revise(), 7);
+            IInterferenceResult item = Of(Revise(), 8);
+            var opening = (FamilyInstance)item.Insert.E;
 
+            _core.ParameterOnBeginChanged(item.Insert, OpeningShapeParamFactory.Construct(_core.DocH), OpeningShape.Rectangular);
+
+            // The pipe's round opening made a square of its diameter, then changed back.
+            Assert.Equal("M_Rectangular Face Opening", opening.Symbol.FamilyName);
+            Assert.Equal(new[] { 0.328084, 0.328084 }, new[] { "Width_Computed", "Height_Computed" }.Select(n => Math.Round(Value(opening, n), 6)));
+            Assert.Null(opening.LookupParameter("Diameter_Computed"));
             _core.ParameterOnBeginChanged(item.Insert, OpeningShapeParamFactory.Construct(_core.DocH), OpeningShape.Circular);
-
-            Assert.Equal("M_Round Face Opening", ((FamilyInstance)item.Insert.E).Symbol.FamilyName);
+            Assert.Equal(("M_Round Face Opening", 0.328084), (opening.Symbol.FamilyName, Math.Round(Value(opening, "Diameter_Computed"), 6)));
         }
 
         private static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));

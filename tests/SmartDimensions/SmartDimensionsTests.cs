@@ -8,10 +8,10 @@ using Xunit;
 
 namespace FenteTia.CutOpening.Tests.SmartDimensions
 {
-    /// <summary>Smart Dimensions: its view model's measure action in the active view, and its configurations kept in the backup folder.</summary>
+    /// <summary>Smart Dimensions: its view model's measure action in the active view of a model file.</summary>
     public class SmartDimensionsTests : IDisposable
     {
-        private readonly Document _doc = new Document();
+        private Document _doc = new Document();
         private readonly UIApplication _uiApp;
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "sdim-" + Guid.NewGuid().ToString("N"));
 
@@ -26,12 +26,13 @@ namespace FenteTia.CutOpening.Tests.SmartDimensions
         public void Dispose()
         {
             if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+            File.Delete(_folder + ".xml");
         }
 
         private List<Dimension> Dimensions() => new FilteredElementCollector(_doc).OfClass(typeof(Dimension)).Cast<Dimension>().ToList();
 
-        /// <summary>Two openings in a wall, given out of order, and one outside it; two dimension types.</summary>
-        private (FamilyInstance left, FamilyInstance right) TwoOpeningsInAWall()
+        /// <summary>Two openings in a wall, given out of order, and one outside it; two dimension types: saved, and the file opened as the active document.</summary>
+        private (ElementId left, ElementId right) TwoOpeningsInAWall()
         {
             new DimensionType(_doc, "Linear");
             new DimensionType(_doc, "Openings");
@@ -41,13 +42,16 @@ namespace FenteTia.CutOpening.Tests.SmartDimensions
             var right = new FamilyInstance(_doc, symbol, new XYZ(12, 0, 3)) { Host = wall };
             var left = new FamilyInstance(_doc, symbol, new XYZ(5, 0, 3)) { Host = wall };
             new FamilyInstance(_doc, symbol, new XYZ(8, 5, 3));
-            return (left, right);
+            _doc.SaveAs(_folder + ".xml");
+            _doc = _uiApp.Application.OpenDocumentFile(_folder + ".xml");
+            _uiApp.ActiveUIDocument = new UIDocument(_doc);
+            return (left.Id, right.Id);
         }
 
         [Fact]
         public void MeasureDimensionsTheWallsOpeningsBetweenThemAndEachOnesWidth()
         {
-            (FamilyInstance left, FamilyInstance right) = TwoOpeningsInAWall();
+            (ElementId left, ElementId right) = TwoOpeningsInAWall();
             var vm = new SmartDimensionsAsyncMainViewVM(false, () => _folder, _uiApp);
             vm.SelectedConfiguration.DimensionTypeName = "Openings";
             vm.SelectedConfiguration.Offset = 2;
@@ -58,11 +62,11 @@ namespace FenteTia.CutOpening.Tests.SmartDimensions
             Assert.Equal(3, dimensions.Count);
             Assert.All(dimensions, d => Assert.Equal("Openings", d.DimensionType.Name));
             Dimension between = dimensions.Single(d => d.References.All(r => r.GeometryObject == null));
-            Assert.Equal(new[] { left.Id, right.Id }, between.References.Select(r => r.ElementId));
+            Assert.Equal(new[] { left, right }, between.References.Select(r => r.ElementId));
             var line = (Line)between.Curve;
             Assert.True(line.Direction.CrossProduct(XYZ.BasisX).IsZeroLength());
             Assert.Equal(2, line.Origin.Y, 6);
-            Assert.Equal(new[] { left.Id, right.Id }, dimensions.Where(d => d != between).Select(d => d.References[0].ElementId).OrderBy(id => id == right.Id));
+            Assert.Equal(new[] { left, right }, dimensions.Where(d => d != between).Select(d => d.References[0].ElementId).OrderBy(id => id == right));
         }
 
     }

@@ -164,6 +164,29 @@ namespace Autodesk.Revit.DB
 
         private FamilySymbol _symbol;
 
+        /// <summary>
+        /// Gives the instance another type; a type of another family gives it that family's instance parameters in place
+        /// of the old family's, those of the same name keeping their values.
+        /// </summary>
+        public override ElementId ChangeTypeId(ElementId typeId)
+        {
+            Family old = Symbol?.Family;
+            ElementId id = base.ChangeTypeId(typeId);
+            Family family = Symbol?.Family;
+            if (old != null && family != null && family != old)
+            {
+                var names = new HashSet<string>(family.InstanceParameters.Select(p => p.Item1.Name));
+                var oldNames = new HashSet<string>(old.InstanceParameters.Select(p => p.Item1.Name));
+                Parameters.Where(p => oldNames.Contains(p.Definition.Name) && !names.Contains(p.Definition.Name)).ToList().ForEach(p => Parameters.Remove(p));
+                foreach (Tuple<Definition, object> parameter in family.InstanceParameters.Where(p => LookupParameter(p.Item1.Name) == null))
+                {
+                    AddParameter(parameter.Item1, parameter.Item2);
+                }
+            }
+
+            return id;
+        }
+
         public Element Host { get; set; }
 
         /// <summary>The face of the host the instance was placed on; null when not placed on a face.</summary>

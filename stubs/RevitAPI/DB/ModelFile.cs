@@ -25,7 +25,7 @@
 // Kinds and their attributes: Element, ElementType, DataStorage; Level (Elevation); View, View3D
 // (ViewType, IsTemplate, ViewDirection, UpDirection); Family (FamilyPlacementType, IsInPlace, Box); FamilySymbol (Family,
 // IsActive); WallType (WallKind, Width); HostObjAttributes; RoofType (StructureWidth); ProjectLocation (EastWest,
-// NorthSouth, Elevation, Angle); MEPSystemType (Classification, Abbreviation);
+// NorthSouth, Elevation, Angle); MEPSystemType (Classification, Abbreviation); DimensionType;
 // Wall (Width, Height, Flipped, StackedWallOwner); Floor, Ceiling, RoofBase (Thickness, Points); Duct, Pipe, CableTray,
 // Conduit (Shape, Width, Height, HeightDirection; a pipe's or conduit's Width is its diameter);
 // FamilyInstance (Host, SuperComponent, StructuralType, HandFlipped, FacingFlipped, Mirrored, CanFlipHand,
@@ -360,6 +360,7 @@ namespace Autodesk.Revit.DB
             MEPSystemType _ => "MEPSystemType",
             GroupType _ => "GroupType",
             RevitLinkType _ => "RevitLinkType",
+            DimensionType _ => "DimensionType",
             ElementType _ => "ElementType",
             Wall _ => "Wall",
             Floor _ => "Floor",
@@ -423,6 +424,8 @@ namespace Autodesk.Revit.DB
                     return new GroupType(document, name);
                 case "RevitLinkType":
                     return new RevitLinkType(document, name);
+                case "DimensionType":
+                    return new DimensionType(document, name);
                 case "ElementType":
                     return new ElementType(document, category, name);
                 case "FaceWall":
