@@ -194,6 +194,22 @@ namespace FenteTia.CutOpening.Tests.StructuralOpenings
         }
 
         [Fact]
+        public void JoinMadeAfterAnUpdateOfAMovedWindowIsFoundUnchanged()
+        {
+            FormStructuralOpenings form = Open();
+            InsertBoth(form);
+            ElementTransformUtils.MoveElement(_doc, Window.Id, new XYZ(-1.64042, 0, 0));
+            form.buttonRecheck_Click(form, EventArgs.Empty);
+            Run(() => form.buttonProceed_Click(form, EventArgs.Empty));
+
+            form.bidData.dataGridView.SelectAll();
+            Run(() => form.JoinOpenings_Click(form, EventArgs.Empty));
+            form.buttonRecheck_Click(form, EventArgs.Empty);
+
+            Assert.Equal(ElementChangeType.None, Assert.Single(form.bidData.COData.InsertedPairs).PairStateType);
+        }
+
+        [Fact]
         public void DeleteOfARowRemovesItsOpeningAndItsWindowIsOfferedAgain()
         {
             FormStructuralOpenings form = Open();

@@ -11,6 +11,8 @@ using Autodesk.Revit.DB;
 using FenteTia.ElementExtentions;
 using FenteTia.ElementUtils;
 using FenteTia.Utilities.Extensions;
+using FenteTia.ElementUtils.StorageClasses;
+using FenteTia.CutOpening.Domain.DTO;
 
 namespace FenteTia.CutOpening.Structural.Models.Pair
 {
@@ -111,7 +113,11 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 // corrected point p3 returned by the check.
                 if (!StructuralOpeningUtils.IsValidPosition(oElement, p2, HostElement.oElement as Wall,
                         out var p3)&&(oElement.MoveElement(p3 - oElement.GetLocationPointPoint(), true)))
+                {
+                    // The pair keeps the cutting point it now stands for, as the insert stores it.
+                    InsertedPoint = new XYZPoint(p2);
                     flag = true;
+                }
             }
             catch{ }
             return flag;
@@ -121,6 +127,7 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
         {
             double h = 0, l = 0;
             StructuralOpeningUtils.GetDimensions(window, ref h, ref l, opening.Document, true);
+            InsertedDimentions = new DimensionsInfo { HeightOrOuterDiameter = l, WidthOrInnerDiameter = h };
             double oldH = 0, oldL = 0;
             StructuralOpeningUtils.GetDimensions(opening, ref oldH, ref oldL, opening.Document, true);
             FamilySymbol fs = null;
