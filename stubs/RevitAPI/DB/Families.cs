@@ -115,6 +115,12 @@ namespace Autodesk.Revit.DB
         public string FamilyName => Family.Name;
         public bool IsActive { get; private set; }
 
+        /// <summary>
+        /// The stand-in's way to give the family's connectors (Revit has them in the family document), in the type's own
+        /// coordinates: every instance placed afterwards gets them, placed by its transform.
+        /// </summary>
+        public IList<Connector> Connectors { get; } = new List<Connector>();
+
         public void Activate() => IsActive = true;
 
         protected override ElementType NewOfSameKind(string name) => new FamilySymbol(Family, name);
@@ -149,6 +155,27 @@ namespace Autodesk.Revit.DB
             foreach (Tuple<Definition, object> parameter in symbol?.Family?.InstanceParameters ?? Enumerable.Empty<Tuple<Definition, object>>())
             {
                 AddParameter(parameter.Item1, parameter.Item2);
+            }
+
+            PlaceTypeConnectors();
+        }
+
+        /// <summary>Gives the instance the connectors of its type, placed by its transform; none when the type has none.</summary>
+        internal void PlaceTypeConnectors()
+        {
+            if (Symbol == null || Symbol.Connectors.Count == 0)
+            {
+                return;
+            }
+
+            MEPModel = new MEPModel(this);
+            foreach (Connector c in Symbol.Connectors)
+            {
+                MEPModel.ConnectorManager.Connectors.Insert(new Connector(this, c.Id, Transform.Multiply(c.CoordinateSystem), c.Shape, c.Width, c.Height, c.Domain)
+                {
+                    Radius = c.Radius,
+                    ConnectorType = c.ConnectorType
+                });
             }
         }
 

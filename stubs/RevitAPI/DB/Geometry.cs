@@ -1413,7 +1413,20 @@ namespace Autodesk.Revit.DB
             Curve = curve;
         }
 
-        public Curve Curve { get; set; }
+        private Curve _curve;
+
+        public Curve Curve
+        {
+            get => _curve;
+            set
+            {
+                _curve = value;
+                CurveSet?.Invoke(value);
+            }
+        }
+
+        /// <summary>What a new curve does to the element that this location belongs to.</summary>
+        internal Action<Curve> CurveSet { get; set; }
     }
 }
 

@@ -196,6 +196,20 @@ namespace Autodesk.Revit.DB
 
         public Line Line => (Line)((LocationCurve)Location).Curve;
 
+        /// <summary>The location line; a new curve set on it moves the end connectors with it, as in the host.</summary>
+        public override Location Location
+        {
+            get => base.Location;
+            set
+            {
+                base.Location = value;
+                if (value is LocationCurve curve)
+                {
+                    curve.CurveSet = c => SetSize(Width, Height);
+                }
+            }
+        }
+
         /// <summary>Sets the profile size and rebuilds the end connectors and the size parameters.</summary>
         public void SetSize(double width, double height)
         {

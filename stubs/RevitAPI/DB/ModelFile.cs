@@ -33,7 +33,9 @@
 // InsulationLiningBase (Host, Thickness); FaceWall (Width); DirectShape, Group, GroupType, RevitLinkType (their
 // geometry and members through Geometry and Group). A family instance's MEP connectors are written as
 // <MEPModel><Connector Id Shape Width Height Radius Domain ConnectorType Origin BasisX BasisY BasisZ/></MEPModel>, and
-// every connection of an element's connectors as <Connection Connector="0" ToElement="1005" ToConnector="1"/>.
+// every connection of an element's connectors as <Connection Connector="0" ToElement="1005" ToConnector="1"/>. A family
+// type's connectors (its family's, in the type's own coordinates) are <Connector .../> elements of the type: every
+// instance of it placed gets them, placed by its transform (read back, an instance without <MEPModel> too).
 // An instance placed on a face keeps <HostFace Element="1002" Normal="x y z" Origin="x y z"/>: read back, it refers to
 // the host's planar face of that normal and plane. Not kept: link instances (their linked document), swept profiles. Any other element class is written as its nearest kind above.
 // Made by hand, a file may leave out an element's Id (it gets the next free one), UniqueId (a new one), Kind (a plain
@@ -219,7 +221,7 @@ namespace Autodesk.Revit.DB
                         new XAttribute("Definition", Key(p.Item1, definitions)), Value(p.Item2))));
                     break;
                 case FamilySymbol symbol:
-                    x.Add(new XAttribute("Family", symbol.Family.Id.Value), new XAttribute("IsActive", symbol.IsActive));
+                    x.Add(new XAttribute("Family", symbol.Family.Id.Value), new XAttribute("IsActive", symbol.IsActive), symbol.Connectors.Select(WriteConnector));
                     break;
                 case WallType wallType:
                     x.Add(new XAttribute("WallKind", wallType.Kind), new XAttribute("Width", Num(wallType.Width)));
@@ -272,13 +274,7 @@ namespace Autodesk.Revit.DB
 
                     if (instance.MEPModel != null)
                     {
-                        x.Add(new XElement("MEPModel", instance.MEPModel.ConnectorManager.Connectors.Select(c =>
-                        {
-                            XElement connector = WriteTransform("Connector", c.CoordinateSystem);
-                            connector.Add(new XAttribute("Id", c.Id), new XAttribute("Shape", c.Shape), new XAttribute("Width", Num(c.Width)), new XAttribute("Height", Num(c.Height)),
-                                new XAttribute("Radius", Num(c.Radius)), new XAttribute("Domain", c.Domain), new XAttribute("ConnectorType", c.ConnectorType));
-                            return connector;
-                        })));
+                        x.Add(new XElement("MEPModel", instance.MEPModel.ConnectorManager.Connectors.Select(WriteConnector)));
                     }
 
                     break;
@@ -332,6 +328,22 @@ namespace Autodesk.Revit.DB
 
         private static IEnumerable<Connector> Connectors(Element element) =>
             (element as MEPCurve)?.ConnectorManager?.Connectors ?? (element as FamilyInstance)?.MEPModel?.ConnectorManager?.Connectors ?? Enumerable.Empty<Connector>();
+
+        private static XElement WriteConnector(Connector c)
+        {
+            XElement connector = WriteTransform("Connector", c.CoordinateSystem);
+            connector.Add(new XAttribute("Id", c.Id), new XAttribute("Shape", c.Shape), new XAttribute("Width", Num(c.Width)), new XAttribute("Height", Num(c.Height)),
+                new XAttribute("Radius", Num(c.Radius)), new XAttribute("Domain", c.Domain), new XAttribute("ConnectorType", c.ConnectorType));
+            return connector;
+        }
+
+        private static IEnumerable<Connector> ReadConnectors(XElement x, Element owner) =>
+            x.Elements("Connector").Select(c => new Connector(owner, (int)c.Attribute("Id"), ReadTransform(c),
+                Parse<ConnectorProfileType>(c, "Shape"), (double)c.Attribute("Width"), (double)c.Attribute("Height"), Parse<Domain>(c, "Domain"))
+            {
+                Radius = (double?)c.Attribute("Radius") ?? 0,
+                ConnectorType = Parse<ConnectorType>(c, "ConnectorType")
+            });
 
         private static XElement WriteTransform(string name, Transform t) =>
             new XElement(name, new XAttribute("Origin", Point(t.Origin)), new XAttribute("BasisX", Point(t.BasisX)),
@@ -407,7 +419,9 @@ namespace Autodesk.Revit.DB
 
                     return family;
                 case "FamilySymbol":
-                    return new FamilySymbol((Family)document.GetElement(new ElementId((long)x.Attribute("Family"))), name);
+                    var type = new FamilySymbol((Family)document.GetElement(new ElementId((long)x.Attribute("Family"))), name);
+                    ReadConnectors(x, type).ToList().ForEach(type.Connectors.Add);
+                    return type;
                 case "WallType":
                     return new WallType(document, name, Parse<WallKind>(x, "WallKind"), D("Width"));
                 case "RoofType":
@@ -527,15 +541,12 @@ namespace Autodesk.Revit.DB
                     if (mepModel != null)
                     {
                         instance.MEPModel = new MEPModel(instance);
-                        foreach (XElement c in mepModel.Elements("Connector"))
-                        {
-                            instance.MEPModel.ConnectorManager.Connectors.Insert(new Connector(instance, (int)c.Attribute("Id"), ReadTransform(c),
-                                Parse<ConnectorProfileType>(c, "Shape"), (double)c.Attribute("Width"), (double)c.Attribute("Height"), Parse<Domain>(c, "Domain"))
-                            {
-                                Radius = (double?)c.Attribute("Radius") ?? 0,
-                                ConnectorType = Parse<ConnectorType>(c, "ConnectorType")
-                            });
-                        }
+                        ReadConnectors(mepModel, instance).ToList().ForEach(instance.MEPModel.ConnectorManager.Connectors.Insert);
+                    }
+                    else
+                    {
+                        // Made by hand without its connectors: those of its type, placed by the transform read.
+                        instance.PlaceTypeConnectors();
                     }
 
                     break;
