@@ -54,10 +54,9 @@ namespace FenteTia.MepUtils
                 : Math.Abs(c.Width - reference.Width) < tolerance && Math.Abs(c.Height - reference.Height) < tolerance));
         }
 
-        /// <summary>Gives each connector the size of <paramref name="reference"/>; true when any of them changed.</summary>
+        /// <summary>Gives each connector the size of <paramref name="reference"/>; true when they all have it then (already or now).</summary>
         public static bool SetDimmensionsByMepCurveConnector(Connector reference, IEnumerable<Connector> connectors)
         {
-            bool changed = false;
             foreach (Connector c in connectors)
             {
                 if (AreDimentionsEqualByMepCurveConnector(reference, new[] { c }))
@@ -74,11 +73,9 @@ namespace FenteTia.MepUtils
                     c.Width = reference.Width;
                     c.Height = reference.Height;
                 }
-
-                changed = true;
             }
 
-            return changed;
+            return AreDimentionsEqualByMepCurveConnector(reference, connectors);
         }
 
         /// <summary>Gives the connectors of an MEP family instance the size of <paramref name="reference"/>.</summary>

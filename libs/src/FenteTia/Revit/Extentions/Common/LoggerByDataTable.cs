@@ -59,9 +59,17 @@ namespace FenteTia.Revit.Extentions.Common
             RowDocuments.Clear();
         }
 
-        /// <summary>Shows the log in a grid titled <paramref name="title"/>; <paramref name="selectionChanged"/> handles row picks.</summary>
+        /// <summary>
+        /// Shows the log in a grid titled <paramref name="title"/>, when something was logged; <paramref name="selectionChanged"/>
+        /// handles row picks.
+        /// </summary>
         public static void ShowLoggerWithElementSelection(string title, EventHandler selectionChanged)
         {
+            if (!HasEntries())
+            {
+                return;
+            }
+
             using (var form = new Form { Text = title, Width = 800, Height = 400 })
             {
                 var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = Table, ReadOnly = true, SelectionMode = DataGridViewSelectionMode.FullRowSelect };

@@ -84,7 +84,8 @@ namespace FenteTia.Revit.Extentions.MEP.DuctAccesories
         /// <summary>
         /// Puts <paramref name="symbol"/> in line into <paramref name="mepCurve"/> at <paramref name="point"/>: the curve
         /// is broken there (the new part is <paramref name="newMepCurve"/>), the accessory is placed on the curve's level,
-        /// turned along the curve with its width along the curve's width, and centred on the point.
+        /// centred on the point, turned along the curve with its width along the curve's width, sized by the curve's
+        /// connector, and connected to both parts, each ending at the accessory's connector it meets.
         /// </summary>
         public static FamilyInstance InsertAccesory(Document document, FamilySymbol symbol, XYZ point, MEPCurve mepCurve, out MEPCurve newMepCurve)
         {
@@ -99,17 +100,44 @@ namespace FenteTia.Revit.Extentions.MEP.DuctAccesories
                 symbol.Activate();
             }
 
-            Line line = mepCurve.Line;
+            Line line = (Line)((LocationCurve)mepCurve.Location).Curve;
             XYZ onCurve = line.Project(point)?.XYZPoint ?? point;
             ElementId newId = mepCurve is Autodesk.Revit.DB.Mechanical.Duct
                 ? Autodesk.Revit.DB.Mechanical.MechanicalUtils.BreakCurve(document, mepCurve.Id, onCurve)
                 : Autodesk.Revit.DB.Plumbing.PlumbingUtils.BreakCurve(document, mepCurve.Id, onCurve);
             newMepCurve = document.GetElement(newId) as MEPCurve;
+            MepCurveWHVectors vectors = mepCurve.GetMepCurveWHVectorsByPositiveDirection();
             FamilyInstance accessory = document.Create.NewFamilyInstance(onCurve, symbol, document.GetElement(mepCurve.LevelId) as Level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
-            XYZ width = line.Direction.CrossProduct(mepCurve.HeightDirection);
-            RotateAccesoryByMepCurveVectors(document, accessory, onCurve, new MepCurveWHVectors(width, mepCurve.HeightDirection), line.Direction);
+            // Regenerated so that the new instance has its connectors.
+            document.Regenerate();
             CorrectPosition(document, accessory, onCurve);
+            RotateAccesoryByMepCurveVectors(document, accessory, onCurve, vectors, line.Direction);
+            ConnectorUtils.SetDimentionsByMepCurveConnector(accessory, vectors?.Connector);
+            foreach (MEPCurve part in new[] { mepCurve, newMepCurve }.Where(p => p != null))
+            {
+                ConnectToAccessory(part, onCurve, accessory);
+            }
+
             return accessory;
+        }
+
+        /// <summary>
+        /// Moves the end of <paramref name="part"/> at the break <paramref name="point"/> to the free accessory connector
+        /// on the part's side (the one nearer its other end) and connects the two there.
+        /// </summary>
+        private static void ConnectToAccessory(MEPCurve part, XYZ point, FamilyInstance accessory)
+        {
+            LocationCurve location = (LocationCurve)part.Location;
+            int atBreak = location.Curve.GetEndPoint(0).DistanceTo(point) <= location.Curve.GetEndPoint(1).DistanceTo(point) ? 0 : 1;
+            XYZ otherEnd = location.Curve.GetEndPoint(1 - atBreak);
+            Connector connector = ConnectorUtils.GetConnectorNearest(accessory.GetConnectors().Where(c => !c.IsConnected), otherEnd);
+            if (connector == null)
+            {
+                return;
+            }
+
+            location.Curve = atBreak == 0 ? Line.CreateBound(connector.Origin, otherEnd) : Line.CreateBound(otherEnd, connector.Origin);
+            ConnectorUtils.GetConnectorNearest(part.GetConnectors(), connector.Origin).ConnectTo(connector);
         }
     }
 }
