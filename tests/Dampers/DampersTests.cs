@@ -18,8 +18,9 @@ using Xunit;
 namespace FenteTia.CutOpening.Tests.Dampers
 {
     /// <summary>
-    /// The fire-damper jobs on example/dampers (a duct through a wall, a duct through a floor, one damper type; report.html
-    /// lists the two crossings), run from their commands' Start() as Core calls it behind the licence check.
+    /// The fire-damper jobs on example/dampers (a duct through a wall, a duct through a floor, two damper types, a damper
+    /// apart; report.html lists the two crossings), run from their commands' Start() as Core calls it behind the licence
+    /// check.
     /// </summary>
     [Collection("Application data")]
     public class DampersTests
@@ -71,8 +72,78 @@ namespace FenteTia.CutOpening.Tests.Dampers
         [Fact]
         public void ReportPairsWithAMappedHostGetADamperInTheBrokenDuctThoseWithoutAreReportedAndSkipped()
         {
+            ModelDataAnalyzerOld data = AnalyzeReport(MapWallTo(11));
+
+            // The floor's type has no damper: its pair is reported as missing a mapping and left out.
+            Assert.Equal(E(9), Assert.Single(data.MissingConfigs).CuttingElement.oElement);
+            Assert.Equal(ExcludeReason.NoMappingInfo, data.MissingConfigs[0].ExcludeReason);
+
+            PressOk(data, form =>
+            {
+                Assert.True(form.Visible);
+                Assert.Equal(2, form.bidData.dataGridView.Rows.Count);
+                // cFireDampers.Start() first looks for this form: a second start brings it to the front instead.
+                Assert.True(FenteTia.Utilities.FormUtilities.CheckIfFormIsAlreadyOpenAndBringToFron(GlobalParametersOpenings.FormNameInsertModifyDampers));
+            });
+
+            FamilyInstance damper = Damper();
+            Assert.Equal(E(11), damper.Symbol);
+            Assert.True(((LocationPoint)damper.Location).Point.IsAlmostEqualTo(new XYZ(9.84252, 0, 6.56168)));
+            Assert.Equal(3, _doc.Elements.OfType<Duct>().Count());
+            Assert.Equal(16.4042 - 3.28084, ((Duct)E(9)).Line.Length, 6);
+            // The damper's pair is stored in the document: the next run finds it.
+            var next = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false));
+            next.ExtractExistingDampersFromDocument();
+            Assert.Equal(damper.UniqueId, Assert.Single(next.InsertedPairs).GUID);
+        }
+
+        [Fact]
+        public void AnInsertedDamperLiesAlongTheAngledDuctAndIsConnectedToBothItsPieces()
+        {
+            PressOk(AnalyzeReport(MapWallTo(11)));
+
+            FamilyInstance damper = Damper();
+            XYZ along = new XYZ(1, 1, 0).Normalize();
+            Assert.All(damper.MEPModel.ConnectorManager.Connectors, c =>
+            {
+                Assert.True(c.CoordinateSystem.BasisZ.CrossProduct(along).IsZeroLength());
+                // The piece joined there ends at the damper's end.
+                Assert.True(Assert.Single(c.AllRefs).Origin.IsAlmostEqualTo(c.Origin));
+            });
+            Assert.Equal(_doc.Elements.OfType<Duct>().Where(d => d.Id != E(9).Id), DuctsOf(damper));
+        }
+
+        [Fact]
+        public void AfterTheMappingChangesToAnotherDamperTypeTheUpdateGivesTheDamperThatTypeInTheSameDucts()
+        {
+            PressOk(AnalyzeReport(MapWallTo(11)));
+            FamilyInstance damper = Damper();
+            List<Duct> ducts = DuctsOf(damper);
+
+            // The next run, with the report skipped, lists the damper placed; OK updates it to the type now mapped.
+            MapWallTo(13);
+            var data = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false)) { ModelessDomainName = InsertModifyDampersShowManger.ModelessDomainName };
+            data.ExtractExistingDampersFromDocument();
+            PressOk(data);
+
+            FamilyInstance updated = Damper();
+            Assert.Equal(E(13), updated.Symbol);
+            Assert.Equal(ducts, DuctsOf(updated));
+            Assert.Equal(ElementChangeType.None, Assert.Single(data.InsertedPairs).PairStateType);
+        }
+
+        /// <summary>The one damper placed by the job (12 stands apart, in no duct).</summary>
+        private FamilyInstance Damper() => Assert.Single(_doc.Elements.OfType<FamilyInstance>().Where(f => f.Id != new ElementId(12)));
+
+        /// <summary>The ducts joined to the damper's connectors, by id.</summary>
+        private static List<Duct> DuctsOf(FamilyInstance damper) =>
+            damper.MEPModel.ConnectorManager.Connectors.SelectMany(c => c.AllRefs).Select(c => c.Owner).OfType<Duct>().OrderBy(d => d.Id).ToList();
+
+        /// <summary>Stores the damper mapping: the wall's type gets the damper type <paramref name="damperType"/> for rectangular ducts.</summary>
+        private MappingInfo MapWallTo(long damperType)
+        {
             MappingElementInfo wallType = MappingElementInfo.CreateMappingElementInfo(new FenteTia.ElementExtentions.ElementInfoCS(E(4)));
-            wallType.mappedTo = MappingElementInfo.CreateMappingElementsInfo(ConnectorProfileType.Rectangular, new List<Element> { E(11) });
+            wallType.mappedTo = MappingElementInfo.CreateMappingElementsInfo(ConnectorProfileType.Rectangular, new List<Element> { E(damperType) });
             using (var t = new Transaction(_doc, "mapping"))
             {
                 t.Start();
@@ -80,11 +151,17 @@ namespace FenteTia.CutOpening.Tests.Dampers
                 t.Commit();
             }
 
-            // cFireDampers.Start() names the report window (WPF: it can't be loaded under Mono), and the window's parser
-            // reads the report through a WebBrowser that loads no HTML under Mono: from here on the steps are run as Start()
-            // and the window's analysis join them, on the report's two rows as the parser makes them.
+            return MappingPersistance.ReadDampertMappingInfoForDocument(_doc);
+        }
+
+        /// <summary>
+        /// cFireDampers.Start() names the report window (WPF: it can't be loaded under Mono), and the window's parser reads
+        /// the report through a WebBrowser that loads no HTML under Mono: the steps are run as Start() and the window's
+        /// analysis join them, on the report's two rows as the parser makes them.
+        /// </summary>
+        private ModelDataAnalyzerOld AnalyzeReport(MappingInfo mapping)
+        {
             TaskExecutor.SetModellesTaskExecutor(InsertModifyDampersShowManger.EnqueueTask, InsertModifyDampersShowManger.ModelessDomainName);
-            MappingInfo mapping = MappingPersistance.ReadDampertMappingInfoForDocument(_doc);
             var data = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false)) { ModelessDomainName = InsertModifyDampersShowManger.ModelessDomainName };
             data.ExtractExistingDampersFromDocument();
             data.ReadPairs = new List<ElementPair> { new ElementPair(E(8), E(5)), new ElementPair(E(9), E(7)) };
@@ -99,37 +176,27 @@ namespace FenteTia.CutOpening.Tests.Dampers
             new[] { a, b, c, d }.ToList().ForEach(data.RemoveElementsFromReadPairs);
             data.CalculateInitialInsertionPoints(data.ReadPairs, ref d);
             data.RemoveElementsFromReadPairs(d);
+            return data;
+        }
 
-            // The floor's type has no damper: its pair is reported as missing a mapping and left out.
-            Assert.Equal(E(9), Assert.Single(data.MissingConfigs).CuttingElement.oElement);
-            Assert.Equal(ExcludeReason.NoMappingInfo, data.MissingConfigs[0].ExcludeReason);
-
+        /// <summary>
+        /// Opens the dampers form on <paramref name="data"/> and the stored mapping as cFireDampers does, runs
+        /// <paramref name="onShown"/> on it, presses OK (which queues the job) and lets the next idle time run the job.
+        /// </summary>
+        private void PressOk(ModelDataAnalyzerOld data, Action<FormInsertModifyDampers> onShown = null)
+        {
             var manager = new InsertModifyDampersShowManger(_uiApp);
-            Assert.True(manager.InitFormData("", data, mapping, "report.html"));
+            Assert.True(manager.InitFormData("", data, MappingPersistance.ReadDampertMappingInfoForDocument(_doc), "report.html"));
             Assert.Equal(Result.Succeeded, manager.ShowInsertModifyOpeningsForm());
             FormInsertModifyDampers form = manager.formInserModify;
             using (Answer<FormInsertModifyDampers>(f => { }))
             {
                 _uiApp.RaiseIdling();
-                Assert.True(form.Visible);
-                Assert.Equal(2, form.bidData.dataGridView.Rows.Count);
-                // cFireDampers.Start() first looks for this form: a second start brings it to the front instead.
-                Assert.True(FenteTia.Utilities.FormUtilities.CheckIfFormIsAlreadyOpenAndBringToFron(GlobalParametersOpenings.FormNameInsertModifyDampers));
-                // OK queues the insertion; the next idle time runs it.
+                onShown?.Invoke(form);
                 form.bidData.ButtonOK.PerformClick();
                 _uiApp.RaiseIdling();
                 form.Close();
             }
-
-            FamilyInstance damper = Assert.Single(_doc.Elements.OfType<FamilyInstance>().Where(f => f.Id != new ElementId(12)));
-            Assert.Equal(E(11), damper.Symbol);
-            Assert.True(((LocationPoint)damper.Location).Point.IsAlmostEqualTo(new XYZ(9.84252, 0, 6.56168)));
-            Assert.Equal(3, _doc.Elements.OfType<Duct>().Count());
-            Assert.Equal(16.4042 - 3.28084, ((Duct)E(9)).Line.Length, 6);
-            // The damper's pair is stored in the document: the next run finds it.
-            var next = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false));
-            next.ExtractExistingDampersFromDocument();
-            Assert.Equal(damper.UniqueId, Assert.Single(next.InsertedPairs).GUID);
         }
     }
 }
