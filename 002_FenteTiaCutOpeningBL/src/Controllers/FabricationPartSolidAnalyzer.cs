@@ -66,7 +66,11 @@ public class FabricationPartSolidAnalyzer
         }
 
         var vertices = meshWithTransform.M.Vertices.ToList();
-        var internalTransform = _connectorExtractor.GetAnalysisConnector(forElement).CoordinateSystem;
+        var internalTransform = _connectorExtractor.GetAnalysisConnector(forElement)?.CoordinateSystem;
+        if (internalTransform is null)
+        {
+            return null;
+        }
         
         // The frame is ordered connector Z, X, Y, the same order GetSolidForByMeshVertices uses,
         // so both results share one orientation.
@@ -216,8 +220,12 @@ public class FabricationPartSolidAnalyzer
         // The connector frame is moved into the same document so the planes line up with the
         // vertices.
         var analysisConnectorTransform =
-            _connectorExtractor.GetAnalysisConnector(forElement).CoordinateSystem.TransformTransformToDocument(
+            _connectorExtractor.GetAnalysisConnector(forElement)?.CoordinateSystem.TransformTransformToDocument(
                 forElement.DocInfo, inDocInfo);
+        if (analysisConnectorTransform is null)
+        {
+            return null;
+        }
         var destinationVertices = sourceVertices.TransformPointToDocument(forElement.DocInfo, inDocInfo);
         
         var specification = FrameVectorBase.Create(
