@@ -668,15 +668,15 @@ namespace FenteTia.CutOpening.BL
     }
 
     /// <summary>
-    /// Clears the session collection before building the set of existing items, so line 600 reads
-    /// import items from the collection after it has been cleared.
+    /// Builds the set of existing items, including import items from the collection, and then
+    /// clears the session collection.
     /// </summary>
     public ImportRequestResult RequestImportOpenings(ConfigurationSet configs)
     {
-      _openingsCollection.ClearAll();
-
-      List<IInterferenceResult> existingItems = GetCurrentDocumentItemsList();
+      List<IInterferenceResult> existingItems = GetCurrentDocumentItemsList().ToList();
       existingItems.AddRange(_openingsCollection[AnalysisCategory.Import]);
+
+      _openingsCollection.ClearAll();
 
       _openingImporter = _openingImporter
                               .UsingDifferenceIdentificationRules(_rulesProvider.GetImportChangesIdentifierRules(configs))
