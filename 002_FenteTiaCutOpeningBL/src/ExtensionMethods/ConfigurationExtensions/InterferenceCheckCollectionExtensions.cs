@@ -100,7 +100,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
                     // stretched rather than a row being added.
                     if (listLastTo > minSide && listFirstFrom < minSide)
                     {
-                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listFirstFrom;
+                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listLastTo;
                     }
                     else
                     {
