@@ -96,7 +96,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
                     // searched.
                     if (listLastTo > minSide && listFirstFrom < minSide)
                     {
-                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listFirstFrom;
+                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listLastTo;
                     }
                     else
                     {
