@@ -93,7 +93,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods.ConfigurationExtensions
                     // Only the last row is examined when no row qualifies.
                     if (listLastTo > minSide && listFirstFrom < minSide)
                     {
-                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listFirstFrom;
+                        list.Last().To = listLastTo < maxSide || DoubleUtilities.IsDoublesEqual(listLastTo - maxSide, 0) ? maxSide : listLastTo;
                     }
                     else
                     {
