@@ -70,7 +70,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods
                     res.AddRange(docInfos);
             }
             //
-            var docInfos2 = docH.AllDocumentsInfo.FindAll(x => x.ProjectLevelIfcUid == documentDto.ProjectLevelIfcUid);
+            var docInfos2 = docH.AllDocumentsInfo.FindAll(x => !string.IsNullOrWhiteSpace(documentDto.ProjectLevelIfcUid) && x.ProjectLevelIfcUid == documentDto.ProjectLevelIfcUid);
             if (docInfos2 != null)
                 res.AddRange(docInfos2);
             //
