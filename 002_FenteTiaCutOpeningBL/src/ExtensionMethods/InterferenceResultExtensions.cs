@@ -58,7 +58,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods
 				// Each cutter may sit in another document, so its transform to the host document
 				// is applied before the caller's transform t.
 				var transform = cutter.DocInfo.GetTransform(item.Host.DocInfo);
-				transform = transform.Multiply(t);
+				transform = t.Multiply(transform);
 				var solid = cutter.E.GetJoinedSolid(transform);
 				if (solid != null) allSolids.Add(solid);
 			}
