@@ -25,9 +25,9 @@ public class PartialSolidSolidIntersectionParser
 
         var sixPlanes = insertionData.SixPlanes;
 
-        // The returned flag is always true, so FullIntersection is set true whenever this path
-        // runs.
-        result.Intersection.FullIntersection = IsFullIntersection(boundaryArgs, insertionData.Fv.Normal,
+        // The returned flag is true only when a full opening solid was built and the widened
+        // planes were kept; otherwise the crossing check made before this one stands.
+        result.Intersection.FullIntersection |= IsFullIntersection(boundaryArgs, insertionData.Fv.Normal,
             insertionData.Fv, ref sixPlanes, out var fullOpeningSolid);
 
         // Without a full opening solid the planes and translation stay as they were.
@@ -66,10 +66,11 @@ public class PartialSolidSolidIntersectionParser
             if (!IsWholeOnHost(boundaryArgs.HostSolid, normal, newSixPlanes) && !isFull)
             {
                 sixPlanes = newSixPlanes;
+                isFull = true;
             }
         }
 
-        return true;
+        return isFull;
     }
 
     /// <summary>
