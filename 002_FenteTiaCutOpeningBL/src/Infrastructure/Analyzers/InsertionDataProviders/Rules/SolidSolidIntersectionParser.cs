@@ -358,7 +358,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders
             {
                 var r = cylFace.get_Radius(0).GetLength();
                 //in some cases the diameter can be double what it is ( see insert id: 3878176 ) 
-                var f = r - Math.Sqrt(r * r - w * w);
+                var f = r - Math.Sqrt(r * r - (w / 2d) * (w / 2d));
                 // Below about 1.5 times half of 55 (mm, converted to feet by 304.8) on the smaller
                 // side, the sagitta is not used and a fixed 0.0015*304.8 offset is returned
                 // instead.
