@@ -154,6 +154,13 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
                                 newInsertionData = RecalculateInsertion(insertionData.Item);
                             }
                         }
+                        if (newInsertionData == null) {
+                            item.AnalysisResult = AnalysisResult.CreateInvalidAltered(new List<AnalysisSubgroup>
+                            {
+                                AnalysisSubgroup.LowFacePlacementError
+                            });
+                            break;
+                        }
                         item = _openingBuilder.InsertOpening(insertionData.Item, newInsertionData);
                     }
                     else {
@@ -179,6 +186,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
                 }
             }
             catch (Exception ex) {
+                _docH.RollBackSubTransaction(false);
                 item.AnalysisResult =
                     AnalysisResult.CreateCouldNotParseCuttingGeometry(ex.ToString());
                 Logger.WriteLine("Unexpexted error during opening complete update", ex);
@@ -237,6 +245,9 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
                         if (newInsertionData.Intersection.IntersectionFace.R == null) {
                             newInsertionData = RecalculateInsertion(insertionData.Item);
                         }
+                        if (newInsertionData == null) {
+                            continue;
+                        }
                         var newItem = _openingBuilder.InsertOpening(insertionData.Item, newInsertionData);
                         newItem.Parent = null;
                         insertedItems.Add(newItem);
@@ -283,6 +294,9 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
                 var newInsertionData = insertionData.Result;
                 if (newInsertionData.Intersection.IntersectionFace.R == null) {
                     newInsertionData = RecalculateInsertion(insertionData.Item);
+                }
+                if (newInsertionData == null) {
+                    continue;
                 }
                 var newInsert = insertionData.Item.InsertOpening(_docH, newInsertionData, symbol);
                 _masterParser.DimensionsSetter.SetDimensions(insertionData.Item, newInsertionData, newInsert);
@@ -336,7 +350,8 @@ namespace FenteTia.CutOpening.BL.Infrastructure.ChangeDetection.Updaters
 
                 return insertionData;
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                Logger.WriteLine("Unexpexted error during insertion data parsing", ex);
             }
 
             return null;
