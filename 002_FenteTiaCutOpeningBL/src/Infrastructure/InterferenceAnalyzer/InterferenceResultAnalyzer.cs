@@ -72,8 +72,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.InterferenceAnalyzer
                 if (_progressReportService?.WasTerminatedByUser() ?? false) break;
                 current++;
                 _progressReportService?.SetComment(string.Format(commentFormat, current, total));
-                AnalyzeNewPair(pair);
-                analyzedPairs.Add(pair);
+                analyzedPairs.Add(AnalyzeNewPair(pair));
                 _progressReportService?.ProgressNext();
             }
             _progressReportService?.HideCancelButton();
@@ -82,12 +81,12 @@ namespace FenteTia.CutOpening.BL.Infrastructure.InterferenceAnalyzer
         }
 
         /// <summary>
-        /// The processing result is assigned only to the local parameter. The pair added by the
-        /// caller is the same reference, so only changes made in place on it are kept.
+        /// The processing result is returned, and the caller adds it to the results, so a new or
+        /// replaced pair returned by the step is kept.
         /// </summary>
-        private void AnalyzeNewPair(IInterferenceResult pair)
+        private IInterferenceResult AnalyzeNewPair(IInterferenceResult pair)
         {
-            pair = _processing.Process(pair);
+            return _processing.Process(pair);
         }
 
         /// <summary>
