@@ -259,8 +259,9 @@ namespace FenteTia.CutOpening.BL.Infrastructure
                 // try block while progress is shown.
                 return _postProcessing.Process(result).ToList();
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                Logger.WriteLine(e);
             }
             finally
             {
