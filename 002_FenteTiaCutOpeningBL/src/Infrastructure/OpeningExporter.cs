@@ -183,6 +183,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 			catch (Exception e)
 			{
 				Logger.WriteLine("Export existing items - converting items unexpected error", e);
+				return new List<InterferenceResultExportDto>();
 			}
 
 			return result;
