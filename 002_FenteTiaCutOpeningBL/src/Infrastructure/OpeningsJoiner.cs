@@ -433,6 +433,7 @@ public class OpeningsJoiner : ISetMasterElementParsingController<
         out InsertionParsingResult insertionData)
     {
         insertionData = null;
+        bool subTransactionPending = false;
 
         try
         {
@@ -456,6 +457,7 @@ public class OpeningsJoiner : ISetMasterElementParsingController<
 
             var groupTransactionStarted = 
                 _docH.StartSubTransaction(null);
+            subTransactionPending = groupTransactionStarted;
 
             // Solids are rebuilt without config offsets or search tolerance, so the insertion
             // depth is calculated from the bare opening sizes. This overwrites the search-time
@@ -489,6 +491,7 @@ public class OpeningsJoiner : ISetMasterElementParsingController<
             {
                 _docH.CommitSubTransaction(false, false);
             }
+            subTransactionPending = false;
 
             // Detaches sub-elements from their Revit elements so that they remain only as history
             // of the joined opening.
@@ -503,6 +506,11 @@ public class OpeningsJoiner : ISetMasterElementParsingController<
         catch (Exception e)
         {
             Logger.WriteLine("Unexpected error during openings join", e);
+
+            if (subTransactionPending)
+            {
+                _docH.RollBackSubTransaction(true);
+            }
         }
 
         // Any exception gives null, the same result as "nothing to join". Insertion data may still
