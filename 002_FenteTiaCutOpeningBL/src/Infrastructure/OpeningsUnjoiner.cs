@@ -102,6 +102,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 			// construction still take effect; each call wraps the current builder again.
 			_openingsBuilder = _openingsBuilder.Using( _builderRules );
 
+			List<IInterferenceResult> unjoined = new List<IInterferenceResult>();
 			try
 			{
 				// Items without sub-elements are skipped; only combined openings are split.
@@ -109,7 +110,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 				{
 					if( !e.SubElements.IsEmpty() )
 					{
-						Unjoin( e );
+						unjoined.AddRange( Unjoin( e ) );
 					}
 				}
 			}
@@ -119,7 +120,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 				// caller receives no exception.
 				Logger.WriteLine( MethodBase.GetCurrentMethod(), exception );
 			}
-			return null;
+			return unjoined;
 		}
 
 		/// <summary>
@@ -158,6 +159,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 					{
 						_openingsBuilder.InsertOpeningWithoutCutter( openingDefinition );
 					}
+					createdOpenings.Add( openingDefinition );
 				}
 			}
 			catch( Exception e )
