@@ -75,7 +75,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 			if ( itemCutter.E.SizeIsDefinedByConnector() )
 			{
 				var c = _masterElementParser.SolidExtractor.GetAnalysisConnector( itemCutter );
-				return c.Shape;
+				return c?.Shape ?? ConnectorProfileType.Invalid;
 			}
 
 			return HangersManager.GetShape(itemCutter.E);
