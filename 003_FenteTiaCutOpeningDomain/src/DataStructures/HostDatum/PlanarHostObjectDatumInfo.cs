@@ -135,9 +135,9 @@ namespace FenteTia.CutOpening.Domain.DataStructures.HostDatum
             var result = true;
             try
             {
-                // This reads the backing list directly, so it sees only the faces from the last
-                // Faces read and is vacuously valid when that list is empty.
-                foreach (var f in _faces)
+                // This reads Faces, so it checks the current exterior and interior faces and is
+                // vacuously valid when there are none.
+                foreach (var f in Faces)
                 {
                     // A face with no normal cannot be used for placement, so one such face makes
                     // the whole datum invalid.
