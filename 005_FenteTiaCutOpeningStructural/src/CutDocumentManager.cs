@@ -757,7 +757,18 @@ namespace FenteTia.CutOpening.Structural
 
                 if (elPair.Id != -1)
                 {
-                    return GetOpening(elPair.Id);
+                    foreach (var doc in AllDocuments)
+                    {
+                        if (doc != null)
+                        {
+                            var damper = doc.GetElement(elPair.Id) as Element;
+                            if (damper != null && damper.Category != null &&
+                                damper.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_DuctAccessory)
+                            {
+                                return damper;
+                            }
+                        }
+                    }
                 }
             }
             catch
