@@ -819,8 +819,12 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                     UpdateTree();
                     EndTransaction(false);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    ProgressUtilities.Hide();
+                    System.Windows.Forms.MessageBox.Show(ex.Message,
+                        CutOpeningMui.GetString("messageBoxCaptionDeletingElements"),
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
