@@ -129,6 +129,11 @@ public class FormStructuralOpenings:
 		var elementPairs = rowsToProceed.ExtractElementPairs();
 		if (elementPairs.IsNullOrEmptyIList())
 		{
+			if (this.FormDialogType == FormDialogType.Modal)
+			{
+				bidData.COData.DocManager.DocH.CommitTransaction(true, false);
+				bidData.COData.DocManager.DocH.CommitTransactionGroup(true);
+			}
 			ProgressUtilities.Hide();
 			return;
 		}
@@ -142,6 +147,12 @@ public class FormStructuralOpenings:
 
 			if (selectedFamilySymbol == null)
 			{
+				if (this.FormDialogType == FormDialogType.Modal)
+				{
+					bidData.COData.DocManager.DocH.CommitTransaction(true, false);
+					bidData.COData.DocManager.DocH.CommitTransactionGroup(true);
+				}
+				ProgressUtilities.Hide();
 				return;
 			}
 		}
