@@ -111,6 +111,7 @@ namespace FenteTia.CutOpening.Structural.Menu
 			g3.Definition.Text = CutOpeningMui.GetString("labelHelp", "Help");
 			g3.MenuItems.Add(item12);
 			g3.MenuItems.Add(item13);
+			menuAsistente.MenuGroups.Add(g3);
 
 			return menuAsistente;
 		}
