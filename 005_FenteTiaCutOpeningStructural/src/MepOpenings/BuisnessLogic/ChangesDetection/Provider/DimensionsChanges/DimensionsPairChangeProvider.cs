@@ -92,14 +92,23 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                             }
                             else
                             {
-                                // Non-uniform: on a mismatch with the stored dimensions, a change
-                                // is reported only when no recomputed size can be obtained.
+                                // Non-uniform: a mismatch with the stored dimensions is confirmed
+                                // against the recomputed size. No recomputed size also counts as a change.
                                 if (!DoubleUtilities.IsDoublesEqual(width, item.Dimentions.WidthOrInnerDiameter) ||
                                     !DoubleUtilities.IsDoublesEqual(height, item.Dimentions.HeightOrOuterDiameter))
                                 {
                                     var dimAndShape =
                                         _docH.BimParser.DimAndShapeForRevisionProvider
                                             .Provide(item);
+                                    if (dimAndShape != null)
+                                    {
+                                        if (!DoubleUtilities.IsDoublesEqual(height, dimAndShape.DimAndShape.H) ||
+                                            !DoubleUtilities.IsDoublesEqual(width, dimAndShape.DimAndShape.W))
+                                        {
+                                            itemChange = ElementChangeType.ChangeDimension;
+                                        }
+                                    }
+
                                     if (dimAndShape == null)
                                     {
                                         itemChange = ElementChangeType.ChangeDimension;
