@@ -155,8 +155,10 @@ public class MepOpeningPairChangesProvider : IPairChangesProvider
                     // A saved sub-pair may itself hold sub-pairs; then the nearer match one level
                     // down is used.
                     var currentSubPair = item.SubElementPairsFromXml.Find(i => unjoinedPair.IsEqualOrSubOpening(i));
-                    if (!currentSubPair.SubElementPairs.IsNullOrEmptyIList())
+                    if (currentSubPair != null && !currentSubPair.SubElementPairs.IsNullOrEmptyIList())
                         currentSubPair = currentSubPair.SubElementPairs.Find(i => unjoinedPair.IsEqualOrSubOpening(i));
+                    if (currentSubPair == null)
+                        continue;
                     // The session state is kept so it can be restored after the providers run with
                     // the TemporaryUnjoined mark.
                     var st = currentSubPair?.PairStateTypeInSession ?? ElementChangeType.None;
