@@ -65,6 +65,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                     // The result tells whether this method owns the new transaction; only then is
                     // it committed below.
                     bool isNewTransactionStarted = _coCore.DocH.StartTransaction(CutOpeningMui.GetString("commandMepOpeningsRevision", ""));
+                    try
+                    {
 
                     JoinOpeningInsertionData joinOpeningBoundary =
                         _coCore.BimParser.JoinedOpeningUpdatedInsertionDataProvider
@@ -93,6 +95,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                         }
                     }
 
+                    }
+                    finally
+                    {
                     if (isNewTransactionStarted)
                     {
                         _coCore.DocH.CommitTransaction(true);
@@ -103,6 +108,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                     if (isTrans)
                     {
                         _coCore.DocH.StartTransaction(transName);
+                    }
                     }
                 }
                 else
@@ -196,6 +202,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                     _coCore.DocH.CommitTransaction(false);
 
                     bool isNewTransactionStarted = _coCore.DocH.StartTransaction(CutOpeningMui.GetString("commandMepOpeningsRevision", ""));
+                    try
+                    {
 
                     JoinOpeningInsertionData joinOpeningBoundary =
                         _coCore.BimParser.JoinedOpeningUpdatedInsertionDataProvider
@@ -235,6 +243,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                         }
                     }
 
+                    }
+                    finally
+                    {
                     if (isNewTransactionStarted)
                     {
                         _coCore.DocH.CommitTransaction(true);
@@ -243,6 +254,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                     if (isTrans)
                     {
                         _coCore.DocH.StartTransaction(transName);
+                    }
                     }
                 }
                 else
