@@ -38,7 +38,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.FittingsInfoP
                 {
                     // Initial info must be on the pair first, because the refinement reads
                     // pair.CuttingElement.FittingGeometryInfo, pair.WHV and CurrentElementForm.
-                    AssignInitialFittingInfoForPair(pair, info);
+                    AssignInitialFittingInfoForPair(pair, CopyInfo(info));
                     CalculateActualDimensions(pair);
                 }
             }
@@ -46,6 +46,25 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.FittingsInfoP
             {
             }
             return pair;
+        }
+
+        private static FittingGeometryInfo CopyInfo(FittingGeometryInfo src)
+        {
+            return new FittingGeometryInfo()
+            {
+                Fitting = src.Fitting,
+                LP = src.LP,
+                Solids = src.Solids,
+                Faces = src.Faces,
+                DummyLocationCurve = src.DummyLocationCurve,
+                AdjustedDummyLocationCurve = src.AdjustedDummyLocationCurve,
+                Connectors = src.Connectors,
+                SolidDimensions = src.SolidDimensions,
+                WhVectors = src.WhVectors,
+                GeometryCenterPoint = src.GeometryCenterPoint,
+                AdjustedDimensions = src.AdjustedDimensions,
+                Points = src.Points
+            };
         }
 
         public FittingGeometryInfo Provide(BimCore.Models.BimElement.IBimElement fittingBimElement)
