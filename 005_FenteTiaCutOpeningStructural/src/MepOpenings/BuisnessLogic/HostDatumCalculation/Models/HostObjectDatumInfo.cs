@@ -88,9 +88,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalc
 
             try
             {
-                // Only the _faces backing list is checked. It stays empty until Faces is read, so
-                // an unread instance counts as valid.
-                foreach (var f in _faces)
+                // Faces is rebuilt from ExteriorFaces and InteriorFaces, so every face is checked
+                // whether or not Faces was read before.
+                foreach (var f in Faces)
                 {
                     if (f.F.GetNormal() is null)
                     {
