@@ -126,8 +126,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalc
                 XYZ pInterior = IntersectionUtils.GetCurvesIntersectionPoint(interiorCurve, L);
 
                 // Nothing is swapped if either intersection is missing. The "NearlyUnbound" faces
-                // are never swapped, so after a swap they can refer to the opposite side from
-                // "ExteriorCurvePlane".
+                // are swapped together with "ExteriorCurvePlane" and "InteriorCurvePlane".
                 if (pExterior != null && pInterior != null && pInterior.DistanceTo(pC) > pExterior.DistanceTo(pC))
                 {
                     SwapUtills.Swap(ref exteriorCurve, ref interiorCurve);
@@ -148,6 +147,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HostDatumCalc
 
                     hostDatumInfo.AdditionalData["ExteriorCurvePlane"] = exteriorCurvePlane;
                     hostDatumInfo.AdditionalData["InteriorCurvePlane"] = interiorCurvePlane;
+
+                    var exteriorNearlyUnboundPlane = hostDatumInfo.AdditionalData["ExteriorCurvePlaneNearlyUnbound"];
+                    hostDatumInfo.AdditionalData["ExteriorCurvePlaneNearlyUnbound"] = hostDatumInfo.AdditionalData["InteriorCurvePlaneNearlyUnbound"];
+                    hostDatumInfo.AdditionalData["InteriorCurvePlaneNearlyUnbound"] = exteriorNearlyUnboundPlane;
                 }
             }
             catch
