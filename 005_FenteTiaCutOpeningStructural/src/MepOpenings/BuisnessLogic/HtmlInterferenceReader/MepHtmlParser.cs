@@ -116,8 +116,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                     ProgressUtilities.SetPercentage(i, htmlTableRowElems.Count);
                 }
 
-                // Throws if a row has fewer cells than the column index. Only the outer catch in
-                // ReadHtml stops it, and that abandons every remaining row.
+                try
+                {
+                // Throws if a row has fewer cells than the column index. The catch below skips
+                // only that row.
                 HtmlElement column = row.Children[pipeColumnIndex];
                 if (column.InnerText != null)
                 {
@@ -300,6 +302,11 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                             }
                         }
                     }
+                }
+                }
+                catch
+                {
+                    // a row that cannot be parsed is skipped
                 }
             }
 
