@@ -134,11 +134,15 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.MepElementCom
                                 if (bundle.Count > 1)
                                 {
                                     var resultPairBundle = GenerateBundleElementPair(bundle);
-                                    // A bundle whose combined pair could not be built is dropped,
-                                    // so its member pairs are left out of the result.
+                                    // A bundle whose combined pair could not be built keeps its
+                                    // member pairs in the result.
                                     if (resultPairBundle != null)
                                     {
                                         resultPairs.Add(resultPairBundle);
+                                    }
+                                    else
+                                    {
+                                        resultPairs.AddRange(bundle);
                                     }
                                 }
                                 else
@@ -210,6 +214,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.MepElementCom
             }
             catch (Exception)
             {
+                result = null;
             }
             return result;
         }
