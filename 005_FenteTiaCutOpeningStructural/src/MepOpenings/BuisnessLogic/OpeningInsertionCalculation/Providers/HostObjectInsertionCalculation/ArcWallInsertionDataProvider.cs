@@ -120,7 +120,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
                             openingInsertionData.AdditionalData["InsertionSideLC"] = intersectionResult.Layer == LayerType.Exterior
                                 ? hostObjectDatumInfo.AdditionalData["ExteriorCurve"]
                                 : hostObjectDatumInfo.AdditionalData["InteriorCurve"];
-                            openingInsertionData.AdditionalData["InsertionOpositeSideLC"] = intersectionResult.Layer == LayerType.Interior
+                            openingInsertionData.AdditionalData["InsertionOpositeSideLC"] = intersectionResult.Layer != LayerType.Exterior
                                 ? hostObjectDatumInfo.AdditionalData["ExteriorCurve"]
                                 : hostObjectDatumInfo.AdditionalData["InteriorCurve"];
 
@@ -128,7 +128,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
                                 ? hostObjectDatumInfo.AdditionalData["ExteriorCurvePlaneNearlyUnbound"]
                                 : hostObjectDatumInfo.AdditionalData["InteriorCurvePlaneNearlyUnbound"];
 
-                            openingInsertionData.AdditionalData["InsertionOpositeFacePlane"] = intersectionResult.Layer == LayerType.Interior
+                            openingInsertionData.AdditionalData["InsertionOpositeFacePlane"] = intersectionResult.Layer != LayerType.Exterior
                                 ? hostObjectDatumInfo.AdditionalData["ExteriorCurvePlaneNearlyUnbound"]
                                 : hostObjectDatumInfo.AdditionalData["InteriorCurvePlaneNearlyUnbound"];
 
