@@ -93,9 +93,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
             }
 
 
-            // No hit on either unbound side means the axis never reaches the wall, which callers
-            // treat as no intersection.
-            if (facesIntersUnboundInterior.Count < 1 && facesIntersUnboundExterior.Count < 1)
+            // No hit on one or both unbound sides means the axis does not cross both faces, which
+            // callers treat as no intersection.
+            if (facesIntersUnboundInterior.Count < 1 || facesIntersUnboundExterior.Count < 1)
             {
                 return null;
             }
@@ -119,8 +119,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
             }
 
             result.Intersection = result.Layer == LayerType.Exterior ? facesIntersUnboundExterior[0].Item2[0] : facesIntersUnboundInterior[0].Item2[0];
-            // The opposite point assumes the unbound axis hit both faces; if only one side was hit
-            // this indexing throws.
+            // The opposite point relies on the unbound axis hitting both faces, which the check
+            // above guarantees.
             result.IntersectionOposite = result.Layer == LayerType.Exterior ? facesIntersUnboundInterior[0].Item2[0] : facesIntersUnboundExterior[0].Item2[0];
             result.IntersectionFace = result.Layer == LayerType.Exterior ? facesIntersUnboundExterior[0].Item1 : facesIntersUnboundInterior[0].Item1;
             result.IntersectionOppositeFace = result.Layer == LayerType.Exterior ? facesIntersUnboundInterior[0].Item1 : facesIntersUnboundExterior[0].Item1;
