@@ -91,6 +91,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
             // hit and only the missing side is searched again.
             if (fifType.Count < 1 || fipType.Count < 1)
             {
+                ir.FullIntersection = false;
                 if (fifType.Count < 1)
                 {
                     // A stored cylindrical face takes over from the planar faces, since curved
