@@ -84,10 +84,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningInsert
                     var plane = insertionFaceNormal.NewPlane(retVal.IntersectionPoint, false, out nerror);
                     if (plane != null)
                     {
-                        // A location-line opening keeps the point already chosen on the pair;
-                        // other openings are centred between the two crossing points and projected
-                        // onto the insertion face plane.
-                        if (item.OpeningStatus == OpeningType.ByLocationLine)
+                        // A selected MEP opening keeps the point the user placed; other openings
+                        // are centred between the two crossing points and projected onto the
+                        // insertion face plane.
+                        if (item.OpeningStatus == OpeningType.MepOpeningSelected)
                         {
                             retVal.InsertionPoint = item.InsertedPoint.GetXYZ();
                         }
