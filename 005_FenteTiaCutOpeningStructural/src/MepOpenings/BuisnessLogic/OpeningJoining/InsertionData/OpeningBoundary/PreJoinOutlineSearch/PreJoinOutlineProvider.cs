@@ -43,10 +43,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningJoinin
                 if (!boundaryPoints.IsNullOrEmptyIList())
                 {
                     var allPoints = boundaryPoints.SelectMany(x => x.AllPoints).ToList();
-                    // Only the two points farthest apart represent all the boundary points; the
-                    // pairs' bounding boxes widen the outline from there.
-                    var pairPoints = allPoints
-                        .GetMostDistantTwoPoints();
+                    // All boundary points are kept; the pairs' bounding boxes widen the outline
+                    // from there.
+                    var pairPoints = allPoints;
 
                     foreach (var pair in pairs)
                     {
