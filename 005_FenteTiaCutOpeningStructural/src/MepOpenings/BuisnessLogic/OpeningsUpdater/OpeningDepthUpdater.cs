@@ -114,6 +114,13 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningsUpdat
                                 Pair = item
                             };
                             var createdPairResult = _coCore.BimParser.OpeningCreator.Provide(creationData);
+                            if (createdPairResult == null || createdPairResult.Instance == null || createdPairResult.DimAndShape == null)
+                            {
+                                // The old opening is already deleted and no new one was made, so
+                                // the pair is marked for deletion.
+                                item.PairStateType = ElementChangeType.Delete;
+                                return result;
+                            }
 
                             //dimensions
                             if (createdPairResult.DimAndShape.Shape == OpeningShape.CircleOrRectFamily)
