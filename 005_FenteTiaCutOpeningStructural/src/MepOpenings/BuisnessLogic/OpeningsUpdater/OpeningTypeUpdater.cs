@@ -153,9 +153,8 @@ public class OpeningTypeUpdater : IOpeningUpdateProvider
                         item.InsertedDimentions.Depth = openingCreationresult.DimAndShape.Depth;
                         item.InsertedDimentions.PartialDepthCutout = openingCreationresult.DimAndShape.PartialDepthCutout;
 
-                        // Dimensions are written to item.oElement before it is switched to the new
-                        // instance on the next line.
-                        openingCreationresult.DimAndShape.SetDimensions(item.oElement);
+                        // Dimensions are written to the newly created instance.
+                        openingCreationresult.DimAndShape.SetDimensions(openingCreationresult.Instance);
                     }
 
                     item.oElement = openingCreationresult.Instance;
