@@ -114,8 +114,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.Fit
                     {
                         if (hostObject.LC is Arc)
                         {
-                            // A missing entry in AdditionalData makes the indexer throw and leaves
-                            // the list partly filled.
+                            // A missing entry in AdditionalData makes the indexer throw, and the
+                            // list is then returned empty.
                             faces.Add(hostObject.AdditionalData["ExteriorCurvePlaneNearlyUnbound"] as Face);
                             faces.Add(hostObject.AdditionalData["InteriorCurvePlaneNearlyUnbound"] as Face);
                         }
@@ -127,7 +127,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.Fit
                     }
                 }
             }
-            catch(Exception) { }
+            catch(Exception) { faces.Clear(); }
 
             return faces;
         }
@@ -196,7 +196,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.Fit
                     {
                         // On an opposite-direction match the connector's reversed Z becomes the
                         // normal, so it faces the same way as the connector.
-                        resultNormal = c.CoordinateSystem.BasisZ.Negate();
+                        resultNormal = _coCore.BimParser.TransformPairVecFunc(pair, c.CoordinateSystem.BasisZ).Negate();
                     }
                 }
 
@@ -318,8 +318,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers.Fit
                         if (arc != null)
                         {
                             // For curved walls the normal depends on where the fittings are: the
-                            // vector from arc center to combined center.
-                            hostNormals.Add(arc.Center.GetVector(combinedCenter));
+                            // horizontal unit vector from arc center to combined center.
+                            var toCenter = arc.Center.GetVector(combinedCenter);
+                            hostNormals.Add(new XYZ(toCenter.X, toCenter.Y, 0).Normalize());
                         }
                         else if (hostObject.Vectors?.Normal != null)
                         {
