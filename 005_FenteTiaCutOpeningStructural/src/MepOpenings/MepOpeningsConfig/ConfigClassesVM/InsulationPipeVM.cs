@@ -247,8 +247,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
     /// <returns></returns>
     public OffsetJoinInterferenceSettingsVM GetOffsetJoinInterferenceSettingsVM(ElementCategory elementCategory)
     {
-      // The first four categories match the OffsetJoinInterferenceSettings getter, but the
-      // categories that fall through to null differ.
+      // The categories match the OffsetJoinInterferenceSettings getter.
       if (elementCategory == ElementCategory.ElectricalFireAlarmDevices)
         return PipesFireProtectionSettings;
       if (elementCategory == ElementCategory.ElectricalCallPointDevices)
@@ -258,9 +257,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
       if (elementCategory == ElementCategory.ElectricalLightingDevices)
         return PipesHydronicSettings;
 
-      // Only ElectricalElectricalCircuits reaches PipesOtherSettings here. ElectricalConduits
-      // returns null, whereas the property getter maps it to PipesOtherSettings.
-      if (elementCategory == ElementCategory.ElectricalElectricalCircuits)
+      // ElectricalElectricalCircuits and ElectricalConduits reach PipesOtherSettings, as in the
+      // property getter.
+      if (elementCategory == ElementCategory.ElectricalElectricalCircuits
+        || elementCategory == ElementCategory.ElectricalConduits)
         return PipesOtherSettings;
 
       return null;
