@@ -64,6 +64,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
             get => _insulations;
             set
             {
+                if (_insulations != null)
+                {
+                    _insulations.ItemPropertyChanged -= Insulations_ItemPropertyChanged;
+                }
                 SetProperty(ref _insulations, value);
                 if (_insulations != null)
                 {
