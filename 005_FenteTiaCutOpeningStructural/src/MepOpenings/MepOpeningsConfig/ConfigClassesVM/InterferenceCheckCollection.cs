@@ -150,7 +150,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                         // Applies when currFrom lies strictly inside the last range.
                         if ((currToLast > currFrom) && (currFromLast < currFrom))
                         {
-                            interferences.Last().To = ((currToLast < currTo) || DoubleUtilities.IsDoublesEqual(currToLast - currTo, 0)) ? currTo : currFromLast;
+                            interferences.Last().To = ((currToLast < currTo) || DoubleUtilities.IsDoublesEqual(currToLast - currTo, 0)) ? currTo : currToLast;
                         }
                         else
                         {
