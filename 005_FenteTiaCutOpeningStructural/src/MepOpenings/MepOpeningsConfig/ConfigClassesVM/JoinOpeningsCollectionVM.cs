@@ -144,7 +144,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                         var lastItemOfTo = listOfSettings.Last().To;
                         if (lastItemOfTo > height && lastItemOfFrom < height)
                         {
-                            listOfSettings.Last().To = lastItemOfTo < weight || (lastItemOfTo - weight).IsDoublesEqual(0) ? weight : lastItemOfFrom;
+                            listOfSettings.Last().To = lastItemOfTo < weight || (lastItemOfTo - weight).IsDoublesEqual(0) ? weight : lastItemOfTo;
                         }
                         else //створюємо новий об'єкт якщо height ніде не перетинається з обєктами
                         {
@@ -165,8 +165,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                 }
 
                 // The list is rebuilt as a new collection, so the rows grown or added above become
-                // part of the settings.
-                _items = new ObservableCollectionWithItemChangeEvent<JoinOpeningsVM>(listOfSettings);
+                // part of the settings. The property setter raises the change and hooks item edits.
+                JoinOpenings = new ObservableCollectionWithItemChangeEvent<JoinOpeningsVM>(listOfSettings);
             }
 
             return joinOpeningsVm != null && !joinOpeningsVm.ShowNotificationCircle ? joinOpeningsVm : null;
