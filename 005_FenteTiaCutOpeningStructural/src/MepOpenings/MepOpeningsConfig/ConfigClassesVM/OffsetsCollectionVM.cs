@@ -154,8 +154,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                     newItem.To = to;
                     // The first auto-created range keeps From at 0, so it covers everything up to
                     // the element's larger dimension.
-                    newItem.Insulation = cutElement.CuttingElement.InsulationThickness;
-                    newItem.CutOffset = cutElement.CuttingElement.InsulationThickness;
+                    newItem.Insulation = cutElement.CuttingElement?.InsulationThickness ?? 0;
+                    newItem.CutOffset = cutElement.CuttingElement?.InsulationThickness ?? 0;
                     cutElement.CutOffset = newItem.CutOffset;
                     existingItems.Add(newItem);
                 }
@@ -210,11 +210,11 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                         double lastTo = existingItems.Last().To;
 
                         // The element starts strictly inside the last range. That range is
-                        // stretched to "to", or falls back to its own From when it already reaches
+                        // stretched to "to", or keeps its own To when it already reaches
                         // past "to".
                         if (lastTo > from && lastFrom < from)
                         {
-                            existingItems.Last().To = (lastTo < to || (lastTo - to).IsDoublesEqual(0)) ? to : lastFrom;
+                            existingItems.Last().To = (lastTo < to || (lastTo - to).IsDoublesEqual(0)) ? to : lastTo;
                             
                         }
                         else
@@ -262,9 +262,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                 // The reason is set even after a range was created, so the element is still
                 // reported for review.
                 excludeReason = ExcludeReason.CutElementOffsetConfigNotFound;
-                // Assigning the field skips the Items setter. No property change is raised and the
-                // new collection gets no item-change handler.
-                _items = new ObservableCollectionWithItemChangeEvent<OffsetsVM>(existingItems);
+                // Assigning through the property runs the Items setter, so the property change is
+                // raised and the new collection gets the item-change handler.
+                Offsets = new ObservableCollectionWithItemChangeEvent<OffsetsVM>(existingItems);
             }
         }
 
