@@ -41,8 +41,12 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
             set
             {
                 // Order matters: notify first, then let the derived class raise its alias
-                // property, then hook item changes. The handler on the previous collection is not
-                // removed.
+                // property, then hook item changes. The handler on the previous collection is
+                // removed first.
+                if (_items != null)
+                {
+                    _items.ItemPropertyChanged -= Items_ItemPropertyChanged;
+                }
                 SetProperty(ref _items, value);
                 ItemsPropertyChanged();
                 _items.ItemPropertyChanged += Items_ItemPropertyChanged;
