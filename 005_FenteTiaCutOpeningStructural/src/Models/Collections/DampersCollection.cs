@@ -89,6 +89,17 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
             {
                 var existingPairs = DampersCollection.ReadElementPairCollectionForDocument(doc);
 
+                if (existingPairs == null)
+                {
+                    var storedEntity = GetSchemaEntity(doc);
+
+                    if (storedEntity != null && storedEntity.IsValid())
+                    {
+                        // Stored damper data that could not be read is not replaced.
+                        return;
+                    }
+                }
+
                 // Merges the new pairs into the stored ones by reference, so existingPairs may be
                 // replaced or still null when nothing was stored.
                 ModelDataAnalyzerOld.UpdateElementPairEntries(elementPairs, ref existingPairs);
