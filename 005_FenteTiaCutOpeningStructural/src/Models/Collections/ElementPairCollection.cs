@@ -83,6 +83,9 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
         /// </summary>
         private List<ElementPair> _elementPairs;
 
+        // Set when the last read of stored pairs threw, so a save does not replace data it could not read.
+        private static bool _readFailed;
+
         /// <summary>
         /// Element pairs list
         /// </summary>
@@ -138,6 +141,11 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
         {
             // Reads every stored chunk, merges the new pairs in, then rewrites the full list.
             var existingPairs = ElementPairCollection.ReadElementPairCollectionForDocument(doc);
+            if (_readFailed)
+            {
+                return;
+            }
+
             ModelDataAnalyzerOld.UpdateElementPairEntries(elementPairs, ref existingPairs);
 
             if (CollectionUtils.IsNullOrEmptyIList(existingPairs))
@@ -205,6 +213,7 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
         {
             // Pairs from all chunks are joined in storage order; an empty result or any failure
             // returns null.
+            _readFailed = false;
             try
             {
                 var entities = DataStorageUtils.GetSchemaEntities(doc, GetOrCreateSchema());
@@ -236,7 +245,10 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
                     }
                 }
             }
-            catch { }
+            catch
+            {
+                _readFailed = true;
+            }
 
             return null;
         }
