@@ -35,6 +35,10 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
         /// Element pairs: pairs of Window | Door --> supporting element
         /// </summary>
         private List<ElementPair> _elementPairs;
+
+        // Set when the last read of stored pairs threw, so a save does not replace data it could not read.
+        private static bool _readFailed;
+
         public List<ElementPair> ElementPairs
         {
             get
@@ -72,6 +76,10 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
             //existing element pairs list which we will add new pairs to, or update it,
             //if new pairs are the same as existing ones by window id
             List<ElementPair> existingPairs = ReadElementPairCollectionForDocument(doc);
+            if (_readFailed)
+            {
+                return;
+            }
 
             UpdateElementPairEntries(elementPairs, ref existingPairs);
 
@@ -210,6 +218,7 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
         /// </summary>
         public static List<ElementPair> ReadElementPairCollectionForDocument(Document doc)
         {
+            _readFailed = false;
             try
             {
                 List<Entity> ents = DataStorageUtils.GetSchemaEntities(doc, GetOrCreateSchema());
@@ -239,7 +248,7 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
             }
             catch
             {
-
+                _readFailed = true;
             }
 
             return null;
