@@ -242,7 +242,7 @@ namespace FenteTia.CutOpening.Structural.Models.CuttingElements
                 }
                 else if (param.Name == "Space Name")
                 {
-                    param.Value = elementInfo.SystemName;
+                    param.Value = elementInfo.SpaceName;
                 }
                 else if (param.Name == "Space Number")
                 {
@@ -351,7 +351,7 @@ namespace FenteTia.CutOpening.Structural.Models.CuttingElements
                     }
                     else if (param.Name == "Space Name")
                     {
-                        elementInfo.SystemName = param.Value;
+                        elementInfo.SpaceName = param.Value;
                     }
                     else if (param.Name == "Space Number")
                     {
