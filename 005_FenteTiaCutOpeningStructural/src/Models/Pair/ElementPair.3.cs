@@ -120,7 +120,7 @@ try
 if (oElement != null)
 {
 var connectedCurves = DamperUtils.GetStartAndEndMepCurvesForElementWith2Connectors(oElement);
-if (connectedCurves.IsNullOrEmptyIList() && connectedCurves.Count != 2)
+if (connectedCurves.IsNullOrEmptyIList() || connectedCurves.Count != 2)
 {
 PairStateType = ElementChangeType.NotConnected;
 return;
@@ -616,6 +616,7 @@ intermediateFittingsDistsnce;
 if (FenteTia.Revit.Extentions.MEP.DuctAccesories.Utilities.CheckIfPipeWillStillHaveSomeDistanceAfterDamperMove(foundedMepCurveLine, meanPoint, direction, damperSideIntoMepCurveDistance))
 {
 ElementTransformUtils.MoveElement(oElement.Document, oElement.Id, translationVector);
+this.InsertedPoint = new XYZPoint(meanPoint);
 if (ChangeTypes.Contains(ElementChangeType.ChangePosition))
 {
 ChangeTypes.Remove(ElementChangeType.ChangePosition);
