@@ -42,10 +42,10 @@ public partial class ElementPair : Interfaces.IPair, IEquatable<Interfaces.IPair
                         diameterParam.Set(InsertedDimentions.HeightOrOuterDiameter);
                     else
                     {
-                        // A rectangular element cut by a round opening takes the larger half-size
+                        // A rectangular element cut by a round opening takes twice the larger half-size
                         // as its diameter. Otherwise the element's actual outer diameter is used.
                         var diameterParameterValue = this.ElementForm == Domain.Enums.OpeningShape.Rectangle
-                            ? System.Math.Max(object_width, object_height)
+                            ? System.Math.Max(object_width, object_height) * 2
                             : Dimentions.ActualHeightOrOuterDiameter;
 
                         diameterParam.Set(diameterParameterValue);
