@@ -29,10 +29,11 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
             List<Autodesk.Revit.DB.Face> faces = new List<Autodesk.Revit.DB.Face>();
             List<Autodesk.Revit.DB.XYZ> xyzPoints = new List<Autodesk.Revit.DB.XYZ>();
             this.FindIntersectionPointAndFaces(uiApp, ref faces, ref xyzPoints);
-            // Placement needs the entry and exit points of the crossing. A Cutting opening is the
-            // exception: it reuses its stored insertion point, so it goes ahead without two
-            // points.
-            if (xyzPoints != null && xyzPoints.Count == 2 || OpeningStatus == OpeningType.Cutting)
+            // Placement needs the entry and exit points of the crossing and at least one face. A
+            // Cutting opening reuses its stored insertion point, so it also goes ahead with more
+            // than two points.
+            if (xyzPoints != null && xyzPoints.Count >= 2 && faces != null && faces.Count > 0 &&
+                (xyzPoints.Count == 2 || OpeningStatus == OpeningType.Cutting))
             {
                 // The placeholder of 1 is overwritten at once. It only marks that the thickness is
                 // later used as a divisor.
