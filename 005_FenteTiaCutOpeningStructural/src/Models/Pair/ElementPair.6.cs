@@ -452,9 +452,9 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         linkInstance = docManager.DocH.GetRVTInstanceForCuttingElement(subPair) as Instance;
                     }
 
-                    // A sub-pair with no linked GUID also has a null instance here, so it is
-                    // marked as a deleted link instance.
-                    if (linkInstance == null)
+                    // Only a sub-pair with a linked GUID whose instance is missing is marked as a
+                    // deleted link instance.
+                    if (linkInstance == null && !string.IsNullOrWhiteSpace(subPair.CuttingElement.LinkedDocInstancesGUID))
                     {
                         subPair.PairStateType = ElementChangeType.DeletedLinkedFileInstance;
                     }
@@ -631,14 +631,19 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                                 catch
                                 {
                                     subTransaction.RollBack();
+                                    opening = null;
                                 }
                             }
                             catch
                             {
+                                if (subTransaction.HasStarted())
+                                    subTransaction.RollBack();
+                                opening = null;
                             }
+                            subTransaction.Dispose();
 
-                            // A rolled-back placement may still have set opening, so this null
-                            // check covers only a failed creation.
+                            // A rolled-back placement clears opening, so this null check covers
+                            // both a failed creation and a rolled-back placement.
                             if (opening == null)
                                 continue;
 
