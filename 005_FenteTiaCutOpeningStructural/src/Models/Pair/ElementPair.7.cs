@@ -44,18 +44,19 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         var openingFailIType = (oElement as FamilyInstance)?.Symbol;
                         if (openingFailIType != null)
                         {
-                            //delete old element
-                            oElement.DeleteElement();
-                            // Cleared before re-insertion so that a failed insert leaves no
-                            // reference to the deleted element.
-                            oElement = null;
+                            // The old element is deleted only after the replacement exists, so a
+                            // failed insert leaves the pair referencing the old opening.
+                            var oldOpening = oElement;
                             //create new element
                             try
                             {
                                 var messAageError = "";
-                                oElement = InsertStructuralOpening(mda, openingFailIType, ref messAageError);
-                                if (oElement != null)
+                                var newOpening = InsertStructuralOpening(mda, openingFailIType, ref messAageError);
+                                if (newOpening != null)
                                 {
+                                    //delete old element
+                                    oldOpening.DeleteElement();
+                                    oElement = newOpening;
 
                                     // The pair's identity fields are refreshed from the new
                                     // element, since the deleted one's UniqueId and Id no longer
@@ -97,12 +98,13 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                 if (!string.IsNullOrWhiteSpace(CuttingElement.LinkedDocInstancesGUID))
                 {
                     // A cutting element from a linked model needs that link's instance to map its
-                    // point into this document. If the instance is gone, the pair is flagged, but
-                    // the untransformed point is still used below.
+                    // point into this document. If the instance is gone, the pair is flagged and
+                    // the opening is not moved.
                     rvtInstance = cutDocumentManager.DocH.GetRVTInstanceForCuttingElement(this) as Instance;
                     if (rvtInstance == null)
                     {
                         PairStateType = ElementChangeType.DeletedLinkedFileInstance;
+                        return flag;
                     }
                 }
                 var p1 = CuttingElement.oElement.GetLocationPointPoint();
