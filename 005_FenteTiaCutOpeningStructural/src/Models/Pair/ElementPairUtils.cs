@@ -728,15 +728,16 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                         return xmlOpening.CuttingElement.Equals(rvtOpening.CuttingElement) &&
                                xmlOpening.HostElement.Equals(rvtOpening.HostElement);
 
-                    // Once category and host id match, the result is decided by the GUIDs alone.
-                    // The IFC branch below is reached only when that first condition fails.
+                    // When category and host id match, matching GUIDs decide equality.
+                    // The IFC branch below is tried whenever that check does not succeed.
                     if (xmlOpening.CuttingElement.Category.Name == rvtOpening.CuttingElement.Category.Name &&
                         xmlOpening.HostElement.Id == rvtOpening.HostElement.Id)
                     {
-                        return xmlOpening.CuttingElement.GUID?.ToLower() == rvtOpening.CuttingElement.GUID?.ToLower() &&
-                               xmlOpening.HostElement.GUID?.ToLower() == rvtOpening.HostElement.GUID?.ToLower();
+                        if (xmlOpening.CuttingElement.GUID?.ToLower() == rvtOpening.CuttingElement.GUID?.ToLower() &&
+                               xmlOpening.HostElement.GUID?.ToLower() == rvtOpening.HostElement.GUID?.ToLower())
+                            return true;
                     }
-                    else if (xmlOpening.CuttingElement.IsIFCElement && !string.IsNullOrWhiteSpace(xmlOpening.CuttingElement.IfcGuid) &&
+                    if (xmlOpening.CuttingElement.IsIFCElement && !string.IsNullOrWhiteSpace(xmlOpening.CuttingElement.IfcGuid) &&
                         xmlOpening.CuttingElement.IfcGuid == rvtOpening.CuttingElement.IfcGuid &&
                         xmlOpening.HostElement.Id == rvtOpening.HostElement.Id)
                     {
