@@ -173,6 +173,10 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                     for (var j = i - 1; j >= 0; j--)
                     {
                         var secondTuple = groupPairs[j];
+                        if (availableElements.Any(x => x.IsEqual(secondTuple)))
+                        {
+                            continue;
+                        }
                         try
                         {
                             ElementPair intersectingCut = null;
@@ -222,9 +226,8 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                                     availableElements.Add(intersectingCut);
                                 }
 
-                                // The candidate is not checked for an existing place in this group
-                                // or in an earlier one. With the backward walk, a pair that
-                                // already belongs to an earlier group can still be added here.
+                                // The candidate is not in this group or an earlier one; pairs
+                                // already placed are skipped at the start of the inner loop.
                                 createdGroups[createdGroups.Count - 1].Add(secondTuple);
                                 childrenOfEachGroup[childrenOfEachGroup.Count - 1].Add(secondTuple);
                                 availableElements.Add(secondTuple);
@@ -356,7 +359,9 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                         height);
 
                     // The originals are deleted before the new instance is made. If creation fails
-                    // after this point they stay deleted and the method returns null.
+                    // the deletion is rolled back and the method returns null.
+                    var stJoin = new SubTransaction(docManager.DocH.CurrentProjectDocument);
+                    stJoin.Start();
                     DocumentUtils.DeleteElements(oldOpenings, docManager.DocH.CurrentProjectDocument);
 
                     FamilyInstance newOpening = null;
@@ -384,13 +389,20 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                             }
                             catch
                             {
-                                // After a rollback, newOpening can still refer to an element that
-                                // no longer exists. The block below then throws, and the exception
-                                // is swallowed.
+                                // After a rollback the created element no longer exists, so the
+                                // reference is cleared.
                                 st1.RollBack();
+                                newOpening = null;
                             }
                         }
-                        catch { }
+                        catch
+                        {
+                            if (st1.GetStatus() == TransactionStatus.Started)
+                            {
+                                st1.RollBack();
+                            }
+                            newOpening = null;
+                        }
 
                         if (newOpening != null)
                         {
@@ -420,6 +432,15 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                         }
                     }
                     catch { }
+
+                    if (newOpening == null)
+                    {
+                        stJoin.RollBack();
+                    }
+                    else
+                    {
+                        stJoin.Commit();
+                    }
 
                     if (newOpening != null)
                     {
@@ -1382,7 +1403,7 @@ namespace FenteTia.CutOpening.Structural.OpeningUtils
                     // sub-openings.
                     var opening = joinedPair.oElement as FamilyInstance;
 
-                    var model = opening.Symbol;
+                    var model = opening?.Symbol;
 
                     try
                     {
