@@ -106,17 +106,20 @@ namespace FenteTia.CutOpening.Structural.Services.HtmlParser
                 return false;
             if (!OpenHtmlDocument(ref fullFilePath))
                 return false;
-            HtmlDocument htmlDocument = _wbData.Document;
-
             try
             {
-                // Lets the message loop run so the WebBrowser can parse the loaded page before its
-                // rows are read.
-                Application.DoEvents();
+                // Lets the message loop run until the WebBrowser has loaded and parsed the page,
+                // before its rows are read; a page not loaded within 30 seconds is not read.
+                DateTime start = DateTime.Now;
+                while (_wbData.ReadyState != WebBrowserReadyState.Complete && DateTime.Now - start < TimeSpan.FromSeconds(30))
+                    Application.DoEvents();
             }
             catch
             {
             }
+            HtmlDocument htmlDocument = _wbData.ReadyState == WebBrowserReadyState.Complete ? _wbData.Document : null;
+            if (htmlDocument == null)
+                return false;
             HtmlElementCollection htmlElems = htmlDocument.GetElementsByTagName("tr"); // there table row ( and '<tr></tr>')
             bool htmlIsLinkedInversed = false;
             bool htmlFormatAnalyzed = false; // признак попытки проанализировать формат htmlFormatAnalyzed, если варианты невалидны
@@ -196,6 +199,10 @@ namespace FenteTia.CutOpening.Structural.Services.HtmlParser
 
             foreach (HtmlElement row in htmlTableRowElems)
             {
+                // Rows with fewer than three cells cannot hold both element columns.
+                if (row == null || row.Children == null || row.Children.Count <= 2)
+                    continue;
+
                 HtmlElement pipeCell = row.Children[pipeColumnIndex];
 
                 if (pipeCell.InnerText == null)
