@@ -505,7 +505,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                             if (!CutOpening.Structural.Utils.ElementChecker.IsTypeSupported(cuttingElement))
                             {
                                 //Element Category is not in supported category list, which contains only pipe or mechanical and duct or mechanical equipament and structural framing
-                                elementPairNotSupportedHost.Add(elPair);
+                                elementPairNotSupportedHost.Add(elementPair);
 
                                 CutOpeningLogUtility.WriteLineIfNeeded(ExcludeReason.NotSupportedCuttingElement, cuttingElement);
 
@@ -526,7 +526,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                                 CutOpeningLogUtility.WriteLineIfNeeded(ExcludeReason.NotSupportedCuttingElement, cuttingElement);
                                 //exclude ifc elements
 
-                                elementPairNotSupportedHost.Add(elPair);
+                                elementPairNotSupportedHost.Add(elementPair);
 
                                 continue;
                             }
@@ -584,7 +584,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                             if (!hasIntersection)
                             {
                                 //exclude intersection problems (parallel into wall) elements
-                                elementPairIntersectNotValid.Add(elPair);
+                                elementPairIntersectNotValid.Add(elementPair);
                             }
                         }
                     }
@@ -871,15 +871,16 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                 Autodesk.Revit.DB.Instance linkedInstance = null;
                 if (DocManager.DocH.AllDocumentsInfo != null && oElementPair.CuttingElement.oElement.Document != null && !string.IsNullOrWhiteSpace(oElementPair.CuttingElement.oElement.Document.Title))
                 {
+                    Element hostElement = DocManager.DocH.GetHost(oElementPair);
                     foreach (DocumentInfo currentDocInfo in DocManager.DocH.AllDocumentsInfo)
                     {
                         if (oElementPair.HostElement != null && !String.IsNullOrEmpty(oElementPair.HostElement.RvtFileName) &&
-                            currentDocInfo.Doc != null && thisTransform == null &&
-                            CollectorUtils.GetElement(currentDocInfo.Doc, oElementPair.HostElement.Id) != null)
+                            currentDocInfo.Doc != null && thisTransform == null && currentDocInfo.LinkDocInst != null &&
+                            hostElement != null && hostElement.Document.Equals(currentDocInfo.Doc))
                         {
-                            // Only the first document that contains an element with the host's id
-                            // sets this transform. The thisTransform == null guard stops later
-                            // documents from overwriting it.
+                            // Only the first link whose document holds the host sets this
+                            // transform. The thisTransform == null guard stops later documents
+                            // from overwriting it.
                             thisTransform = currentDocInfo.LinkDocInst.GetTransform();
                         }
 
