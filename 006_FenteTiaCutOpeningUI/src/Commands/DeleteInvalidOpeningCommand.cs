@@ -117,7 +117,7 @@ namespace FenteTia.CutOpening.UI.Commands
         }
         public bool CanExecute(object obj)
         {
-            return VisibilityState == Visibility.Visible;
+            return VisibilityState == Visibility.Visible && _enabled;
         }
         public void Undo()
         {
