@@ -43,8 +43,8 @@ namespace FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings
                 }
                 // insulation
                 var insultMep = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
-                var insult = insultMep.GetApropriateInsulation(item.Cutter.InsulationThickness);
-                var interferences = insult.GetOffsetJoinInterferenceSettingsVM(item.Cutter.SourceCategory)?.Interference;
+                var insult = insultMep?.GetApropriateInsulation(item.Cutter.InsulationThickness);
+                var interferences = insult?.GetOffsetJoinInterferenceSettingsVM(item.Cutter.SourceCategory)?.Interference;
                 // Picks the interference entry whose bounding range fits the element, using the
                 // rectangle-dimension priority from the common settings.
                 var app = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority, interferences?.Items);
