@@ -195,6 +195,7 @@ public partial class TreeViewModel : ViewModelBase
     public void InitTree(InterferingItemsHub? hub, PairDisplaySettingsViewModel pairDisplaySettingsVM)
     {
         _currentElements = new List<IInterferenceResult>();
+        PairDisplaySettingsVM = pairDisplaySettingsVM ?? PairDisplaySettingsVM;
 
         // The tree is cleared before any early return, so an empty hub leaves it empty.
         TreeNodes.Clear();
