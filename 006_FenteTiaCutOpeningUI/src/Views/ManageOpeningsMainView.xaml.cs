@@ -45,7 +45,7 @@ namespace FenteTia.CutOpening.UI.Views
             var viewModel = _viewModelProvider.Provide(this);
             viewModel.Close += CloseView;
 
-            await Dispatcher.InvokeAsync(async () =>
+            await await Dispatcher.InvokeAsync(async () =>
             {
                 await viewModel.LoadData();
                 // DataContext is assigned only after LoadData completes, so bindings see loaded
@@ -56,7 +56,9 @@ namespace FenteTia.CutOpening.UI.Views
 
         private void ViewClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            var viewModel = (ManageOpeningsViewModel)DataContext;
+            var viewModel = DataContext as ManageOpeningsViewModel;
+            if (viewModel == null)
+                return;
 
             // A veto keeps the window open and leaves the Close subscription attached.
             if (!viewModel.CanClose())
