@@ -2144,8 +2144,12 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
 
                     EndTransaction();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Revit.Extentions.Utilities.ProgressUtilities.Hide();
+                    System.Windows.Forms.MessageBox.Show(ex.Message,
+                        CutOpeningMui.GetString("messageBoxCaptionDeletingElements"),
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
@@ -2433,8 +2437,12 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
 
                     EndTransaction();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Revit.Extentions.Utilities.ProgressUtilities.Hide();
+                    System.Windows.Forms.MessageBox.Show(ex.Message,
+                        CutOpeningMui.GetString("messageBoxCaptionDeletingElements"),
+                        MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 finally
                 {
