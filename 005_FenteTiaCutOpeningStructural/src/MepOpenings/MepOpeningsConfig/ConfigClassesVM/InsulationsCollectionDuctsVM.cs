@@ -47,6 +47,8 @@ public class InsulationsCollectionDuctsVM : BindableBase, IInsulationsCollection
         get => _insulations;
         set
         {
+            if (_insulations != null)
+                _insulations.ItemPropertyChanged -= Insulations_ItemPropertyChanged;
             SetProperty(ref _insulations, value);
             if (_insulations != null)
             {
