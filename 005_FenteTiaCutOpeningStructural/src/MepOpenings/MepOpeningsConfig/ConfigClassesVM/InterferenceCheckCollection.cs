@@ -101,7 +101,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
 
                 if (interferences.Count == 0)
                 {
-                    var interferenceVM = new InterferenceVM(cutElement.ElementForm) { ShowNotificationCircle = true, To = currTo, Insulation = cutElement.CuttingElement.InsulationThickness };
+                    var interferenceVM = new InterferenceVM(cutElement.ElementForm) { ShowNotificationCircle = true, To = currTo, Insulation = cutElement.CuttingElement?.InsulationThickness ?? 0 };
                     interferences.Add(interferenceVM);
                 }
                 else
@@ -166,9 +166,9 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                     }
                     #endregion
                 }
-                // Written to the field, so no property-change notification is raised from this
-                // method.
-                _items = new ObservableCollectionWithItemChangeEvent<InterferenceVM>(interferences);
+                // Assigned through the property, so the change is raised and the new collection
+                // gets the item-change handler.
+                Interferences = new ObservableCollectionWithItemChangeEvent<InterferenceVM>(interferences);
             }
             return isFullInterferenceExist;
         }
