@@ -102,7 +102,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
                                           {
                                               ShowNotificationCircle = true,
                                               To = weight,
-                                              Insulation = cutElement.CuttingElement.InsulationThickness
+                                              Insulation = cutElement.CuttingElement?.InsulationThickness ?? 0
                                           };
                     listOfSettings.Add(newJoinOpenings);
                 }
