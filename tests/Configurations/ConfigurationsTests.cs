@@ -4,12 +4,14 @@ using Autodesk.Revit.UI;
 using FenteTia.CommonControls.Services;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CutOpening.Commands;
+using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.LoggingUtility;
 using FenteTia.Utilities.AppDomainUtils;
+using FenteTia.Wpf.Extensions.ObservableCollections;
 using Prism.Events;
 using Xunit;
 
@@ -181,5 +183,26 @@ namespace FenteTia.CutOpening.Tests.Configurations
                     ConfigurationVM.GetCurrentConfig().MainSettings.SharedParametersPath);
             });
         }
+
+        [Fact]
+        public void EachEditOfARangesEndInTheGridRenumbersTheRangesOnce()
+        {
+            OffsetsCollectionVM offsets = new OffsetsCollectionVM
+            {
+                Offsets = new ObservableCollectionWithItemChangeEvent<OffsetsVM>(new[] { new OffsetsVM(OpeningShape.Rectangle, 0, 0.2, 0, 0, 0), new OffsetsVM(OpeningShape.Rectangle, 0.2, 0.4, 0, 0, 0) })
+            };
+            int renumbered = 0;
+            offsets.PropertyChanged += (s, e) => renumbered += e.PropertyName == nameof(OffsetsCollectionVM.Items) ? 1 : 0;
+
+            // Ends typed one after another into the first row of the window's offsets grid.
+            foreach (double to in new[] { 0.25, 0.3, 0.15, 0.2, 0.1 })
+            {
+                offsets.Offsets[0].To = to;
+            }
+
+            Assert.Equal(5, renumbered);
+            Assert.Equal(new[] { 0, 0.1 }, offsets.Offsets.Select(o => o.From));
+        }
+
     }
 }
