@@ -204,5 +204,23 @@ namespace FenteTia.CutOpening.Tests.Configurations
             Assert.Equal(new[] { 0, 0.1 }, offsets.Offsets.Select(o => o.From));
         }
 
+        [Fact]
+        public void EachEditOfAPipeInsulationThicknessSortsTheListOnce()
+        {
+            InsulationsCollectionPipesVM pipes = new ConfigurationVM().InsulationSettings.PipesInsulations;
+            pipes.Insulations.Add(new InsulationPipeVM(0.02));
+            pipes.Insulations.Add(new InsulationPipeVM(0.04));
+            int sorted = 0;
+            pipes.PropertyChanged += (s, e) => sorted += e.PropertyName == nameof(InsulationsCollectionPipesVM.Insulations) ? 1 : 0;
+
+            // Thicknesses typed one after another into the last row of the window's pipe insulation list.
+            foreach (double thickness in new[] { 0.05, 0.01, 0.03, 0.06, 0.05 })
+            {
+                pipes.Insulations.Last().Insulation = thickness;
+            }
+
+            Assert.Equal(5, sorted);
+            Assert.Equal(pipes.Insulations.Select(i => i.Insulation).OrderBy(i => i), pipes.Insulations.Select(i => i.Insulation));
+        }
     }
 }
