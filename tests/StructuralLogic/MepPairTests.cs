@@ -96,6 +96,31 @@ namespace FenteTia.CutOpening.Tests.StructuralLogic
         }
 
         [Fact]
+        public void RectangularDuctThroughFloorGivenARoundOpeningGetsItsDiagonalAsDiameter()
+        {
+            var floor = new Floor(_doc, new List<XYZ> { new XYZ(0, 5, 10), new XYZ(20, 5, 10), new XYZ(20, 25, 10), new XYZ(0, 25, 10) }, 0.6);
+            var duct = new Duct(_doc, Line.CreateBound(new XYZ(8, 8, 5), new XYZ(8, 8, 15)), ConnectorProfileType.Rectangular, 1, 0.5);
+            var pairs = new List<ElementPair> { new ElementPair(duct, floor) };
+            new ModelDataAnalyzerOld(_manager).GetModelData(ref pairs);
+            // The shape chosen in the grid, as the openings form sets it before the insert.
+            pairs[0].CurrentElementForm = FenteTia.CutOpening.Domain.Enums.OpeningShape.Circle;
+            using (var t = new Transaction(_doc, "insert"))
+            {
+                t.Start();
+                Assert.True(CutDocumentManager.LoadOpeningFamilies(_doc));
+                var result = ElementChangeTypeResult.None;
+                Assert.True(pairs[0].InsertUpdatePair(_manager, false, ref result, false));
+                t.Commit();
+            }
+
+            var opening = (FamilyInstance)pairs[0].oElement;
+
+            Assert.Equal("M_Round Face Opening", opening.Symbol.FamilyName);
+            // The circle around the 1 by 0.5 duct.
+            Assert.Equal(Math.Sqrt(1.25), Value(opening, "Diameter_Computed"), 6);
+        }
+
+        [Fact]
         public void MovedDuctIsFoundChangedInTheStoredPairsAndUpdateMovesItsOpening()
         {
             Duct moved = DuctThroughWall(5);
