@@ -132,6 +132,23 @@ namespace FenteTia.CutOpening.Tests.Dampers
             Assert.Equal(ElementChangeType.None, Assert.Single(data.InsertedPairs).PairStateType);
         }
 
+        [Fact]
+        public void AfterTheWallMovesTheUpdateTakesTheDamperToItAndTheNextRunFindsItInPlace()
+        {
+            PressOk(AnalyzeReport(MapWallTo(11)));
+            ElementTransformUtils.MoveElement(_doc, E(5).Id, new XYZ(0, 1, 0));
+            var data = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false)) { ModelessDomainName = InsertModifyDampersShowManger.ModelessDomainName };
+            data.ExtractExistingDampersFromDocument();
+            PressOk(data);
+
+            Assert.True(((LocationPoint)Damper().Location).Point.IsAlmostEqualTo(new XYZ(10.84252, 1, 6.56168)));
+            // The next run, as the form opens, finds the damper where the last update left it.
+            var next = new ModelDataAnalyzerOld(new CoBimCoreManager(_uiApp, false)) { ModelessDomainName = InsertModifyDampersShowManger.ModelessDomainName };
+            next.ExtractExistingDampersFromDocument();
+            Assert.True(new InsertModifyDampersShowManger(_uiApp).InitFormData("", next, MappingPersistance.ReadDampertMappingInfoForDocument(_doc), "report.html"));
+            Assert.DoesNotContain(ElementChangeType.ChangePosition, Assert.Single(next.InsertedPairs).ChangeTypes);
+        }
+
         /// <summary>The one damper placed by the job (12 stands apart, in no duct).</summary>
         private FamilyInstance Damper() => Assert.Single(_doc.Elements.OfType<FamilyInstance>().Where(f => f.Id != new ElementId(12)));
 
