@@ -4,12 +4,14 @@ using Autodesk.Revit.UI;
 using FenteTia.CommonControls.Services;
 using FenteTia.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using FenteTia.CutOpening.Commands;
+using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.LoggingUtility;
 using FenteTia.Utilities.AppDomainUtils;
+using FenteTia.Wpf.Extensions.ObservableCollections;
 using Prism.Events;
 using Xunit;
 
@@ -180,6 +182,45 @@ namespace FenteTia.CutOpening.Tests.Configurations
                 Assert.Equal(Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), GlobalParametersOpenings.FileT4RCutOpeningSharedParameters),
                     ConfigurationVM.GetCurrentConfig().MainSettings.SharedParametersPath);
             });
+        }
+
+        [Fact]
+        public void EachEditOfARangesEndInTheGridRenumbersTheRangesOnce()
+        {
+            OffsetsCollectionVM offsets = new OffsetsCollectionVM
+            {
+                Offsets = new ObservableCollectionWithItemChangeEvent<OffsetsVM>(new[] { new OffsetsVM(OpeningShape.Rectangle, 0, 0.2, 0, 0, 0), new OffsetsVM(OpeningShape.Rectangle, 0.2, 0.4, 0, 0, 0) })
+            };
+            int renumbered = 0;
+            offsets.PropertyChanged += (s, e) => renumbered += e.PropertyName == nameof(OffsetsCollectionVM.Items) ? 1 : 0;
+
+            // Ends typed one after another into the first row of the window's offsets grid.
+            foreach (double to in new[] { 0.25, 0.3, 0.15, 0.2, 0.1 })
+            {
+                offsets.Offsets[0].To = to;
+            }
+
+            Assert.Equal(5, renumbered);
+            Assert.Equal(new[] { 0, 0.1 }, offsets.Offsets.Select(o => o.From));
+        }
+
+        [Fact]
+        public void EachEditOfAPipeInsulationThicknessSortsTheListOnce()
+        {
+            InsulationsCollectionPipesVM pipes = new ConfigurationVM().InsulationSettings.PipesInsulations;
+            pipes.Insulations.Add(new InsulationPipeVM(0.02));
+            pipes.Insulations.Add(new InsulationPipeVM(0.04));
+            int sorted = 0;
+            pipes.PropertyChanged += (s, e) => sorted += e.PropertyName == nameof(InsulationsCollectionPipesVM.Insulations) ? 1 : 0;
+
+            // Thicknesses typed one after another into the last row of the window's pipe insulation list.
+            foreach (double thickness in new[] { 0.05, 0.01, 0.03, 0.06, 0.05 })
+            {
+                pipes.Insulations.Last().Insulation = thickness;
+            }
+
+            Assert.Equal(5, sorted);
+            Assert.Equal(pipes.Insulations.Select(i => i.Insulation).OrderBy(i => i), pipes.Insulations.Select(i => i.Insulation));
         }
     }
 }
