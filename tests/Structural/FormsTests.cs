@@ -22,7 +22,7 @@ using Xunit;
 
 namespace FenteTia.CutOpening.Tests.Structural
 {
-    /// <summary>The WinForms forms of 005 opened (under Xvfb) over a stand-in document, showing its rows.</summary>
+    /// <summary>The WinForms forms of FenteTia.CutOpening.Structural opened (under Xvfb) over a stand-in document, showing its rows.</summary>
     [Collection("Application data")]
     public class FormsTests
     {

@@ -7,7 +7,7 @@ namespace FenteTia.CutOpening.Structural.Persistance.MepOpeningFamilies
 {
     /// <summary>
     /// The opening family names chosen for a unit system: "&lt;unit system&gt;_SelectedOpeningFamilyNames.xml" in the
-    /// configurations folder, the file 002's opening-symbols repository reads.
+    /// configurations folder, the file FenteTia.CutOpening.BL's opening-symbols repository reads.
     /// </summary>
     public static class SelectedOpeningFamilyNames
     {

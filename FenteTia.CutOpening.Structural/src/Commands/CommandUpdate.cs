@@ -6,7 +6,7 @@ namespace FenteTia.CutOpening.Structural.Commands
     using Autodesk.Revit.UI;
 
     /// <summary>
-    /// Written for the build (absent from the first commit; 019 holds its copy): opens the download page of the
+    /// Written for the build (absent from the first commit; FenteTia.CutOpening holds its copy): opens the download page of the
     /// update, the component's "UpdateUrl" when its package names one, else the one the version check gave.
     /// </summary>
     [Transaction(TransactionMode.ReadOnly), Journaling(JournalingMode.NoCommandData)]

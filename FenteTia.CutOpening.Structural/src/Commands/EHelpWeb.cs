@@ -6,7 +6,7 @@ namespace FenteTia.CutOpening.Structural.Commands
     using Autodesk.Revit.UI;
 
     /// <summary>
-    /// Written for the build (absent from the first commit; 019's cEHelp is its copy there): opens the help page,
+    /// Written for the build (absent from the first commit; FenteTia.CutOpening's cEHelp is its copy there): opens the help page,
     /// the component's "EHelpUrl" when its package names one, else the edition's.
     /// </summary>
     [Transaction(TransactionMode.ReadOnly)]
