@@ -381,7 +381,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders
                 var tr = item.Insert.DocInfo.GetTransform(item.Host.DocInfo);
                 var insSolid = item.Insert.GetSolidByShape(tr, true);
 
-                int intersectOk = 0;
+                int missedCutters = 0;
                 var cutters = item.GetAllCutters();
                 var solids = cutters.Select(x => (x, _masterParser.SolidExtractor.GetSolid(x, item.Host.DocInfo)))
                     .Where(x => x.Item2 != null).ToList();
@@ -390,18 +390,18 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders
                 {
                     try
                     {
-                        var xx = insSolid.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true);
-                        var yy = hostSolid.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true);
+                        var insertIntersection = insSolid.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true);
+                        var hostIntersection = hostSolid.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true);
                         // A cutter counts as a miss only when it meets neither the insert nor the
                         // host solid.
-                        if (xx == null && yy == null)
-                            intersectOk++;
+                        if (insertIntersection == null && hostIntersection == null)
+                            missedCutters++;
                     }
                     catch (Exception e)
                     {
                         // A failed boolean counts the same as a miss, so an exception pushes the
                         // result towards Partial or NoIntersection, never towards Ok.
-                        intersectOk++;
+                        missedCutters++;
                         Logger.WriteLine("Check for cutting element intersection failed", e,
                             v);
                     }
@@ -409,24 +409,24 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders
 
                 // Other members are checked only when at least one cutter missed; the first hit on
                 // another member returns straight away, before the Ok/Partial decision.
-                if (item.Host.Parent is MultiHostElement mh && intersectOk > 0)
+                if (item.Host.Parent is MultiHostElement mh && missedCutters > 0)
                 {
                     foreach (var m in mh.Members)
                     {
                         if (m.E?.Id == item.Host.E.Id) continue;
-                        var E = m.E?.GetJoinedSolid();
+                        var memberSolid = m.E?.GetJoinedSolid();
 
                         foreach (var v in solids)
-                            if (E.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true) != null)
+                            if (memberSolid.ExecuteBooleanOperation(v.Item2, BooleanOperationsType.Intersect, true, true) != null)
                                 return IntersectionStatus.IntersectingOtherMultiHostMember;
                     }
                 }
 
                 // Zero misses gives Ok; some but not all gives Partial; every cutter missing
                 // leaves NoIntersection.
-                if (intersectOk == 0)
+                if (missedCutters == 0)
                     result = IntersectionStatus.Ok;
-                else if (intersectOk < cutters.Count)
+                else if (missedCutters < cutters.Count)
                     result = IntersectionStatus.Partial;
             }
             catch (Exception e)
