@@ -51,19 +51,19 @@ namespace FenteTia.CutOpening.BL.Controllers
             _openings = _docH.CollectCategories(
                 SupportedCategoriesUtils.SupportedMepOpeningCategories
                 .Select(bic => (long)bic).ToList());
-            var b = _docH.CollectCategories(
+            var hostCategories = _docH.CollectCategories(
                 SupportedCategoriesUtils.SupportedHostCategories.ToList());
             // Available means every supported host category in the document; selected means the
             // subset whose integer id is stored in the configuration.
             _host = new CategoriesModel()
-                .SetAvailable(b)
-                .SetSelected(b
+                .SetAvailable(hostCategories)
+                .SetSelected(hostCategories
                 .FindAll(c => _configuration.HostCategories.Any(hc => hc == c.Id.GetInt())));
-            var cc = _docH.CollectCategories(
+            var cuttingCategories = _docH.CollectCategories(
                 SupportedCategoriesUtils.SupportedCuttingCategories.ToList());
             _cutting = new CategoriesModel()
-                .SetAvailable(cc)
-                .SetSelected(cc
+                .SetAvailable(cuttingCategories)
+                .SetSelected(cuttingCategories
                 .FindAll(c => _configuration.CuttingCategories.Any(hc => hc == c.Id.GetInt())));
             //documents
             _cuttingDocuments = new DocumentsInfoModel()
