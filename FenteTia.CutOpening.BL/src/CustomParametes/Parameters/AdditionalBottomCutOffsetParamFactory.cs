@@ -67,9 +67,9 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         /// </summary>
         private static void SetValue(IBimElement e, object value)
         {
-            if (e is IInsert rayElement)
+            if (e is IInsert insert)
             {
-                rayElement.Dimensions.AdditionalBottomCutOffset = (double)value;
+                insert.Dimensions.AdditionalBottomCutOffset = (double)value;
             }
         }
     }

@@ -67,9 +67,9 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         /// </summary>
         private static void SetValue(IBimElement e, object value)
         {
-            if (e is IInsert rayElement)
+            if (e is IInsert insert)
             {
-                rayElement.Dimensions.AdditionalLeftCutOffset = (double)value;
+                insert.Dimensions.AdditionalLeftCutOffset = (double)value;
             }
         }
     }

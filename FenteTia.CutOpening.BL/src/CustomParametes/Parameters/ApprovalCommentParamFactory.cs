@@ -61,9 +61,9 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         /// </summary>
         private static void SetValue(IBimElement e, object value)
         {
-            if (e is IInsert rayElement)
+            if (e is IInsert insert)
             {
-                rayElement.ApprovalInfo.ApprovedComment = (string)value;
+                insert.ApprovalInfo.ApprovedComment = (string)value;
             }
         }
     }

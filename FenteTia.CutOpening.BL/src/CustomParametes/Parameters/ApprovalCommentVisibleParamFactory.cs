@@ -59,9 +59,9 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         /// </summary>
         private static void SetValue(IBimElement e, object value)
         {
-            if (e is IInsert rayElement)
+            if (e is IInsert insert)
             {
-                rayElement.ApprovalInfo.ApprovalCommentVisible = (int)value == 1;
+                insert.ApprovalInfo.ApprovalCommentVisible = (int)value == 1;
             }
         }
     }
