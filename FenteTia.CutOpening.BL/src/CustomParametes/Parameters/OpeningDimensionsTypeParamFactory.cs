@@ -25,7 +25,7 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
     {
       // The same member list feeds both Members and the string converter, so displayed choices and
       // parsed text stay in step.
-      var enumMemberCollectionInfluenceType = typeof(OpeningSizeType).GetEnumerationMembers().ToList();
+      var sizeTypeMembers = typeof(OpeningSizeType).GetEnumerationMembers().ToList();
 
       // No ParameterProvider or alternative names are set here, unlike the other opening
       // parameters; values pass through unconverted.
@@ -41,8 +41,8 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         IsParamValidForElement = InsertExtensions.ItemIsInsert,
         PropertyValueProvider = GetValue,
         PropertyValueSetter = SetValue,
-        Members = enumMemberCollectionInfluenceType,
-        AdditionalInternalConverter = new StringAsEnumValueConverter(typeof(OpeningSizeType), enumMemberCollectionInfluenceType),
+        Members = sizeTypeMembers,
+        AdditionalInternalConverter = new StringAsEnumValueConverter(typeof(OpeningSizeType), sizeTypeMembers),
         
         ValueConverterFromApi = new EmptyValueConverter(),
         ValueConverterToApi = new EmptyValueConverter()

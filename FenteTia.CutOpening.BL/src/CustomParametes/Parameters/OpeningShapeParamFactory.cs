@@ -28,7 +28,7 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
     {
       // One member list serves both the choice list and the string-to-enum converter, keeping them
       // consistent.
-      var enumMemberCollectionInfluenceType = typeof(OpeningShape).GetEnumerationMembers().ToList();
+      var shapeMembers = typeof(OpeningShape).GetEnumerationMembers().ToList();
 
       // ParameterProvider reads a string, which AdditionalInternalConverter maps to OpeningShape
       // using the listed members.
@@ -45,8 +45,8 @@ namespace FenteTia.CutOpening.BL.CustomParametes.Parameters
         IsParamValidForElement = InsertExtensions.ItemIsInsert,
         PropertyValueProvider = GetValue,
         PropertyValueSetter = SetValue,
-        Members = enumMemberCollectionInfluenceType,
-        AdditionalInternalConverter = new StringAsEnumValueConverter(typeof(OpeningShape), enumMemberCollectionInfluenceType),
+        Members = shapeMembers,
+        AdditionalInternalConverter = new StringAsEnumValueConverter(typeof(OpeningShape), shapeMembers),
 
         ValueConverterFromApi = new EmptyValueConverter(),
         ValueConverterToApi = new EmptyValueConverter(),
