@@ -279,11 +279,11 @@ namespace FenteTia.CutOpening.BL.Infrastructure
             _totalCount = 0;
             _counter = 0;
             
-            System.Predicate<Element> hostHaveNeffects =
+            System.Predicate<Element> hostIsNotCurtain =
                 host => host.IsNotACurtainWall() && host.IsNoACurtainGridRoof();
             
             var hostSelectionProvider = BySelectionProvider.Create(_docH).ForCategories(_hostCategories)
-                .WithAdditionalFilter(new ElementPredicateFilter(hostHaveNeffects));
+                .WithAdditionalFilter(new ElementPredicateFilter(hostIsNotCurtain));
             
             var cuttersSelectionProvider = BySelectionProvider.Create(_docH)
                 .ForCategories(_cuttingCategories);
@@ -308,7 +308,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
                         "Running interference check"));
 
                 hostSelectionProvider = BySelectionProvider.Create(_docH).ForCategories(_hostCategoriesSelected)
-                    .WithAdditionalFilter(new ElementPredicateFilter(hostHaveNeffects));
+                    .WithAdditionalFilter(new ElementPredicateFilter(hostIsNotCurtain));
 
                 // Selected hosts are searched for cutters and selected cutters for hosts, so a
                 // selection containing both can report the same pair twice.
@@ -388,9 +388,9 @@ namespace FenteTia.CutOpening.BL.Infrastructure
                 _progressReportService.SetComment(((double)_counter / (double)_totalCount).ToString("0%"));
                 _progressReportService.ProgressNext();
 
-                var elements1 = GetSubElements(element);
+                var subElements = GetSubElements(element);
 
-                foreach (var subElement in elements1)
+                foreach (var subElement in subElements)
                 {
                     foreach (var iInterferenceResult in
                         FindInterferingElements(subElement, categoryFilter, interferenceFor))
