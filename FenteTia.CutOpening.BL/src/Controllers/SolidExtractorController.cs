@@ -38,9 +38,7 @@ namespace FenteTia.CutOpening.BL.Controllers
 
         public static SolidExtractorController Create(DocumentContainer docH)
         {
-            var result = new SolidExtractorController(docH);
-
-            return result;
+            return new SolidExtractorController(docH);
         }
 
         /// <summary>

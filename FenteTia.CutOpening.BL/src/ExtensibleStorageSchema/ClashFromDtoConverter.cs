@@ -100,9 +100,7 @@ namespace FenteTia.CutOpening.BL.ExtensibleStorageSchema
             var insPos = ConvertInsertBack(item, result.Insert,true);
            
             var hostPos = ConvertHostBack(result.Host);
-            var intRes = InterferenceResult.CreateFromByPersisted(result, insPos, hostPos, null);
-            
-            return intRes;
+            return InterferenceResult.CreateFromByPersisted(result, insPos, hostPos, null);
             
         }
 

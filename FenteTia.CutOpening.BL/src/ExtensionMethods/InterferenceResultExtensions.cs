@@ -64,8 +64,7 @@ namespace FenteTia.CutOpening.BL.ExtensionMethods
 			}
 			// Joining starts from the largest solid; the result may be null when no cutter has an
 			// element or yields a solid.
-			var final = allSolids.JoinSolidsStartingBiggest();
-			return final;
+			return allSolids.JoinSolidsStartingBiggest();
 		}
 		internal static FamilyInstance InsertOpening(this IInterferenceResult item, DocumentContainer docH, InsertionParsingResult insertionData, FamilySymbol openingSymbol)
 		{

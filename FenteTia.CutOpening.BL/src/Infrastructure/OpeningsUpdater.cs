@@ -180,8 +180,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 				return null;
 			}
 
-			var first = revertedItems.FirstOrDefault();
-			return first;
+			return revertedItems.FirstOrDefault();
 		}
 	}
 }

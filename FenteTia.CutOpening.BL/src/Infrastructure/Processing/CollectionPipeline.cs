@@ -21,8 +21,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 		{
 			return _processors.Aggregate( items, ( processed, processor ) =>
 			{
-				var result = processor.Process( processed );
-				return result;
+				return processor.Process( processed );
 			} );
 		}
 	}

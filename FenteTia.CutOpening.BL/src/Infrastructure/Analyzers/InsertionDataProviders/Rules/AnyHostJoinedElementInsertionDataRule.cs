@@ -39,8 +39,7 @@ public class AnyHostJoinedElementInsertionDataRule : IInsertionDataParsingRule
     {
         // Only SubElements are passed on; the joined item's own geometry plays no part in the
         // result.
-        var calc = _anyHostAnyElementInsertionDataRule.CalculateForJoin(item.SubElements);
-        return calc;
+        return _anyHostAnyElementInsertionDataRule.CalculateForJoin(item.SubElements);
     }
 
     public bool Predicate(IInterferenceResult item)

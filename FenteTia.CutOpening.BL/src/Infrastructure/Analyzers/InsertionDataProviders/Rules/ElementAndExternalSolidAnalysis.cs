@@ -21,8 +21,7 @@ public class ElementAndExternalSolidAnalysis
     {
         var probeLine = LineUtils.NewLineUnbound(boundaryArgs.OpeningSolid.ComputeCentroid(), analysisVector);
 
-        var result = Analyze(boundaryArgs, boundaryArgs.CuttingSolid, probeLine, analysisVector);
-        return result;
+        return Analyze(boundaryArgs, boundaryArgs.CuttingSolid, probeLine, analysisVector);
     }
     public static FaceAndPoint Analyze(BoundaryAnalysisArgs boundaryArgs, Solid solidForAnalysis, Line probeLine,
         XYZ analysisVector, bool useLocationLineDirection = true, Document doc = null)
