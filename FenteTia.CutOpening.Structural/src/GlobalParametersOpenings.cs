@@ -1106,7 +1106,7 @@ namespace FenteTia.CutOpening.Structural
         /// </summary>
         /// <param name="element"></param>
         /// <returns></returns>
-        public static ElementCategory GetElementCategoryEnumByPelreLiaCutElement(CuttingElement element, OpeningShape openingForm)
+        public static ElementCategory GetElementCategoryEnumByCutElement(CuttingElement element, OpeningShape openingForm)
         {
             if (element.oElement != null)
             {

@@ -255,7 +255,7 @@ namespace FenteTia.CutOpening.Structural.Services.HtmlParser
                         pair.FillInsulationThicness(pipeElem);
                         if (pair.CuttingElement.ElementCategory == ElementCategory.Undefined)
                             pair.CuttingElement.ElementCategory =
-                                GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(pair.CuttingElement, pair.ElementForm);
+                                GlobalParametersOpenings.GetElementCategoryEnumByCutElement(pair.CuttingElement, pair.ElementForm);
                         
                         pair.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
                         pair.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
@@ -277,7 +277,7 @@ namespace FenteTia.CutOpening.Structural.Services.HtmlParser
                         pair.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
                         pair.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
                         pair.CuttingElement.ElementCategory =
-                            GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(pair.CuttingElement, pair.ElementForm);
+                            GlobalParametersOpenings.GetElementCategoryEnumByCutElement(pair.CuttingElement, pair.ElementForm);
                         relatedPairs.Add(pair);
                     }
                 }
@@ -331,7 +331,7 @@ namespace FenteTia.CutOpening.Structural.Services.HtmlParser
                             pair = new ElementPair(pipeElem);
                             pair.FillInsulationThicness(pipeElem);
                             pair.CuttingElement.ElementCategory =
-                            GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(pair.CuttingElement, pair.ElementForm);
+                            GlobalParametersOpenings.GetElementCategoryEnumByCutElement(pair.CuttingElement, pair.ElementForm);
                         }
                         else
                         {

@@ -188,7 +188,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                                     {
                                         // A category is assigned here only if none is known yet.
                                         // The valid branch below overwrites it unconditionally.
-                                        hostPipePair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(hostPipePair.CuttingElement, hostPipePair.ElementForm);
+                                        hostPipePair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(hostPipePair.CuttingElement, hostPipePair.ElementForm);
                                     }
                                     
 
@@ -210,7 +210,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                                     hostPipePair.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
 
                                     //2025-11-24 logic was added for fill pipe default category from predefined collection
-                                    hostPipePair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(hostPipePair.CuttingElement, hostPipePair.ElementForm);
+                                    hostPipePair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(hostPipePair.CuttingElement, hostPipePair.ElementForm);
 
                                     //перевіряємо чи вже не создавали такую пару, може буть повторення(якщо в репорті помилка)
                                     if (pairsParsingResult.ValidPairs.Any(x =>
@@ -272,7 +272,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                                     cuttingPelreLia = new ElementPair(pipe);
                                     cuttingPelreLia.FillInsulationThicness(pipe);
                                     //2025-11-24 logic was added for fill pipe default category from predefined collection
-                                    cuttingPelreLia.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(cuttingPelreLia.CuttingElement, cuttingPelreLia.ElementForm);
+                                    cuttingPelreLia.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(cuttingPelreLia.CuttingElement, cuttingPelreLia.ElementForm);
                                 }
                                 else
                                 {

@@ -41,7 +41,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningsUpdat
                 // A standalone clone is refilled from scratch, so the sizing does not reuse the
                 // stale cached data of the original pair.
                 clonePair.CuttingElement.ElementCategory =
-                    GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(
+                    GlobalParametersOpenings.GetElementCategoryEnumByCutElement(
                         clonePair.CuttingElement, clonePair.ElementForm);
 
                 clonePair = _coCore.BimParser.PairInfoFiller.Provide(clonePair);

@@ -29,7 +29,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.PairsParsing 
                 var pair = new ElementPair(item.CuttingElement.oElement, item.CuttingElement.DocInfo,
                     item.HostElement.oElement,
                     item.HostElement.DocInfo);
-                pair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(pair.CuttingElement, pair.ElementForm);                    
+                pair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(pair.CuttingElement, pair.ElementForm);                    
                 pair = _coCore.BimParser.PairInfoFiller.Provide(pair);
                 // The form is restored after filling, because filling recomputes ElementForm and
                 // CurrentElementForm from geometry.

@@ -54,7 +54,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.Providers
 
                     // Uses the pair's current ElementForm, so the form should be set before this
                     // call.
-                    args.Ce.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByPelreLiaCutElement(args.Ce, args.Pair.ElementForm);
+                    args.Ce.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(args.Ce, args.Pair.ElementForm);
                     args.Ce.Dimensions = _coCore.BimParser.DimensionsInfoCachedProvider.Provide(args.Ce);
                 }
             }
