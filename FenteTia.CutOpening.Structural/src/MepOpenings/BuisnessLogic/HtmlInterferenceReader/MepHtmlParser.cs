@@ -130,8 +130,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                         // The last colon-separated part must be exactly two space-separated tokens
                         // with an integer second. For example, "... : ID 12345" gives id 12345.
                         // Anything else skips the row silently.
-                        var cuttingElementInfufd = cuttingElementIdInfo[cuttingElementIdInfo.Length - 1].Trim().Split(' ');
-                        if (cuttingElementInfufd.Length == 2 && int.TryParse(cuttingElementInfufd[1], out var pipeId))
+                        var idParts = cuttingElementIdInfo[cuttingElementIdInfo.Length - 1].Trim().Split(' ');
+                        if (idParts.Length == 2 && int.TryParse(idParts[1], out var pipeId))
                         {
                             //визначаємо документ в якому знаходиться труба
                             //відповідно до цих документів створюємо необхідні інстанції pipe, host і ElementPair
@@ -227,7 +227,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                             else if (pipeDocumentExists == false && pipe != null || hostDocumentExists == false && host != null)
                             {
                                 //2022-08-06 була помилка красти усі елементи в одну кучу, якщо один не прогрузувався
-                                ElementPair cuttingPelreLia = new ElementPair();
+                                ElementPair notSupportedPair = new ElementPair();
                                 var cuttingElement = new CuttingElement();//2025-11-04 вставили новий CuttingElement щоб він не был пустим
 
                                 cuttingElement.ElementCategory = ElementCategory.Unknown;
@@ -240,65 +240,65 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                                     cuttingElement.FillInsulationThicness(pipe);
                                 }
 
-                                cuttingPelreLia.CuttingElement = cuttingElement;
+                                notSupportedPair.CuttingElement = cuttingElement;
                                 // With more than four colon-separated parts, the fourth from the
                                 // end is taken as the category name. Otherwise the document part
                                 // at index 0 is used.
-                                cuttingPelreLia.CuttingElementCategoryName = pipedColumns.Length - 4 > 0 ? pipedColumns[pipedColumns.Length - 4].Trim() : pipedColumns[0];
-                                cuttingPelreLia.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
-                                cuttingPelreLia.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
-                                cuttingPelreLia.ExcludeCategory = ExcludeCategory.NotSupportedElement;
+                                notSupportedPair.CuttingElementCategoryName = pipedColumns.Length - 4 > 0 ? pipedColumns[pipedColumns.Length - 4].Trim() : pipedColumns[0];
+                                notSupportedPair.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
+                                notSupportedPair.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
+                                notSupportedPair.ExcludeCategory = ExcludeCategory.NotSupportedElement;
 
                                 if (hostDocumentExists == false)
                                 {
-                                    cuttingPelreLia.ExcludeReason = ExcludeReason.HostElementNotSupportedInHtmlRead;
+                                    notSupportedPair.ExcludeReason = ExcludeReason.HostElementNotSupportedInHtmlRead;
                                 }
 
                                 // When both documents are missing, the cutting-element reason wins
                                 // because it is assigned last.
                                 if (pipeDocumentExists == false)
                                 {
-                                    cuttingPelreLia.ExcludeReason = ExcludeReason.CuttingElementNotSupportedInHtmlRead;
+                                    notSupportedPair.ExcludeReason = ExcludeReason.CuttingElementNotSupportedInHtmlRead;
                                 }
 
-                                pairsParsingResult.NotSupportedElements.Add(cuttingPelreLia);
+                                pairsParsingResult.NotSupportedElements.Add(notSupportedPair);
                             }
                             else if (pairsParsingResult.NotFoundElements.Any(x => x.HtmlCutElementReportString == row.Children[pipeColumnIndex].InnerText) == false)
                             {
                                 //2022-08-06 була помилка красти усі елементи в одну кучу, якщо один не прогрузувався
-                                ElementPair cuttingPelreLia = new ElementPair();
+                                ElementPair notFoundPair = new ElementPair();
                                 if (pipe != null)
                                 {
-                                    cuttingPelreLia = new ElementPair(pipe);
-                                    cuttingPelreLia.FillInsulationThicness(pipe);
+                                    notFoundPair = new ElementPair(pipe);
+                                    notFoundPair.FillInsulationThicness(pipe);
                                     //2025-11-24 logic was added for fill pipe default category from predefined collection
-                                    cuttingPelreLia.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(cuttingPelreLia.CuttingElement, cuttingPelreLia.ElementForm);
+                                    notFoundPair.CuttingElement.ElementCategory = GlobalParametersOpenings.GetElementCategoryEnumByCutElement(notFoundPair.CuttingElement, notFoundPair.ElementForm);
                                 }
                                 else
                                 {
                                     var cuttingElement = new CuttingElement();
                                     cuttingElement.ElementCategory = ElementCategory.Unknown;
-                                    cuttingPelreLia.CuttingElement = cuttingElement;
-                                    cuttingPelreLia.CuttingElementCategoryName = pipedColumns.Length - 4 > 0 ? pipedColumns[pipedColumns.Length - 4].Trim() : pipedColumns[0];
+                                    notFoundPair.CuttingElement = cuttingElement;
+                                    notFoundPair.CuttingElementCategoryName = pipedColumns.Length - 4 > 0 ? pipedColumns[pipedColumns.Length - 4].Trim() : pipedColumns[0];
                                 }
 
-                                cuttingPelreLia.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
-                                cuttingPelreLia.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
+                                notFoundPair.HtmlHostElementReportString = row.Children[hostColumnIndex].InnerText;
+                                notFoundPair.HtmlCutElementReportString = row.Children[pipeColumnIndex].InnerText;
 
-                                cuttingPelreLia.ExcludeCategory = ExcludeCategory.NotFoundInModel;
+                                notFoundPair.ExcludeCategory = ExcludeCategory.NotFoundInModel;
 
                                 if (host == null)
                                 {
-                                    cuttingPelreLia.ExcludeReason = ExcludeReason.HostElementNotFound;
+                                    notFoundPair.ExcludeReason = ExcludeReason.HostElementNotFound;
                                 }
 
                                 // When both elements are missing, CuttingElementNotFound wins
                                 // because it is assigned last.
                                 if (pipe == null)
                                 {
-                                    cuttingPelreLia.ExcludeReason = ExcludeReason.CuttingElementNotFound;
+                                    notFoundPair.ExcludeReason = ExcludeReason.CuttingElementNotFound;
                                 }
-                                pairsParsingResult.NotFoundElements.Add(cuttingPelreLia);
+                                pairsParsingResult.NotFoundElements.Add(notFoundPair);
                             }
                         }
                     }
@@ -460,8 +460,8 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.HtmlInterfere
                 var elementIdInfo = column.InnerText.Split(':');
                 if (elementIdInfo.Length > 1)
                 {
-                    var cuttingElementInfufd = elementIdInfo[elementIdInfo.Length - 1].Trim().Split(' ');
-                    if (cuttingElementInfufd.Length == 2 && int.TryParse(cuttingElementInfufd[1], out var id))
+                    var idParts = elementIdInfo[elementIdInfo.Length - 1].Trim().Split(' ');
+                    if (idParts.Length == 2 && int.TryParse(idParts[1], out var id))
                     {
                         Element element = null;
                         var uiDoc = CutDocuments.DocH.GetDocumentByTitleOrDefault(elementIdInfo[0]);
