@@ -66,15 +66,15 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.CombinedEleme
 
 							if (!removalFaces.IsNullOrEmptyIList())
 							{
-								List<XYZ> allPointsbjcF = removalFaces.GetPointsOfFaceEadges()
+								List<XYZ> edgePoints = removalFaces.GetPointsOfFaceEadges()
 																	  .GetDistinctPoints()
 																	  ?.ToList();
-								if (!allPointsbjcF.IsNullOrEmptyIList())
+								if (!edgePoints.IsNullOrEmptyIList())
 								{
 									// Points lying between the two host faces, plus the curves
 									// where the element faces cut each face, form the cloud that
 									// is measured.
-									List<XYZ> pointsBetweenArr0AndArr1 = allPointsbjcF.FindPointsBetweenFaces(classificationResult.FrontBackFaces[0],
+									List<XYZ> pointsBetweenArr0AndArr1 = edgePoints.FindPointsBetweenFaces(classificationResult.FrontBackFaces[0],
 																											  classificationResult.FrontBackFaces[1]);
 									List<Curve> un0IntersArr0 = IntersectionUtils.CollectIntersections(classificationResult.FrontBackFaces[0], removalFaces);
 									List<Curve> un1IntersArr1 = IntersectionUtils.CollectIntersections(classificationResult.FrontBackFaces[1], removalFaces);
@@ -86,11 +86,11 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.CombinedEleme
 									{
 										// Width and height are the spans of the cloud projected
 										// onto lines through its middle point along each vector.
-										XYZ midlCenterH0mid = pointsBetweenArr0AndArr1.GetMiddlePoint();
-										Curve curveWidth = midlCenterH0mid.NewLine(classificationResult.WhVectorsResult.WhVectors.WidthVector);
+										XYZ middlePoint = pointsBetweenArr0AndArr1.GetMiddlePoint();
+										Curve curveWidth = middlePoint.NewLine(classificationResult.WhVectorsResult.WhVectors.WidthVector);
 										var whMax = pointsBetweenArr0AndArr1.GetOnCurve(curveWidth).GetMostDistantTwoPoints();
 										double width = whMax[0].DistanceTo(whMax[1]);
-										Curve curveHeigth = midlCenterH0mid.NewLine(classificationResult.WhVectorsResult.WhVectors.HeigthVector);
+										Curve curveHeigth = middlePoint.NewLine(classificationResult.WhVectorsResult.WhVectors.HeigthVector);
 										var heightMaxMin = pointsBetweenArr0AndArr1.GetOnCurve(curveHeigth).GetMostDistantTwoPoints();
 										double height = heightMaxMin[0].DistanceTo(heightMaxMin[1]);
 										Curve curveWidth1 = whMax[0].NewLine(classificationResult.WhVectorsResult.WhVectors.HeigthVector);
@@ -107,14 +107,14 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.CombinedEleme
 										var intersPointCw2Ch2 = curveWidth2.GetIntersectionPoint(curveHeigth2);
 
 
-										var midPointc12fc12s = new List<XYZ> { intersPointCw1Ch1, intersPointCw1Ch2, intersPointCw2Ch1, intersPointCw2Ch2 }.GetMiddlePoint();
+										var boxCenter = new List<XYZ> { intersPointCw1Ch1, intersPointCw1Ch2, intersPointCw2Ch1, intersPointCw2Ch2 }.GetMiddlePoint();
 
-										Curve curveBasisVectorFineRotate = midPointc12fc12s.NewLine(classificationResult.WhVectorsResult.WhVectors.BasisVector);
+										Curve curveBasisVectorFineRotate = boxCenter.NewLine(classificationResult.WhVectorsResult.WhVectors.BasisVector);
 
 										// The axis runs through the box centre along the basis
 										// vector; ordering against the negated basis vector fixes
 										// which end becomes the start.
-										var orderedPoints = allPointsbjcF
+										var orderedPoints = edgePoints
 											.GetOnCurve(curveBasisVectorFineRotate).GetMostDistantTwoPoints()
 											.OrderPoints(classificationResult.WhVectorsResult.WhVectors.BasisVector.Negate());
 
