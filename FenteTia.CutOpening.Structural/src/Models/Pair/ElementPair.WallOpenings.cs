@@ -157,19 +157,19 @@ namespace FenteTia.CutOpening.Structural.Models.Pair
                     XYZ leftBottomCenter = PointUtils.OffsetPoint(bottomCenter, this.Dimentions.WidthOrInnerDiameter / 2, WidthVector.GetXYZ());
                     XYZ rightBottomCenter = PointUtils.OffsetPoint(bottomCenter, this.Dimentions.WidthOrInnerDiameter / 2, WidthVector.GetXYZ().Negate());
 
-                    List<XYZ> sexPoints = new List<XYZ>()
+                    List<XYZ> samplePoints = new List<XYZ>()
                     {center, topCenter, bottomCenter, leftCenter, rightCenter, leftTopCenter, rightTopCenter,  leftBottomCenter,  rightBottomCenter  };
 
                     Plane plane = PlaneUtils.NewPlane(insertionFaceNormal, insertionPoint);
 
-                    sexPoints.RemoveAll(x => PlaneUtils.IsPointInFrontOfPlaneByNormal(x, plane, roundNormal: true));
+                    samplePoints.RemoveAll(x => PlaneUtils.IsPointInFrontOfPlaneByNormal(x, plane, roundNormal: true));
 
                     // If every sample point lies in front of the face, the depth set earlier from
                     // the host thickness stays.
-                    if (!CollectionUtils.IsNullOrEmptyIList(sexPoints))
+                    if (!CollectionUtils.IsNullOrEmptyIList(samplePoints))
                     {
                         double maxDist = double.MinValue;
-                        foreach (var point in sexPoints)
+                        foreach (var point in samplePoints)
                         {
                             var intersect = ProjectionUtils.PointProjectionOnPlane(plane, point);
                             var dist = point.DistanceTo(intersect);
