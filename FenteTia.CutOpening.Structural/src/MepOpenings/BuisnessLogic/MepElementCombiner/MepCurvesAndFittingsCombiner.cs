@@ -84,10 +84,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.MepElementCom
                             {
                                 var pairMain = pairsWithConnectedElements[i];
                                 bundledPairs.Add(pairMain.Pair);
-                                var guido = new List<ElementPair>() { pairMain.Pair };
-                                guido.AddRange(pairMain.Connected);
+                                var bundle = new List<ElementPair>() { pairMain.Pair };
+                                bundle.AddRange(pairMain.Connected);
 
-                                var guids = guido.Select(x => x.PairGuid).ToList();
+                                var guids = bundle.Select(x => x.PairGuid).ToList();
                                 for (int j = 0; j < pairsWithConnectedElements.Count; j++)
                                 {
                                     if (i != j)
@@ -107,7 +107,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.MepElementCom
                                                 if (!guids.Any(guid => guid == pairSub.Pair.PairGuid))
                                                 {
                                                     guids.Add(pairSub.Pair.PairGuid);
-                                                    guido.Add(pairSub.Pair);
+                                                    bundle.Add(pairSub.Pair);
                                                 }
 
                                                 // Setting j to -1 restarts the scan after the bundle
@@ -121,7 +121,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.MepElementCom
 
                                     }
                                 }
-                                pairBundles.Add(guido);
+                                pairBundles.Add(bundle);
                             }
                         }
                         // If every bundle has one member, no connections were found and the
