@@ -37,12 +37,12 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimens
         /// </summary>
         public DimensionsAndShape Provide(OpeningCreationData item)
         {
-            var londDimAndShape = new DimensionsAndShape();
+            var dimAndShape = new DimensionsAndShape();
 
             //setting shape
-            londDimAndShape.Shape = item.Pair.CurrentElementForm;
+            dimAndShape.Shape = item.Pair.CurrentElementForm;
             //setting depth
-            londDimAndShape.Depth = _depthCalculator.Provide(item);
+            dimAndShape.Depth = _depthCalculator.Provide(item);
 
             double userH = 0;
             double userW = 0;
@@ -54,19 +54,19 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimens
             userW *= 2;
             // The depth is measured with the cut offsets included. Depth set just above serves as
             // a floor, because CalculateDepth never returns less than the value already in Depth.
-            var dist1 = CalculateDepth(userH, userW, londDimAndShape, item);
+            var dist1 = CalculateDepth(userH, userW, dimAndShape, item);
             // The constant 20 / 1524 is about 0.013 in model units. It is added to the measured
             // depth, so the stored Depth is always slightly larger than the distance between the
             // outermost planes.
             double coef = 20 / 1524d;
             double originalDepth = dist1 + coef;
-            londDimAndShape.Depth = originalDepth;
+            dimAndShape.Depth = originalDepth;
             // For calculated openings, the stored inserted sizes are reused and only the face
             // offset is recomputed. The depth plane is built the same way as in the other branch.
             if (item.Pair.OpeningStatus == OpeningType.Calculated)
             {
-                londDimAndShape.H = item.Pair.InsertedDimentions.HeightOrOuterDiameter;
-                londDimAndShape.W = item.Pair.InsertedDimentions.WidthOrInnerDiameter;
+                dimAndShape.H = item.Pair.InsertedDimentions.HeightOrOuterDiameter;
+                dimAndShape.W = item.Pair.InsertedDimentions.WidthOrInnerDiameter;
                 var plane = PlaneUtils.NewPlane(item.InsertionData.InsertionPointNormal.Negate(),
                                                        item.InsertionData.InsertionPoint
                                                            + item.InsertionData.InsertionPointNormal.Negate() * (dist1));
@@ -78,7 +78,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimens
                 var vec = VectorUtils.GetVector(item.InsertionData.InsertionPoint, projectionPoint);
                 // A fixed 0.0066 is added to every computed face offset, so the offset is never
                 // below that value.
-                londDimAndShape.FaceOffset = CalculateFaceOffset(item, vec, londDimAndShape) + 0.0066;
+                dimAndShape.FaceOffset = CalculateFaceOffset(item, vec, dimAndShape) + 0.0066;
             }
             else
             {
@@ -177,24 +177,24 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimens
                     ProjectionUtils.GetPointsProjectedPerpendicular(auxLine, pts);
                 otherPointsPerpendicular = otherPointsPerpendicular.SortPointsInDirection(item.InsertionData.HVonHost);
 
-                londDimAndShape.W = pointsPerpendicular.First().DistanceTo(pointsPerpendicular.Last());
-                londDimAndShape.H = otherPointsPerpendicular.First().DistanceTo(otherPointsPerpendicular.Last());
+                dimAndShape.W = pointsPerpendicular.First().DistanceTo(pointsPerpendicular.Last());
+                dimAndShape.H = otherPointsPerpendicular.First().DistanceTo(otherPointsPerpendicular.Last());
 
                 var projectionPoint =
                         ProjectionUtils.PointProjectionOnPlane(planeBottom, item.InsertionData.InsertionPoint);
                 var vec = VectorUtils.GetVector(item.InsertionData.InsertionPoint, projectionPoint);
-                londDimAndShape.FaceOffset = CalculateFaceOffset(item, vec, londDimAndShape) + 0.0066;
+                dimAndShape.FaceOffset = CalculateFaceOffset(item, vec, dimAndShape) + 0.0066;
 
                 // With fixed sizing, the user's doubled width and height replace the measured
                 // extent. FaceOffset has already been computed from the measured sizes, so that
                 // order matters.
                 if (item.Pair.OpeningDimensionsType == OpeningSizeType.XYFixed)
                 {
-                    londDimAndShape.W = userW;
-                    londDimAndShape.H = userH;
+                    dimAndShape.W = userW;
+                    dimAndShape.H = userH;
                 }
             }
-            return londDimAndShape;
+            return dimAndShape;
         }
 
         private double CalculateDepth(double h, double w, DimensionsAndShape dimAndShape, OpeningCreationData item)
