@@ -112,7 +112,7 @@ public class OpeningTypeUpdater : IOpeningUpdateProvider
                 var tempGuid = item.GUID;
                 var pairGuidTemp = item.PairGuid;
 
-                item = (ElementPair)this._coCore.BimParser.ElementPairRecalculationProvider.Provide(item);
+                item = this._coCore.BimParser.ElementPairRecalculationProvider.Provide(item);
 
                 item.FamilyAndType = tempFam;
                 item.GUID = tempGuid;
