@@ -122,9 +122,7 @@ namespace FenteTia.CutOpening.Structural.Models.Collections
                 }
                 else
                 {
-                    var pair = FenteTia.Utilities.AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(List<ElementPair>), filePath, false) as List<ElementPair>;
-
-                    return pair;
+                    return FenteTia.Utilities.AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(List<ElementPair>), filePath, false) as List<ElementPair>;
                 }
             }
             catch { }

@@ -444,9 +444,7 @@ namespace FenteTia.CutOpening.Structural.Models.CuttingElements
         /// </summary>
         public override int GetHashCode()
         {
-            var hc = $"{GUID}-{IfcGuid}-{RvtFileName}-{LinkedDocInstancesGUID}".GetHashCode();
-
-            return hc;
+            return $"{GUID}-{IfcGuid}-{RvtFileName}-{LinkedDocInstancesGUID}".GetHashCode();
         }
         #endregion
     }

@@ -318,8 +318,7 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningDimens
                 bottomLeftPoint?.DistanceTo(bottomLeftHOIntersection ?? bottomLeftPoint)??0,
                 bottomRightPoint?.DistanceTo(bottomRightHOIntersection ?? bottomRightPoint)??0,
             };
-            var dist = d.Max();
-            return dist;
+            return d.Max();
         }
 
         private double CalculateDepthByDistanceBetweenPlanesInPoints(List<XYZ> allPoints, XYZ insertionPointNormal)
