@@ -1394,7 +1394,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
             {
                 //# Cleaning Dublicates #
 
-                Dictionary<long, List<long>> EledLevel = new Dictionary<long, List<long>>();
+                Dictionary<long, List<long>> hostIdsByCuttingElementId = new Dictionary<long, List<long>>();
 
                 List<ElementPair> elementPairsToRemove = new List<ElementPair>();
 
@@ -1404,15 +1404,15 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                     // is kept. Worked example: with pairs (5,9), (5,9) and (5,10), only the second
                     // is removed. The same cutting element with a different host counts as a
                     // different pair.
-                    if (!EledLevel.ContainsKey(elPair.CuttingElement.Id))
+                    if (!hostIdsByCuttingElementId.ContainsKey(elPair.CuttingElement.Id))
                     {
-                        EledLevel.Add(elPair.CuttingElement.Id, new List<long>() { elPair.HostElement.Id });
+                        hostIdsByCuttingElementId.Add(elPair.CuttingElement.Id, new List<long>() { elPair.HostElement.Id });
                     }
                     else
                     {
                         bool bAdd = true;
 
-                        foreach (long l in EledLevel[elPair.CuttingElement.Id])
+                        foreach (long l in hostIdsByCuttingElementId[elPair.CuttingElement.Id])
                         {
                             if (l == elPair.HostElement.Id)
                             {
@@ -1424,7 +1424,7 @@ namespace FenteTia.CutOpening.Structural.Services.ModelAnylyzerForElementPair
                             }
                         }
 
-                        if (bAdd) { EledLevel[elPair.CuttingElement.Id].Add(elPair.HostElement.Id); }
+                        if (bAdd) { hostIdsByCuttingElementId[elPair.CuttingElement.Id].Add(elPair.HostElement.Id); }
                     }
                 }
 
