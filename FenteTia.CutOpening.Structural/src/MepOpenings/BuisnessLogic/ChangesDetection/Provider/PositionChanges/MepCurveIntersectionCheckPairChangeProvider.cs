@@ -126,10 +126,10 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.ChangesDetect
                             // localElement is null when neither the pair nor the parent has an
                             // instance; the resulting exception is caught and yields an empty
                             // list.
-                            var boundingBoxProva = localElement.GetBoundingBox(null);
-                            if (boundingBoxProva != null)
+                            var openingBoundingBox = localElement.GetBoundingBox(null);
+                            if (openingBoundingBox != null)
                             {
-                                var solidBBox = boundingBoxProva.GetBoundingBoxAsSolid();
+                                var solidBBox = openingBoundingBox.GetBoundingBoxAsSolid();
                                 if (solidBBox != null)
                                 {
                                     var curveHasEpoint = solidBBox.IntersectWithCurve(dimensionAndShapeRevision.Pair.CuttingElement.LC, new SolidCurveIntersectionOptions());
