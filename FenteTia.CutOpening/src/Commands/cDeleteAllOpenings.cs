@@ -93,30 +93,30 @@ namespace FenteTia.CutOpening.Commands
 				// are read for the whole document and narrowed afterwards.
 				var existingItems = ExistingItemsExtractor.Create(cocoreDocH.DocH).CollectInserts(collectInsertsFrom)?.ToList();
 
-				var dataWiringDiagramPairs = ElementPairCollection.ExtractExistingPairsFromDocument(cocoreDocH.DocH);
+				var openingPairs = ElementPairCollection.ExtractExistingPairsFromDocument(cocoreDocH.DocH);
 
 				var structuralFamilies = StructuralElementPairCollection.ExtractExistingStructuralPairsFromDocument(cocoreDocH.DocH);
 
 				// Resolves each pair's oElement from the model; pairs whose element is not found
 				// keep a null oElement and are skipped below.
-				cocoreDocH.BimParser.CollectElementsForElementPairs(dataWiringDiagramPairs, false);
+				cocoreDocH.BimParser.CollectElementsForElementPairs(openingPairs, false);
 				cocoreDocH.DocH.CollectElementsForStructuralOpeningElementPairs(structuralFamilies);
 
 				switch (collectInsertsFrom)
 				{
 					case InsertCollectionFrom.InView:
-						dataWiringDiagramPairs = FilterVisible(dataWiringDiagramPairs, cocoreDocH.DocH);
+						openingPairs = FilterVisible(openingPairs, cocoreDocH.DocH);
 						structuralFamilies = FilterVisible(structuralFamilies, cocoreDocH.DocH);
 						break;
 					case InsertCollectionFrom.InSelection:
-						dataWiringDiagramPairs = FilterSelection(dataWiringDiagramPairs, cocoreDocH.DocH);
+						openingPairs = FilterSelection(openingPairs, cocoreDocH.DocH);
 						structuralFamilies = FilterSelection(structuralFamilies, cocoreDocH.DocH);
 						break;
 				}
 
 				// When nothing is found in scope, the empty transaction is still committed and
 				// Failed is returned after the information message.
-				if (dataWiringDiagramPairs.IsEmpty() && structuralFamilies.IsEmpty() && existingItems.IsEmpty())
+				if (openingPairs.IsEmpty() && structuralFamilies.IsEmpty() && existingItems.IsEmpty())
 				{
 					MessageBoxService.Show(CutOpeningMui.GetString("messageNoOpeningsFound"), null, MessageDialogResult.OK, MessageDialogIcon.Information);
 					cocoreDocH.DocH.CommitTransaction();
@@ -137,10 +137,10 @@ namespace FenteTia.CutOpening.Commands
 
 				var elementsList = new List<Element>();
 
-				var dataWiringDiagramFamiliesList = dataWiringDiagramPairs?.FindAll((x) => x.oElement != null)?.Select((x) => x.oElement)?.ToList();
-				if (dataWiringDiagramFamiliesList.IsNotEmpty())
+				var openingFamiliesList = openingPairs?.FindAll((x) => x.oElement != null)?.Select((x) => x.oElement)?.ToList();
+				if (openingFamiliesList.IsNotEmpty())
 				{
-					elementsList.AddRange(dataWiringDiagramFamiliesList);
+					elementsList.AddRange(openingFamiliesList);
 				}
 
 				var structuralFamiliesList = structuralFamilies?.FindAll((x) => x.oElement != null)?.Select((x) => x.oElement)?.ToList();
