@@ -76,15 +76,15 @@ namespace FenteTia.CutOpening.Commands
 					// The library path depends on the document's display unit system, so metric
 					// and imperial projects load different family libraries.
 					string basePath = LibraryUtilities.GetLibraryLocation(UiApp.ActiveUIDocument.Document.DisplayUnitSystem, LibraryUtilities.GetInstalledLibraryLocation(CurrentPackage.ComponentLibraryLocation), true);
-					InsertModifyDampersShowManger opns = new InsertModifyDampersShowManger(UiApp);
-					if (opns.InitFormData(basePath,
+					InsertModifyDampersShowManger showManager = new InsertModifyDampersShowManger(UiApp);
+					if (showManager.InitFormData(basePath,
 						browseInterferencemapping.ModelData,
 						browseInterferencemapping.MappingConfiguration,
 						browseInterferencemapping.HtmlFilePath))
 					{
 						// The dialog reference is released before the modeless form is shown.
 						browseInterferencemapping = null;
-						return opns.ShowInsertModifyOpeningsForm();
+						return showManager.ShowInsertModifyOpeningsForm();
 					}
 				}
 			}
