@@ -39,22 +39,22 @@ namespace FenteTia.CutOpening.Menu
             var menu = new DocableMenu();
 
             #region Create/Modify
-            var groupDims = new DocableMenuGroup();
+            var groupCreateModify = new DocableMenuGroup();
 
             // The second argument is the text used when no localized entry exists.
-            groupDims.Definition.Text = CutOpeningMui.GetString("labelCreateModify", "Create/Modify");
+            groupCreateModify.Definition.Text = CutOpeningMui.GetString("labelCreateModify", "Create/Modify");
 
             // Each item uses the command type's full name as both its id and the class to run.
             // Renaming a command class breaks both.
             var btnOpenings = new DockableMenuItem(typeof(cOpenings).FullName,
                 CutOpeningMui.GetString("cOpenings"),
                 location, typeof(cOpenings).FullName, null);
-            groupDims.MenuItems.Add(btnOpenings);
+            groupCreateModify.MenuItems.Add(btnOpenings);
 
             var btnDeleteAllOpenings = new DockableMenuItem(typeof(cDeleteAllOpenings).FullName,
                CutOpeningMui.GetString("cDeleteAllOpenings"),
                location, typeof(cDeleteAllOpenings).FullName, null);
-            groupDims.MenuItems.Add(btnDeleteAllOpenings);
+            groupCreateModify.MenuItems.Add(btnDeleteAllOpenings);
 
             // In the paid edition only: join/unjoin, fire dampers and structural openings.
             if (Structural.GlobalParametersOpenings.IsPro)
@@ -63,21 +63,21 @@ namespace FenteTia.CutOpening.Menu
                 CutOpeningMui.GetString("cJoinUnjoinOpenings"),
                 location, typeof(cJoinUnjoinOpenings).FullName, null);
 
-                groupDims.MenuItems.Add(btnJoinUnjoinOpenings);
+                groupCreateModify.MenuItems.Add(btnJoinUnjoinOpenings);
 
                 var btnFireDamper = new DockableMenuItem(typeof(cFireDampers).FullName,
                 CutOpeningMui.GetString("cFireDampers"),
                 location, typeof(cFireDampers).FullName, null);
 
-                groupDims.MenuItems.Add(btnFireDamper);
+                groupCreateModify.MenuItems.Add(btnFireDamper);
 
                 var btnStructuralOpenings = new DockableMenuItem(typeof(cStructuralOpenings).FullName,
                 CutOpeningMui.GetString("cStructuralOpenings"),
                 location, typeof(cStructuralOpenings).FullName, null);
-                groupDims.MenuItems.Add(btnStructuralOpenings);
+                groupCreateModify.MenuItems.Add(btnStructuralOpenings);
             }
 
-            menu.MenuGroups.Add(groupDims);
+            menu.MenuGroups.Add(groupCreateModify);
             #endregion
 
             #region Configuration
