@@ -51,9 +51,9 @@ namespace FenteTia.CutOpening.Commands
             // Start() takes no arguments and reads UiApp, so the property must be set before Core
             // calls back into it.
             this.UiApp = UiApp;
-            var com = new Core();
-            com.Start(this);
-            return com.Result;
+            var core = new Core();
+            core.Start(this);
+            return core.Result;
         }
 
         public Result Start()

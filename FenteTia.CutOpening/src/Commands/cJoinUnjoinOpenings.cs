@@ -47,9 +47,9 @@ namespace FenteTia.CutOpening.Commands
         public Result Start(UIApplication UiApp)
         {
             this.UiApp = UiApp;
-            var com = new Core();
-            com.Start(this);
-            return com.Result;
+            var core = new Core();
+            core.Start(this);
+            return core.Result;
         }
 
         public Result Start()
