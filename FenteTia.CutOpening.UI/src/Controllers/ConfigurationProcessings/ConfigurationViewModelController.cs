@@ -42,15 +42,15 @@ namespace FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings
                     comSetting.ShowNotificationCircle = true;
                 }
                 // insulation
-                var insultMep = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
-                var insult = insultMep?.GetApropriateInsulation(item.Cutter.InsulationThickness);
-                var interferences = insult?.GetOffsetJoinInterferenceSettingsVM(item.Cutter.SourceCategory)?.Interference;
+                var insulationSettings = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
+                var insulation = insulationSettings?.GetApropriateInsulation(item.Cutter.InsulationThickness);
+                var interferences = insulation?.GetOffsetJoinInterferenceSettingsVM(item.Cutter.SourceCategory)?.Interference;
                 // Picks the interference entry whose bounding range fits the element, using the
                 // rectangle-dimension priority from the common settings.
-                var app = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority, interferences?.Items);
-                if (app != null)
+                var interference = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority, interferences?.Items);
+                if (interference != null)
                 {
-                    if (app.FullInterference)
+                    if (interference.FullInterference)
                     {
                         // The whole chain is flagged, from common settings down to the entry, so
                         // the user can trace where full interference was required but the cutter
@@ -58,9 +58,9 @@ namespace FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings
                         if (!item.Cutter.FullIntersection)
                         {
                             comSetting.ShowNotificationCircle = true;
-                            insult.ShowNotificationCircle = true;
+                            insulation.ShowNotificationCircle = true;
                             interferences.ShowNotificationCircle = true;
-                            app.ShowNotificationCircle = true;
+                            interference.ShowNotificationCircle = true;
                         }
                     }
                 }
@@ -80,86 +80,86 @@ namespace FenteTia.CutOpening.UI.Controllers.ConfigurationProcessings
             foreach (var item in items)
             {
                 var comSetting = cnf.GetCommonSettings(item.Cutter);
-                var insultMep = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
+                var insulationSettings = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
                 //insulation
-                if (insultMep == null)
+                if (insulationSettings == null)
                 {
                     cnf.InsulationSettings.AddInsulationSettings(item.Cutter.SourceCategory);
                     // Looked up again to get the object that AddInsulationSettings just created.
-                    insultMep = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
-                    insultMep.ShowNotificationCircle = true;
+                    insulationSettings = cnf.InsulationSettings.GetInsulationSettings(item.Cutter);
+                    insulationSettings.ShowNotificationCircle = true;
                 }
                 // FindOrCreate asks for a thickness entry to be created when none fits the
                 // cutter's insulation thickness.
-                var app = insultMep.GetApropriateInsulation(item.Cutter.InsulationThickness,
+                var insulation = insulationSettings.GetApropriateInsulation(item.Cutter.InsulationThickness,
                     PerformAction.FindOrCreate);
                 // A flagged thickness entry also flags its parent insulation settings.
-                if (app.ShowNotificationCircle)
+                if (insulation.ShowNotificationCircle)
                 {
-                    if (app.ShowNotificationCircle != insultMep.ShowNotificationCircle)
+                    if (insulation.ShowNotificationCircle != insulationSettings.ShowNotificationCircle)
                     {
-                        insultMep.ShowNotificationCircle = true;
+                        insulationSettings.ShowNotificationCircle = true;
                     }
                 }
                 // Overwritten on every pass with the cutter's source category.
-                app.ElementCat = item.Cutter.SourceCategory;
-                if (app.OffsetJoinInterferenceSettings == null)
+                insulation.ElementCat = item.Cutter.SourceCategory;
+                if (insulation.OffsetJoinInterferenceSettings == null)
                 {
-                    app.OffsetJoinInterferenceSettings = new OffsetJoinInterferenceSettingsVM();
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings = new OffsetJoinInterferenceSettingsVM();
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
                 }
-                if (app.OffsetJoinInterferenceSettings.Interference == null)
+                if (insulation.OffsetJoinInterferenceSettings.Interference == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Interference = new InterferenceCheckCollection();
-                    app.OffsetJoinInterferenceSettings.Interference.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Interference = new InterferenceCheckCollection();
+                    insulation.OffsetJoinInterferenceSettings.Interference.ShowNotificationCircle = true;
                 }
-                var interferences = app.OffsetJoinInterferenceSettings.Interference.Items;
+                var interferences = insulation.OffsetJoinInterferenceSettings.Interference.Items;
                 // No interference entry fits the element's bounding, so one is added for it and
                 // the container is flagged.
-                var el2 = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority, interferences);
-                if (el2 == null)
+                var interference = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority, interferences);
+                if (interference == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Interference.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Interference =
-                        app.OffsetJoinInterferenceSettings.Interference.AddMissingItem
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Interference.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Interference =
+                        insulation.OffsetJoinInterferenceSettings.Interference.AddMissingItem
                             (comSetting.RectanleDimPriority, item);
                 }
-                if (app.OffsetJoinInterferenceSettings.Offsets == null)
+                if (insulation.OffsetJoinInterferenceSettings.Offsets == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Offsets = new OffsetsCollectionVM();
-                    app.OffsetJoinInterferenceSettings.Offsets.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Offsets = new OffsetsCollectionVM();
+                    insulation.OffsetJoinInterferenceSettings.Offsets.ShowNotificationCircle = true;
                 }
                 var offsetValue = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority,
-                    app.OffsetJoinInterferenceSettings.Offsets?.Items);
+                    insulation.OffsetJoinInterferenceSettings.Offsets?.Items);
                 if (offsetValue == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Offsets.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.Offsets =
-                        app.OffsetJoinInterferenceSettings.Offsets.AddMissingItem(comSetting.RectanleDimPriority, item);
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Offsets.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.Offsets =
+                        insulation.OffsetJoinInterferenceSettings.Offsets.AddMissingItem(comSetting.RectanleDimPriority, item);
                 }
-                if (app.OffsetJoinInterferenceSettings.JoinOpenings == null)
+                if (insulation.OffsetJoinInterferenceSettings.JoinOpenings == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.JoinOpenings = new JoinOpeningsCollectionVM();
-                    app.OffsetJoinInterferenceSettings.JoinOpenings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.JoinOpenings = new JoinOpeningsCollectionVM();
+                    insulation.OffsetJoinInterferenceSettings.JoinOpenings.ShowNotificationCircle = true;
                 }
                 var joinOpeningValue = item.FindAppropriateSettingByBoundings(comSetting.RectanleDimPriority,
-                                                                  app.OffsetJoinInterferenceSettings.JoinOpenings?.Items);
+                                                                  insulation.OffsetJoinInterferenceSettings.JoinOpenings?.Items);
                 if (joinOpeningValue == null)
                 {
-                    app.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.JoinOpenings.ShowNotificationCircle = true;
-                    app.OffsetJoinInterferenceSettings.JoinOpenings =
-                        app.OffsetJoinInterferenceSettings.JoinOpenings.AddMissingItem(comSetting.RectanleDimPriority,
+                    insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.JoinOpenings.ShowNotificationCircle = true;
+                    insulation.OffsetJoinInterferenceSettings.JoinOpenings =
+                        insulation.OffsetJoinInterferenceSettings.JoinOpenings.AddMissingItem(comSetting.RectanleDimPriority,
                             item);
                 }
                 // This is assigned, not combined. When several elements share one common-settings
                 // object, the value from the last element processed stands.
-                comSetting.ShowNotificationCircle = app.OffsetJoinInterferenceSettings.ShowNotificationCircle;
+                comSetting.ShowNotificationCircle = insulation.OffsetJoinInterferenceSettings.ShowNotificationCircle;
             }
 
             return cnf;
