@@ -68,7 +68,7 @@ namespace FenteTia.CutOpening.UI.Commands
             _command = new RelayCommand(Execute, CanExecute);
             Id = MenuItemIdentification.Create(CutOpeningMui.GetString("menuItemDeleteInvalidOpening", "Delete Invalid Opening"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
 
-            PropertyChanged += AgreeWithLastChangesCommand_PropertyChanged;
+            PropertyChanged += DeleteInvalidOpeningCommand_PropertyChanged;
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace FenteTia.CutOpening.UI.Commands
         /// Raised by every SetProperty call that changes a value, such as VisibilityState.
         /// Re-raising CanExecuteChanged keeps the button in step with visibility.
         /// </summary>
-        private void AgreeWithLastChangesCommand_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void DeleteInvalidOpeningCommand_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             try
             {

@@ -54,7 +54,7 @@ namespace FenteTia.CutOpening.UI.Commands
             _configurationController = configurationController;
             _command = new RelayCommand(Execute, CanExecute);
             Id = MenuItemIdentification.Create(CutOpeningMui.GetString("menuItemReviewConfiguration", "Review Settings"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
-            PropertyChanged += AddMissingConfigurationCommand_PropertyChanged;
+            PropertyChanged += EditConfigurationCommand_PropertyChanged;
         }
 
         public EditConfigurationCommand SetGroup(MenuItemIdentification group)
@@ -74,7 +74,7 @@ namespace FenteTia.CutOpening.UI.Commands
         /// Any property change, including VisibilityState, makes bound controls query CanExecute
         /// again. This is what keeps the enabled state in step with visibility.
         /// </summary>
-        private void AddMissingConfigurationCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void EditConfigurationCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             try
             {

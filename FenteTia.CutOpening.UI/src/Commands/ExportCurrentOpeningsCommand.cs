@@ -56,7 +56,7 @@ namespace FenteTia.CutOpening.UI.Commands
             _coCore = coCore;
             _command = new RelayCommand(Execute, CanExecute);
             Id = MenuItemIdentification.Create(CutOpeningMui.GetString("buttonExport", "Export Created"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
-            PropertyChanged += AgreeWithLastChangesCommand_PropertyChanged;
+            PropertyChanged += ExportCurrentOpeningsCommand_PropertyChanged;
         }
 
         public ExportCurrentOpeningsCommand SetGroup(MenuItemIdentification group)
@@ -76,7 +76,7 @@ namespace FenteTia.CutOpening.UI.Commands
         /// Any property change, including VisibilityState, makes bound controls query CanExecute
         /// again. Listener exceptions are swallowed.
         /// </summary>
-        private void AgreeWithLastChangesCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void ExportCurrentOpeningsCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             try
             {

@@ -60,7 +60,7 @@ internal class ImportOpeningsRequestCommand : BindableBase, IUiCommand, IUiMenuI
         Id = MenuItemIdentification.Create(CutOpeningMui.GetString("menuItemImportOpenings", "Import Openings"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
         // CanExecute reads the parent's UiStatus, so any property change on the parent view model
         // re-evaluates it.
-        _parentVm.PropertyChanged += ImportOpeningsCommand_PropertyChanged;
+        _parentVm.PropertyChanged += ParentVm_PropertyChanged;
     }
 
     public ImportOpeningsRequestCommand SetGroup(MenuItemIdentification group)
@@ -75,7 +75,7 @@ internal class ImportOpeningsRequestCommand : BindableBase, IUiCommand, IUiMenuI
         _messageDialogService = messageDialogService;
     }
 
-    private void ImportOpeningsCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    private void ParentVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         try
         {

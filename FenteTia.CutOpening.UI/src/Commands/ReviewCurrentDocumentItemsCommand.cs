@@ -61,7 +61,7 @@ internal class ReviewCurrentDocumentItemsCommand : BindableBase, IUiCommand, IUi
 		_coCore = coCore;
 		_command = new RelayCommand(Execute, CanExecute);
 		Id = MenuItemIdentification.Create(CutOpeningMui.GetString("buttonRead", "Read"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
-		_parentVm.PropertyChanged += InsertOpeningsCommand_PropertyChanged;
+		_parentVm.PropertyChanged += ParentVm_PropertyChanged;
 		// The tooltip is chosen once, at construction. A later change of IsPro does not update it.
 		ToolTipMessage = GlobalParametersOpenings.IsPro ? CutOpeningMui.GetString("buttonReviseOpeningsTooltip", "Reviews inserted openings for changes.") : CutOpeningMui.GetString("messageOpeningRevisionIsAvailableInFullCutOpeningVersion", "Opening revision is available in full Cut Opening version");
 	}
@@ -79,7 +79,7 @@ internal class ReviewCurrentDocumentItemsCommand : BindableBase, IUiCommand, IUi
 		_messageDialogService = messageDialogService;
 	}
 
-	private void InsertOpeningsCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+	private void ParentVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 	{
 		try
 		{

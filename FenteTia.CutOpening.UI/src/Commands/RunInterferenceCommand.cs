@@ -65,7 +65,7 @@ internal class RunInterferenceCommand : BindableBase, IUiCommand, IUiMenuItem
         Id = MenuItemIdentification.Create(CutOpeningMui.GetString("globalCaptionSearch", "Search"), Uid, UiCommandsProviderCo.RightSideMenuOrder(Uid));
         // CanExecute depends on the parent's UiStatus, so every parent property change
         // re-evaluates it.
-        _parentVm.PropertyChanged += InsertOpeningsCommand_PropertyChanged;
+        _parentVm.PropertyChanged += ParentVm_PropertyChanged;
     }
 
     public RunInterferenceCommand SetGroup(MenuItemIdentification group)
@@ -80,7 +80,7 @@ internal class RunInterferenceCommand : BindableBase, IUiCommand, IUiMenuItem
         _messageDialogService = messageDialogService;
     }
 
-    private void InsertOpeningsCommand_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    private void ParentVm_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         try
         {
