@@ -57,7 +57,7 @@ namespace FenteTia.CutOpening.UI.ViewModels
 
       InitCommands();
       SubscribeEvents();
-      PropertyChanged += InsertModifyOpeningsMainViewModel_PropertyChanged;
+      PropertyChanged += ManageOpeningsViewModel_PropertyChanged;
 
       var items = await Task.Run(() => _coreController.CollectCurrentInterferenceResultItems());
       _externalProgressReporter.Hide();

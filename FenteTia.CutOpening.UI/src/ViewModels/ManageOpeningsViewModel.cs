@@ -270,7 +270,7 @@ namespace FenteTia.CutOpening.UI.ViewModels
     /// are swallowed so a failure while refreshing command state does not reach the property
     /// notification.
     /// </summary>
-    private void InsertModifyOpeningsMainViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+    private void ManageOpeningsViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
       try
       {
