@@ -385,13 +385,13 @@ public partial class TreeViewModel : ViewModelBase
 
                     List<NodeViewModel> childs = treeNode.TreeNodes.FindAllExt(x => !x.IsDummy).ToList();
 
-                    foreach (NodeViewModel parenTreeNode in treeNode.TreeNodes.FindAllExt(x => x.IsDummy).ToList())
+                    foreach (NodeViewModel dummyNode in treeNode.TreeNodes.FindAllExt(x => x.IsDummy).ToList())
                     {
                         // A dummy's own clash list takes precedence. Without it, the last stored
                         // node list is used. Either way only clashes whose ordering items for the
                         // current OrderTreeBy belong to the expanded node are kept.
-                        List<IInterferenceResult> parentClashes = parenTreeNode.TreeNodeElements.IsNotEmpty() ?
-                                             parenTreeNode.TreeNodeElements
+                        List<IInterferenceResult> parentClashes = dummyNode.TreeNodeElements.IsNotEmpty() ?
+                                             dummyNode.TreeNodeElements
                                                             .Where(x => x.GetOrderingItems(OrderTreeBy).Any(treeNode.Belongs))
                                                             .ToList() :
                                              _currentElements
@@ -399,7 +399,7 @@ public partial class TreeViewModel : ViewModelBase
                                                  .ToList();
 
                         Logger.WriteLine($"Tree node expanded - generating child nodes");
-                        childs.AddRange(GenerateChildTreeNodes(treeNode, parenTreeNode.P, parentClashes.ToList()));
+                        childs.AddRange(GenerateChildTreeNodes(treeNode, dummyNode.P, parentClashes.ToList()));
                     }
                     // The new collection is assigned only after all children are built, so an
                     // exception above leaves the existing children untouched. Kept non-dummy
