@@ -247,10 +247,10 @@ namespace FenteTia.CutOpening.UI.Views.BimProperties
                 {
                     //Switched from 4. CutOpenings structure phase to another phase, so at this moment UI element "cutOpeningProperties" 
                     //is reloaded and _document is still null because OnPhaseIsChanged routine method was not executed yet
-                    if (dataGrid.DataContext is not ManageOpeningsViewModel radProperties) return;
-                    _docH = radProperties.BimPropertiesVM.DocH;
-                    _eventAggregator = radProperties.BimPropertiesVM.EventAggregator;
-                    _taskExecutor = radProperties.BimPropertiesVM.TaskExecutor;
+                    if (dataGrid.DataContext is not ManageOpeningsViewModel manageOpeningsViewModel) return;
+                    _docH = manageOpeningsViewModel.BimPropertiesVM.DocH;
+                    _eventAggregator = manageOpeningsViewModel.BimPropertiesVM.EventAggregator;
+                    _taskExecutor = manageOpeningsViewModel.BimPropertiesVM.TaskExecutor;
                 }
 
                 // Several selected cells can sit in one row, so rows are reduced to one per
