@@ -37,7 +37,7 @@ namespace FenteTia.CutOpening.UI.ViewModels.BimProperties
             CreateTextTemplate(pI, binding);
         }
 
-        private void CreateXamlImageTemplate(IParamInfo pIvm, BindingBase binding)
+        private void CreateXamlImageTemplate(IParamInfo pI, BindingBase binding)
         {
             XamlImageTemplate = new DataTemplate();
             
@@ -49,7 +49,7 @@ namespace FenteTia.CutOpening.UI.ViewModels.BimProperties
             XamlImageTemplate.VisualTree = xamlVisual;
         }
 
-        private void CreateTextTemplate(IParamInfo pIvm, BindingBase binding)
+        private void CreateTextTemplate(IParamInfo pI, BindingBase binding)
         {
             TextTemplate = new DataTemplate();
 
