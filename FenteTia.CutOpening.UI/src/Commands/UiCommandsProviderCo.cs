@@ -141,10 +141,10 @@ namespace FenteTia.CutOpening.UI.Commands
                 .SetGroup(group);
 
             // Both configuration commands share one controller instance.
-            var conVm = new ConfigurationViewModelController(_core);
-            yield return new AddMissingConfigurationCommand(_parentVm, _eventAggregator, conVm)
+            var configurationController = new ConfigurationViewModelController(_core);
+            yield return new AddMissingConfigurationCommand(_parentVm, _eventAggregator, configurationController)
                 .SetGroup(group);
-            yield return new EditConfigurationCommand(_parentVm, _eventAggregator, conVm)
+            yield return new EditConfigurationCommand(_parentVm, _eventAggregator, configurationController)
                 .SetGroup(group);
 
             foreach (var item in base.Provide())
