@@ -27,7 +27,7 @@ namespace FenteTia.CutOpening.UI.Controllers
     {
         DocumentContainer _docH;
         IExecutor<Action> _taskExecutor;
-        readonly ElementViewControl _elementsViewController;
+        readonly ElementViewControl _elementViewControl;
         private readonly IEventAggregator _eventAggregator;
         private readonly SolidExtractorController _solidExtractor;
 
@@ -39,7 +39,7 @@ namespace FenteTia.CutOpening.UI.Controllers
             _eventAggregator = eventAggregator;
             // With no extractor injected, one is built from the same document container.
             _solidExtractor = solidExtractor ?? SolidExtractorController.Create(_docH);
-            _elementsViewController = new ElementViewControl(_docH)
+            _elementViewControl = new ElementViewControl(_docH)
             {
                 FormDialogType = FormDialogType.MineWindow
             };
@@ -56,12 +56,12 @@ namespace FenteTia.CutOpening.UI.Controllers
         {
             // View changes go through the executor's external event so they run in a valid Revit
             // API context rather than on the UI call.
-            _taskExecutor.ExecuteWithExternalEvent(() => { _elementsViewController.InitIsolateElements(elements); });
+            _taskExecutor.ExecuteWithExternalEvent(() => { _elementViewControl.InitIsolateElements(elements); });
         }
 
         public void RevealElements()
         {
-            _taskExecutor.ExecuteWithExternalEvent(() => { _elementsViewController.UnhideHiddenElements(); });
+            _taskExecutor.ExecuteWithExternalEvent(() => { _elementViewControl.UnhideHiddenElements(); });
         }
 
         /// <summary>
