@@ -50,9 +50,9 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements.Clipper
         /// Copies the category, type and shape from the DTO, which overrides the class defaults;
         /// the DTO must not be null.
         /// </summary>
-        public static ICutter Create(IBimElement convert, CutterDto dto)
+        public static ICutter Create(IBimElement bimElement, CutterDto dto)
         {
-            return new Cutter(convert)
+            return new Cutter(bimElement)
             {
                 ElementDto = dto,
                 SourceCategory = dto.SourceCategory,

@@ -40,9 +40,9 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements.Host
         /// <summary>
         /// Restoring from a DTO never sets Parent, even for a stacked wall member.
         /// </summary>
-        public static HostElement Create(IBimElement convert, HostDto dto)
+        public static HostElement Create(IBimElement bimElement, HostDto dto)
         {
-            return new HostElement(convert) { ElementDto = dto };
+            return new HostElement(bimElement) { ElementDto = dto };
         }
 
 

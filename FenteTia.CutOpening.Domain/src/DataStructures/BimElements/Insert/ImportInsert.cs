@@ -28,9 +28,9 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert
         /// Copies only the parameter values and the item from the DTO; the caller must pass a
         /// non-null DTO.
         /// </summary>
-        public static IInsert Create(IBimElement convert, InsertExportDto elementDto)
+        public static IInsert Create(IBimElement bimElement, InsertExportDto elementDto)
         {
-            return new ImportInsert(convert)
+            return new ImportInsert(bimElement)
             {
                 ImportParametersValues = elementDto.ParameterValues,
                 ElementDto = elementDto.Item

@@ -77,9 +77,9 @@ namespace FenteTia.CutOpening.Domain.DataStructures.BimElements.Insert
             return new Insert(bimElement);
         }
 
-        public static Insert Create(IBimElement convert, InsertDto elementDto)
+        public static Insert Create(IBimElement bimElement, InsertDto elementDto)
         {
-            return new Insert(convert) { ElementDto = elementDto };
+            return new Insert(bimElement) { ElementDto = elementDto };
         }
 
         /// <summary>
