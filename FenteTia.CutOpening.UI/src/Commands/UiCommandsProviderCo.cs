@@ -47,8 +47,7 @@ namespace FenteTia.CutOpening.UI.Commands
         /// </summary>
         public static MenuItemIdentification CreateCoMenuGroup(int priority = int.MinValue)
         {
-            var group = MenuItemIdentification.Create(CutOpeningMui.GetString("labelFunctions", "Functions"), CutOpeningMenuItemsGroupUid, priority);
-            return group;
+            return MenuItemIdentification.Create(CutOpeningMui.GetString("labelFunctions", "Functions"), CutOpeningMenuItemsGroupUid, priority);
         }
 
         /// <summary>

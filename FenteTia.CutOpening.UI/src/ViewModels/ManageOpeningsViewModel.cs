@@ -685,16 +685,14 @@ namespace FenteTia.CutOpening.UI.ViewModels
     {
       // Parameters are sorted by source and then by name with an alphanumeric comparer, so a name
       // containing 2 comes before one containing 10.
-      List<IParamInfo> ap = _coreController.ParametersManager.AllParameters?.OrderBy(x => (int)x.Source).ThenBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
+      List<IParamInfo> availableParams = _coreController.ParametersManager.AllParameters?.OrderBy(x => (int)x.Source).ThenBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
       if (!BimPropertiesVM.GroupingParameters.IsNullOrEmptyIList())
       {
         // Parameters already used for grouping are removed from the column choices, so one
         // parameter cannot be both a group level and a column.
-        ap = ap?.FindAll(x => !BimPropertiesVM.GroupingParameters.Any(pi => pi.Equals(x)));
+        availableParams = availableParams?.FindAll(x => !BimPropertiesVM.GroupingParameters.Any(pi => pi.Equals(x)));
       }
 
-      List<IParamInfo> availableParams = ap;
-      
       List<IParamInfo> selectedParams = BimPropertiesVM.SelectedParameters?.ToList();
 
       List<IParamInfo> modifiedParams =
@@ -806,8 +804,7 @@ namespace FenteTia.CutOpening.UI.ViewModels
     {
       // A new set is built on each call from the current document, configuration and symbol
       // selection, so it always reflects the latest choice.
-      ConfigurationSet set = new ConfigurationSet(_docH, _currentConfig, OpeningsSymbolsSelectionVM.Config);
-      return set;
+      return new ConfigurationSet(_docH, _currentConfig, OpeningsSymbolsSelectionVM.Config);
     }
   }
 }
