@@ -96,8 +96,7 @@ namespace FenteTia.CutOpening.Menu
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetLocalizedString(string key)
         {
-            string s = CutOpeningMui.GetString(key);
-            return s;
+            return CutOpeningMui.GetString(key);
         }
 
         public static Bitmap GetLocalizedBitmap(string key)
