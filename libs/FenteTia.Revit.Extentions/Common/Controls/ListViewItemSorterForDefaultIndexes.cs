@@ -14,9 +14,9 @@ namespace FenteTia.Revit.Extentions.Common.Controls
         /// Sorts rows by ascending defaultIndex to restore default order. Equal indexes compare as
         /// equal, and a null row throws.
         /// </summary>
-        public int Compare(ListViewFieldsOrderListClass index1, ListViewFieldsOrderListClass index2)
+        public int Compare(ListViewFieldsOrderListClass row1, ListViewFieldsOrderListClass row2)
         {
-            return index1.defaultIndex.CompareTo(index2.defaultIndex);
+            return row1.defaultIndex.CompareTo(row2.defaultIndex);
         }
     }
 }
