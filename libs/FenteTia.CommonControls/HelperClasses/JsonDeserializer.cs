@@ -61,11 +61,11 @@ namespace FenteTia.CommonControls.HelperClasses
         /// <summary>
         /// Returns null instead of throwing when serialization fails.
         /// </summary>
-        public static string Serialize(Object json)
+        public static string Serialize(Object value)
         {
             try
             {
-                return JsonConvert.SerializeObject(json);
+                return JsonConvert.SerializeObject(value);
             }
             catch
             {
