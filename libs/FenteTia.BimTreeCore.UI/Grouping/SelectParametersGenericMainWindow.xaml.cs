@@ -38,10 +38,10 @@ namespace FenteTia.BimTreeCore.UI.Grouping
             viewModel.Close -= CloseView;
             viewModel.CloseView(true);
         }
-        public void CloseView(bool b)
+        public void CloseView(bool dialogResult)
         {
             // Throws unless the window was shown with ShowDialog.
-            DialogResult = b;
+            DialogResult = dialogResult;
             ((Wpf.Extensions.Base.ViewModelBase)DataContext).Close -= CloseView;
             Close();
         }

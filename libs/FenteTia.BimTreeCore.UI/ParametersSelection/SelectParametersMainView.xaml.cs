@@ -37,9 +37,9 @@ namespace FenteTia.BimTreeCore.UI.ParametersSelection
             viewModel.Close -= CloseView;
             viewModel.CloseView(true);
         }
-        public void CloseView(bool b)
+        public void CloseView(bool dialogResult)
         {
-            DialogResult = b;
+            DialogResult = dialogResult;
             ((Wpf.Extensions.Base.ViewModelBase)DataContext).Close -= CloseView;
             Close();
         }
