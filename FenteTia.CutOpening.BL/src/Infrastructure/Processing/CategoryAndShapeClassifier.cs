@@ -56,7 +56,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 				return _cache[ item.Cutter.UID ];
 
 			var shape = GetCuttingElementShape( item.Cutter );
-			var category = GetElementCategoryEnumByPelreLiaCutElement( item.Cutter );
+			var category = GetElementCategoryEnumByCutElement( item.Cutter );
 			var profileShape = GetShapeByConnectors( item.Cutter );
 			var type = DefineCuttingElementType( item.Cutter );
 			var result = CategoryAndShape.Create( category, type ).OfShape( shape ).OfConnectorProfileShape( profileShape );
@@ -85,7 +85,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 		/// The checks run in order and the first match wins, so an element that satisfies more than
 		/// one predicate gets the earliest category in this list.
 		/// </summary>
-		private ElementCategory GetElementCategoryEnumByPelreLiaCutElement( ICutter item )
+		private ElementCategory GetElementCategoryEnumByCutElement( ICutter item )
 		{
 			if ( item?.E == null )
 				return ElementCategory.None;
