@@ -133,6 +133,8 @@ namespace FenteTia.CutOpening.Tests.DeleteJoin
             Assert.Equal(Result.Succeeded, new cDeleteSelectedOpenings { UiApp = _uiApp }.Start());
 
             Assert.Equal(new[] { _openings[0].Id.Value, _openings[2].Id.Value, _legacy.Id.Value }, Remaining);
+            // The older tool's opening is left, and so is its stored pair.
+            Assert.Single(ElementPairCollection.ReadElementPairCollectionForDocument(_doc));
         }
 
         [Fact]

@@ -156,12 +156,17 @@ namespace FenteTia.CutOpening.Commands
 
 				DocumentUtils.DeleteElements(elementsList, cocoreDocH.DocH.Doc);
 
-				// All stored pair data is wiped from the document, not only the entries for the
-				// deleted scope, so view or selection deletes also drop pairing for openings left
-				// in place.
+				// The stored pair data is wiped from the document; a delete in view or selection then
+				// stores again the pairs whose openings are left in place.
+				var keptPairs = collectInsertsFrom == InsertCollectionFrom.All ? null : ElementPairCollection.ExtractExistingPairsFromDocument(cocoreDocH.DocH);
+				var keptStructuralPairs = collectInsertsFrom == InsertCollectionFrom.All ? null : StructuralElementPairCollection.ExtractExistingStructuralPairsFromDocument(cocoreDocH.DocH);
 				ElementPairCollection.DeleteElementPairsData(cocoreDocH.DocH.Doc);
 
 				StructuralElementPairCollection.DeleteElementPairsData(cocoreDocH.DocH.Doc);
+				if (keptPairs.IsNotEmpty())
+					ElementPairCollection.SavePairs(cocoreDocH.DocH.Doc, keptPairs);
+				if (keptStructuralPairs.IsNotEmpty())
+					StructuralElementPairCollection.SaveElementPairs(cocoreDocH.DocH.Doc, keptStructuralPairs);
 
 				// These calls pass false, unlike every other exit, which marks the only path that
 				// really changed the model.
