@@ -186,7 +186,7 @@ namespace FenteTia.CutOpening.Commands
 
 		/// <summary>
 		/// Keeps pairs whose element is in the current selection. Run after elements are resolved;
-		/// if that throws, the unfiltered list is returned and the full set is deleted.
+		/// if that throws, no pair is kept.
 		/// </summary>
 		private static List<ElementPair> FilterSelection(List<ElementPair> items, CutDocumentManager coCoreDocH)
 		{
@@ -199,13 +199,12 @@ namespace FenteTia.CutOpening.Commands
 			{
 				Logger.WriteLine("Unexpected error during insert deletion from selection by filtering selected", ex);
 			}
-			return items;
+			return new List<ElementPair>();
 		}
 
 		/// <summary>
 		/// Keeps pairs whose element is visible in the active view, limited to the categories
-		/// present in the list. On any error the unfiltered list is returned, widening the delete
-		/// to everything.
+		/// present in the list. On any error no pair is kept.
 		/// </summary>
 		private static List<ElementPair> FilterVisible(List<ElementPair> items, CutDocumentManager coCoreDocH)
 		{
@@ -222,7 +221,7 @@ namespace FenteTia.CutOpening.Commands
 			{
 				Logger.WriteLine("Unexpected error during visible insert deletion by filtering selected", ex);
 			}
-			return items;
+			return new List<ElementPair>();
 		}
 	}
 }
