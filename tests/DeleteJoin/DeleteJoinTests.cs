@@ -180,16 +180,17 @@ namespace FenteTia.CutOpening.Tests.DeleteJoin
         }
 
         [Fact]
-        public void JoinAgainOnAJoinedOpeningUnjoinsAndRejoinsIt()
+        public void JoinUnjoinOnAJoinedOpeningSplitsItBack()
         {
+            double[] widths = { Width(_openings[0]), Width(_openings[1]) };
             FamilyInstance joined = Join(_openings[0], _openings[1]);
 
-            FamilyInstance again = Join(joined);
+            Join(joined);
 
-            Assert.Equal(new[] { _openings[2].Id.Value, _legacy.Id.Value, again.Id.Value }, Remaining);
-            Assert.NotEqual(joined.Id, again.Id);
-            Assert.Equal(2.952756, Width(again));
-            Assert.Equal(2, new ClashResultSchemaProvider().Provide().GetInfo(again).SubElements.Count);
+            List<long> remaining = Remaining.ToList();
+            Assert.Equal(4, remaining.Count);
+            Assert.DoesNotContain(joined.Id.Value, remaining);
+            Assert.Equal(widths, remaining.Skip(2).Select(id => Width(_doc.GetElement(new ElementId(id)))));
         }
     }
 }

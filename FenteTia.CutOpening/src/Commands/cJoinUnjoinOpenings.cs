@@ -31,8 +31,8 @@ using FenteTia.CutOpening.Mui;
 namespace FenteTia.CutOpening.Commands
 {
     /// <summary>
-    /// Joins the selected inserted openings into one, or first splits them when every selected item
-    /// is already a joined opening.
+    /// Joins the selected inserted openings into one, or splits them when every selected item is
+    /// already a joined opening.
     /// </summary>
     [Autodesk.Revit.Attributes.Transaction(TransactionMode.Manual)]
     public class cJoinUnjoinOpenings : ICommandCopyFiles, ICommandStart
@@ -87,10 +87,10 @@ namespace FenteTia.CutOpening.Commands
                     coreController.UnjoinOpenings(interferences, configSet);
                     interferences = interferences.SelectMany(x => x.SubElements).ToList();
                 }
-
-                // The join also runs after a split, so the items just split apart are joined again
-                // with the current settings.
-                coreController.JoinManuallyOpenings(interferences, configSet);
+                else
+                {
+                    coreController.JoinManuallyOpenings(interferences, configSet);
+                }
                 doch.CommitTransaction();
                 doch.CommitTransactionGroup();
             }
