@@ -130,6 +130,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 		public List<IInterferenceResult> Unjoin( IInterferenceResult item )
 		{
 			List<IInterferenceResult> createdOpenings = new List<IInterferenceResult>();
+			var subTransactionStarted = false;
 			try
 			{
 				if( item.SubElements.IsEmpty() )
@@ -142,6 +143,7 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 				// and type pair twice.
 				_openingSymbolController.LoadCompleteFamilies( item.SubElements.Select( sub => ( sub.Insert.GetFamilyName(), sub.Insert.GetTypeName() ) ).Distinct() );
 
+				subTransactionStarted = _docH.StartSubTransaction( null );
 				DocumentUtils.DeleteElement( item.Insert.E );
 				// Regenerates after the deletion so the new openings are inserted against host
 				// geometry that no longer contains the removed cut.
@@ -161,12 +163,22 @@ namespace FenteTia.CutOpening.BL.Infrastructure
 					}
 					createdOpenings.Add( openingDefinition );
 				}
+
+				if( subTransactionStarted )
+				{
+					_docH.CommitSubTransaction( false, false );
+				}
 			}
 			catch( Exception e )
 			{
-				// An exception thrown after the delete leaves the combined opening removed, with
-				// only some of the sub-openings inserted.
+				// An exception thrown after the delete rolls back the delete and the sub-openings
+				// inserted so far, when this method started the sub-transaction.
 				Logger.WriteLine("Unjoin Opening", e);
+				if( subTransactionStarted )
+				{
+					_docH.RollBackSubTransaction( true );
+				}
+				createdOpenings.Clear();
 			}
 
 			return createdOpenings;
