@@ -110,8 +110,13 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.BuisnessLogic.OpeningsUpdat
                         _coCore.DocH.CommitSubTransaction(true, false);
                         item.PairStateType = ElementChangeType.Delete;
                     }
+                    else
+                    {
+                        // Any other insertion data brings the deleted original back, and nothing is updated.
+                        _coCore.DocH.RollBackSubTransaction(false);
+                        return result;
+                    }
 
-                    // The result is Updated even when neither branch handled the insertion data.
                     result = new OpeningUpdateResult
                     {
                         Pair = item,
