@@ -288,7 +288,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                                                                 if (!string.IsNullOrWhiteSpace(dataRow.Row["globalCaptionOpeningShape"].ToString()))
                                                                 {
                                                                     OpeningShape formTyp = OpeningShape.Rectangle;
-                                                                    if (Enum.TryParse<OpeningShape>(dataRow.Row["globalCaptionOpeningShape"].ToString(), out formTyp))
+                                                                    if (GlobalParametersOpenings.EnumTryParse<OpeningShape>(dataRow.Row["globalCaptionOpeningShape"].ToString(), out formTyp))
                                                                     {
                                                                         currentForm = formTyp;
                                                                     }
@@ -1284,7 +1284,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                         // The pair's current elevation settings are kept when the cell text does
                         // not parse.
                         var newVl = pair.ElevationSystem;
-                        if (Enum.TryParse<CalculationSystem>(row.GetRowValue<string>("globalElevationCalculationType"), out newVl))
+                        if (GlobalParametersOpenings.EnumTryParse<CalculationSystem>(row.GetRowValue<string>("globalElevationCalculationType"), out newVl))
                         {
                             pair.ElevationSystem = newVl;
                         }
@@ -1292,7 +1292,7 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                     if (dataGridView.Columns.Contains("globalElevationCalculationPosition"))
                     {
                         var newVl = pair.ElevationPosition;
-                        if (Enum.TryParse<CalculationType>(row.GetRowValue<string>("globalElevationCalculationPosition"), out newVl))
+                        if (GlobalParametersOpenings.EnumTryParse<CalculationType>(row.GetRowValue<string>("globalElevationCalculationPosition"), out newVl))
                         {
                             pair.ElevationPosition = newVl;
                         }
