@@ -1196,13 +1196,14 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                         BidDataUtils.UpdateValueInMainTableByRowGuid(BidDataHolder.DT, item.OwningColumn.Name, vl, item.OwningRow.Cells["COPseudoUID"].Value.ToString());
 
                         // Elevation is recalculated only when the pair's element is a valid
-                        // opening. One recalculation is queued for each selected cell, all of them
-                        // for the pair of the double-clicked row.
-                        if (GlobalParametersOpenings.IsAnyValidOpening(pair.oElement))
+                        // opening. One recalculation is queued for each selected cell, each for
+                        // the pair of the cell's own row.
+                        var rowPair = BidDataUtils.GetElementInfoFromDataGridRow(item.OwningRow).AdditionalData as ElementPair;
+                        if (GlobalParametersOpenings.IsAnyValidOpening(rowPair.oElement))
                         {
                             TaskExecutor.ExecuteTaskModalOrModless(() =>
                             {
-                                this.RecalcualteElevation(item.OwningRow, pair);
+                                this.RecalcualteElevation(item.OwningRow, rowPair);
                             }, ModelessDomainName);
                         }
                     }
@@ -1253,11 +1254,12 @@ namespace FenteTia.CutOpening.Structural.Forms.Controllers
                         item.Value = vl;
                         ///Update the row in data table
                         BidDataUtils.UpdateValueInMainTableByRowGuid(BidDataHolder.DT, item.OwningColumn.Name, vl, item.OwningRow.Cells["COPseudoUID"].Value.ToString());
-                        if (GlobalParametersOpenings.IsAnyValidOpening(pair.oElement))
+                        var rowPair = BidDataUtils.GetElementInfoFromDataGridRow(item.OwningRow).AdditionalData as ElementPair;
+                        if (GlobalParametersOpenings.IsAnyValidOpening(rowPair.oElement))
                         {
                             TaskExecutor.ExecuteTaskModalOrModless(() =>
                                 {
-                                    this.RecalcualteElevation(item.OwningRow, pair);
+                                    this.RecalcualteElevation(item.OwningRow, rowPair);
                                 }, ModelessDomainName);
                         }
                     }
