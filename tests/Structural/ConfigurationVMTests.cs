@@ -1,5 +1,6 @@
 using System.IO;
 using FenteTia.CommonControls.Services;
+using FenteTia.CutOpening.Domain.Enums;
 using FenteTia.Utilities.AppDomainUtils;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
@@ -53,6 +54,15 @@ namespace FenteTia.CutOpening.Tests.Structural
             Assert.Equal(0.25, actual.BeamsConfig.MinDiameter);
             Assert.Equal("RX", actual.RoundDuctsConfig.MarkRound);
             Assert.Equal(new[] { 0.0, 0.1 }, actual.InsulationSettings.DuctsInsulations.Insulations.Select(i => i.Insulation));
+        }
+
+        [Fact]
+        public void MetalFramingLooksUpTheRectangularDuctSettingsAsTheDuctInsulationMapsIt()
+        {
+            var insulation = new InsulationDuctVM(0.1) { ElementCat = ElementCategory.MEPLinearMetalFraming };
+
+            Assert.Same(insulation.RectDuctSettings, insulation.OffsetJoinInterferenceSettings);
+            Assert.Same(insulation.RectDuctSettings, insulation.GetOffsetJoinInterferenceSettingsVM(ElementCategory.MEPLinearMetalFraming));
         }
 
         [Fact]

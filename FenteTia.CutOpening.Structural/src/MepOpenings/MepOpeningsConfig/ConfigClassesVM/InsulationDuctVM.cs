@@ -129,12 +129,12 @@ namespace FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigCla
         }
 
         /// <summary>
-        /// Unlike OffsetJoinInterferenceSettings, MEPLinearMetalFraming here falls through to the
-        /// round settings; only RectangularDuct returns the rectangular ones.
+        /// The categories match the OffsetJoinInterferenceSettings getter.
         /// </summary>
         public OffsetJoinInterferenceSettingsVM GetOffsetJoinInterferenceSettingsVM(ElementCategory elementCategory)
         {
-            if (elementCategory == ElementCategory.RectangularDuct)
+            if (elementCategory == ElementCategory.RectangularDuct ||
+                elementCategory == ElementCategory.MEPLinearMetalFraming)
             {
                 return RectDuctSettings;
             }
