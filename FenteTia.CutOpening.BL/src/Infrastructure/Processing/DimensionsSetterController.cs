@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using FenteTia.CutOpening.BL.ExtensionMethods;
 using FenteTia.CutOpening.Domain.DataStructures.BimElements;
 using FenteTia.CutOpening.Domain.DataStructures.ParsingResults;
@@ -7,6 +8,7 @@ using FenteTia.ElementExtentions;
 using Autodesk.Revit.DB;
 using FenteTia.CutOpening.BL.HelperClasses;
 using FenteTia.Geometry.Extensions;
+using FenteTia.LoggingUtility;
 
 namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 {
@@ -64,7 +66,10 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Processing
 
 				item.Insert.AssignDimensionsInformation( insertionData );
 			}
-			catch ( Exception ) { }
+			catch ( Exception ex )
+			{
+				Logger.WriteLine( MethodBase.GetCurrentMethod(), ex, item );
+			}
 
 			// The translation runs even when the parameter writes failed, and only when it would
 			// actually move the opening.
