@@ -11,6 +11,7 @@ using FenteTia.CutOpening.Structural;
 using FenteTia.CutOpening.Structural.Enums;
 using FenteTia.CutOpening.Structural.MepOpenings.MepOpeningsConfig.ConfigClassesVM;
 using FenteTia.ElementExtentions;
+using FenteTia.Geometry.SolidUtils;
 using Xunit;
 
 namespace FenteTia.CutOpening.Tests.BL
@@ -54,6 +55,32 @@ namespace FenteTia.CutOpening.Tests.BL
             Assert.Equal(1, insertion.W, 6);
             Assert.Equal(0.5, insertion.H, 6);
             Assert.Equal(1, insertion.Depth, 6);
+        }
+
+        /// <summary>A crossing element with no round connector is classed rectangular: a round body still gets its own diameter, a square one its diagonal.</summary>
+        [Theory]
+        [InlineData(true, 1)]
+        [InlineData(false, 1.414214)]
+        public void CutterWithoutARoundConnectorGetsTheDiameterOfItsBody(bool roundBody, double diameter)
+        {
+            var doc = new Document();
+            var docH = new DocumentContainer(new UIApplication(new Application()) { ActiveUIDocument = new UIDocument(doc) });
+            new Wall(doc, Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), 1);
+            Category accessories = doc.Settings.Categories.get_Item(BuiltInCategory.OST_DuctAccessory);
+            var symbol = new FamilySymbol(new Family(doc, accessories, "Silencer"), "1'");
+            symbol.Geometry.Add(roundBody
+                ? SolidUtilities.CreateCylinder(new XYZ(0, -1, 0), Plane.CreateByNormalAndOrigin(XYZ.BasisY, new XYZ(0, -1, 0)), 0.5, 4)
+                : Solid.CreateExtrusion(new List<XYZ> { new XYZ(-0.5, -1, -0.5), new XYZ(0.5, -1, -0.5), new XYZ(0.5, -1, 0.5), new XYZ(-0.5, -1, 0.5) }, XYZ.BasisY, 4));
+            new FamilyInstance(doc, symbol, new XYZ(5, 0, 5));
+            var core = new CoreController(docH, null);
+            core.InitInterferenceCategories();
+            core.SetSelectedCategories(new List<Category> { accessories }, new List<Category> { doc.Settings.Categories.get_Item(BuiltInCategory.OST_Walls) });
+            core.AnalyzeInterferenceResult(core.RunInterference(), new ConfigurationSet(docH, new ConfigurationVM(), new OpeningSymbolsConfiguration()));
+
+            IInterferenceResult item = Assert.Single(core.OpeningsCollection.AllInterferencePairs());
+            var insertion = core.GetMasterParser().OpeningInsertionCalculationProvider.Construct(item);
+            Assert.Equal(1, insertion.W, 6);
+            Assert.Equal(diameter, insertion.GetDiameter(), 6);
         }
     }
 }

@@ -189,13 +189,15 @@ namespace FenteTia.CutOpening.BL.Infrastructure.Analyzers.InsertionDataProviders
 
 
                 var cyl = SolidUtilities.CreateCylinder(insertData.InsertionPoint,
-                    insertData.InsertionPoint.NewPlane(result.GetNormal().Negate()), result.GetDiameter() / 2d,
+                    insertData.InsertionPoint.NewPlane(result.GetNormal().Negate()), Math.Max(result.H, result.W) / 2d,
                     result.Depth);
-                // The cylinder has the opening's diameter and depth; if the opening solid still
-                // has volume left outside it, the shape is switched to circular.
-                var difference = boundaryArgs.OpeningSolid.ExecuteBooleanOperation(cyl, BooleanOperationsType.Difference,
-                    true, true);
-                if (difference != null && difference.Volume.IsMoreThan0())
+                // The cylinder has the diameter a circular shape gives and the opening's depth; if
+                // the opening solid has no volume left outside it, the shape is switched to circular.
+                // The operation is called as the API gives it, whose empty result is a solid of no
+                // volume and whose failure throws and leaves the shape as it is.
+                var difference = BooleanOperationsUtils.ExecuteBooleanOperation(boundaryArgs.OpeningSolid, cyl,
+                    BooleanOperationsType.Difference);
+                if (difference != null && !difference.Volume.IsMoreThan0())
                     result.CutterShape = OpeningShape.Circular;
             }
             catch
